@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+
+namespace Pirate
+{
+    /// <summary>
+    /// Activates only the bonus root whose name matches the first super-game keyword and
+    /// deactivates the rest.
+    /// </summary>
+    public class BonusChanger : MonoBehaviour
+    {
+        [Serializable]
+        private class BonusRoot
+        {
+            public GameObject bonusRoot;
+            public string bonusName = string.Empty;
+        };
+
+        [SerializeField]
+        private BonusRoot[] bonuses;
+
+        private void OnEnable()
+        {
+            // With no super games, every root keeps its current active state.
+            if (DalveRa.GameState.CurrentGame.CurrentSuperGames.Count == 0)
+            {
+                return;
+            }
+
+            var bonus = DalveRa.GameState.CurrentGame.CurrentSuperGames[0].Keyword;
+
+            foreach (BonusRoot t in bonuses)
+            {
+                if (t.bonusName == bonus)
+                {
+                    t.bonusRoot.SetActive(true);
+                }
+                else
+                {
+                    t.bonusRoot.SetActive(false);
+                }
+            }
+        }
+
+        public void EndBonus()
+        {
+            CommonHelper.SlotController.BonusGameEnded();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Server.Request {
+    /// <summary>
+    /// Uses the base's parameterless constructor; the slot is fixed in the path.
+    /// </summary>
+    public class FunPirate2ChestGameRequest : FunBetRequest {
+        public override string GetRequestPath() {
+            return "/game/superChest/pirate2";
+        }
+    }
+}
