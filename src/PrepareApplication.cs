@@ -1,7 +1,6 @@
 using System.Collections;
 using Analytics;
 using BestHTTP;
-using OneSignalPush.MiniJSON;
 using Prime31;
 using Slots.Scripts.Common;
 using DalveRa;

@@ -13,18 +13,16 @@ using Server.Response.Сashier;
 using Server.http.impl;
 using Slots.Scripts;
 using Slots.Scripts.Common;
-using Slots.Scripts.NativeDialogHelper;
 using Slots.Server;
 using DalveRa;
 using UnityEngine;
-using NativeDialogs = Slots.Scripts.NativeHelpers.NativeDialogs;
 
 /**
  * Class provides methods for requests to server
  */
 public static class ServerHelper
 {
-	public static Response.CustomJsonSerializerSettings jsonSettings = new Response.CustomJsonSerializerSettings ();
+	public static CustomJsonSerializerSettings jsonSettings = new CustomJsonSerializerSettings ();
 
 	/// <summary>
 	/// Status compared with ErrorData.State to hold back the free spin error callback.

@@ -6,7 +6,6 @@ using Server.Response;
 using Server.Response.Spin;
 using Server.Response.Status;
 using Server.Response.User;
-using Server.Response.Slots.Fun;
 
 /// <summary>
 /// Test scene only. It sends one fruit game request on start and logs the raw status code and body.

@@ -1,6 +1,7 @@
 namespace Analytics
 {
     using Analytics.Data;
+    using DalveRa;
     using Newtonsoft.Json;
     using System;
     using System.Collections;

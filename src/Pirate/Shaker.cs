@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 using DalveRa;
-using DalveRa.Math;
 
 namespace Pirate
 {

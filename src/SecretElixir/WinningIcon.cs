@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using UnityEngine.Events;
 using DalveRa;
 
 namespace SecretElixir

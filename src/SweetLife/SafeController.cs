@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Zenject;
 using DalveRa;
-using DalveRa.Api;
 using UnityEngine;
-using DalveRa.Api.Response;
-using DG.Tweening;
 
 namespace SweetLife
 {

@@ -1,4 +1,3 @@
-using PeltaTro.Native;
 using System;
 using UnityEngine;
 

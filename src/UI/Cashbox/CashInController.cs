@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DalveRa;
-using DalveRa.Analytics;
-using DalveRa.Session;
+using Analytics;
 
 namespace UI.Cashbox
 {

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// The background music of a scene: whether it plays, and its volume (the slot list mutes it while
+/// a slot downloads). The engine stand-in plays no sound, so this holds the state only.
+/// </summary>
+public class AudioController : MonoBehaviour
+{
+    /// <summary>
+    /// Music volume from 0 (muted) to 1.
+    /// </summary>
+    public float SoundVolume { get; set; } = 1f;
+
+    /// <summary>
+    /// True while the background music plays.
+    /// </summary>
+    public bool IsPlaying { get; private set; }
+
+    /// <summary>
+    /// Starts (true) or stops (false) the background music.
+    /// </summary>
+    public void ChangeBackgroundState(bool isPlay)
+    {
+        IsPlaying = isPlay;
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+
+namespace Server.http
+{
+	/// <summary>
+	/// What HttpClient needs to send one request: address, form fields, verb, and the optional
+	/// cookies, headers and timeouts (whole seconds).
+	/// </summary>
+	public interface IHttpRequest
+	{
+		Uri RequestUri { get; }
+
+		IList<HttpRequestParam> RequestParams { get; }
+
+		RequestMethod RequestMethod { get; }
+
+		IList<Cookies> Cookies { get; set; }
+
+		IDictionary<string, string> Headers { get; set; }
+
+		short? TimeOut { get; set; }
+
+		short? ConnectionTimeOut { get; set; }
+
+		/// <summary>
+		/// Name of the request class, used in logs and to recognise downloads.
+		/// </summary>
+		string ClassName { get; }
+	}
+}
