@@ -2,6 +2,7 @@
 // an engine asset, so this builds the objects that PrepareApplication reads from the inspector, runs
 // the frame loop and prints where the start ends.
 using System;
+using System.Collections.Generic;
 using Analytics;
 using DalveRa;
 using UnityEngine;
@@ -66,7 +67,13 @@ public static class Program
                 case "--data": EngineHost.DataPath = args[i + 1]; break;
                 case "--network": EngineHost.InternetReachability = args[i + 1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
                 case "--time-url": Constants.TIME_URL = new Uri(args[i + 1]); break;
-                default: Console.Error.WriteLine("usage: Example [--data DIR] [--network on|off] [--time-url URL]"); return 2;
+                case "--server":
+                    // The mode file and the domains that the start checks are the server's.
+                    Constants.TIME_URL = new Uri(args[i + 1] + "/slt/application.dat");
+                    DomainConstants.ApiDomains = new Dictionary<string, bool> { { args[i + 1], true } };
+                    DomainConstants.FtpDomains = new Dictionary<string, bool> { { args[i + 1], true } };
+                    break;
+                default: Console.Error.WriteLine("usage: Example [--data DIR] [--network on|off] [--time-url URL] [--server URL]"); return 2;
             }
         }
         EngineHost.LogToConsole = Environment.GetEnvironmentVariable("SECURITY_LOG") == "1";
@@ -77,6 +84,11 @@ public static class Program
         Console.WriteLine("mode: " + (session.IsRealMode ? "real" : "demo") + (session.IsOfflineMode ? ", offline" : ", online"));
         Console.WriteLine("language: " + Localization.language);
         Console.WriteLine("launch count: " + GamePrefs.GetLong("launchCount", 0L));
+        if (session.IsLoggedIn)
+        {
+            Console.WriteLine("login: " + session.Profile.Login);
+            Console.WriteLine("balance: " + session.Balance);
+        }
         Console.WriteLine("scene: " + (loaded ? SceneManager.GetActiveScene().name : "(none, still on the splash)"));
         return loaded ? 0 : 1;
     }

@@ -43,5 +43,36 @@ namespace Security.Tests
             DomainConstants.FtpDomains = new System.Collections.Generic.Dictionary<string, bool> { { Nowhere, true } };
             Constants.Reload();
         }
+
+        /// <summary>
+        /// Points the client at the server stand-in through its settings (the mode file's URL and
+        /// the domain tables), as a device whose domains are the server's.
+        /// </summary>
+        public static void UseServer(GameServer.StandInServer server)
+        {
+            Constants.TIME_URL = new Uri(server.Url + "/slt/application.dat");
+            DomainConstants.ApiDomains = new System.Collections.Generic.Dictionary<string, bool> { { server.Url, true } };
+            DomainConstants.FtpDomains = new System.Collections.Generic.Dictionary<string, bool> { { server.Url, true } };
+        }
+
+        /// <summary>
+        /// A new start in real mode against the server: the splash runs until the hall is active,
+        /// logged in (registering on a new data folder).
+        /// </summary>
+        public static void StartOnline(GameServer.StandInServer server, string dataPath = null)
+        {
+            server.TimeFileHoldsKey = true;
+            Start(dataPath);
+            UseServer(server);
+            Plugins();
+            SplashScene.Build();
+            Assert.True(SplashScene.RunUntilSceneLoaded());
+            Assert.Equal("Gamehall", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        public static void Plugins()
+        {
+            PluginHost.Reset();
+        }
     }
 }
