@@ -20,6 +20,7 @@ public class LivetexCheckMessageController : MonoBehaviour
         while (IsCheckMessage())
         {
             yield return new WaitForSeconds(10);
+            if (!IsCheckMessage()) break;
 
             ServerHelper.LivetexCheckTextMessage(delegate(Server.Response.LivetexListMessageResponse response)
             {

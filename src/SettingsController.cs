@@ -333,7 +333,7 @@ public class SettingsController : BaseController
         }
         if (SoundCheckbox != null)
         {
-            SoundCheckbox.GetComponent<UIToggle>().startsActive = session.IsPlaySound;
+            SoundCheckbox.GetComponent<UIToggle>().value = session.IsPlaySound;
         }
         if (NotificationCheckbox != null)
         {

@@ -1,0 +1,670 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Analytics;
+using DalveRa;
+using Facebook.Unity;
+using Facebook.Unity.Settings;
+using GameServer;
+using Newtonsoft.Json;
+using Server.Response;
+using Server.Response.Game;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// J5 settings, J6 support form, J7 operator chat, J8 popups and J9 analytics, push and ads, for
+    /// a player logged in to the game hall, and the error paths they rest on.
+    /// </summary>
+    public class ShellTests : IDisposable
+    {
+        private const string Chat = "OnlineСhatPopup"; // with a Cyrillic "С", as the code names it
+
+        private readonly StandInServer server = new StandInServer();
+
+        public ShellTests()
+        {
+            server.Start(0);
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        private static SessionData Session
+        {
+            get { return SessionData.Instance; }
+        }
+
+        private static string Ok
+        {
+            get { return Constants.DialogOkayButton; }
+        }
+
+        [Fact]
+        public void SettingsShowTheAccountKeepThePlayersChoicesAndSaveThePersonalData()
+        {
+            ServerUser user = Hall();
+            GiveEmail(user, "ivan@example.com");
+            var settings = Open("Setting").GetComponent<SettingsController>();
+
+            Assert.Equal("Версия " + Session.SlotVariables.BuildVersion, settings.VersionLabel.text);
+            Assert.Equal("Логин: " + user.Login, settings.LoginLabel.text);
+            Assert.Equal("ivan@example.com", settings.EmailLabel.text);
+
+            // Sound off from the top bar: the toggles show it once the app is back in focus.
+            TopBar.Instance.ChangeSoundState();
+            EngineHost.SendApplicationFocus(true);
+            Assert.Equal(new[] { false, false }, new[] { settings.MusicCheckbox, settings.SoundCheckbox }.Select(t => t.GetComponent<UIToggle>().value));
+            Assert.Equal("sound_off", TopBar.Instance.soundButton.normalSprite2D.name);
+            settings.RevertMusicState();
+            settings.RevertSoundState();
+            settings.RevertNotificationState();
+            Assert.Equal(new[] { true, true, false, true },
+                new[] { "isPlayMusic", "isPlaySound", "isShowNotification", "IsNotificationSettingChanged" }.Select(key => GamePrefs.GetBool(key)));
+            Assert.Equal("sound_on", TopBar.Instance.soundButton.normalSprite2D.name);
+
+            settings.NextPage();
+            Assert.Equal("2", settings.CurrentPageLabel.text);
+            Assert.True(settings.EULAPages[1].activeSelf && !settings.EULAPages[0].activeSelf);
+            settings.AcceptAgreementCheckbox.value = true;
+            settings.CheckAcceptAgreement();
+            Assert.True(settings.AcceptButton.isEnabled);
+            settings.AcceptAgreement();
+            Assert.True(GamePrefs.GetBool("isAcceptAgreement"));
+            Assert.Equal("Принято", settings.AcceptLabel.text);
+
+            settings.CopyLogin(settings.LoginLabel);
+            Assert.Equal(user.Login, UniPasteBoard.GetClipBoardString());
+
+            Say(Ok, "Иван", () => settings.OnInputPopupWithCheck(settings.NameLabel));
+            Say(Ok, "Петров", () => settings.OnInputPopupWithCheck(settings.SurnameLabel));
+            Pick(new DateTimeOffset(1990, 5, 17, 0, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds(), settings.OpenDatePicker);
+            settings.GoToStep2();
+            Assert.True(settings.FormStep2.activeSelf);
+            Pick(Array.IndexOf(Session.GetSortedCountryList(), "Казахстан"), settings.ShowCountryPicker);
+            Say(Ok, "Алматы", () => settings.OnInputPopupWithCheck(settings.TownLabel));
+            Say(Ok, "9161234567", settings.ShowPhonePopup);
+            Say(Ok, "050000", settings.ShowZipcodePopup);
+            Say(Ok, "ул. Абая, 1", () => settings.OnInputPopup(settings.AddressLabel));
+            settings.SaveForm();
+
+            // The preloader stays up until the "saved" box is answered.
+            Assert.True(EngineHost.RunUntil(() => !PopupManager.IsPopupOpened("SystemPreloader")));
+            Assert.Contains(NativeDialogs.Instance.Shown, d => d.Message == Constants.NativeMessageSavedText);
+            lock (server.Sync)
+            {
+                Assert.Equal(new[] { "Иван", "Петров", "1990-05-17", "0", "Казахстан", "Алматы", "79161234567", "050000", "ул. Абая, 1" },
+                    new[] { user.FirstName, user.LastName, user.BirthDate, user.Sex, user.Country, user.City, user.Mobile, user.ZipCode, user.Address });
+            }
+        }
+
+        [Fact]
+        public void SupportFormSendsNameSubjectAndMessage()
+        {
+            ServerUser user = Hall();
+            GiveEmail(user, "ivan@example.com");
+            var support = Open("SupportPopup").GetComponent<SupportController>();
+
+            Say(Ok, "Иван", support.OnInputName);
+            Pick(1, support.OnSubjectPicker);
+            Say(Ok, "Не открывается слот, помогите", support.OnInputMessage);
+            support.Send();
+
+            // The success box's OK closes every popup.
+            Assert.True(EngineHost.RunUntil(() => !PopupManager.IsOpenedPopupExist()));
+            SupportMessage sent = server.SupportMessages.Single();
+            Assert.Equal(new[] { "Иван", "ivan@example.com", "Вопрос технической службе поддержки", "Не открывается слот, помогите" },
+                new[] { sent.Name, sent.Email, sent.Subject, sent.Text });
+        }
+
+        [Fact]
+        public void ChatDeliversTheMessageAndTheHallKeepsTheOperatorsAnswerForTheHistory()
+        {
+            ServerUser user = Hall();
+            var chat = Open(Chat).GetComponent<LivetexChatController>();
+            Assert.Equal("Оператор онлайн", chat.operatorStatus.text);
+            Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+
+            chat.clientMessage.value = "Здравствуйте, не пришёл бонус";
+            chat.Send();
+            LivetexMessageController bubble = Bubbles(chat).Single();
+            Assert.True(bubble.sendingText.gameObject.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => bubble.messageTime.gameObject.activeSelf));
+            ChatMessage sent = server.ChatMessages.Single();
+            Assert.Equal("Здравствуйте, не пришёл бонус", sent.Text);
+            Assert.Equal(NumberUtil.FormatTime(sent.CreatedAt), bubble.messageTime.text);
+            Assert.Equal(sent.Id, Session.LivetexLastMessageID);
+
+            PopupManager.Close(Chat);
+            EngineHost.RunFrames(1);
+            Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+            server.OperatorSays(user, "Бонус начислен");
+            // The hall's background check (every 10 s while the chat is closed) stores the answer.
+            Assert.True(EngineHost.RunUntil(() => Session.LivetexMessageInfoList.Count == 2));
+            Assert.True(Session.IsShowNewLivetexMessageButton);
+
+            chat = Open(Chat).GetComponent<LivetexChatController>();
+            Assert.True(EngineHost.RunUntil(() => Bubbles(chat).Count == 2));
+            // While it is open the chat polls for new messages too.
+            server.OperatorSays(user, "Что-нибудь ещё?");
+            Assert.True(EngineHost.RunUntil(() => Bubbles(chat).Count == 3));
+            Assert.Equal(new[] { "ClientMessage:Здравствуйте, не пришёл бонус", "OperatorMessage:Бонус начислен", "OperatorMessage:Что-нибудь ещё?" },
+                Bubbles(chat).Select(b => b.name + ":" + b.messageText.text));
+        }
+
+        [Fact]
+        public void PopupsOpenOneAtATimeStackThePreloaderOnTopAndClose()
+        {
+            Hall();
+            GameObject hall = GameObject.Find(Constants.SettingsUIRoot2D);
+            var bankrupt = Add<OpenPopup>(hall, "BankruptButton");
+            bankrupt.popupName = "Bankrupt";
+            var settings = Add<OpenPopup>(hall, "SettingsButton");
+            settings.popupName = "Setting";
+            var coin = Add<BankruptCoin>(hall, "TopUp");
+            coin.Background = Add<UISprite>(coin.gameObject, "Background").gameObject;
+
+            bankrupt.SendMessage("OnClick");
+            settings.SendMessage("OnClick");
+            EngineHost.RunFrames(2);
+            GameObject popup = Opened("Bankrupt");
+            var controller = popup.GetComponent<BankruptPopupController>();
+            Assert.False(PopupManager.IsPopupOpened("Setting"));
+            Assert.True(controller.RealContainer.activeSelf && !controller.FunContainer.activeSelf);
+            Assert.Equal("2000", controller.FunBankruptLabel.text);
+            Assert.False(coin.Background.activeSelf);
+
+            PopupManager.OpenSystemPopup();
+            Assert.True(Opened("SystemPreloader").GetComponent<UIWidget>().depth > popup.GetComponent<UIWidget>().depth);
+            PopupManager.CloseSystemPopup();
+            popup.transform.Find("Close").SendMessage("OnClick");
+            Assert.False(PopupManager.IsOpenedPopupExist());
+
+            // With no money left the top-up shows, and the bankrupt popup leads to the cashier.
+            lock (server.Sync)
+            {
+                server.Users.Single().RealBalance = 0;
+            }
+            ServerHelper.GetBalance();
+            Assert.True(EngineHost.RunUntil(() => coin.Background.activeSelf));
+            bankrupt.SendMessage("OnClick");
+            PopupManager.OpenSystemPopup();
+            EngineHost.RunFrames(1);
+            Opened("Bankrupt").GetComponent<BankruptPopupController>().OpenCashier();
+            Assert.Equal(new[] { false, false, true },
+                new[] { "Bankrupt", "SystemPreloader", Constants.CashboxPopup }.Select(PopupManager.IsPopupOpened));
+        }
+
+        [Fact]
+        public void BonusPopupsShowTheReceivedBonusAndTheOfferThatLeadsToTheCashier()
+        {
+            server.Texts["popup_get_bonus_text"] = new[] { "You got the bonus \"{0}\"", "Вы получили бонус «{0}»" };
+            Hall();
+
+            // A game reply's bonus_up, as a spin hands it to the session.
+            Session.ReceivedBonus = JsonConvert.DeserializeObject<JsonDataResponse<SpinResponse>>(
+                "{\"data\":{\"balance\":1100,\"bonus_up\":{\"sysname\":\"level_up\",\"title\":\"Новый уровень\",\"sum\":100}},\"ttl\":0,\"state\":200}",
+                ServerHelper.jsonSettings).Data.ReceivedBonus;
+            var received = Open("GetBonusPopup").GetComponent<GetBonusPopupController>();
+            Assert.Equal("Вы получили бонус «Новый уровень»", received.textLabel.text);
+            Assert.Equal(100.0.FormatMoney(), received.sumLabel.text);
+            Assert.Null(Session.ReceivedBonus);
+            received.Close();
+            Assert.False(PopupManager.IsPopupOpened("GetBonusPopup"));
+
+            // The offer of the welcome bonus; its background is art, which the stand-ins leave blank.
+            Session.BonusSysNameToShow = "eightdays1";
+            Session.Bonuses["eightdays1"].Image = Resources.Load<Texture2D>("Textures/Bonus/eightdays1");
+            var offer = Open("BonusLocalizedPopupTemplate").GetComponent<RealBonusLocalizedPopupController>();
+            Transform texts = offer.OrdinalBonusContainer.transform;
+            Assert.True(offer.OrdinalBonusContainer.activeSelf);
+            Assert.Equal("Приветственный бонус", texts.Find("Header").GetComponent<UILabel>().text);
+            Assert.Equal("Пополните счёт картой и получите бонус", texts.Find("MainText").GetComponent<UILabel>().text);
+            Assert.Equal("Получить бонус", offer.GetBonusButtonLabel.text);
+            int offered = 0;
+            Action<int> cashier = sum => offered = sum;
+            EventMessenger.AddListener(EventMessenger.EVENT_5, cashier);
+            offer.GetBonus();
+            EventMessenger.RemoveListener(EventMessenger.EVENT_5, cashier);
+            Assert.Equal(100, offered);
+            Assert.Equal(UI.Cashbox.PaymentType.CreditCard, Session.CashierInPaymentType);
+            Assert.False(PopupManager.IsOpenedPopupExist());
+        }
+
+        [Fact]
+        public void AnalyticsPushAndAdsStartAndTheInstallReferrerReachesTheAccount()
+        {
+            string data = Game.NewDataFolder();
+            Game.StartOnline(server, data);
+            ServerUser user = server.Users.Single();
+            Assert.Equal("YOUR_APPSFLYER_DEV_KEY", AppsFlyer.DevKey);
+            Assert.Equal(server.Properties["OSAppKey"], OneSignal.AppId);
+            Assert.True(EngineHost.RunUntil(() => OneSignal.Tags.ContainsKey("user_id") && FB.IsInitialized));
+            Assert.Equal(user.Id.ToString(), OneSignal.Tags["user_id"]);
+            Assert.Equal(new[] { server.Properties["FBAppID"] }, FacebookSettings.AppIds);
+            Assert.Equal(1, FB.ActivateAppCount);
+            // Unity Ads start in demo mode only (StartTests sees them start there).
+            Assert.Null(Advertisement.GameId);
+
+            // AppsFlyer reports a non-organic install once the account exists ...
+            string campaign = Convert.ToBase64String(Encoding.UTF8.GetBytes("partner42"));
+            GameObject.Find("AppsFlyerTrackerCallbacks").GetComponent<AppsFlyerTrackerCallbacks>()
+                .didReceiveConversionData("{\"af_status\":\"Non-organic\",\"campaign\":\"" + campaign + "\",\"clickid\":\"click-777\"}");
+            Assert.Equal("partner42", GamePrefs.GetString(Constants.SettingsGoogleReferrer));
+            Assert.Equal("click-777", GamePrefs.GetString(Constants.SettingsRealTransactionId));
+            // ... and the next login hands both to the account.
+            Game.StartOnline(server, data);
+            Assert.True(EngineHost.RunUntil(() => Session.IsReferrerUpdated && Session.IsTrIdUpdated));
+            lock (server.Sync)
+            {
+                Assert.Equal(new[] { "partner42", "click-777" }, new[] { user.Referrer, user.TransactionId });
+            }
+
+            AppsFlyerController.LogDeposit("RUB", 500, 0);
+            KeyValuePair<string, Dictionary<string, string>> deposit = AppsFlyer.RichEvents.Single();
+            Assert.Equal("Deposit", deposit.Key);
+            Assert.Equal(new[] { "RUB", "500", "1" }, new[] { deposit.Value["af_currency"], deposit.Value["af_revenue"], deposit.Value["af_quantity"] });
+            Assert.Equal(new KeyValuePair<string, string>("Deposit_first", "true"), AppsFlyer.Events.Single());
+        }
+
+        // ---- The error paths the jobs rest on ----
+
+        [Fact]
+        public void BlankRequiredFieldsShowTheirErrorAndNothingIsSaved()
+        {
+            Hall();
+            var settings = Open("Setting").GetComponent<SettingsController>();
+            Say(Ok, "Иван", () => settings.OnInputPopupWithCheck(settings.NameLabel));
+
+            settings.GoToStep2();
+            Assert.True(settings.FormStep1.activeSelf && !settings.FormStep2.activeSelf);
+            Assert.Equal(new[] { false, true, true }, new[] { settings.NameLabel, settings.SurnameLabel, settings.BirthDateLabel }
+                .Select(field => field.transform.Find("WarningIcon").GetComponent<UISprite>().enabled));
+            Assert.Equal("textfields_anketa_bad", settings.SurnameLabel.transform.Find("Background").GetComponent<UISprite>().spriteName);
+
+            settings.SaveForm();
+            EngineHost.RunFrames(20);
+            Assert.True(settings.PhoneLabel.transform.Find("WarningIcon").GetComponent<UISprite>().enabled);
+            Assert.False(Sent("POST /v2/user/data.json"));
+        }
+
+        [Fact]
+        public void SupportAsksAPlayerWithoutEmailToRegisterAndRefusesAShortMessage()
+        {
+            ServerUser user = Hall();
+            var support = Open("SupportPopup").GetComponent<SupportController>();
+            support.Send();
+            Assert.True(PopupManager.IsPopupOpened("RegistrationPopup"));
+            Assert.Equal(RegistrationType.Support, Session.RegistrationPopupType);
+            PopupManager.Close("RegistrationPopup");
+
+            GiveEmail(user, "ivan@example.com");
+            Say(Ok, "Иван", support.OnInputName);
+            // Under 11 characters the message is refused and asked for again; the player cancels.
+            NativeDialogs.Instance.QueueAnswer(Ok, "Помогите!");
+            NativeDialogs.Instance.QueueAnswer(Constants.DialogCancelButton);
+            support.OnInputMessage();
+            EngineHost.RunFrames(2);
+            Assert.Equal(2, NativeDialogs.Instance.Shown.Count(d => d.Message == Constants.SupportMessageField));
+            support.Send();
+            EngineHost.RunFrames(20);
+            Assert.Equal("textfields_anketa_bad", support.MessageInputTransform.Find("Background").GetComponent<UISprite>().spriteName);
+            Assert.Empty(server.SupportMessages);
+            Assert.False(Sent("POST /support/message.json"));
+        }
+
+        [Fact]
+        public void FailedChatMessageShowsTheErrorAndResendDeliversIt()
+        {
+            Hall();
+            server.ChatAvailable = false;
+            var chat = Open(Chat).GetComponent<LivetexChatController>();
+            chat.clientMessage.value = "Алло?";
+            chat.Send();
+            LivetexMessageController bubble = Bubbles(chat).Single();
+            Assert.True(EngineHost.RunUntil(() => bubble.resendButton.gameObject.activeSelf));
+            Assert.Empty(server.ChatMessages);
+
+            server.ChatAvailable = true;
+            bubble.ReSend();
+            Assert.True(EngineHost.RunUntil(() => bubble.messageTime.gameObject.activeSelf));
+            Assert.Equal("Алло?", server.ChatMessages.Single().Text);
+            Assert.Equal(server.ChatMessages.Single().Id, Session.LivetexMessageInfoList.Keys.Single());
+        }
+
+        [Fact]
+        public void RequestWithoutNetworkOpensTheLostConnectionPopupInsteadOfThePreloader()
+        {
+            ServerUser user = Hall();
+            GiveEmail(user, "ivan@example.com");
+            var support = Open("SupportPopup").GetComponent<SupportController>();
+            Say(Ok, "Иван", support.OnInputName);
+            Say(Ok, "Не открывается слот, помогите", support.OnInputMessage);
+
+            EngineHost.InternetReachability = NetworkReachability.NotReachable;
+            support.Send();
+            EngineHost.RunFrames(20);
+            Assert.True(PopupManager.IsPopupOpened("LostConnection"));
+            Assert.False(PopupManager.IsPopupOpened("SystemPreloader"));
+            Assert.Empty(server.SupportMessages);
+            Assert.False(Sent("POST /support/message.json"));
+        }
+
+        // ---- What the scene and the prefabs hold, built as the engine would ----
+
+        /// <summary>
+        /// The online start up to the hall, then what the Gamehall scene holds for these jobs: the
+        /// popup panel, the top bar (AddTopBar loads it) and the chat's background check; and the
+        /// popups' prefabs. Gives the player's account on the server.
+        /// </summary>
+        private ServerUser Hall()
+        {
+            Game.StartOnline(server);
+            EngineHost.PrefabBuilders["Prefabs/Common/TopContainer"] = TopBarPrefab;
+            EngineHost.PrefabBuilders["Prefabs/Popup/Setting"] = SettingsPrefab;
+            EngineHost.PrefabBuilders["Prefabs/Popup/SupportPopup"] = SupportPrefab;
+            EngineHost.PrefabBuilders["Prefabs/Popup/" + Chat] = ChatPrefab;
+            EngineHost.PrefabBuilders["Prefabs/Popup/Bankrupt"] = BankruptPrefab;
+            EngineHost.PrefabBuilders["Prefabs/Popup/GetBonusPopup"] = GetBonusPrefab;
+            EngineHost.PrefabBuilders["Prefabs/Popup/BonusLocalizedPopupTemplate"] = BonusOfferPrefab;
+            EngineHost.PrefabBuilders["Prefabs/Popup/SystemPreloader"] = go => go.AddComponent<UIWidget>().depth = 50;
+
+            var root = new GameObject(Constants.SettingsUIRoot2D);
+            root.SetActive(false);
+            Add<PopupManager>(root, Constants.PopupPanelName);
+            Add<AddTopBar>(root, "Top").realTopBarHeight = 80;
+            root.AddComponent<LivetexCheckMessageController>();
+            root.SetActive(true);
+            // The popup list is static; a new process starts with none open.
+            PopupManager.CloseAllPopups();
+            EngineHost.RunFrames(1);
+            return server.Users.Single();
+        }
+
+        private static void TopBarPrefab(GameObject go)
+        {
+            go.AddComponent<UIWidget>();
+            var bar = go.AddComponent<TopBar>();
+            bar.BalanceLabel = Add<UILabel>(go, "Balance");
+            bar.soundButton = Add<UIButton>(go, "Sound");
+            bar.soundButton.normalSprite2D = Resources.Load<Sprite>("Sprites/sound_on");
+            bar.soundButton.disabledSprite2D = Resources.Load<Sprite>("Sprites/sound_off");
+        }
+
+        /// <summary>
+        /// Tabs: general (toggles, version, login, e-mail), the profile form in two steps, the
+        /// agreement's three pages. Step 1 needs name, surname and birth date; step 2 country, town
+        /// and phone.
+        /// </summary>
+        private static void SettingsPrefab(GameObject go)
+        {
+            var s = go.AddComponent<SettingsController>();
+            var checker = go.AddComponent<SettingsFieldsChecker>();
+            GameObject general = Child(go, "General");
+            GameObject form = Child(go, "Profile", false);
+            form.tag = "FormActiveTab";
+            GameObject agreement = Child(go, "Agreement", false);
+            s.ActiveTabList = new List<GameObject> { general, form, agreement };
+            s.MusicCheckbox = Add<UIToggle>(general, "Music").gameObject;
+            s.SoundCheckbox = Add<UIToggle>(general, "Sound").gameObject;
+            s.NotificationCheckbox = Add<UIToggle>(general, "Notification").gameObject;
+            s.VersionLabel = Add<UILabel>(general, "Version");
+            s.LoginLabel = Add<UILabel>(general, "Login");
+            s.EmailLabel = Add<UILabel>(general, "Email");
+            s.Language = Child(general, "Language");
+
+            s.FormStep1 = Child(form, "Step1");
+            s.FormStep2 = Child(form, "Step2", false);
+            s.NameLabel = Field(s.FormStep1, "Name", out s.NameInput);
+            s.SurnameLabel = Field(s.FormStep1, "Surname", out s.SurnameInput);
+            s.PatronymicContainer = Child(s.FormStep1, "PatronymicContainer");
+            s.PatronymicLabel = Field(s.PatronymicContainer, "Patronymic", out s.PatronymicInput);
+            s.BirthDateContainer = Child(s.FormStep1, "BirthDateContainer");
+            s.BirthDateLabel = Field(s.BirthDateContainer, "BirthDate", out s.BirthDateInput);
+            s.BirthDateContainerBurzh = Child(s.FormStep1, "BirthDateContainerBurzh");
+            s.MaleToggle = Add<UIToggle>(s.FormStep1, "Male");
+            s.FemaleToggle = Add<UIToggle>(s.FormStep1, "Female");
+            s.MaleToggle.group = s.FemaleToggle.group = 1;
+            s.CountryPopup = Add<UIPopupList>(s.FormStep2, "Country");
+            s.CountryLabel = Label(s.CountryPopup.gameObject, "Country");
+            s.TownLabel = Field(s.FormStep2, "Town", out s.TownInput);
+            s.PhoneContainer = Child(s.FormStep2, "PhoneContainer");
+            s.PhoneLabel = Field(s.PhoneContainer, "Phone", out s.PhoneInput);
+            s.PhoneContainerBurzh = Child(s.FormStep2, "PhoneContainerBurzh");
+            s.PostindexLabel = Field(s.FormStep2, "Postindex", out s.PostindexInput);
+            s.AddressLabel = Field(s.FormStep2, "Address", out s.AddressInput);
+            s.UnityControls = go.GetComponentsInChildren<UIInput>(true).ToList();
+            checker.CheckedInputList1 = Transforms(s.NameLabel, s.SurnameLabel, s.BirthDateLabel);
+            checker.UncheckedInputList1 = Transforms(s.PatronymicLabel);
+            checker.CheckedInputList2 = Transforms(s.CountryLabel, s.TownLabel, s.PhoneLabel);
+            checker.UncheckedInputList2 = Transforms(s.PostindexLabel, s.AddressLabel);
+
+            s.AcceptAgreementCheckbox = Add<UIToggle>(agreement, "Accept");
+            s.AcceptButton = Add<UIButton>(agreement, "AcceptButton");
+            s.AcceptLabel = Add<UILabel>(s.AcceptButton.gameObject, "Label");
+            s.EULAPages = new List<GameObject> { Child(agreement, "Page1"), Child(agreement, "Page2", false), Child(agreement, "Page3", false) };
+            s.CurrentPageLabel = Add<UILabel>(agreement, "CurrentPage");
+            s.TotalPagesLabel = Add<UILabel>(agreement, "TotalPages");
+            s.ScrollView = Add<UIScrollView>(agreement, "ScrollView");
+        }
+
+        private static void SupportPrefab(GameObject go)
+        {
+            var s = go.AddComponent<SupportController>();
+            s.SubjectsPopup = Add<UIPopupList>(go, "Subjects");
+            s.CurrentSubject = Add<UILabel>(s.SubjectsPopup.gameObject, "Label");
+            s.NameInputTransform = SupportInput(go, "Name");
+            s.MessageInputTransform = SupportInput(go, "Message");
+        }
+
+        private static Transform SupportInput(GameObject parent, string name)
+        {
+            var input = Add<UIInput>(parent, name + "Input");
+            Add<UILabel>(input.gameObject, "Label");
+            Add<UISprite>(input.gameObject, "Background");
+            return input.transform;
+        }
+
+        private static void ChatPrefab(GameObject go)
+        {
+            var chat = go.AddComponent<LivetexChatController>();
+            chat.parentContainer = go.AddComponent<UIWidget>();
+            chat.operatorName = Add<UILabel>(go, "OperatorName");
+            chat.operatorStatus = Add<UILabel>(go, "OperatorStatus");
+            chat.clientMessage = Add<UIInput>(go, "ClientMessage");
+            chat.containerWidget = Add<UIWidget>(go, "Messages");
+            chat.subPanel = Add<UIPanel>(chat.containerWidget.gameObject, "ScrollPanel");
+            chat.tableWidget = Add<UIWidget>(chat.subPanel.gameObject, "Table");
+            chat.tableWidget.gameObject.AddComponent<UITable>();
+            chat.messageContainer = chat.tableWidget.gameObject;
+            chat.clientMsgPrefab = BubblePrefab("ClientMessage");
+            chat.operatorMsgPrefab = BubblePrefab("OperatorMessage");
+            chat.closeMsgPrefab = BubblePrefab("CloseMessage");
+        }
+
+        private static GameObject BubblePrefab(string name)
+        {
+            string path = "Prefabs/Livetex/" + name;
+            EngineHost.PrefabBuilders[path] = go =>
+            {
+                var bubble = go.AddComponent<LivetexMessageController>();
+                bubble.messageContainerWidget = go.AddComponent<UIWidget>();
+                bubble.messageText = Add<UILabel>(go, "Text");
+                bubble.sendingText = Add<UILabel>(go, "Sending");
+                bubble.messageTime = Add<UILabel>(go, "Time");
+                bubble.resendButton = Add<UIButton>(go, "Resend");
+                bubble.messageBackground = Add<UI2DSprite>(go, "Background");
+            };
+            return (GameObject)Resources.Load(path);
+        }
+
+        private static void BankruptPrefab(GameObject go)
+        {
+            go.AddComponent<UIWidget>().depth = 50;
+            var bankrupt = go.AddComponent<BankruptPopupController>();
+            bankrupt.FunContainer = Child(go, "Fun");
+            bankrupt.FunBankruptLabel = Add<UILabel>(bankrupt.FunContainer, "Money");
+            bankrupt.RealContainer = Child(go, "Real");
+            Add<ClosePopup>(go, "Close");
+        }
+
+        private static void GetBonusPrefab(GameObject go)
+        {
+            var received = go.AddComponent<GetBonusPopupController>();
+            received.textLabel = Add<UILabel>(go, "Text");
+            received.sumLabel = Add<UILabel>(go, "Sum");
+        }
+
+        private static void BonusOfferPrefab(GameObject go)
+        {
+            var offer = go.AddComponent<RealBonusLocalizedPopupController>();
+            offer.BgTexture = go.AddComponent<UITexture>();
+            offer.WelcomeBonusContainer = Child(go, "Welcome");
+            offer.RemainingTimeContainer = Child(offer.WelcomeBonusContainer, "RemainingTime");
+            offer.HoursLabel = Add<UILabel>(offer.RemainingTimeContainer, "Hours");
+            offer.MinutesLabel = Add<UILabel>(offer.RemainingTimeContainer, "Minutes");
+            offer.SecondsLabel = Add<UILabel>(offer.RemainingTimeContainer, "Seconds");
+            offer.ClassBonusContainer = BonusTexts(go, "Class");
+            offer.VIPBonusContainer = BonusTexts(go, "VIP");
+            offer.OrdinalBonusContainer = BonusTexts(go, "Ordinal");
+            offer.GetBonusButton = Add<UIWidget>(go, "GetBonus").gameObject;
+            offer.GetBonusButtonLabel = Add<UILabel>(offer.GetBonusButton, "Label");
+        }
+
+        private static GameObject BonusTexts(GameObject parent, string name)
+        {
+            GameObject container = Child(parent, name);
+            foreach (string label in new[] { "Header", "MainText", "AdditionalText", "AdditionalSecondText", "Value", "AdditionalText_2", "Value_2" })
+            {
+                Add<UILabel>(container, label);
+            }
+            return container;
+        }
+
+        // ---- Helpers ----
+
+        /// <summary>
+        /// Opens the popup as its button does (PopupManager.Open), and ties each input and popup
+        /// list of the new popup to the label under it that shows its value, as NGUI's UIInput.label
+        /// and the list's label binding in the prefab do; then lets Start run.
+        /// </summary>
+        private static GameObject Open(string name)
+        {
+            PopupManager.Open(name);
+            GameObject popup = Opened(name);
+            foreach (UIInput input in popup.GetComponentsInChildren<UIInput>(true))
+            {
+                UILabel label = input.transform.childCount > 0 ? input.transform.GetChild(0).GetComponent<UILabel>() : null;
+                if (label != null)
+                {
+                    UIInput shown = input;
+                    EventDelegate.Add(shown.onChange, () => label.text = shown.value);
+                }
+            }
+            foreach (UIPopupList list in popup.GetComponentsInChildren<UIPopupList>(true))
+            {
+                UILabel label = list.transform.GetChild(0).GetComponent<UILabel>();
+                UIPopupList shown = list;
+                EventDelegate.Add(shown.onChange, () => label.text = shown.value);
+            }
+            EngineHost.RunFrames(1);
+            return popup;
+        }
+
+        private static GameObject Opened(string name)
+        {
+            Transform popup = PopupManager.Instance.transform.Find(name);
+            return popup != null ? popup.gameObject : null;
+        }
+
+        /// <summary>
+        /// The native prompt that open shows is answered with the button and text.
+        /// </summary>
+        private static void Say(string button, string text, Action open)
+        {
+            NativeDialogs.Instance.QueueAnswer(button, text);
+            open();
+            EngineHost.RunFrames(1);
+        }
+
+        /// <summary>
+        /// The native picker that open shows is answered OK with the value.
+        /// </summary>
+        private static void Pick(long value, Action open)
+        {
+            NativePicker.Instance.QueueAnswer(value);
+            open();
+            EngineHost.RunFrames(1);
+        }
+
+        /// <summary>
+        /// The account gets an e-mail and the client reloads the profile, as it does after an
+        /// e-mail change.
+        /// </summary>
+        private void GiveEmail(ServerUser user, string email)
+        {
+            lock (server.Sync)
+            {
+                user.Email = email;
+            }
+            ServerHelper.GetUserProfile();
+            Assert.True(EngineHost.RunUntil(() => Session.UserData.Profile.UserContact.Email == email));
+        }
+
+        private bool Sent(string route)
+        {
+            lock (server.Sync)
+            {
+                return server.Log.Contains(route);
+            }
+        }
+
+        private static List<LivetexMessageController> Bubbles(LivetexChatController chat)
+        {
+            return chat.messageContainer.GetComponentsInChildren<LivetexMessageController>().ToList();
+        }
+
+        private static T Add<T>(GameObject parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
+        }
+
+        private static GameObject Child(GameObject parent, string name, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            go.SetActive(active);
+            return go;
+        }
+
+        /// <summary>
+        /// A form field: its input, and under it the label the player taps, with the warning icon,
+        /// the background and the hidden label that names the field.
+        /// </summary>
+        private static GameObject Field(GameObject parent, string name, out UIInput input)
+        {
+            input = Add<UIInput>(parent, name + "Input");
+            return Label(input.gameObject, name);
+        }
+
+        private static GameObject Label(GameObject parent, string name)
+        {
+            GameObject label = Add<UILabel>(parent, name + "Label").gameObject;
+            Add<UISprite>(label, "WarningIcon").enabled = false;
+            Add<UISprite>(label, "Background");
+            Add<UILocalize>(label, "HiddenInputLabel").key = "settings_field_" + name.ToLowerInvariant();
+            return label;
+        }
+
+        private static List<Transform> Transforms(params GameObject[] objects)
+        {
+            return objects.Select(o => o.transform).ToList();
+        }
+    }
+}
