@@ -23,7 +23,7 @@ public class SlotItemActionsDemo : BaseController
     {
         // SlotId may end in "-fun". The suffix is stripped to find the base SlotInfo. If nothing
         // matches, SlotInfo is null.
-        SlotInfo = this.session.SlotList.Find((s) => s.Id == SlotId.Replace("-fun", string.Empty));
+        SlotInfo = this.session.SlotVariables.Slots.Find((s) => s.Id == SlotId.Replace("-fun", string.Empty));
         initialized = false;
         this.CenterOnClick = this.gameObject.GetComponent<SlotItemCenterOnClick>();
 
