@@ -174,7 +174,7 @@ namespace UI.Cashbox
                 {
                     Number = StringUtil.ShortMobile(number),
                     Sum = sum,
-                    SaveNumber = session.HasMobile(number),
+                    SaveNumber = session.HasMobile(StringUtil.ShortMobile(number)),
                     Currency = settings.DepositRange.Currency
                 };
 

@@ -68,8 +68,8 @@ namespace UI.Cashbox
 			balance = sessionData.UserData.Account.Balance;
 			balanceActual = sessionData.UserData.Account.ActualBalance;
 			
-			// These cached limits only feed the prompt from GetCashOutSumMessage; an entered sum
-			// is checked against a range reread in OnEnterSumActionEnd.
+			// These limits feed the prompt from GetCashOutSumMessage, which rereads them for the
+			// current type; an entered sum is checked against a range reread in OnEnterSumActionEnd.
 			minOutSum = cashierData.CashoutRange.Min;
 			maxOutSum = cashierData.CashoutRange.Max;
 			
@@ -317,6 +317,8 @@ namespace UI.Cashbox
 			
 			// Reread on every call because the balance changes after each withdrawal.
 			balanceActual = sessionData.UserData.Account.ActualBalance;
+			minOutSum = GetCashierSettings().CashoutRange.Min;
+			maxOutSum = GetCashierSettings().CashoutRange.Max;
 			
 			// The upper limit is the smaller of the actual balance and the range maximum, and
 			// cash-out is possible only if it reaches the minimum. Example: an actual balance of
@@ -595,6 +597,8 @@ namespace UI.Cashbox
 					tmpPhoneNumber = number;
 					
 					requisitesLabel.text = StringUtil.FormatMobile(number);
+					isPhoneNumberEntered = true;
+					CheckSteps();
 				}
 			}
 		}

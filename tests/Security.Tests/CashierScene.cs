@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UI.Cashbox;
+using UnityEngine;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// What the cashier's prefab ("CashboxPopup", opened from the hall's top bar) and its rows and
+    /// popups hold, built as the engine would (prefabs are engine assets), and a user ready to pay.
+    /// </summary>
+    public class CashierScene
+    {
+        public const string Popup = "Prefabs/Popup/CashboxPopup";
+        public const string HistoryRow = "Prefabs/Cashbox/CashHistoryItem";
+        public const string QiwiPopup = "Prefabs/Popup/QiwiPopup";
+
+        public CashboxController Cashbox;
+        public CashInController CashIn;
+        public CashOutController CashOut;
+        public CashHistoryController History;
+        public TopBar TopBar;
+
+        public static NativeDialogs.Dialog LastDialog
+        {
+            get { return NativeDialogs.Instance.Shown.LastOrDefault(); }
+        }
+
+        /// <summary>
+        /// The logged-in user (see Game.StartOnline) with an e-mail and, unless told otherwise, a
+        /// confirmed e-mail and a filled profile; the session loads the account again, as the start
+        /// does.
+        /// </summary>
+        public static GameServer.ServerUser ReadyUser(GameServer.StandInServer server, bool emailConfirmed = true, bool profileFilled = true)
+        {
+            var user = server.Users.Last();
+            lock (server.Sync)
+            {
+                user.Email = user.Login + "@example.com";
+                user.EmailConfirmed = emailConfirmed;
+                user.FirstName = profileFilled ? "Ivan" : null;
+                user.LastName = profileFilled ? "Petrov" : null;
+            }
+            bool loaded = false;
+            ServerHelper.LoadUserData(() => loaded = true);
+            Assert.True(EngineHost.RunUntil(() => loaded));
+            return user;
+        }
+
+        /// <summary>
+        /// The hall's UI root (PopupManager) and top bar, then the player taps the cashier button:
+        /// runs until the cashier has loaded and shows its deposit tab.
+        /// </summary>
+        public static CashierScene Open()
+        {
+            var root = new GameObject("UI Root (2D)");
+            root.AddComponent<PopupManager>();
+            // The manager's lists are static; a new process starts with none.
+            PopupManager.CloseAllPopups();
+
+            var bar = new GameObject("TopBar");
+            bar.SetActive(false);
+            var topBar = bar.AddComponent<TopBar>();
+            topBar.BalanceLabel = Child(bar, "Balance").AddComponent<UILabel>();
+            topBar.LevelLabel = Child(bar, "Level").AddComponent<UILabel>();
+            topBar.BonusLabel = Child(bar, "Bonus").AddComponent<UILabel>();
+            bar.SetActive(true);
+
+            EngineHost.PrefabBuilders[Popup] = BuildCashier;
+            EngineHost.PrefabBuilders[HistoryRow] = BuildHistoryRow;
+            EngineHost.PrefabBuilders[QiwiPopup] = popup =>
+            {
+                var qiwi = popup.AddComponent<QiwiPopupController>();
+                qiwi.sumLabel = Child(popup, "Sum").AddComponent<UILabel>();
+                qiwi.phoneNumberLabel = Child(popup, "Phone").AddComponent<UILabel>();
+            };
+
+            TopBar.Instance.ChangeScene();
+            var scene = new CashierScene { TopBar = topBar, Cashbox = UnityEngine.Object.FindObjectOfType<CashboxController>() };
+            Assert.NotNull(scene.Cashbox);
+            scene.CashIn = scene.Cashbox.CashInContainer.GetComponent<CashInController>();
+            scene.CashOut = scene.Cashbox.CashOutContainer.GetComponent<CashOutController>();
+            scene.History = scene.Cashbox.HistoryContainer.GetComponent<CashHistoryController>();
+            Assert.True(EngineHost.RunUntil(() => scene.CashIn.gameObject.activeSelf && !PopupManager.IsPopupOpened("SystemPreloader")));
+            EngineHost.RunFrames(2);
+            return scene;
+        }
+
+        /// <summary>
+        /// The player taps a toggle (a payment method, a sum).
+        /// </summary>
+        public static void Tap(UIToggle toggle)
+        {
+            toggle.value = true;
+            EngineHost.RunFrames(1);
+        }
+
+        public UIToggle CashInMethod(PaymentType type)
+        {
+            return CashIn.PaymentTypeToggles[(int)type];
+        }
+
+        public UIToggle CashOutMethod(PaymentType type)
+        {
+            return CashOut.toggles[(int)type];
+        }
+
+        /// <summary>
+        /// The history rows shown, top first.
+        /// </summary>
+        public List<CashHistoryItemController> Rows
+        {
+            get
+            {
+                return History.contentGrid.GetComponentsInChildren<CashHistoryItemController>(true).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The tab switch runs until the preloaders it opens are closed again.
+        /// </summary>
+        public void SwitchTo(string container)
+        {
+            Cashbox.SwitchContainer(container);
+            Assert.True(EngineHost.RunUntil(() => !PopupManager.IsPopupOpened("SystemPreloader")));
+            EngineHost.RunFrames(2);
+        }
+
+        /// <summary>
+        /// Does the action, then runs with the game's log on the console until it shows a toast,
+        /// and returns the toast's text.
+        /// </summary>
+        public static string ToastAfter(Action action)
+        {
+            var log = new StringWriter();
+            TextWriter console = Console.Out;
+            bool logging = EngineHost.LogToConsole;
+            Console.SetOut(log);
+            EngineHost.LogToConsole = true;
+            try
+            {
+                action();
+                Assert.True(EngineHost.RunUntil(() => log.ToString().Contains("[Toast")));
+            }
+            finally
+            {
+                EngineHost.LogToConsole = logging;
+                Console.SetOut(console);
+            }
+            string line = log.ToString().Split('\n').First(l => l.StartsWith("[Toast"));
+            return line.Substring(line.IndexOf("] ") + 2).TrimEnd('\r');
+        }
+
+        // The cashier: its backgrounds, the bonus offer and the three tabs.
+        private static void BuildCashier(GameObject popup)
+        {
+            var cashbox = popup.AddComponent<CashboxController>();
+            popup.AddComponent<BonusPopupController>();
+            cashbox.MainBackground = Child(popup, "MainBackground").AddComponent<UI2DSprite>();
+            cashbox.AdditionalBackground = Child(popup, "AdditionalBackground").AddComponent<UISprite>();
+            cashbox.CashInContainer = Child(popup, "CashInContainer");
+            cashbox.CashOutContainer = Child(popup, "CashOutContainer");
+            cashbox.HistoryContainer = Child(popup, "HistoryContainer");
+            BuildCashIn(cashbox.CashInContainer);
+            BuildCashOut(cashbox.CashOutContainer, cashbox);
+            BuildHistory(cashbox.HistoryContainer);
+        }
+
+        private static void BuildCashIn(GameObject tab)
+        {
+            var cashIn = tab.AddComponent<CashInController>();
+            cashIn.PaymentTypeToggles = MethodToggles(tab, 1);
+            cashIn.sumsToggles = new UIToggle[6];
+            for (int i = 0; i < cashIn.sumsToggles.Length; i++)
+            {
+                var toggle = Child(tab, i.ToString()).AddComponent<UIToggle>();
+                toggle.group = 2;
+                Child(toggle.gameObject, "Label").AddComponent<UILabel>();
+                EventDelegate.Set(toggle.onChange, () =>
+                {
+                    UIToggle tapped = UIToggle.current;
+                    if (tapped.value)
+                    {
+                        tapped.transform.parent.GetComponent<CashInController>().OnSelectDefaultSum(tapped.name);
+                    }
+                });
+                cashIn.sumsToggles[i] = toggle;
+            }
+            cashIn.defaultSumsCreditCardRUB = new[] { 500, 1000, 2000, 5000, 10000 };
+            cashIn.defaultSumsQiwiRUB = new[] { 500, 1000, 2000, 5000, 10000 };
+            cashIn.defaultSumsMobileRUB = new[] { 100, 300, 500, 1000, 3000 };
+            cashIn.defaultSumsCreditCardUSD = new[] { 5, 10, 20, 50, 100 };
+            cashIn.defaultSumsQiwiUSD = new[] { 5, 10, 20, 50, 100 };
+            cashIn.defaultSumsMobileUSD = new[] { 1, 3, 5, 10, 30 };
+            cashIn.cardNumberLabel = Child(tab, "CardNumberLabel");
+            cashIn.phoneNumberLabel = Child(tab, "PhoneNumberLabel");
+            cashIn.numberInput = Child(tab, "Number").AddComponent<UILabel>();
+            cashIn.paymentUrl = Child(tab, "PaymentPage").AddComponent<OpenUrlController>();
+            cashIn.applyCollider = Child(tab, "Apply").AddComponent<BoxCollider>();
+        }
+
+        private static void BuildCashOut(GameObject tab, CashboxController cashbox)
+        {
+            var cashOut = tab.AddComponent<CashOutController>();
+            cashOut.cashboxController = cashbox;
+            cashOut.toggles = MethodToggles(tab, 3).ToList();
+            cashOut.sumLabel = Child(tab, "Sum").AddComponent<UILabel>();
+            cashOut.numberContainer = Child(tab, "NumberContainer");
+            cashOut.numberLabel = Child(cashOut.numberContainer, "Number").AddComponent<UILabel>();
+            cashOut.cardholderContainer = Child(tab, "CardholderContainer");
+            cashOut.cardholderLabel = Child(cashOut.cardholderContainer, "Cardholder").AddComponent<UILabel>();
+            cashOut.requisitesContainer = Child(tab, "RequisitesContainer");
+            cashOut.requisitesLabel = Child(cashOut.requisitesContainer, "Requisites").AddComponent<UILabel>();
+            cashOut.profileFilledLabel = Child(tab, "ProfileFilled").AddComponent<UILabel>();
+            cashOut.emailConfirmLabel = Child(tab, "EmailConfirmed").AddComponent<UILabel>();
+            cashOut.acceptAgreementCheckbox = Child(tab, "AcceptAgreement").AddComponent<UIToggle>();
+            cashOut.applyButton = Child(tab, "Apply").AddComponent<UIButton>();
+        }
+
+        private static void BuildHistory(GameObject tab)
+        {
+            var history = tab.AddComponent<CashHistoryController>();
+            history.historyItemGO = Resources.Load<GameObject>(HistoryRow);
+            history.contentGrid = Child(tab, "Grid").AddComponent<UIGrid>();
+            history.operationsHistoryTable = Child(tab, "Table");
+            history.navigation = Child(tab, "Navigation");
+            Child(history.navigation, "CurrentPage").AddComponent<UILabel>();
+            Child(history.navigation, "TotalPages").AddComponent<UILabel>();
+        }
+
+        private static void BuildHistoryRow(GameObject row)
+        {
+            var item = row.AddComponent<CashHistoryItemController>();
+            item.itemNumber = Child(row, "Number").AddComponent<UILabel>();
+            item.directionSprite = Child(row, "Direction").AddComponent<UISprite>();
+            item.methodSprite = Child(row, "Method").AddComponent<UISprite>();
+            item.itemOperationTypeIcons = Child(row, "OperationIcons").AddComponent<UILabel>();
+            item.itemOperationType = Child(row, "Operation").AddComponent<UILabel>();
+            item.itemSum = Child(row, "Sum").AddComponent<UILabel>();
+            item.itemDate = Child(row, "Date").AddComponent<UILabel>();
+            item.itemStatus = Child(row, "Status").AddComponent<UILabel>();
+            item.cancelButton = Child(row, "Cancel");
+        }
+
+        // The method tabs "CreditCard", "QIWI" and "Mobile" (PaymentType's names and order): a tap
+        // sends the tab's name to the panel's OnSelectPaymentType.
+        private static UIToggle[] MethodToggles(GameObject tab, int group)
+        {
+            return Enum.GetNames(typeof(PaymentType)).Select(name =>
+            {
+                var toggle = Child(tab, name).AddComponent<UIToggle>();
+                toggle.group = group;
+                EventDelegate.Set(toggle.onChange, () =>
+                {
+                    UIToggle tapped = UIToggle.current;
+                    if (tapped.value)
+                    {
+                        tapped.transform.parent.gameObject.SendMessage("OnSelectPaymentType", tapped.name);
+                    }
+                });
+                return toggle;
+            }).ToArray();
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child;
+        }
+    }
+}
