@@ -18,6 +18,13 @@ public class BaseController : MonoBehaviour
     protected SessionData session = SessionData.Instance;
 
     /// <summary>
+    /// The slot screen's controller and info bar (CommonHelper's), for the slot scripts.
+    /// </summary>
+    public SlotController SlotController { get { return CommonHelper.SlotController; } }
+
+    public SlotMenuInfoBar SlotMenuInfoBar { get { return CommonHelper.SlotMenuInfoBar; } }
+
+    /// <summary>
     /// Set up of the controller; subclasses start their own work here.
     /// </summary>
     public virtual void Init()
@@ -383,7 +390,28 @@ public class BaseController : MonoBehaviour
     {
         StoreCredentials(data, password);
         session.IsLoggedIn = true;
+        SendInstallReferral();
         ServerHelper.LoadUserData(() => Complete(onSuccess));
+    }
+
+    /// <summary>
+    /// Gives the account the install referrer and transaction id that AppsFlyer stored (prefs
+    /// Constants.SettingsGoogleReferrer and SettingsRealTransactionId) while its flag
+    /// (session.IsReferrerUpdated, IsTrIdUpdated) says the server does not have it yet; the flag is
+    /// set once the server took it.
+    /// </summary>
+    private void SendInstallReferral()
+    {
+        string referrer = GamePrefs.GetString(Constants.SettingsGoogleReferrer);
+        if (!session.IsReferrerUpdated && !string.IsNullOrEmpty(referrer))
+        {
+            ServerHelper.ChangeReferrer(referrer, updated => session.IsReferrerUpdated = updated);
+        }
+        string transactionId = GamePrefs.GetString(Constants.SettingsRealTransactionId);
+        if (!session.IsTrIdUpdated && !string.IsNullOrEmpty(transactionId))
+        {
+            ServerHelper.ChangeTransactionId(transactionId, updated => session.IsTrIdUpdated = updated);
+        }
     }
 
     /// <summary>

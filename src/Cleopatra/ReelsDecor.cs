@@ -160,7 +160,7 @@ namespace Cleopatra
                 infobox.text = Localization.Get(placeYourBetText);
             }
             SoundManager.Instance.Stop("risk:wait");
-            OverrideInfoBar(totalScore);
+            StartCoroutine(OverrideInfoBar(totalScore));
         }
 
         public override void MaxBetMessage()
@@ -267,7 +267,7 @@ namespace Cleopatra
             if (GameState.CurrentGame.TotalWinScore > 0)
             {
                 infobox.text = string.Format(Localization.Get(creditsWonText), StringUtil.FormatMoney(GameState.CurrentGame.TotalWinScore, false));
-                OverrideInfoBar(GameState.CurrentGame.TotalWinScore);
+                StartCoroutine(OverrideInfoBar(GameState.CurrentGame.TotalWinScore));
             }
             if (freespin > 0 || last)
             {
@@ -510,7 +510,7 @@ namespace Cleopatra
             double amount = info.amount;
             totalScore += amount;
             infobox.text = string.Format(Localization.Get(creditsWonText), StringUtil.FormatMoney(amount, false));
-            OverrideInfoBar(totalScore);
+            StartCoroutine(OverrideInfoBar(totalScore));
             ApplyWinInfo(info);
             transparentBack.SetActive(true);
             if (info.line > 0)

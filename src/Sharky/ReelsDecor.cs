@@ -231,7 +231,7 @@ namespace Sharky
 			if (newBoat >= 0)
 			{
 				var island = symbols.IndexOf(ISLAND);
-				if (island > 0)
+				if (island >= 0)
 				{
 					winningOverlay[island].ShowIsland();
 				}

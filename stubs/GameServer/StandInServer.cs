@@ -69,6 +69,10 @@ namespace GameServer
         {
             AddAccountRoutes();
             AddFileRoutes();
+            AddHallRoutes();
+            AddSupportRoutes();
+            AddCashierRoutes();
+            AddSlotRoutes();
         }
 
         /// <summary>

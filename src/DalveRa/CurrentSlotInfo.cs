@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace DalveRa
+{
+    /// <summary>
+    /// What a slot scene says about its slot, on the object tagged SlotContainer: the icon of each
+    /// symbol (icons[symbol - 1]), the cells of each pay line (linesIndex[line - 1], one bit per
+    /// cell, cell = reel * 3 + row), the pause between shown win lines and the reels' speed.
+    /// </summary>
+    public class CurrentSlotInfo : MonoBehaviour
+    {
+        public Sprite[] icons;
+        public int[] linesIndex;
+        public float lineDelay = 1f;
+        public float slotSpeed = 20f;
+    }
+}

@@ -1,0 +1,391 @@
+using System.Collections;
+using System.Collections.Generic;
+using DalveRa;
+using Server.Response.Game;
+using UnityEngine;
+
+/// <summary>
+/// The slot screen's controller, on the object tagged SlotMenuGameContainer, under which the
+/// loaded slot (its SlotContainer with the reels and the decor) sits. The buttons set the bet per
+/// line, the lines, the maximum bet and autoplay. A spin takes the bet through the server (or the
+/// offline spins), lands the reels and presents the wins; every listener then plays its part of
+/// the round, and the next spin, free spin or autoplay step waits until the round is done
+/// (CurrentGame.IsDone). Free games won by a spin are played next, one free spin after another;
+/// a round's win goes into the balance when the round, free games included, is over.
+///
+/// Events, in a round's order: EVENT_10 (spin), EVENT_21 (spin start, free spins too), the reels'
+/// EVENT_31/EVENT_33, EVENT_19 (reels stopped), EVENT_23 and EVENT_22 (the wins), EVENT_29 (wins
+/// shown). A failed spin raises EVENT_24 (its free spin is given back); the end of a free game
+/// raises EVENT_25. Changing the bet raises EVENT_7 (the bet per line), the lines EVENT_8 (the
+/// change), the maximum bet EVENT_9, autoplay EVENT_14; EVENT_15 stops autoplay.
+/// </summary>
+public class SlotController : MonoBehaviour
+{
+    private readonly SessionData session = SessionData.Instance;
+
+    private SlotReelsManager reelsManager;
+    private SlotLinesManager linesManager;
+    private bool ready;
+    private int betIndex;
+    private bool busy;
+    private bool autoplay;
+    private bool inFreeGame;
+    private bool freeSpinHeld;
+    private int freeSpinsLeft;
+
+    /// <summary>
+    /// The loaded slot's reels (null until the slot is there).
+    /// </summary>
+    public SlotReelsManager SlotReelsManager
+    {
+        get
+        {
+            if (reelsManager == null)
+            {
+                reelsManager = GetComponentInChildren<SlotReelsManager>();
+            }
+            return reelsManager;
+        }
+    }
+
+    public SlotLinesManager SlotLinesManager
+    {
+        get
+        {
+            if (linesManager == null)
+            {
+                linesManager = GetComponent<SlotLinesManager>();
+                if (linesManager == null)
+                {
+                    linesManager = gameObject.AddComponent<SlotLinesManager>();
+                }
+            }
+            return linesManager;
+        }
+    }
+
+    /// <summary>
+    /// True when no win presentation is under way.
+    /// </summary>
+    public bool IsEndAnimationLines()
+    {
+        return !SlotLinesManager.IsPresenting;
+    }
+
+    private void Awake()
+    {
+        EventMessenger.AddListener(EventMessenger.EVENT_15, StopAutoplay);
+    }
+
+    private void OnDestroy()
+    {
+        EventMessenger.RemoveListener(EventMessenger.EVENT_15, StopAutoplay);
+    }
+
+    /// <summary>
+    /// Once the slot is loaded, the round starts on this slot with every line and the default bet.
+    /// </summary>
+    private void Update()
+    {
+        if (ready || SlotReelsManager == null || SlotReelsManager.GetSlotInfo() == null)
+        {
+            return;
+        }
+        ready = true;
+        List<double> bets = session.Bets;
+        betIndex = 0;
+        for (int i = 0; i < bets.Count; i++)
+        {
+            if (bets[i] <= session.DefaultBet)
+            {
+                betIndex = i;
+            }
+        }
+        GameState.CurrentGame.Game = GamePrefs.GetString("selectedSlot").Replace("-fun", string.Empty);
+        GameState.CurrentGame.Lines = MaxLines;
+        SetBet(betIndex);
+        CommonHelper.SlotMenuInfoBar.ShowBalance(session.Balance);
+    }
+
+    private int MaxLines
+    {
+        get { return SlotReelsManager.GetSlotInfo().linesIndex.Length; }
+    }
+
+    #region Buttons
+
+    /// <summary>
+    /// The next bet per line of the bet list, after the last the first.
+    /// </summary>
+    public void BetTouch()
+    {
+        if (!ready || busy)
+        {
+            return;
+        }
+        SetBet((betIndex + 1) % session.Bets.Count);
+        EventMessenger.Broadcast<int>(EventMessenger.EVENT_7, GameState.CurrentGame.Bet);
+    }
+
+    /// <summary>
+    /// One line more, after all of them one line.
+    /// </summary>
+    public void LinesTouch()
+    {
+        if (!ready || busy)
+        {
+            return;
+        }
+        int before = GameState.CurrentGame.Lines;
+        GameState.CurrentGame.Lines = before % MaxLines + 1;
+        SetBet(betIndex);
+        EventMessenger.Broadcast<int>(EventMessenger.EVENT_8, GameState.CurrentGame.Lines - before);
+    }
+
+    /// <summary>
+    /// Every line at the highest bet the player may place (session.MaxBet when the server gave
+    /// one), and spins.
+    /// </summary>
+    public void MaxBetTouch()
+    {
+        if (!ready || busy)
+        {
+            return;
+        }
+        List<double> bets = session.Bets;
+        int highest = 0;
+        for (int i = 0; i < bets.Count; i++)
+        {
+            if (session.MaxBet <= 0 || bets[i] <= session.MaxBet)
+            {
+                highest = i;
+            }
+        }
+        GameState.CurrentGame.Lines = MaxLines;
+        SetBet(highest);
+        EventMessenger.Broadcast(EventMessenger.EVENT_9);
+        SpinTouch();
+    }
+
+    /// <summary>
+    /// Turns autoplay on (spins follow one another until it is turned off or the balance no
+    /// longer covers the bet) or off.
+    /// </summary>
+    public void AutoplayTouch()
+    {
+        if (autoplay)
+        {
+            EventMessenger.Broadcast(EventMessenger.EVENT_15);
+            return;
+        }
+        autoplay = true;
+        EventMessenger.Broadcast(EventMessenger.EVENT_14);
+        SpinTouch();
+    }
+
+    /// <summary>
+    /// A spin; with a free spin held back by a failed one, that free spin.
+    /// </summary>
+    public void SpinTouch()
+    {
+        if (!ready || busy)
+        {
+            return;
+        }
+        if (freeSpinHeld)
+        {
+            freeSpinHeld = false;
+            StartCoroutine(Round(true));
+            return;
+        }
+        if (session.Balance < GameState.CurrentGame.TotalBet)
+        {
+            LogUtil.D(this, "The balance does not cover the bet");
+            StopAutoplay();
+            return;
+        }
+        StartCoroutine(Round(false));
+    }
+
+    #endregion
+
+    #region After the cashier
+
+    /// <summary>
+    /// Back to idle after the cashier: autoplay off, and the balance that the cashier may have
+    /// changed is shown and played from.
+    /// </summary>
+    public void ResetSlot()
+    {
+        StopAutoplay();
+        session.ClearTempBalance();
+        CommonHelper.SlotMenuInfoBar.ShowBalance(session.Balance);
+    }
+
+    /// <summary>
+    /// Between rounds, the last round's result is dropped (its win is already in the balance);
+    /// the slot, bet and lines stay.
+    /// </summary>
+    public void ResetGameState()
+    {
+        if (!busy)
+        {
+            GameState.CurrentGame.Clear();
+            GameState.CurrentGame.IsDone = true;
+        }
+    }
+
+    /// <summary>
+    /// A free spin held back by a failed one is played now.
+    /// </summary>
+    public void UnHoldFreeSpin()
+    {
+        if (freeSpinHeld && !busy)
+        {
+            freeSpinHeld = false;
+            StartCoroutine(Round(true));
+        }
+    }
+
+    #endregion
+
+    private void StopAutoplay()
+    {
+        autoplay = false;
+    }
+
+    private void SetBet(int index)
+    {
+        betIndex = index;
+        CurrentGameState game = GameState.CurrentGame;
+        game.Bet = (int)session.Bets[index];
+        game.TotalBet = game.Bet * game.Lines;
+        CommonHelper.SlotMenuInfoBar.ShowBet(game.Bet, game.Lines, game.TotalBet);
+    }
+
+    /// <summary>
+    /// One spin or free spin, from the request to the end of its presentation.
+    /// </summary>
+    private IEnumerator Round(bool free)
+    {
+        busy = true;
+        CurrentGameState game = GameState.CurrentGame;
+        if (free)
+        {
+            freeSpinsLeft--;
+            game.ClearLocal();
+            game.LinesScore = new Dictionary<int, double>();
+        }
+        else
+        {
+            game.Clear();
+        }
+        EventMessenger.Broadcast(EventMessenger.EVENT_10);
+        EventMessenger.Broadcast(EventMessenger.EVENT_21);
+        SlotReelsManager.StartSpin();
+
+        bool answered = false;
+        bool failed = !session.IsOfflineMode && !PhoneUtils.IsNetworkAvailable();
+        int freeGamesWon = 0;
+        if (free)
+        {
+            ServerHelper.FreeSpin((FreeSpinResponse response) =>
+            {
+                freeGamesWon = response.FreeGameCount;
+                answered = true;
+            }, () => failed = true);
+        }
+        else
+        {
+            ServerHelper.Spin((SpinResponse response) =>
+            {
+                freeGamesWon = response.FreeGameCount;
+                answered = true;
+            }, error => failed = true);
+        }
+        CommonHelper.SlotMenuInfoBar.ShowBalance(session.Balance);
+        while (!answered && !failed && !game.IsError)
+        {
+            yield return null;
+        }
+
+        if (!answered)
+        {
+            SpinFailed(free);
+            yield break;
+        }
+
+        freeSpinsLeft += freeGamesWon;
+        inFreeGame = inFreeGame || freeSpinsLeft > 0;
+        CommonHelper.SlotMenuInfoBar.ShowBalance(session.Balance);
+        SlotReelsManager.Land();
+        while (SlotReelsManager.IsSpinning)
+        {
+            yield return null;
+        }
+        EventMessenger.Broadcast(EventMessenger.EVENT_19);
+        SlotLinesManager.ShowWins(SlotReelsManager.GetSlotInfo(), SlotReelsManager.GetReelsSize());
+        while (SlotLinesManager.IsPresenting)
+        {
+            yield return null;
+        }
+        EventMessenger.Broadcast(EventMessenger.EVENT_29);
+        while (!game.IsDone)
+        {
+            yield return null;
+        }
+
+        busy = false;
+        RoundEnded();
+    }
+
+    /// <summary>
+    /// After a round: the next free spin, or the end of the free game, or the next autoplay spin;
+    /// the win goes into the balance when no free spin is left.
+    /// </summary>
+    private void RoundEnded()
+    {
+        if (freeSpinsLeft > 0)
+        {
+            StartCoroutine(Round(true));
+            return;
+        }
+        TakeWin();
+        if (inFreeGame)
+        {
+            inFreeGame = false;
+            EventMessenger.Broadcast(EventMessenger.EVENT_25);
+        }
+        if (autoplay)
+        {
+            SpinTouch();
+        }
+    }
+
+    /// <summary>
+    /// The balance with the round's win (what the last reply gave).
+    /// </summary>
+    private void TakeWin()
+    {
+        session.Balance = session.TempUserBalance;
+        CommonHelper.SlotMenuInfoBar.ShowBalance(session.Balance);
+    }
+
+    /// <summary>
+    /// No answer: the reels stop on what they showed, a free spin is given back and held until
+    /// the next spin press, and autoplay stops.
+    /// </summary>
+    private void SpinFailed(bool free)
+    {
+        SlotReelsManager.Halt();
+        if (free)
+        {
+            freeSpinsLeft++;
+            freeSpinHeld = true;
+        }
+        EventMessenger.Broadcast(EventMessenger.EVENT_24);
+        StopAutoplay();
+        PhoneUtils.ShowToast(Constants.ServerError, true);
+        busy = false;
+    }
+}

@@ -1,0 +1,285 @@
+// Stand-in for the game's server (not the real server): the slots' spin and free spin actions of
+// /game.json, with reels from a seeded random source, a plain pay table and free games.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace GameServer
+{
+    /// <summary>
+    /// When a slot gives free games: the symbols counted as scatters anywhere on the reels, and the
+    /// free games for a count (the entry of the highest count not above it; none below the lowest).
+    /// </summary>
+    public class FreeGameRule
+    {
+        public int[] Scatters;
+        public Dictionary<int, int> Games = new Dictionary<int, int>();
+
+        public int GamesFor(int count)
+        {
+            int games = 0;
+            int best = int.MinValue;
+            foreach (KeyValuePair<int, int> entry in Games)
+            {
+                if (entry.Key <= count && entry.Key > best)
+                {
+                    best = entry.Key;
+                    games = entry.Value;
+                }
+            }
+            return games;
+        }
+    }
+
+    public partial class StandInServer
+    {
+        /// <summary>
+        /// Ten lines over the 5x3 reels, each its five cells left to right (cell = reel * 3 + row):
+        /// the middle, top and bottom rows, the two V's and five zigzags.
+        /// </summary>
+        public static readonly int[][] StandardLines =
+        {
+            new[] { 1, 4, 7, 10, 13 },
+            new[] { 0, 3, 6, 9, 12 },
+            new[] { 2, 5, 8, 11, 14 },
+            new[] { 0, 4, 8, 10, 12 },
+            new[] { 2, 4, 6, 10, 14 },
+            new[] { 0, 3, 7, 11, 14 },
+            new[] { 2, 5, 7, 9, 12 },
+            new[] { 1, 5, 8, 11, 13 },
+            new[] { 1, 3, 6, 9, 13 },
+            new[] { 1, 3, 7, 11, 13 }
+        };
+
+        /// <summary>
+        /// The pay lines; line n is Lines[n - 1]. A slot on the client has the same lines (its
+        /// CurrentSlotInfo.linesIndex), so a test that changes them builds the slot's masks from them.
+        /// </summary>
+        public List<int[]> Lines { get; } = new List<int[]>(StandardLines);
+
+        /// <summary>
+        /// What a line pays, in bets per line, by how many equal symbols start it from the left.
+        /// </summary>
+        public Dictionary<int, int> PayTable { get; } = new Dictionary<int, int>
+        {
+            { 3, 5 },
+            { 4, 20 },
+            { 5, 100 }
+        };
+
+        /// <summary>
+        /// Random reels show the symbols 1 to SymbolCount.
+        /// </summary>
+        public int SymbolCount { get; set; } = 9;
+
+        /// <summary>
+        /// The free games of each slot (by slot id, as the state action opened it).
+        /// </summary>
+        public Dictionary<string, FreeGameRule> FreeGames { get; } = new Dictionary<string, FreeGameRule>
+        {
+            { "moneygame", Rule(new[] { 10 }, 3, 15) },
+            { "queenof", Rule(new[] { 10 }, 3, 8, 4, 15, 5, 20) },
+            { "bananas", Rule(new[] { 13 }, 3, 45) },
+            { "bookofra", Rule(new[] { 10 }, 3, 10) },
+            { "cleopatra", Rule(new[] { 13 }, 3, 10) },
+            { "oliversbar", Rule(new[] { 15 }, 3, 20) },
+            { "secretelixir", Rule(new[] { 12 }, 3, 12) },
+            { "sharky", Rule(new[] { 10, 11 }, 2, 10, 3, 0) }
+        };
+
+        /// <summary>
+        /// The 15 symbols of the next spin or free spin instead of random ones (used once).
+        /// </summary>
+        public int[] NextReels { get; set; }
+
+        private Random reelRandom = new Random(1);
+
+        /// <summary>
+        /// Starts the reels' random source over from this seed.
+        /// </summary>
+        public int ReelSeed
+        {
+            set { reelRandom = new Random(value); }
+        }
+
+        /// <summary>
+        /// A user's free game: the games left, the bet and lines of the spin that won it, its bonus
+        /// symbol.
+        /// </summary>
+        private class FreeGamePlay
+        {
+            public int Left;
+            public int Bet;
+            public int Lines;
+            public int WildBonus;
+        }
+
+        // User id -> the free game under way.
+        private readonly Dictionary<long, FreeGamePlay> freeGamePlays = new Dictionary<long, FreeGamePlay>();
+
+        private static FreeGameRule Rule(int[] scatters, params int[] countsAndGames)
+        {
+            var rule = new FreeGameRule { Scatters = scatters };
+            for (int i = 0; i + 1 < countsAndGames.Length; i += 2)
+            {
+                rule.Games[countsAndGames[i]] = countsAndGames[i + 1];
+            }
+            return rule;
+        }
+
+        private void AddSlotRoutes()
+        {
+            GameActions["spin"] = Spin;
+            GameActions["freespin"] = FreeSpin;
+        }
+
+        /// <summary>
+        /// The free games the user has left (0 outside a free game).
+        /// </summary>
+        public int FreeGamesLeft(ServerUser user)
+        {
+            lock (sync)
+            {
+                FreeGamePlay play;
+                return freeGamePlays.TryGetValue(user.Id, out play) ? play.Left : 0;
+            }
+        }
+
+        // action=spin, lines, bet (per line): takes lines x bet, pays the winning lines. Replies
+        // SpinResponse.
+        private ServerReply Spin(ServerRequest request)
+        {
+            ServerUser user = request.User;
+            int lines;
+            int bet;
+            if (!int.TryParse(request.Get("lines"), NumberStyles.Integer, CultureInfo.InvariantCulture, out lines) || lines < 1 || lines > Lines.Count)
+            {
+                return Error("game__invalid_lines", "Неверное число линий");
+            }
+            if (!int.TryParse(request.Get("bet"), NumberStyles.Integer, CultureInfo.InvariantCulture, out bet) || bet < 1)
+            {
+                return Error("game__invalid_bet", "Неверная ставка");
+            }
+            if (user.ActualBalance < lines * bet)
+            {
+                return Error("game__not_enough_money", "Недостаточно средств");
+            }
+            AddToBalance(user, -lines * bet);
+            return Data(Play(user, bet, lines, false));
+        }
+
+        // action=freespin: one of the user's free games, at the bet and lines that won them.
+        // Replies FreeSpinResponse.
+        private ServerReply FreeSpin(ServerRequest request)
+        {
+            FreeGamePlay play;
+            if (!freeGamePlays.TryGetValue(request.User.Id, out play) || play.Left <= 0)
+            {
+                return Error("game__no_free_games", "Нет бесплатных игр");
+            }
+            play.Left--;
+            return Data(Play(request.User, play.Bet, play.Lines, true));
+        }
+
+        /// <summary>
+        /// Turns the reels, pays the user the lines won and starts or adds free games for the
+        /// scatters.
+        /// </summary>
+        private Dictionary<string, object> Play(ServerUser user, int bet, int lines, bool free)
+        {
+            int[] symbols = NextReels ?? Enumerable.Range(0, 15).Select(i => reelRandom.Next(1, SymbolCount + 1)).ToArray();
+            NextReels = null;
+
+            var winLines = new List<int>();
+            var lengths = new List<int>();
+            var scores = new List<double>();
+            for (int line = 1; line <= lines; line++)
+            {
+                int[] cells = Lines[line - 1];
+                int length = 1;
+                while (length < cells.Length && symbols[cells[length]] == symbols[cells[0]])
+                {
+                    length++;
+                }
+                int pays;
+                if (PayTable.TryGetValue(length, out pays))
+                {
+                    winLines.Add(line);
+                    lengths.Add(length);
+                    scores.Add((double)pays * bet);
+                }
+            }
+            double win = scores.Sum();
+            AddToBalance(user, win);
+
+            int freeGamesWon = 0;
+            FreeGameRule rule;
+            string game = CurrentGame(user);
+            if (game != null && FreeGames.TryGetValue(game, out rule))
+            {
+                freeGamesWon = rule.GamesFor(symbols.Count(s => rule.Scatters.Contains(s)));
+            }
+            FreeGamePlay play;
+            freeGamePlays.TryGetValue(user.Id, out play);
+            if (freeGamesWon > 0)
+            {
+                if (play == null)
+                {
+                    play = new FreeGamePlay { Bet = bet, Lines = lines, WildBonus = reelRandom.Next(1, 10) };
+                    freeGamePlays[user.Id] = play;
+                }
+                play.Left += freeGamesWon;
+            }
+            if (play != null && play.Left == 0)
+            {
+                freeGamePlays.Remove(user.Id);
+            }
+
+            Dictionary<string, object> reply = GameReply(user);
+            reply["bonus"] = CurrentBonus(user);
+            reply["symbols"] = symbols;
+            reply["winLines"] = winLines;
+            reply["winLinesLenght"] = lengths;
+            reply["scores"] = scores;
+            reply["wild_coefs"] = winLines.Select(l => 1).ToList();
+            reply["scatter_win"] = 0;
+            reply["wild_bonus"] = play != null ? play.WildBonus : 0;
+            reply["freegame_count"] = freeGamesWon;
+            if (free)
+            {
+                reply["last"] = play == null ? 1 : 0;
+                reply["free_scores"] = 0;
+                reply["free_lines"] = new int[0];
+                reply["freegame_scores"] = new double[0];
+            }
+            return reply;
+        }
+
+        private static void AddToBalance(ServerUser user, double amount)
+        {
+            if (user.Mode == "fun")
+            {
+                user.FunBalance += amount;
+            }
+            else
+            {
+                user.RealBalance += amount;
+            }
+        }
+
+        /// <summary>
+        /// The bonus the user plays for (his top obtained one), as game replies carry it.
+        /// </summary>
+        private static object CurrentBonus(ServerUser user)
+        {
+            UserBonus current = user.Bonuses.Where(b => b.Obtained).OrderByDescending(b => b.Priority).FirstOrDefault();
+            int count = user.Bonuses.Count(b => b.Obtained);
+            if (current == null)
+            {
+                return new { bonuses_count = count };
+            }
+            return new { sysname = current.SysName, title = current.Name, sum = current.Sum, progress = current.Progress, bonuses_count = count };
+        }
+    }
+}

@@ -1,0 +1,258 @@
+using System.Collections.Generic;
+using DalveRa;
+using UnityEngine;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>J18 spins and win lines in every decor, J19 free spins, J20 offline spins.</summary>
+    public class SlotTests
+    {
+        private static SessionData Session
+        {
+            get { return SessionData.Instance; }
+        }
+
+        /// <summary>
+        /// What each slot's scene holds: its decor components (the InfoBoxMain slots show their
+        /// lines with the common ReelsDecor), the decor first.
+        /// </summary>
+        private static List<Component> Decor(string slot, GameObject root)
+        {
+            var parts = new List<Component>();
+            switch (slot)
+            {
+                case "bananas": parts.Add(SlotScene.Add<Bananas.ReelsDecor>(root)); break;
+                case "bookofra": parts.Add(SlotScene.Add<BookOfRa.ReelsDecor>(root)); SlotScene.Add<BookOfRa.ReelStopSound>(root); break;
+                case "cleopatra": parts.Add(SlotScene.Add<Cleopatra.ReelsDecor>(root)); SlotScene.Add<Cleopatra.ReelStopSound>(root); break;
+                case "justjewelsdeluxe": parts.Add(SlotScene.Add<JustJewels.ReelsDecor>(root)); break;
+                case "oliversbar": parts.Add(SlotScene.Add<OliversBar.ReelsDecor>(root)); break;
+                case "sharky": parts.Add(SlotScene.Add<Sharky.ReelsDecor>(root)); break;
+                case "sizzlinghotdeluxe": parts.Add(SlotScene.Add<SizzlingHotDeluxe.ReelsDecor>(root)); break;
+                case "secretelixir":
+                    var elixir = SlotScene.Add<SecretElixir.ReelsDecor>(root);
+                    // The bottle reel turns the slot's fifth reel.
+                    SlotScene.Set(SlotScene.Get<MultiplierReel>(elixir, "lastReel"), "ReelsParent", root.GetComponentInChildren<SlotReelsManager>().transform);
+                    parts.Add(elixir);
+                    break;
+                default:
+                    var decor = SlotScene.Add<ReelsDecor>(root);
+                    SlotScene.Set(decor, "scatter", 10);
+                    parts.Add(decor);
+                    switch (slot)
+                    {
+                        case "alcatraz": parts.Add(SlotScene.Add<Alcatraz.InfoBoxMain>(root)); break;
+                        case "pirate": parts.Add(SlotScene.Add<Pirate.InfoBoxMain>(root)); break;
+                        case "sweetlife": parts.Add(SlotScene.Add<SweetLife.InfoBoxMain>(root)); break;
+                        case "gnome": parts.Add(SlotScene.Add<GnomeInfoBoxMain>(root)); SlotScene.Add<GnomeSoundsMain>(root); break;
+                    }
+                    break;
+            }
+            return parts;
+        }
+
+        private static string Text(Component component, string label)
+        {
+            return SlotScene.Get<UILabel>(component, label).text;
+        }
+
+        /// <summary>
+        /// The amount as the decors show it, with or without the currency.
+        /// </summary>
+        private static void Money(double amount, string shown)
+        {
+            Assert.Contains(shown, new[] { amount.FormatMoney(false), amount.FormatMoney() });
+        }
+
+        private static string BalanceShown()
+        {
+            return Text(CommonHelper.SlotMenuInfoBar, "balanceLabel");
+        }
+
+        [Theory]
+        [InlineData("moneygame")]
+        [InlineData("queenof")]
+        [InlineData("bananas")]
+        [InlineData("bookofra")]
+        [InlineData("cleopatra")]
+        [InlineData("justjewelsdeluxe")]
+        [InlineData("oliversbar")]
+        [InlineData("secretelixir")]
+        [InlineData("sharky")]
+        [InlineData("sizzlinghotdeluxe")]
+        [InlineData("alcatraz")]
+        [InlineData("pirate")]
+        [InlineData("sweetlife")]
+        [InlineData("gnome")]
+        public void WinningLineIsFramedShownAndPaid(string slot)
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                List<Component> parts = null;
+                SlotController controller = SlotScene.OpenOnline(server, slot, root => parts = Decor(slot, root));
+                // Ten lines at the slot's default bet of 10 from a balance of 1000.
+                Assert.Equal("10", Text(CommonHelper.SlotMenuInfoBar, "linesLabel"));
+                Assert.Equal("100", Text(CommonHelper.SlotMenuInfoBar, "totalBetLabel"));
+
+                server.NextReels = SlotScene.WinningReels();
+                    controller.SpinTouch();
+
+                // Three 7s on line 1 pay 5 x 10; the round ends with the win in the balance.
+                Assert.True(EngineHost.RunUntil(() => BalanceShown() == "950"));
+                Assert.Equal(950, Session.Balance);
+                Assert.Equal(950, server.Users[0].RealBalance);
+                Assert.Equal(50, CommonHelper.SlotMenuInfoBar.Win);
+                Component decor = parts[0];
+                Assert.True(SlotScene.Framed(decor, decor is ReelsDecor ? "overlay" : "winningOverlay", 1, 1, 4, 7));
+                Money(50, decor is Bananas.ReelsDecor ? Text(decor, "topTableLabel") : Text(SlotScene.Get<LineScore>(decor, "lineScoreObject"), "label"));
+                if (parts.Count > 1)
+                {
+                    // The info box of the slot shows the line's win.
+                    Money(50, Text(parts[1], "lineScoreLabel"));
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData("moneygame", 10, 15)]
+        [InlineData("queenof", 10, 8)]
+        [InlineData("bananas", 13, 45)]
+        [InlineData("bookofra", 10, 10)]
+        [InlineData("cleopatra", 13, 10)]
+        [InlineData("oliversbar", 15, 20)]
+        [InlineData("secretelixir", 12, 12)]
+        [InlineData("sharky", 10, 10)]
+        public void ScattersStartFreeSpinsThatCountDownToTheTotal(string slot, int scatter, int freeSpins)
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                // The elixir's fifth reel holds only bottles the slot knows (1 to 3).
+                server.SymbolCount = slot == "secretelixir" ? 3 : server.SymbolCount;
+                List<Component> parts = null;
+                SlotController controller = SlotScene.OpenOnline(server, slot, root => parts = Decor(slot, root));
+                Component decor = parts[0];
+                UILabel infobox = SlotScene.Get<UILabel>(decor, "infobox");
+
+                // Sharky's free games come with a ship and an island.
+                server.NextReels = slot == "sharky"
+                    ? SlotScene.WithScatters(SlotScene.WinningReels(), 10, 11)
+                    : SlotScene.WithScatters(SlotScene.WinningReels(), scatter, scatter, scatter);
+                controller.SpinTouch();
+                if (slot == "cleopatra")
+                {
+                    OpenTheBook((Cleopatra.ReelsDecor)decor);
+                }
+
+                for (int spin = 1; spin <= freeSpins; spin++)
+                {
+                    Assert.True(EngineHost.RunUntil(() => infobox.text == "Free spin " + spin + " of " + freeSpins));
+                }
+                UILabel banner = SlotScene.Get<UILabel>(decor, "bigWin");
+                Assert.True(EngineHost.RunUntil(() => banner.text != string.Empty));
+                string total = banner.text;
+                Assert.True(EngineHost.RunUntil(() => BalanceShown() == server.Users[0].RealBalance.FormatMoney(false)));
+
+                // The banner showed what the server paid for the spin and its free games.
+                double won = server.Users[0].RealBalance - (1000 - 100);
+                Money(won, total);
+                Assert.True(won >= 50);
+                Assert.Equal(0, server.FreeGamesLeft(server.Users[0]));
+                Assert.Equal(server.Users[0].RealBalance, Session.Balance);
+            }
+        }
+
+        /// <summary>
+        /// Cleopatra's free game starts once the player has clicked a book twice: the free spins,
+        /// then the bonus symbol (each page ends with the book clip's animation event).
+        /// </summary>
+        private static void OpenTheBook(Cleopatra.ReelsDecor decor)
+        {
+            var book = SlotScene.Get<Cleopatra.BookAnimationController>(decor, "book");
+            var scatter = SlotScene.Get<Cleopatra.WinningIcon[]>(decor, "winningOverlay")[0];
+            foreach (string button in new[] { "freeSpinText", "wildText" })
+            {
+                GameObject text = SlotScene.Get<GameObject>(scatter, button);
+                Assert.True(EngineHost.RunUntil(() => text.activeSelf));
+                scatter.SendMessage("OnClick");
+                book.ShowIconComplete();
+            }
+        }
+
+        [Fact]
+        public void LosingSpinAsksForTheBetAndAFailedFreeSpinIsGivenBack()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                List<Component> parts = null;
+                SlotController controller = SlotScene.OpenOnline(server, "moneygame", root => parts = Decor("moneygame", root));
+                UILabel infobox = SlotScene.Get<UILabel>(parts[0], "infobox");
+
+                server.NextReels = SlotScene.LosingReels();
+                controller.SpinTouch();
+                Assert.True(EngineHost.RunUntil(() => infobox.text == SlotScene.PlaceYourBet));
+                Assert.Equal("900", BalanceShown());
+                Assert.Equal(0, CommonHelper.SlotMenuInfoBar.Win);
+
+                // Free games won; the session is gone when the first free spin is asked for.
+                server.NextReels = SlotScene.WithScatters(SlotScene.LosingReels(), 10, 10, 10);
+                controller.SpinTouch();
+                GameObject intro = SlotScene.Get<GameObject>(parts[0], "centerInfoObject");
+                Assert.True(EngineHost.RunUntil(() => intro.activeSelf));
+                var sessions = new Dictionary<string, GameServer.ServerUser>(server.Sessions);
+                lock (server.Sync)
+                {
+                    server.Sessions.Clear();
+                }
+                bool givenBack = false;
+                EventMessenger.AddListener(EventMessenger.EVENT_24, () => givenBack = true);
+                List<string> toasts = HallScene.Toasts(() => Assert.True(EngineHost.RunUntil(() => givenBack)));
+                Assert.Equal(new[] { Constants.ServerError }, toasts);
+                Assert.Equal(15, server.FreeGamesLeft(server.Users[0]));
+
+                // The next press plays the same free spin again: still the first of 15.
+                lock (server.Sync)
+                {
+                    foreach (KeyValuePair<string, GameServer.ServerUser> session in sessions)
+                    {
+                        server.Sessions[session.Key] = session.Value;
+                    }
+                }
+                controller.SpinTouch();
+                Assert.True(EngineHost.RunUntil(() => server.FreeGamesLeft(server.Users[0]) == 14));
+                Assert.Equal("Free spin 1 of 15", infobox.text);
+            }
+        }
+
+        [Fact]
+        public void OfflineSpinsComeFromTheSpinFilesWithTheBetAndKeepTheBalance()
+        {
+            Game.Start(network: false);
+            PluginHost.Reset();
+            SplashScene.Build();
+            Assert.True(SplashScene.RunUntilSceneLoaded());
+            List<Component> parts = null;
+            SlotController controller = SlotScene.OpenOffline("fruit", SlotScene.Masks(GameServer.StandInServer.StandardLines), root => parts = Decor("fruit", root));
+            var spins = 0;
+            double won = 0;
+            EventMessenger.AddListener(EventMessenger.EVENT_10, () => spins++);
+            EventMessenger.AddListener<WMWinInfo>(EventMessenger.EVENT_22, win => won += win.amount);
+
+            // Bet 2 a line on ten lines; autoplay runs until a spin file's win (line 1, 5 bets) comes.
+            controller.BetTouch();
+            Assert.Equal("20", Text(CommonHelper.SlotMenuInfoBar, "totalBetLabel"));
+            controller.AutoplayTouch();
+            Assert.True(EngineHost.RunUntil(() => won > 0));
+            controller.AutoplayTouch();
+            double balance = 1000 - 20 * spins + won;
+            Assert.True(EngineHost.RunUntil(() => BalanceShown() == balance.FormatMoney(false)));
+
+            Assert.Equal(10, won);
+            Assert.True(SlotScene.Framed(parts[0], "overlay", 1, 1, 4, 7));
+            Assert.Equal(balance, GamePrefs.GetDouble("OfflineBalance"));
+            Assert.Equal(balance, Session.Balance);
+        }
+    }
+}
