@@ -8,7 +8,7 @@ namespace Server.Request
 	/// Asks for a pay-out to a phone account. It is posted to the path whose GET lists the
 	/// pay-outs (CashierOutHistoryRequest).
 	/// </summary>
-	public sealed class CashierOutRequest : BaseRequest
+	public class CashierOutRequest : BaseRequest
 	{
 		public CashierOutRequest()
 		{
