@@ -11,7 +11,8 @@ using UnityEngine;
 /// offline spins), lands the reels and presents the wins; every listener then plays its part of
 /// the round, and the next spin, free spin or autoplay step waits until the round is done
 /// (CurrentGame.IsDone). Free games won by a spin are played next, one free spin after another;
-/// a round's win goes into the balance when the round, free games included, is over.
+/// a round's win goes into the balance when the round, free games included, is over, or after the
+/// slot's double game (EVENT_12) when the player doubles it.
 ///
 /// Events, in a round's order: EVENT_10 (spin), EVENT_21 (spin start, free spins too), the reels'
 /// EVENT_31/EVENT_33, EVENT_19 (reels stopped), EVENT_23 and EVENT_22 (the wins), EVENT_29 (wins
@@ -32,6 +33,20 @@ public class SlotController : MonoBehaviour
     private bool inFreeGame;
     private bool freeSpinHeld;
     private int freeSpinsLeft;
+    private bool inBonusGame;
+    private RiskController risk;
+    private bool riskOffered;
+    private bool riskWaiting;
+
+    /// <summary>
+    /// The double the loaded slot plays: the kind of its risk component.
+    /// </summary>
+    public RiskType doubleType;
+
+    /// <summary>
+    /// The step of the double under way, from 1 (set by the double game).
+    /// </summary>
+    public int RiskStep { get; set; }
 
     /// <summary>
     /// The loaded slot's reels (null until the slot is there).
@@ -103,8 +118,17 @@ public class SlotController : MonoBehaviour
         }
         GameState.CurrentGame.Game = GamePrefs.GetString("selectedSlot").Replace("-fun", string.Empty);
         GameState.CurrentGame.Lines = MaxLines;
+        GameState.CurrentGame.BonusKeywords = SlotReelsManager.GetSlotInfo().bonusGames;
         SetBet(betIndex);
         CommonHelper.SlotMenuInfoBar.ShowBalance(session.Balance);
+        RiskController[] risks = GetComponentsInChildren<RiskController>(true);
+        risk = risks.Length > 0 ? risks[0] : null;
+        doubleType = risk is FiveCardsRiskController ? RiskType.FIVE_CARDS : RiskType.RED_BLACK;
+        GameState.CurrentGame.FiveCardDouble = doubleType == RiskType.FIVE_CARDS;
+        if (risk != null)
+        {
+            RiskContainer.SetActive(false);
+        }
     }
 
     private int MaxLines
@@ -188,6 +212,15 @@ public class SlotController : MonoBehaviour
     /// </summary>
     public void SpinTouch()
     {
+        if (riskOffered)
+        {
+            // Takes the win on offer (in the double too, between its steps).
+            if (!riskWaiting)
+            {
+                RiskGameEnded();
+            }
+            return;
+        }
         if (!ready || busy)
         {
             return;
@@ -341,16 +374,30 @@ public class SlotController : MonoBehaviour
 
     /// <summary>
     /// After a round: the next free spin, or the end of the free game, or the next autoplay spin;
-    /// the win goes into the balance when no free spin is left.
+    /// the win goes into the balance when no free spin is left (in a slot with a double, unless
+    /// autoplay is on, once the player has taken it or doubled it).
     /// </summary>
     private void RoundEnded()
     {
+        if (GameState.CurrentGame.CurrentSuperGames.Count > 0 && BonusGameContainer != null)
+        {
+            EnterBonusGame();
+            return;
+        }
         if (freeSpinsLeft > 0)
         {
             StartCoroutine(Round(true));
             return;
         }
-        TakeWin();
+        if (risk != null && !autoplay && GameState.CurrentGame.TotalWinScore > 0)
+        {
+            // The win waits for the double (DoubleTouch) or to be taken (SpinTouch).
+            riskOffered = true;
+        }
+        else
+        {
+            TakeWin();
+        }
         if (inFreeGame)
         {
             inFreeGame = false;
@@ -361,6 +408,129 @@ public class SlotController : MonoBehaviour
             SpinTouch();
         }
     }
+
+    #region Double
+
+    private GameObject RiskContainer
+    {
+        get { return risk.doubleGameContainer != null ? risk.doubleGameContainer : risk.gameObject; }
+    }
+
+    /// <summary>
+    /// Doubles the win on offer: the slot's double game takes the reels' place (EVENT_12) and
+    /// starts.
+    /// </summary>
+    public void DoubleTouch()
+    {
+        if (riskOffered && !RiskContainer.activeSelf)
+        {
+            StartCoroutine(EnterRisk());
+        }
+    }
+
+    private IEnumerator EnterRisk()
+    {
+        EventMessenger.Broadcast(EventMessenger.EVENT_12);
+        if (risk.mainGameContainer != null)
+        {
+            risk.mainGameContainer.SetActive(false);
+        }
+        RiskContainer.SetActive(true);
+        // The cards take their state in Start, in the frame after they are shown.
+        yield return null;
+        if (riskOffered)
+        {
+            risk.InitScene();
+        }
+    }
+
+    /// <summary>
+    /// While a step of the double plays, the win cannot be taken.
+    /// </summary>
+    public void RiskWait(bool wait)
+    {
+        riskWaiting = wait;
+    }
+
+    /// <summary>
+    /// The end of the double (lost, the last step played, a failed request, or the win taken):
+    /// back to the reels, and the win as it stands goes into the balance.
+    /// </summary>
+    public void RiskGameEnded()
+    {
+        if (!riskOffered)
+        {
+            return;
+        }
+        riskOffered = false;
+        riskWaiting = false;
+        RiskStep = 0;
+        RiskContainer.SetActive(false);
+        if (risk.mainGameContainer != null)
+        {
+            risk.mainGameContainer.SetActive(true);
+        }
+        TakeWin();
+        if (autoplay)
+        {
+            SpinTouch();
+        }
+    }
+
+    #endregion
+
+    #region Bonus game
+
+    /// <summary>
+    /// The loaded slot's bonus games (tag BonusGameContainer, hidden between bonus games), or null.
+    /// </summary>
+    private GameObject BonusGameContainer
+    {
+        get
+        {
+            foreach (Transform child in GetComponentsInChildren<Transform>(true))
+            {
+                if (child.gameObject.tag == "BonusGameContainer")
+                {
+                    return child.gameObject;
+                }
+            }
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// A spin brought a super game (CurrentGame.CurrentSuperGames): EVENT_17, then the slot's bonus
+    /// games are shown and play it; the round waits for BonusGameEnded.
+    /// </summary>
+    private void EnterBonusGame()
+    {
+        busy = true;
+        inBonusGame = true;
+        EventMessenger.Broadcast(EventMessenger.EVENT_17);
+        BonusGameContainer.SetActive(true);
+    }
+
+    /// <summary>
+    /// The end of the bonus game (played out, or a failed request): the bonus games are hidden, the
+    /// info bar shows the round's win with the bonus wins (CurrentGame.TotalWinScore) and the round
+    /// goes on as after its spin.
+    /// </summary>
+    public void BonusGameEnded()
+    {
+        if (!inBonusGame)
+        {
+            return;
+        }
+        inBonusGame = false;
+        busy = false;
+        GameState.CurrentGame.CurrentSuperGames.Clear();
+        BonusGameContainer.SetActive(false);
+        CommonHelper.SlotMenuInfoBar.Win = GameState.CurrentGame.TotalWinScore;
+        RoundEnded();
+    }
+
+    #endregion
 
     /// <summary>
     /// The balance with the round's win (what the last reply gave).

@@ -14,7 +14,7 @@ namespace DalveRa
 
         public void Select()
         {
-            ServerHelper.DoorBonusGame(RequestHandler, null, "door");
+            ServerHelper.DoorBonusGame(RequestHandler, RequestHandler, "door");
         }
 
         /// <summary>

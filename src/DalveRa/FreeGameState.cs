@@ -25,7 +25,9 @@ namespace DalveRa
         public List<int> WildPositions = new List<int>();
 
         /// <summary>
-        /// Resets every field, lives included.
+        /// Resets the board: balance, done, lives, score, position and middle symbols. The free
+        /// games' data (count, lines, scores, scatter, wilds) stay: a spin that brings a super game
+        /// sets them first and clears the board after.
         /// </summary>
         public virtual void Clear()
         {
@@ -35,6 +37,14 @@ namespace DalveRa
             Score = 0;
             NewPosition = 0;
             MidSymbols = new List<int>();
+        }
+
+        /// <summary>
+        /// Back to the start state: the board and the free games' data.
+        /// </summary>
+        public virtual void Reset()
+        {
+            Clear();
             FreeGamesCount = 0;
             FreeLines = new List<int>();
             FgScores = new List<double>();
@@ -42,14 +52,6 @@ namespace DalveRa
             WildBonus = 0;
             WildCoefs = new List<int>();
             WildPositions = new List<int>();
-        }
-
-        /// <summary>
-        /// Back to the start state (the same as Clear here; a subclass resets its own fields too).
-        /// </summary>
-        public virtual void Reset()
-        {
-            Clear();
         }
     }
 }

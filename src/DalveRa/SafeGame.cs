@@ -16,7 +16,7 @@ namespace DalveRa
 		/// </summary>
 		public void Select()
 		{
-			ServerHelper.SafeBonusGame(RequestHandler, null, "safe");
+			ServerHelper.SafeBonusGame(RequestHandler, RequestHandler, "safe");
 		}
 
 		private void RequestHandler()

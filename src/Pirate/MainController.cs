@@ -29,7 +29,7 @@ namespace Pirate
 
         public override void BonusMessage()
         {
-            if (GameState.CurrentGame.CurrentSuperGames[0].Keyword == "superBarrels")
+            if (GameState.CurrentGame.CurrentSuperGames[0].Keyword == "superbarrel")
             { 
                 SoundManager.Instance.Play("main:barrel:start");
                 // Stopped by name after 3 s. Renaming StopBarrelStartSound breaks the Invoke.

@@ -235,6 +235,7 @@ namespace GameServer
             {
                 freeGamePlays.Remove(user.Id);
             }
+            string bonus = free ? null : StartBonus(user, game, symbols, bet * lines);
 
             Dictionary<string, object> reply = GameReply(user);
             reply["bonus"] = CurrentBonus(user);
@@ -246,6 +247,10 @@ namespace GameServer
             reply["scatter_win"] = 0;
             reply["wild_bonus"] = play != null ? play.WildBonus : 0;
             reply["freegame_count"] = freeGamesWon;
+            if (bonus != null)
+            {
+                reply[bonus] = 1;
+            }
             if (free)
             {
                 reply["last"] = play == null ? 1 : 0;
@@ -253,6 +258,7 @@ namespace GameServer
                 reply["free_lines"] = new int[0];
                 reply["freegame_scores"] = new double[0];
             }
+            KeepForDouble(user, reply, win, free);
             return reply;
         }
 

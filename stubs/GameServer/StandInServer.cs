@@ -73,6 +73,8 @@ namespace GameServer
             AddSupportRoutes();
             AddCashierRoutes();
             AddSlotRoutes();
+            AddBonusRoutes();
+            AddRiskRoutes();
         }
 
         /// <summary>

@@ -1,0 +1,569 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using DalveRa;
+using UnityEngine;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// J24-J28 the bonus games that a spin brings, each from the spin to the reels again with its
+    /// win in the info bar and the balance; J29 the test scene's fun request. The bonus games are
+    /// in the slot's scene under the object tagged BonusGameContainer (hidden until a bonus game
+    /// starts); a clip's animation event is called by the test, as the engine would.
+    /// </summary>
+    public class BonusTests
+    {
+        private static SessionData Session
+        {
+            get { return SessionData.Instance; }
+        }
+
+        /// <summary>
+        /// Opens the slot online with its usual decor, the bonus keywords it has, and its bonus
+        /// games built by bonus into the hidden container.
+        /// </summary>
+        private static SlotController Open(GameServer.StandInServer server, string slot, string[] keywords, Action<GameObject> bonus)
+        {
+            return SlotScene.OpenOnline(server, slot, root =>
+            {
+                SlotScene.Set(SlotScene.Add<ReelsDecor>(root), "scatter", 10);
+                switch (slot)
+                {
+                    case "alcatraz": SlotScene.Add<Alcatraz.InfoBoxMain>(root); break;
+                    case "pirate": SlotScene.Add<Pirate.InfoBoxMain>(root); break;
+                    case "sweetlife": SlotScene.Add<SweetLife.InfoBoxMain>(root); break;
+                    case "gnome": SlotScene.Add<GnomeInfoBoxMain>(root); break;
+                }
+                root.GetComponent<CurrentSlotInfo>().bonusGames = keywords.Select(k => new BonusGameData { Keyword = k }).ToArray();
+                GameObject container = Child(root, "BonusGameContainer");
+                container.tag = "BonusGameContainer";
+                container.SetActive(false);
+                bonus(container);
+            });
+        }
+
+        /// <summary>
+        /// A losing spin with these symbols on three more cells; runs until its bonus game shows and
+        /// its parts have started (a frame later).
+        /// </summary>
+        private static GameObject SpinToBonus(GameServer.StandInServer server, SlotController controller, int symbol)
+        {
+            GameObject container = controller.GetComponentsInChildren<Transform>(true).Single(t => t.gameObject.tag == "BonusGameContainer").gameObject;
+            server.NextReels = SlotScene.WithScatters(SlotScene.LosingReels(), symbol, symbol, symbol);
+            controller.SpinTouch();
+            Assert.True(EngineHost.RunUntil(() => container.activeSelf));
+            EngineHost.RunFrames(2);
+            return container;
+        }
+
+        /// <summary>
+        /// The bonus game ends back at the reels: the round's win (the bonus wins, the spin having
+        /// lost) in the info bar and in the balance, as the server paid it.
+        /// </summary>
+        private static void AssertPaid(GameServer.StandInServer server, GameObject container, double balanceBefore)
+        {
+            GameServer.ServerUser user = server.Users[0];
+            Assert.True(EngineHost.RunUntil(() => !container.activeSelf && BalanceShown() == user.RealBalance.FormatMoney(false)));
+            double won = GameState.CurrentGame.TotalWinScore;
+            Assert.True(won > 0);
+            Assert.Equal(balanceBefore - 100 + won, user.RealBalance);
+            Assert.Equal(user.RealBalance, Session.Balance);
+            Assert.Equal(won, CommonHelper.SlotMenuInfoBar.Win);
+            Assert.False(server.InBonusGame(user));
+        }
+
+        private static string BalanceShown()
+        {
+            return SlotScene.Get<UILabel>(CommonHelper.SlotMenuInfoBar, "balanceLabel").text;
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child;
+        }
+
+        private static T[] Children<T>(GameObject parent, string name, int count, Func<GameObject, T> make)
+        {
+            return Enumerable.Range(0, count).Select(i => make(Child(parent, name + i))).ToArray();
+        }
+
+        /// <summary>
+        /// Count-ups chained one after another (the first starts them), each lasting half a second.
+        /// </summary>
+        private static void Chain(BonusWinAnimation[] animations)
+        {
+            for (int i = 0; i < animations.Length; i++)
+            {
+                SlotScene.Set(animations[i], "prev", i == 0 ? null : animations[i - 1]);
+                SlotScene.Set(animations[i], "animationTime", 0.5f);
+            }
+        }
+
+        private static bool Flag(object component, string field)
+        {
+            return SlotScene.Get<bool>(component, field);
+        }
+
+        [Fact]
+        public void PirateBarrelsAndChestsPayTheirGems()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                Pirate.BarrelsBonusController barrels = null;
+                Pirate.ChestBonusController chests = null;
+                SlotController controller = Open(server, "pirate", new[] { "superbarrel", "superchest" }, container =>
+                {
+                    var changer = container.AddComponent<Pirate.BonusChanger>();
+                    barrels = SlotScene.Add<Pirate.BarrelsBonusController>(container);
+                    var barrelRow = SlotScene.Get<Pirate.Barrels>(barrels, "barrels").gameObject;
+                    Children(barrelRow, "Barrel", 5, go => go.AddComponent<Animator>());
+                    Chain(SlotScene.Get<BonusWinAnimation[]>(barrels, "winAnimations"));
+                    chests = SlotScene.Add<Pirate.ChestBonusController>(container);
+                    foreach (Animator chest in SlotScene.Get<Animator[]>(chests, "chests"))
+                    {
+                        Child(chest.gameObject, "Points").AddComponent<UILabel>();
+                        chest.gameObject.AddComponent<BonusWinAnimation>();
+                    }
+                    Chain(SlotScene.Get<Animator[]>(chests, "chests").Select(c => c.GetComponent<BonusWinAnimation>()).ToArray());
+                    Type rootType = typeof(Pirate.BonusChanger).GetNestedType("BonusRoot", BindingFlags.NonPublic);
+                    Array roots = Array.CreateInstance(rootType, 2);
+                    string[] names = { "superbarrel", "superchest" };
+                    GameObject[] games = { barrels.gameObject, chests.gameObject };
+                    for (int i = 0; i < 2; i++)
+                    {
+                        object root = Activator.CreateInstance(rootType);
+                        rootType.GetField("bonusRoot").SetValue(root, games[i]);
+                        rootType.GetField("bonusName").SetValue(root, names[i]);
+                        roots.SetValue(root, i);
+                        games[i].SetActive(false);
+                    }
+                    SlotScene.Set(changer, "bonuses", roots);
+                });
+
+                // Nines bring the barrels: two throws find gems, the third an empty barrel.
+                GameObject bonus = SpinToBonus(server, controller, 9);
+                Assert.True(barrels.gameObject.activeSelf);
+                Assert.False(chests.gameObject.activeSelf);
+                Animator dice = SlotScene.Get<Animator>(barrels, "rightDice");
+                foreach (bool win in new[] { true, true, false })
+                {
+                    server.NextBonusSteps.Enqueue(win);
+                    Assert.True(EngineHost.RunUntil(() => !Flag(barrels, "inputBlocked")));
+                    barrels.SendRequest(dice);
+                }
+                // The gems count up into the info bar before the bonus game ends.
+                Assert.True(EngineHost.RunUntil(() => CommonHelper.SlotMenuInfoBar.Win == GameState.CurrentGame.TotalWinScore && Flag(barrels, "winScoreAnimationPlaying")));
+                Assert.True(bonus.activeSelf);
+                AssertPaid(server, bonus, 1000);
+
+                // Three 10s bring three chests: the first holds a prize, the second is empty.
+                double balance = server.Users[0].RealBalance;
+                SpinToBonus(server, controller, 10);
+                Assert.True(chests.gameObject.activeSelf);
+                Animator[] chestAnimators = SlotScene.Get<Animator[]>(chests, "chests");
+                Assert.Equal(3, chestAnimators.Count(c => c.gameObject.activeSelf));
+                server.NextBonusSteps.Enqueue(true);
+                chests.Open(chestAnimators[0]);
+                Assert.True(EngineHost.RunUntil(() => !Flag(chests, "allChestBlocked")));
+                Assert.Equal(GameState.BonusGame.Coef.ToString(), chestAnimators[0].GetComponentInChildren<UILabel>().text);
+                server.NextBonusSteps.Enqueue(false);
+                chests.Open(chestAnimators[1]);
+                Assert.True(EngineHost.RunUntil(() => CommonHelper.SlotMenuInfoBar.Win == GameState.CurrentGame.TotalWinScore && bonus.activeSelf));
+                AssertPaid(server, bonus, balance);
+            }
+        }
+
+        [Fact]
+        public void AlcatrazDigsThroughTheBarriersThenBuildsTheRaft()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                Alcatraz.BonusController bonus = null;
+                SlotController controller = Open(server, "alcatraz", new[] { "supergame" }, container =>
+                {
+                    bonus = SlotScene.Add<Alcatraz.BonusController>(container);
+                    SlotScene.Set(bonus, "raft", Enumerable.Range(0, 4).Select(i => Resources.Load<Sprite>("raft/" + i)).ToList());
+                    var details = Enumerable.Range(0, 3).Select(i => new Alcatraz.BonusController.RaftDetail
+                    {
+                        RootAnimator = Child(bonus.gameObject, "Detail" + i).AddComponent<Animator>(),
+                        LeftObject = Child(bonus.gameObject, "Left" + i),
+                        RightObject = Child(bonus.gameObject, "Right" + i),
+                        prefix = string.Empty
+                    }).ToList();
+                    SlotScene.Set(bonus, "details", details);
+                });
+
+                // A win, a blocked tunnel (the shovel's life is spent), two wins: the raft comes.
+                GameObject container = SpinToBonus(server, controller, 9);
+                Collider rock = SlotScene.Get<System.Collections.Generic.List<Collider>>(bonus, "rocksColliders")[0];
+                GameObject shovel = SlotScene.Get<GameObject>(bonus, "shovel");
+                Assert.True(shovel.activeSelf);
+                foreach (bool win in new[] { true, false, true, true })
+                {
+                    server.NextBonusSteps.Enqueue(win);
+                    Assert.True(EngineHost.RunUntil(() => rock.enabled));
+                    bonus.Rock3();
+                }
+                GameObject raft = SlotScene.Get<GameObject>(bonus, "superBonusContainer");
+                Assert.True(EngineHost.RunUntil(() => raft.activeSelf));
+                Assert.False(shovel.activeSelf);
+                // The dig's win is counted into the info bar, one bet at a time.
+                Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win);
+
+                // Three right parts finish the raft.
+                Collider left = SlotScene.Get<Collider>(bonus, "leftCollider");
+                foreach (bool win in new[] { true, true, true })
+                {
+                    server.NextBonusSteps.Enqueue(win);
+                    Assert.True(EngineHost.RunUntil(() => left.enabled));
+                    bonus.SuperBonusChoiceLeft();
+                }
+                Assert.True(EngineHost.RunUntil(() => CommonHelper.SlotMenuInfoBar.Win == GameState.CurrentGame.TotalWinScore && container.activeSelf));
+                AssertPaid(server, container, 1000);
+            }
+        }
+
+        [Fact]
+        public void SweetLifeHivesOpenTheDoors()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                SweetLife.SafeController safe = null;
+                SweetLife.DoorController doors = null;
+                SweetLife.SafeBeehive[] hives = null;
+                SlotController controller = Open(server, "sweetlife", new[] { "supergame" }, container =>
+                {
+                    safe = SlotScene.Add<SweetLife.SafeController>(container);
+                    doors = SlotScene.Add<SweetLife.DoorController>(container);
+                    foreach (Component part in new Component[] { safe, doors })
+                    {
+                        SlotScene.Set(part, part == safe ? "SafeRoot" : "safeRoot", safe.gameObject);
+                        SlotScene.Set(part, part == safe ? "DoorRoot" : "doorRoot", doors.gameObject);
+                    }
+                    doors.gameObject.SetActive(false);
+                    hives = Children(safe.gameObject, "Hive", 5, go =>
+                    {
+                        go.AddComponent<Animator>();
+                        var hive = go.AddComponent<SweetLife.SafeBeehive>();
+                        SlotScene.Fill(hive);
+                        return hive;
+                    });
+                    for (int i = 0; i < hives.Length; i++)
+                    {
+                        SlotScene.Set(hives[i], "index", i);
+                    }
+                    Chain(hives.Select(h => SlotScene.Get<BonusWinAnimation>(h, "scoreAnimation")).ToArray());
+                    Chain(new[] { SlotScene.Get<BonusWinAnimation>(doors, "winScore") });
+                });
+
+                // A hive with honey, one with bees (a life spent), two more with honey: the doors.
+                GameObject container = SpinToBonus(server, controller, 9);
+                bool[] picks = { true, false, true, true };
+                for (int i = 0; i < picks.Length; i++)
+                {
+                    server.NextBonusSteps.Enqueue(picks[i]);
+                    Assert.True(EngineHost.RunUntil(() => !Flag(safe, "blockedUI")));
+                    safe.OnTouch(hives[i]);
+                }
+                Assert.True(EngineHost.RunUntil(() => doors.gameObject.activeSelf));
+                Assert.False(safe.gameObject.activeSelf);
+                // The honey was counted into the info bar.
+                Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win);
+
+                server.NextBonusSteps.Enqueue(true);
+                doors.LeftTouch();
+                Assert.True(EngineHost.RunUntil(() => CommonHelper.SlotMenuInfoBar.Win == GameState.CurrentGame.TotalWinScore && container.activeSelf));
+                AssertPaid(server, container, 1000);
+                Assert.True(safe.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void GnomeWagonsLeadToTheSuperChest()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                GnomeBonusLever[] levers = null;
+                GnomeBonusWagon[] wagons = null;
+                GnomeSuperGameController super = null;
+                GnomeSuperAnimator gnome = null;
+                GnomeSuperChest[] chests = null;
+                SlotController controller = Open(server, "gnome", new[] { "supergame" }, container =>
+                {
+                    container.AddComponent<GnomeBonusGameController>();
+                    container.AddComponent<GnomeSoundsSuper>();
+                    levers = Children(Child(container, "Levers"), "Lever", 5, go =>
+                    {
+                        go.AddComponent<Animator>();
+                        go.AddComponent<BoxCollider>();
+                        return go.AddComponent<GnomeBonusLever>();
+                    });
+                    wagons = Children(Child(container, "Wagons"), "Wagon", 5, go =>
+                    {
+                        go.AddComponent<Animator>();
+                        Child(go, "Coef").AddComponent<UILabel>();
+                        return go.AddComponent<GnomeBonusWagon>();
+                    });
+                    for (int i = 0; i < 5; i++)
+                    {
+                        levers[i].name = wagons[i].name = (i + 1).ToString();
+                    }
+                    super = SlotScene.Add<GnomeSuperGameController>(container);
+                    GameObject game = super.gameContainer;
+                    gnome = SlotScene.Add<GnomeSuperAnimator>(game);
+                    gnome.gameObject.AddComponent<Animator>();
+                    chests = Children(Child(game, "Chests"), "Chest", 3, go =>
+                    {
+                        go.AddComponent<Animator>();
+                        go.AddComponent<BoxCollider>();
+                        return go.AddComponent<GnomeSuperChest>();
+                    });
+                    for (int i = 0; i < chests.Length; i++)
+                    {
+                        chests[i].chestId = i;
+                    }
+                });
+
+                // Gems, slime under the umbrella (a life spent), two gems: the super chest game.
+                GameObject container = SpinToBonus(server, controller, 9);
+                bool[] pulls = { true, false, true, true };
+                for (int i = 0; i < pulls.Length; i++)
+                {
+                    server.NextBonusSteps.Enqueue(pulls[i]);
+                    Collider lever = levers[i].GetComponent<Collider>();
+                    Assert.True(EngineHost.RunUntil(() => lever.enabled));
+                    levers[i].OnSwitch();
+                    Animator wagon = wagons[i].GetComponent<Animator>();
+                    Assert.True(EngineHost.RunUntil(() => wagon.GetBool(pulls[i] ? "DropGem" : "DropSlime")));
+                    if (pulls[i])
+                    {
+                        wagons[i].GemAnimationComplete();
+                        Assert.Equal(GameState.BonusGame.Coef.ToString(), wagons[i].GetComponentInChildren<UILabel>().text);
+                    }
+                    else
+                    {
+                        wagons[i].SlimeProtectedAnimationComplete();
+                    }
+                }
+                Assert.True(EngineHost.RunUntil(() => super.gameContainer.activeSelf));
+                Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win);
+                EngineHost.RunFrames(1);
+
+                // The gnome opens the middle chest with his key: a prize, counted up.
+                server.NextBonusSteps.Enqueue(true);
+                chests[1].OnOpen();
+                Assert.True(EngineHost.RunUntil(() => gnome.GetComponent<Animator>().GetBool("KeyOpen")));
+                gnome.KeyAnimationComplete();
+                Assert.True(EngineHost.RunUntil(() => chests[1].GetComponent<Animator>().GetBool("Win")));
+                chests[1].OpenAnimationComplete();
+                Assert.True(EngineHost.RunUntil(() => CommonHelper.SlotMenuInfoBar.Win == GameState.CurrentGame.TotalWinScore && container.activeSelf));
+                AssertPaid(server, container, 1000);
+            }
+        }
+
+        /// <summary>
+        /// Island's bonus games as its scene holds them: the bonus games' controller showing the
+        /// game of the keyword (a safe game for "selectbox", the door game that the pick-a-line game
+        /// asks for "supergame"); three lines and the man.
+        /// </summary>
+        private static void IslandBonus(GameObject container, Action<Island.BonusGameLine[], IslandParts> built)
+        {
+            var games = container.AddComponent<MainBonusController>();
+            GameObject island = Child(container, "SuperGame");
+            var game = island.AddComponent<BonusGameBase>();
+            game.keyName = "supergame";
+            SlotScene.Set(game, "colliders", new Collider[0]);
+            island.AddComponent<DoorGame>();
+            island.AddComponent<Island.BonusGameSwitcher>();
+            GameObject safe = Child(container, "SafeGame");
+            var safeGame = safe.AddComponent<BonusGameBase>();
+            safeGame.keyName = "selectbox";
+            SlotScene.Set(safeGame, "colliders", new Collider[0]);
+            safe.AddComponent<SafeGame>();
+            SlotScene.Set(games, "superGames", new[] { safeGame, game });
+            GameObject lines = Child(island, "Lines");
+            lines.AddComponent<Island.SuperBonusGame>();
+            Island.BonusGameLine[] picks = Children(lines, "Line", 3, go =>
+            {
+                go.AddComponent<BoxCollider>();
+                return go.AddComponent<Island.BonusGameLine>();
+            });
+            for (int i = 0; i < picks.Length; i++)
+            {
+                SlotScene.Set(picks[i], "id", i + 1);
+            }
+            GameObject man = Child(lines, "Man");
+            man.AddComponent<SpriteRenderer>();
+            man.AddComponent<SpriteAnimator>();
+            var animator = man.AddComponent<Island.SBGManAnimator>();
+            SlotScene.Fill(animator);
+            foreach (string part in new[] { "FailPart01Animation", "FailPart02Animation", "FailPart03Animation", "FailPart04Animation", "WinPart01Animation", "WinPart02Animation" })
+            {
+                SlotScene.Set(animator, part, new AnimationSequence { Sprites = Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("man/" + part + i)).ToList() });
+            }
+            man.AddComponent<Island.SBGSounds>();
+            built(picks, new IslandParts { Man = animator, Game = island, Other = safe });
+        }
+
+        private class IslandParts
+        {
+            public Island.SBGManAnimator Man;
+            public GameObject Game;
+            public GameObject Other;
+        }
+
+        [Fact]
+        public void IslandLinePickedThroughTheBonusGamesController()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                Island.BonusGameLine[] lines = null;
+                IslandParts parts = null;
+                SlotController controller = Open(server, "island", new[] { "supergame" }, container => IslandBonus(container, (l, p) =>
+                {
+                    lines = l;
+                    parts = p;
+                }));
+
+                GameObject container = SpinToBonus(server, controller, 9);
+                Assert.True(parts.Game.activeSelf);
+                Assert.False(parts.Other.activeSelf);
+                server.NextBonusSteps.Enqueue(true);
+                lines[1].SendMessage("OnClick");
+                // The man eats the meat on the winning line, then the reels come back.
+                GameObject meat = parts.Man.Meat;
+                Assert.True(EngineHost.RunUntil(() => !meat.activeSelf));
+                Assert.All(lines, line => Assert.False(line.GetComponent<Collider>().enabled));
+                AssertPaid(server, container, 1000);
+            }
+        }
+
+        [Fact]
+        public void KeyOpensTheVaultAndItsDoorPays()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                Door door = null;
+                Door2 vault = null;
+                SlotController controller = Open(server, "fruit", new[] { "selectkey" }, container =>
+                {
+                    door = SlotScene.Add<Door>(container);
+                    vault = SlotScene.Get<Door2>(door, "Bonus3");
+                    vault.gameObject.SetActive(false);
+                });
+
+                GameObject container = SpinToBonus(server, controller, 9);
+                server.NextBonusSteps.Enqueue(true);
+                door.SetKey(SlotScene.Get<Collider>(door, "Key2Collider").gameObject);
+                GameObject winEnd = SlotScene.Get<GameObject>(door, "WinEnd");
+                Assert.True(EngineHost.RunUntil(() => winEnd.activeSelf));
+                // The medal shows the key's coefficient; its prize is in the win shown at the end.
+                Assert.Equal(GameState.BonusGame.Coef.ToString(), SlotScene.Get<UILabel>(door, "coef").text);
+                Assert.Equal(GameState.CurrentGame.TotalWinScore.ToString(), SlotScene.Get<UILabel>(door, "WinWinLabel").text);
+
+                door.StartDoor2();
+                Assert.True(vault.gameObject.activeSelf);
+                server.NextBonusSteps.Enqueue(true);
+                vault.SetDoor();
+                GameObject vaultWin = SlotScene.Get<GameObject>(vault, "WinEnd");
+                Assert.True(EngineHost.RunUntil(() => vaultWin.activeSelf));
+                Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win);
+                vault.Ending();
+                AssertPaid(server, container, 1000);
+                Assert.True(door.gameObject.activeSelf);
+                Assert.False(vault.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void FailedBonusRequestReturnsToTheReels()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                Island.BonusGameLine[] lines = null;
+                SlotController controller = Open(server, "island", new[] { "supergame" }, container => IslandBonus(container, (l, p) => lines = l));
+
+                GameObject container = SpinToBonus(server, controller, 9);
+                // The session is gone when the line is picked: the request fails.
+                var sessions = new System.Collections.Generic.Dictionary<string, GameServer.ServerUser>(server.Sessions);
+                lock (server.Sync)
+                {
+                    server.Sessions.Clear();
+                }
+                lines[0].SendMessage("OnClick");
+                Assert.True(EngineHost.RunUntil(() => !container.activeSelf));
+                Assert.Equal(900, Session.Balance);
+                Assert.Equal("900", BalanceShown());
+
+                // The reels play on.
+                lock (server.Sync)
+                {
+                    foreach (var session in sessions)
+                    {
+                        server.Sessions[session.Key] = session.Value;
+                    }
+                }
+                server.NextReels = SlotScene.LosingReels();
+                controller.SpinTouch();
+                Assert.True(EngineHost.RunUntil(() => BalanceShown() == "800"));
+                Assert.False(container.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void TestSceneFunDoorRequestIsAnsweredAndLogged()
+        {
+            using (var server = new GameServer.StandInServer())
+            using (var log = new System.IO.StringWriter())
+            {
+                server.Start(0);
+                Game.StartOnline(server);
+                GameServer.ServerUser user = server.Users[0];
+                double funBalance = user.FunBalance;
+                System.IO.TextWriter console = Console.Out;
+                Console.SetOut(log);
+                EngineHost.LogToConsole = true;
+                try
+                {
+                    server.NextBonusSteps.Enqueue(true);
+                    new GameObject("TestScene").AddComponent<TestSceneController>();
+                    Assert.True(EngineHost.RunUntil(() => log.ToString().Contains("BodyAsText = ")));
+
+                    // Without a session the fun error comes back and is logged.
+                    lock (server.Sync)
+                    {
+                        server.Sessions.Clear();
+                    }
+                    new GameObject("TestScene").AddComponent<TestSceneController>();
+                    Assert.True(EngineHost.RunUntil(() => log.ToString().Contains("errorData = ")));
+                }
+                finally
+                {
+                    EngineHost.LogToConsole = false;
+                    Console.SetOut(console);
+                }
+                string[] lines = log.ToString().Split('\n');
+                Assert.Contains("status code = 200", lines.Select(l => l.Trim()));
+                string body = lines.Single(l => l.StartsWith("BodyAsText = ")).Substring("BodyAsText = ".Length);
+                var reply = Newtonsoft.Json.JsonConvert.DeserializeObject<Scripts.Slots.Fun.Server.Response.FunJsonDataResponse<Server.Response.FunSafeDoorFreeGameResponse>>(body);
+                // A winning door at 2 a line on 3 lines: the coefficient times 6, on the fun balance.
+                Assert.True(reply.Data.Coef > 0);
+                Assert.Equal(reply.Data.Coef * 6, reply.Data.Scores);
+                Assert.Equal(funBalance + reply.Data.Scores, user.FunBalance);
+                Assert.Equal((long)user.FunBalance, reply.Data.User.Balance);
+                Assert.Contains(lines, l => l.StartsWith("errorData = Code: 401"));
+            }
+        }
+    }
+}
