@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The background music of a scene: whether it plays, and its volume (the slot list mutes it while
-/// a slot downloads). The engine stand-in plays no sound, so this holds the state only.
+/// a slot downloads). The engine stand-in plays no sound, so this holds the volume only.
 /// </summary>
 public class AudioController : MonoBehaviour
 {
@@ -12,15 +12,9 @@ public class AudioController : MonoBehaviour
     public float SoundVolume { get; set; } = 1f;
 
     /// <summary>
-    /// True while the background music plays.
-    /// </summary>
-    public bool IsPlaying { get; private set; }
-
-    /// <summary>
-    /// Starts (true) or stops (false) the background music.
+    /// Starts (true) or stops (false) the background music; there is none to play here.
     /// </summary>
     public void ChangeBackgroundState(bool isPlay)
     {
-        IsPlaying = isPlay;
     }
 }

@@ -40,7 +40,7 @@ public class BaseController : MonoBehaviour
     /// order. An API domain counts when it answers the ping request with pong, a file domain when
     /// its ping file (Constants.FTP_PING) downloads. The picked domains are saved in those prefs
     /// and the content URLs rebuilt (Constants.Reload); the answer is true. It is false, and the
-    /// domains are left as they were, when no domain of either kind answers.
+    /// domains are left as they were, when no API domain or no file domain answers.
     /// </summary>
     public void CheckDomains(Action<bool> onChecked)
     {

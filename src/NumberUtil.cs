@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 
 /// <summary>
@@ -20,6 +19,6 @@ public static class NumberUtil
     /// </summary>
     public static string FormatTime(long timestamp)
     {
-        return DateTimeOffset.FromUnixTimeSeconds(timestamp).ToLocalTime().ToString("HH:mm", CultureInfo.InvariantCulture);
+        return DalveRa.DateUtil.UnixTimestampToDate(timestamp, "HH:mm", true);
     }
 }

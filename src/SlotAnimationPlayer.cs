@@ -2,7 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the clips of a SlotAnimationLibrary on the SpriteRenderer of its object (a reel cell or
-/// a win overlay). While no clip plays, the renderer shows the placeholder (the cell's icon).
+/// a win overlay). A placeholder (the cell's icon) set while no clip plays shows at once, and a
+/// clip that does not loop gives way to it when it ends; a clip stopped by Animate = false leaves
+/// its last frame.
 /// </summary>
 public class SlotAnimationPlayer : MonoBehaviour
 {

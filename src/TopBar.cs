@@ -52,8 +52,8 @@ public class TopBar : AbstractTopBar
     }
 
     /// <summary>
-    /// Shows the balance. The label shows the final sum at once; animate only asks the art to count
-    /// up to it.
+    /// Shows the balance. The label shows the final sum at once: the count-up that animate asks
+    /// for has no art here.
     /// </summary>
     public void UpdateBalance(double balance, bool animate)
     {

@@ -74,26 +74,22 @@ namespace DalveRa
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            int value;
-            return int.TryParse(PlayerPrefs.GetString(key, string.Empty), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+            return Get(key, defaultValue, false);
         }
 
         public static long GetLong(string key, long defaultValue = 0)
         {
-            long value;
-            return long.TryParse(PlayerPrefs.GetString(key, string.Empty), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+            return Get(key, defaultValue, false);
         }
 
         public static float GetFloat(string key, float defaultValue = 0)
         {
-            float value;
-            return float.TryParse(PlayerPrefs.GetString(key, string.Empty), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+            return Get(key, defaultValue, false);
         }
 
         public static double GetDouble(string key, double defaultValue = 0)
         {
-            double value;
-            return double.TryParse(PlayerPrefs.GetString(key, string.Empty), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+            return Get(key, defaultValue, false);
         }
 
         /// <summary>

@@ -34,24 +34,10 @@ namespace DalveRa
         }
 
         /// <summary>
-        /// True once the game has asked for permission to show notifications.
-        /// </summary>
-        public bool IsRegistered { get; private set; }
-
-        /// <summary>
-        /// The notifications waiting to be shown.
-        /// </summary>
-        public IList<Notification> Scheduled
-        {
-            get { return _scheduled.AsReadOnly(); }
-        }
-
-        /// <summary>
         /// Asks the phone for permission to show notifications (alert, badge, sound).
         /// </summary>
         public void RegisterNotificationSettings()
         {
-            IsRegistered = true;
             LogUtil.D("[NotificationCenter] notification settings registered");
         }
 

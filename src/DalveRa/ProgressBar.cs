@@ -8,13 +8,7 @@ namespace DalveRa
     /// </summary>
     public class ProgressBar : MonoBehaviour
     {
-        private float maxValue = 100f;
-
-        public float MaxValue
-        {
-            get { return maxValue; }
-            set { maxValue = value; }
-        }
+        public float MaxValue { get; set; } = 100f;
 
         /// <summary>
         /// Shows the value; a value past MaxValue shows a full bar.
@@ -22,9 +16,9 @@ namespace DalveRa
         public void UpdateValue(float value)
         {
             UIProgressBar bar = GetComponent<UIProgressBar>();
-            if (bar != null && maxValue > 0f)
+            if (bar != null && MaxValue > 0f)
             {
-                bar.value = value / maxValue;
+                bar.value = value / MaxValue;
             }
         }
 

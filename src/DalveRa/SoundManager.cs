@@ -5,17 +5,15 @@ namespace DalveRa
 {
     /// <summary>
     /// The slot scenes' sound effects, by clip name ("reel:stop", "win:3", "freespin:start" ...).
-    /// The clips it holds are listed in the inspector; a name it does not hold plays nothing. A
-    /// played clip sounds until it is stopped (loops) or once (PlayOneShot), and nothing plays while
-    /// the player has turned the sound off.
+    /// The clips it holds are listed in the inspector; a name it does not hold plays nothing, and
+    /// nothing plays while the player has turned the sound off. The engine stand-in has no audio,
+    /// so a clip that plays only goes to the log.
     /// </summary>
     public class SoundManager : MonoBehaviour
     {
         private static SoundManager _instance;
 
         [SerializeField] private List<string> clips = new List<string>();
-
-        private readonly HashSet<string> playing = new HashSet<string>();
 
         /// <summary>
         /// The component in the scene, or one made on a new object kept across scene loads.
@@ -51,7 +49,7 @@ namespace DalveRa
         {
             if (IsClipExists(clipName) && SessionData.Instance.IsPlaySound)
             {
-                playing.Add(clipName);
+                LogUtil.D(this, "Play: " + clipName);
             }
         }
 
@@ -65,7 +63,6 @@ namespace DalveRa
 
         public void Stop(string clipName)
         {
-            playing.Remove(clipName);
         }
     }
 }

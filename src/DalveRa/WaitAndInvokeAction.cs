@@ -8,33 +8,12 @@ namespace DalveRa
     /// Delayed calls as coroutines: StartCoroutine(WaitAndInvokeAction.Instance.WaitAndInvoke(...))
     /// on any behaviour runs the action after the delay.
     /// </summary>
-    public class WaitAndInvokeAction : MonoBehaviour
+    public class WaitAndInvokeAction
     {
-        private static WaitAndInvokeAction _instance;
+        public static readonly WaitAndInvokeAction Instance = new WaitAndInvokeAction();
 
-        /// <summary>
-        /// The component in the scene, or one made on a new object kept across scene loads.
-        /// </summary>
-        public static WaitAndInvokeAction Instance
+        private WaitAndInvokeAction()
         {
-            get
-            {
-                if (_instance == null)
-                {
-                    var holder = new GameObject("WaitAndInvokeAction");
-                    DontDestroyOnLoad(holder);
-                    _instance = holder.AddComponent<WaitAndInvokeAction>();
-                }
-                return _instance;
-            }
-        }
-
-        private void Awake()
-        {
-            if (_instance == null)
-            {
-                _instance = this;
-            }
         }
 
         /// <summary>

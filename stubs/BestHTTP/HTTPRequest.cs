@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using BestHTTP.Cookies;
@@ -22,8 +21,6 @@ namespace BestHTTP
 
 	public enum HTTPRequestStates
 	{
-		Initial = 0,
-		Processing = 2,
 		Finished = 3,
 		Error = 4,
 		ConnectionTimedOut = 6,
@@ -34,8 +31,9 @@ namespace BestHTTP
 
 	public delegate void OnDownloadProgressDelegate(HTTPRequest originalRequest, long downloaded, long downloadLength);
 
-	public sealed class HTTPRequest : IDisposable
+	public sealed class HTTPRequest
 	{
+		readonly HTTPMethods methodType;
 		readonly OnRequestFinishedDelegate callback;
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
@@ -47,17 +45,14 @@ namespace BestHTTP
 		public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
 		{
 			Uri = uri;
-			MethodType = methodType;
+			this.methodType = methodType;
 			this.callback = callback;
 			Cookies = new List<Cookie>();
 			Timeout = TimeSpan.FromSeconds(60);
 			ConnectTimeout = TimeSpan.FromSeconds(20);
-			State = HTTPRequestStates.Initial;
 		}
 
 		public Uri Uri { get; set; }
-
-		public HTTPMethods MethodType { get; set; }
 
 		// Cookies sent with this request besides those that the shared jar holds for the host.
 		public List<Cookie> Cookies { get; set; }
@@ -91,15 +86,10 @@ namespace BestHTTP
 		// Starts the exchange in the background; the callback comes on the frame loop when it ends.
 		public HTTPRequest Send()
 		{
-			State = HTTPRequestStates.Processing;
 			int generation = EngineHost.Generation;
 			EngineHost.BeginWork();
 			Task.Run(() => Run(generation));
 			return this;
-		}
-
-		public void Dispose()
-		{
 		}
 
 		async Task Run(int generation)
@@ -158,13 +148,12 @@ namespace BestHTTP
 
 		async Task<HTTPResponse> Exchange(int generation, CancellationToken token)
 		{
-			using (HttpRequestMessage message = new HttpRequestMessage(ToHttpMethod(MethodType), Uri))
+			using (HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(methodType.ToString().ToUpperInvariant()), Uri))
 			{
 				message.Options.Set(HTTPManager.ConnectTimeoutOption, ConnectTimeout);
 				if (fields.Count > 0)
 				{
-					message.Content = new StringContent(EncodeFields(), Encoding.UTF8);
-					message.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
+					message.Content = new FormUrlEncodedContent(fields);
 				}
 				foreach (KeyValuePair<string, string> header in headers)
 				{
@@ -195,7 +184,7 @@ namespace BestHTTP
 							ReportProgress(generation, body.Length, length);
 						}
 					}
-					return new HTTPResponse((int)answer.StatusCode, answer.ReasonPhrase, body.ToArray(), received);
+					return new HTTPResponse((int)answer.StatusCode, body.ToArray(), received);
 				}
 			}
 		}
@@ -214,35 +203,6 @@ namespace BestHTTP
 					progress(this, downloaded, length);
 				}
 			});
-		}
-
-		string EncodeFields()
-		{
-			StringBuilder sb = new StringBuilder();
-			foreach (KeyValuePair<string, string> field in fields)
-			{
-				if (sb.Length > 0)
-				{
-					sb.Append('&');
-				}
-				sb.Append(Uri.EscapeDataString(field.Key)).Append('=').Append(Uri.EscapeDataString(field.Value));
-			}
-			return sb.ToString();
-		}
-
-		static HttpMethod ToHttpMethod(HTTPMethods method)
-		{
-			switch (method)
-			{
-				case HTTPMethods.Post:
-					return HttpMethod.Post;
-				case HTTPMethods.Put:
-					return HttpMethod.Put;
-				case HTTPMethods.Delete:
-					return HttpMethod.Delete;
-				default:
-					return HttpMethod.Get;
-			}
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not the real server): the account routes (register, login,
-// ping, user data, info, profile, balance, bonuses).
+// ping, user data, info, profile, balance, bonuses, e-mail change and confirmation).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,47 +22,8 @@ namespace GameServer
             Route("GET", "/v2/user/profile.json", GetUserProfile, true);
             Route("GET", "/v2/user/balance.json", GetBalance, true);
             Route("GET", "/v3/bonus.json", GetBonuses, true);
-        }
-
-        /// <summary>
-        /// Adds an account as registering does: a generated login ("u" and a number), the given
-        /// password or a generated one, a new fast-login key, the start balances in Currency and
-        /// every bonus offer as an available bonus.
-        /// </summary>
-        public ServerUser CreateUser(string udid, string password = null, string email = null)
-        {
-            lock (sync)
-            {
-                long id = ++lastUserId;
-                var user = new ServerUser
-                {
-                    Id = id,
-                    Udid = udid,
-                    Login = "u" + (100000 + id),
-                    Password = string.IsNullOrEmpty(password) ? NewPassword() : password,
-                    FastKey = Guid.NewGuid().ToString("N"),
-                    Email = string.IsNullOrEmpty(email) ? null : email,
-                    RegDate = DateTime.UtcNow,
-                    Currency = Currency,
-                    RealBalance = StartRealBalance,
-                    FunBalance = StartFunBalance
-                };
-                foreach (BonusOffer offer in BonusOffers)
-                {
-                    user.Bonuses.Add(new UserBonus
-                    {
-                        Id = (++lastBonusId).ToString(),
-                        SysName = offer.SysName,
-                        Name = offer.Name,
-                        Sum = offer.Sum,
-                        MinDepSum = offer.MinDepSum,
-                        MaxDepSum = offer.MaxDepSum,
-                        Priority = offer.Priority
-                    });
-                }
-                Users.Add(user);
-                return user;
-            }
+            Route("POST", "/v2/user/email.json", ChangeEmail, true);
+            Route("POST", "/v2/user/email/confirm.json", ConfirmEmail, true);
         }
 
         /// <summary>
@@ -86,11 +47,14 @@ namespace GameServer
         }
 
         // POST /v2/user.json: login (may be ""), password, contact + contact_type, udid, r,
-        // transaction_id or track_id, tr[...], ad_id. Replies AuthData and opens a session.
+        // transaction_id or track_id, tr[...], ad_id. Adds an account: the given login or a
+        // generated one ("u" and a number), the given password or a generated one, a new fast-login
+        // key, the start balances in Currency and every bonus offer as an available bonus. Replies
+        // AuthData and opens a session.
         private ServerReply Register(ServerRequest request)
         {
-            string email = request.Get("contact_type") == "email" ? request.Get("contact") : null;
-            if (!string.IsNullOrEmpty(email) && Users.Any(u => string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase)))
+            string email = request.Get("contact_type") == "email" ? request.Get("contact") : string.Empty;
+            if (email.Length > 0 && Users.Any(u => SameEmail(u, email)))
             {
                 return Error("user__contact_exists", "Этот e-mail уже зарегистрирован");
             }
@@ -100,15 +64,39 @@ namespace GameServer
                 return Error("user__login_exists", "Этот логин уже занят");
             }
 
-            ServerUser user = CreateUser(request.Get("udid"), request.Get("password"), email);
-            if (login.Length > 0)
+            long id = ++lastUserId;
+            string password = request.Get("password");
+            var user = new ServerUser
             {
-                user.Login = login;
+                Id = id,
+                Udid = request.Get("udid"),
+                Login = login.Length > 0 ? login : "u" + (100000 + id),
+                Password = password.Length > 0 ? password : NewPassword(),
+                FastKey = Guid.NewGuid().ToString("N"),
+                Email = email.Length > 0 ? email : null,
+                RegDate = DateTime.UtcNow,
+                Currency = Currency,
+                RealBalance = StartRealBalance,
+                FunBalance = StartFunBalance,
+                Referrer = request.Get("r"),
+                TransactionId = request.Get("transaction_id"),
+                TrackId = request.Get("track_id"),
+                AdId = request.Get("ad_id")
+            };
+            foreach (BonusOffer offer in BonusOffers)
+            {
+                user.Bonuses.Add(new UserBonus
+                {
+                    Id = (++lastBonusId).ToString(),
+                    SysName = offer.SysName,
+                    Name = offer.Name,
+                    Sum = offer.Sum,
+                    MinDepSum = offer.MinDepSum,
+                    MaxDepSum = offer.MaxDepSum,
+                    Priority = offer.Priority
+                });
             }
-            user.Referrer = request.Get("r");
-            user.TransactionId = request.Get("transaction_id");
-            user.TrackId = request.Get("track_id");
-            user.AdId = request.Get("ad_id");
+            Users.Add(user);
             foreach (KeyValuePair<string, string> param in request.Params)
             {
                 if (param.Key.StartsWith("tr[") && param.Key.EndsWith("]") && param.Key.Length > 4)
@@ -119,7 +107,7 @@ namespace GameServer
             return WithSession(Data(Auth(user)), user);
         }
 
-        // POST /v2/user/login.json: fkey + login (fast login), or password + email / login / udid.
+        // POST /v2/user/login.json: fkey + login (fast login), or password + email or udid.
         // A refused password login answers user__login_invalid_login with data.email of the
         // account that the identity names (when it has one).
         private ServerReply Login(ServerRequest request)
@@ -136,25 +124,10 @@ namespace GameServer
             }
 
             string email = request.Get("email");
-            string login = request.Get("login");
             string udid = request.Get("udid");
-            List<ServerUser> named;
-            if (email.Length > 0)
-            {
-                named = Users.Where(u => string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase)).ToList();
-            }
-            else if (login.Length > 0)
-            {
-                named = Users.Where(u => u.Login == login).ToList();
-            }
-            else if (udid.Length > 0)
-            {
-                named = Users.Where(u => u.Udid == udid).ToList();
-            }
-            else
-            {
-                named = new List<ServerUser>();
-            }
+            List<ServerUser> named = email.Length > 0
+                ? Users.Where(u => SameEmail(u, email)).ToList()
+                : Users.Where(u => udid.Length > 0 && u.Udid == udid).ToList();
 
             string password = request.Get("password");
             ServerUser user = named.LastOrDefault(u => password.Length > 0 && u.Password == password);
@@ -202,7 +175,7 @@ namespace GameServer
         {
             ServerUser user = request.User;
             ServerLevel level = LevelOf(user);
-            UserBonus current = user.Bonuses.Where(b => b.Obtained).OrderByDescending(b => b.Priority).FirstOrDefault();
+            UserBonus current = TopBonus(user);
             return Data(new
             {
                 id = user.Id,
@@ -251,7 +224,54 @@ namespace GameServer
             });
         }
 
+        // POST /v2/user/email.json: email. Gives the account this e-mail, not yet confirmed. Replies
+        // ChangeEmailResponse.
+        private ServerReply ChangeEmail(ServerRequest request)
+        {
+            string email = request.Get("email").Trim();
+            if (!email.Contains("@"))
+            {
+                return Error("user__email_invalid", "Неверный e-mail");
+            }
+            if (Users.Any(u => u != request.User && SameEmail(u, email)))
+            {
+                return Error("user__contact_exists", "Этот e-mail уже зарегистрирован");
+            }
+            request.User.Email = email;
+            request.User.EmailConfirmed = false;
+            return Data(new { email = email });
+        }
+
+        // POST /v2/user/email/confirm.json: sends the confirmation mail to the account's e-mail (the
+        // stand-in sends none: a test confirms it by setting EmailConfirmed).
+        private ServerReply ConfirmEmail(ServerRequest request)
+        {
+            ServerUser user = request.User;
+            if (string.IsNullOrEmpty(user.Email))
+            {
+                return Error("user__email_required", "Укажите e-mail");
+            }
+            if (user.EmailConfirmed)
+            {
+                return Error("user__email_confirmed", "E-mail уже подтверждён");
+            }
+            return Data(new { });
+        }
+
         // ---- Reply parts ----
+
+        private static bool SameEmail(ServerUser user, string email)
+        {
+            return string.Equals(user.Email, email, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// The bonus the user plays for: his obtained one of the highest priority, or null.
+        /// </summary>
+        private static UserBonus TopBonus(ServerUser user)
+        {
+            return user.Bonuses.Where(b => b.Obtained).OrderByDescending(b => b.Priority).FirstOrDefault();
+        }
 
         private static object Auth(ServerUser user)
         {
@@ -267,7 +287,7 @@ namespace GameServer
                 sitegroup = SiteGroup,
                 fakename = user.Login,
                 avatar = string.Empty,
-                reg_dt = new DateTimeOffset(user.RegDate).ToUnixTimeSeconds(),
+                reg_dt = UnixTime(user.RegDate),
                 segment = 0,
                 contact = new
                 {
@@ -275,7 +295,7 @@ namespace GameServer
                     email = user.Email,
                     default_contact_type = "email",
                     email_is_confirmed = user.EmailConfirmed,
-                    mobile_is_confirmed = user.MobileConfirmed,
+                    mobile_is_confirmed = false,
                     is_mailru_email = user.Email != null && user.Email.EndsWith("@mail.ru", StringComparison.OrdinalIgnoreCase),
                     all_mobiles = user.Mobiles
                 }
@@ -321,9 +341,6 @@ namespace GameServer
                 min_dep_sum = bonus.MinDepSum,
                 max_dep_sum = bonus.MaxDepSum,
                 bonus_popup_sum = bonus.Sum.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                dt = bonus.Date.HasValue ? new DateTimeOffset(bonus.Date.Value).ToUnixTimeSeconds() : (long?)null,
-                progress = bonus.Progress,
-                left_seconds = bonus.LeftSeconds,
                 priority = bonus.Priority
             };
         }

@@ -3,7 +3,6 @@
 // paid to the balance, and the fun API's door game (POST /game/door/{slot}).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace GameServer
@@ -65,15 +64,7 @@ namespace GameServer
         /// </summary>
         public Queue<bool> NextBonusSteps { get; } = new Queue<bool>();
 
-        private Random bonusRandom = new Random(2);
-
-        /// <summary>
-        /// Starts the bonus steps' random source over from this seed.
-        /// </summary>
-        public int BonusSeed
-        {
-            set { bonusRandom = new Random(value); }
-        }
+        private readonly Random bonusRandom = new Random(2);
 
         /// <summary>
         /// A user's bonus game under way: its rule, the total bet of the spin that brought it, the
@@ -95,7 +86,7 @@ namespace GameServer
 
         private void AddBonusRoutes()
         {
-            GameActions["bonus"] = BonusStep;
+            gameActions["bonus"] = BonusStep;
             foreach (string slot in Games)
             {
                 Route("POST", "/game/door/" + slot, FunDoor);
@@ -146,9 +137,13 @@ namespace GameServer
             return null;
         }
 
-        private bool NextBonusWin()
+        /// <summary>
+        /// The next bonus step's coefficient: 1 to 5 when it wins, 0 when it loses.
+        /// </summary>
+        private int NextBonusCoef()
         {
-            return NextBonusSteps.Count > 0 ? NextBonusSteps.Dequeue() : bonusRandom.NextDouble() < BonusWinChance;
+            bool win = NextBonusSteps.Count > 0 ? NextBonusSteps.Dequeue() : bonusRandom.NextDouble() < BonusWinChance;
+            return win ? bonusRandom.Next(1, 6) : 0;
         }
 
         // action=bonus, step=safe|door: one step of the user's bonus game. A winning step pays a
@@ -171,8 +166,8 @@ namespace GameServer
                 return Error("game__invalid_step", "Этот шаг сейчас не играется: " + step);
             }
 
-            bool win = NextBonusWin();
-            int coef = win ? bonusRandom.Next(1, 6) : 0;
+            int coef = NextBonusCoef();
+            bool win = coef > 0;
             double scores = coef * play.Bet;
             Dictionary<string, object> reply;
             if (step == "safe")
@@ -238,16 +233,13 @@ namespace GameServer
             {
                 return FunError(401, "user", "notAuthorized", "Войдите в аккаунт");
             }
-            int betLine;
-            int linesCount;
-            if (!int.TryParse(request.Get("betLine"), NumberStyles.Integer, CultureInfo.InvariantCulture, out betLine) || betLine < 1
-                || !int.TryParse(request.Get("linesCount"), NumberStyles.Integer, CultureInfo.InvariantCulture, out linesCount)
-                || linesCount < 1 || linesCount > Lines.Count)
+            int betLine = request.GetInt("betLine");
+            int linesCount = request.GetInt("linesCount");
+            if (betLine < 1 || linesCount < 1 || linesCount > Lines.Count)
             {
                 return FunError(400, "game", "invalidBet", "Неверная ставка");
             }
-            bool win = NextBonusWin();
-            int coef = win ? bonusRandom.Next(1, 6) : 0;
+            int coef = NextBonusCoef();
             int scores = coef * betLine * linesCount;
             user.FunBalance += scores;
             return Json(new

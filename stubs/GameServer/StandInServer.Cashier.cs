@@ -160,7 +160,7 @@ namespace GameServer
             CashierMethod method = FindMethod(request.Get("sysname"));
             if (method == null)
             {
-                return Refused(null, "cashier__method_not_found", "Нет такого способа оплаты");
+                return Error("cashier__method_not_found", "Нет такого способа оплаты");
             }
             return Data(MethodSettings(request.User, method));
         }
@@ -177,8 +177,8 @@ namespace GameServer
             {
                 return refused;
             }
-            int sum;
-            if (!int.TryParse(request.Get("sum"), out sum) || sum < method.DepositRange.Min || sum > method.DepositRange.Max)
+            int sum = request.GetInt("sum");
+            if (sum < method.DepositRange.Min || sum > method.DepositRange.Max)
             {
                 return Refused("sum", "cashier__sum_out_of_range", string.Format(CultureInfo.InvariantCulture,
                     "Сумма пополнения должна быть от {0} до {1}", method.DepositRange.Min, method.DepositRange.Max));
@@ -210,9 +210,7 @@ namespace GameServer
             CashierOperation deposit = CashierOperations.FirstOrDefault(o => o.Id == id && o.IsDeposit);
             if (deposit == null)
             {
-                var notFound = Text("No such payment");
-                notFound.Status = 404;
-                return notFound;
+                return Text("No such payment", status: 404);
             }
             if (deposit.Status == "new")
             {
@@ -242,14 +240,14 @@ namespace GameServer
             }
             if (string.IsNullOrEmpty(user.FirstName) || string.IsNullOrEmpty(user.LastName))
             {
-                return Refused(null, "cashier__profile_not_filled", "Для вывода заполните в профиле имя и фамилию");
+                return Error("cashier__profile_not_filled", "Для вывода заполните в профиле имя и фамилию");
             }
             if (string.IsNullOrEmpty(user.Email) || !user.EmailConfirmed)
             {
-                return Refused(null, "cashier__email_not_confirmed", "Для вывода подтвердите e-mail");
+                return Error("cashier__email_not_confirmed", "Для вывода подтвердите e-mail");
             }
-            int sum;
-            if (!int.TryParse(request.Get("sum"), out sum) || sum < method.CashoutRange.Min || sum > method.CashoutRange.Max)
+            int sum = request.GetInt("sum");
+            if (sum < method.CashoutRange.Min || sum > method.CashoutRange.Max)
             {
                 return Refused("sum", "cashier__sum_out_of_range", string.Format(CultureInfo.InvariantCulture,
                     "Сумма вывода должна быть от {0} до {1}", method.CashoutRange.Min, method.CashoutRange.Max));
@@ -284,11 +282,11 @@ namespace GameServer
                 !o.IsDeposit && o.UserId == user.Id && o.Id.ToString(CultureInfo.InvariantCulture) == request.Get("id"));
             if (withdrawal == null)
             {
-                return Refused(null, "cashier__cashout_not_found", "Заявка на вывод не найдена");
+                return Error("cashier__cashout_not_found", "Заявка на вывод не найдена");
             }
             if (withdrawal.Status != "new")
             {
-                return Refused(null, "cashier__cashout_not_cancelable", "Эту заявку уже нельзя отменить");
+                return Error("cashier__cashout_not_cancelable", "Эту заявку уже нельзя отменить");
             }
             withdrawal.Status = "canceled";
             withdrawal.ProcDate = DateTime.UtcNow;
@@ -299,9 +297,8 @@ namespace GameServer
         // GET /cashier/cashout.json: page, perpage -> CashierOutHistoryData (withdrawals).
         private ServerReply GetWithdrawals(ServerRequest request)
         {
-            List<CashierOperation> withdrawals = History(request.User).Where(o => !o.IsDeposit).ToList();
             int pages;
-            List<CashierOperation> page = Page(request, withdrawals, out pages);
+            List<CashierOperation> page = Page(request, History(request.User, "-"), out pages);
             return Data(new
             {
                 pages = pages,
@@ -313,7 +310,7 @@ namespace GameServer
                     requisites = o.Number,
                     currency = o.Currency,
                     status = o.Status,
-                    proc_dt = o.ProcDate.HasValue ? UnixTime(o.ProcDate.Value) : (long?)null
+                    proc_dt = UnixTime(o.ProcDate)
                 }).ToList()
             });
         }
@@ -322,7 +319,7 @@ namespace GameServer
         // paid deposits ("+") and withdrawals ("-", with their transaction), newest first.
         private ServerReply GetFullHistory(ServerRequest request)
         {
-            List<CashierOperation> operations = History(request.User).Where(o => BySysName(o, request.Get("sysname"))).ToList();
+            List<CashierOperation> operations = History(request.User, request.Get("sysname"));
             int pages;
             List<CashierOperation> page = Page(request, operations, out pages);
             return Data(new
@@ -341,7 +338,7 @@ namespace GameServer
                     {
                         requisites = o.Number,
                         status = o.Status,
-                        proc_dt = o.ProcDate.HasValue ? UnixTime(o.ProcDate.Value) : (long?)null
+                        proc_dt = UnixTime(o.ProcDate)
                     }
                 }).ToList()
             });
@@ -351,9 +348,8 @@ namespace GameServer
         // both; the client may send "+" already escaped), currency -> CashierHistoryData.
         private ServerReply GetHistory(ServerRequest request)
         {
-            List<CashierOperation> operations = History(request.User).Where(o => BySysName(o, request.Get("sysname"))).ToList();
             int pages;
-            List<CashierOperation> page = Page(request, operations, out pages);
+            List<CashierOperation> page = Page(request, History(request.User, request.Get("sysname")), out pages);
             return Data(new
             {
                 pages = pages,
@@ -456,29 +452,23 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The user's paid deposits and all withdrawals, newest first.
+        /// The user's paid deposits ("+") and withdrawals ("-"), newest first; sysName "" gives both
+        /// (the client may send "+" already escaped).
         /// </summary>
-        private IEnumerable<CashierOperation> History(ServerUser user)
-        {
-            return CashierOperations
-                .Where(o => o.UserId == user.Id && (!o.IsDeposit || o.Status == "fin"))
-                .OrderByDescending(o => o.Date).ThenByDescending(o => o.Id);
-        }
-
-        private static bool BySysName(CashierOperation operation, string sysName)
+        private List<CashierOperation> History(ServerUser user, string sysName)
         {
             sysName = Uri.UnescapeDataString(sysName);
-            return sysName.Length == 0 || sysName == (operation.IsDeposit ? "+" : "-");
+            return CashierOperations
+                .Where(o => o.UserId == user.Id && (!o.IsDeposit || o.Status == "fin"))
+                .Where(o => sysName.Length == 0 || sysName == (o.IsDeposit ? "+" : "-"))
+                .OrderByDescending(o => o.Date).ThenByDescending(o => o.Id).ToList();
         }
 
         private static List<CashierOperation> Page(ServerRequest request, List<CashierOperation> operations, out int pages)
         {
-            int page, perPage;
-            if (!int.TryParse(request.Get("page"), out page) || page < 1)
-            {
-                page = 1;
-            }
-            if (!int.TryParse(request.Get("perpage"), out perPage) || perPage < 1)
+            int page = Math.Max(1, request.GetInt("page"));
+            int perPage = request.GetInt("perpage");
+            if (perPage < 1)
             {
                 perPage = 10;
             }
@@ -486,9 +476,9 @@ namespace GameServer
             return operations.Skip((page - 1) * perPage).Take(perPage).ToList();
         }
 
-        private static long UnixTime(DateTime date)
+        private static long? UnixTime(DateTime? date)
         {
-            return new DateTimeOffset(DateTime.SpecifyKind(date, DateTimeKind.Utc)).ToUnixTimeSeconds();
+            return date.HasValue ? new DateTimeOffset(DateTime.SpecifyKind(date.Value, DateTimeKind.Utc)).ToUnixTimeSeconds() : (long?)null;
         }
 
         private static string Digits(string value)
@@ -497,17 +487,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A refusal: the reason under "common" and, for a field, under "validation" too.
+        /// A refusal for a field: the reason under "common" and under "validation".
         /// </summary>
         private static ServerReply Refused(string field, string sysname, string message)
         {
             var description = new { sysname = sysname, message = message };
-            var error = new Dictionary<string, object> { { "common", description } };
-            if (field != null)
-            {
-                error["validation"] = new Dictionary<string, object> { { field, description } };
-            }
-            return Json(new { error = error, ttl = 0, state = 400 });
+            var validation = new Dictionary<string, object> { { field, description } };
+            return Json(new { error = new { common = description, validation = validation }, ttl = 0, state = 400 });
         }
     }
 }

@@ -3,7 +3,6 @@
 // file domain.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -13,10 +12,10 @@ namespace GameServer
     {
         /// <summary>
         /// The actions of POST /game.json by their "action" param. Each area adds its own in its
-        /// constructor hook (e.g. GameActions["spin"] = Spin); a game action runs only with a
+        /// constructor hook (e.g. gameActions["spin"] = Spin); a game action runs only with a
         /// session (request.User is set). GameReply gives the keys every game reply shares.
         /// </summary>
-        public readonly Dictionary<string, Func<ServerRequest, ServerReply>> GameActions =
+        private readonly Dictionary<string, Func<ServerRequest, ServerReply>> gameActions =
             new Dictionary<string, Func<ServerRequest, ServerReply>>();
 
         /// <summary>
@@ -57,11 +56,10 @@ namespace GameServer
             {
                 SlotBundles[slot] = PlaceholderBundle(slot, 1);
             }
-            Texts["const_ErrorDownloadingSlots"] = new[] { "The slot could not be downloaded", "Не удалось загрузить автомат" };
             Route("POST", "/game.json", Game, true);
             Route("POST", "/v2/user/balance/fun.json", AddFunBalance, true);
-            GameActions["mode"] = SetMode;
-            GameActions["state"] = OpenGame;
+            gameActions["mode"] = SetMode;
+            gameActions["state"] = OpenGame;
             FileRoute("/mobile/unity/prod/[^/]+/torrotro/android/([^/]+)\\.bundle", SlotBundle);
         }
 
@@ -86,7 +84,7 @@ namespace GameServer
         /// The keys every game reply has (GameBaseResponse): the balance of the user's mode and his
         /// level; an action adds its own keys to it.
         /// </summary>
-        public Dictionary<string, object> GameReply(ServerUser user)
+        private Dictionary<string, object> GameReply(ServerUser user)
         {
             ServerLevel level = LevelOf(user);
             int index = Levels.IndexOf(level);
@@ -122,7 +120,7 @@ namespace GameServer
         private ServerReply Game(ServerRequest request)
         {
             Func<ServerRequest, ServerReply> action;
-            if (!GameActions.TryGetValue(request.Get("action"), out action))
+            if (!gameActions.TryGetValue(request.Get("action"), out action))
             {
                 return Error("game__unknown_action", "Неизвестное действие: " + request.Get("action"));
             }
@@ -168,8 +166,8 @@ namespace GameServer
         // POST /v2/user/balance/fun.json, amount: adds a whole positive amount to the fun balance.
         private ServerReply AddFunBalance(ServerRequest request)
         {
-            int amount;
-            if (!int.TryParse(request.Get("amount"), NumberStyles.Integer, CultureInfo.InvariantCulture, out amount) || amount <= 0)
+            int amount = request.GetInt("amount");
+            if (amount <= 0)
             {
                 return Error("user__invalid_amount", "Неверная сумма");
             }
@@ -183,9 +181,7 @@ namespace GameServer
             byte[] bundle;
             if (!SlotBundles.TryGetValue(request.Match.Groups[1].Value, out bundle))
             {
-                ServerReply missing = Text("No such bundle");
-                missing.Status = 404;
-                return missing;
+                return Text("No such bundle", status: 404);
             }
             return new ServerReply { ContentType = "application/octet-stream", Body = bundle };
         }

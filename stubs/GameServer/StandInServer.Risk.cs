@@ -2,7 +2,6 @@
 // red/black and five cards, on the user's last win, from a seeded random source.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace GameServer
@@ -23,7 +22,7 @@ namespace GameServer
         /// </summary>
         public int[] NextCards { get; set; }
 
-        private Random riskRandom = new Random(1);
+        private readonly Random riskRandom = new Random(1);
 
         /// <summary>
         /// A user's win that a double plays for, and the dealer's card it is compared with.
@@ -39,7 +38,7 @@ namespace GameServer
 
         private void AddRiskRoutes()
         {
-            GameActions["double"] = Double;
+            gameActions["double"] = Double;
         }
 
         /// <summary>
@@ -80,8 +79,8 @@ namespace GameServer
             }
             else
             {
-                int card;
-                if (!int.TryParse(request.Get("card"), NumberStyles.Integer, CultureInfo.InvariantCulture, out card) || card < 1 || card > 4)
+                int card = request.GetInt("card");
+                if (card < 1 || card > 4)
                 {
                     return Error("game__invalid_card", "Неверная карта");
                 }

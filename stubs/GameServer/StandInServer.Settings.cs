@@ -72,6 +72,7 @@ namespace GameServer
             { "const_EmailConfirmed", new[] { "E-mail confirmed", "E-mail подтверждён" } },
             { "const_EmailNotConfirmed", new[] { "E-mail not confirmed", "E-mail не подтверждён" } },
             { "popup_lost_connection_text", new[] { "No connection", "Нет соединения" } },
+            { "const_ErrorDownloadingSlots", new[] { "The slot could not be downloaded", "Не удалось загрузить автомат" } },
             { "popup_bonus_default_btn", new[] { "Get bonus", "Получить бонус" } },
             { "bonus_eightdays1_header", new[] { "Welcome bonus", "Приветственный бонус" } },
             { "bonus_eightdays1_text", new[] { "Make a deposit by card and get a bonus", "Пополните счёт картой и получите бонус" } },

@@ -2,7 +2,6 @@
 // /game.json, with reels from a seeded random source, a plain pay table and free games.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace GameServer
@@ -93,15 +92,7 @@ namespace GameServer
         /// </summary>
         public int[] NextReels { get; set; }
 
-        private Random reelRandom = new Random(1);
-
-        /// <summary>
-        /// Starts the reels' random source over from this seed.
-        /// </summary>
-        public int ReelSeed
-        {
-            set { reelRandom = new Random(value); }
-        }
+        private readonly Random reelRandom = new Random(1);
 
         /// <summary>
         /// A user's free game: the games left, the bet and lines of the spin that won it, its bonus
@@ -130,8 +121,8 @@ namespace GameServer
 
         private void AddSlotRoutes()
         {
-            GameActions["spin"] = Spin;
-            GameActions["freespin"] = FreeSpin;
+            gameActions["spin"] = Spin;
+            gameActions["freespin"] = FreeSpin;
         }
 
         /// <summary>
@@ -151,13 +142,13 @@ namespace GameServer
         private ServerReply Spin(ServerRequest request)
         {
             ServerUser user = request.User;
-            int lines;
-            int bet;
-            if (!int.TryParse(request.Get("lines"), NumberStyles.Integer, CultureInfo.InvariantCulture, out lines) || lines < 1 || lines > Lines.Count)
+            int lines = request.GetInt("lines");
+            int bet = request.GetInt("bet");
+            if (lines < 1 || lines > Lines.Count)
             {
                 return Error("game__invalid_lines", "Неверное число линий");
             }
-            if (!int.TryParse(request.Get("bet"), NumberStyles.Integer, CultureInfo.InvariantCulture, out bet) || bet < 1)
+            if (bet < 1)
             {
                 return Error("game__invalid_bet", "Неверная ставка");
             }
@@ -279,13 +270,13 @@ namespace GameServer
         /// </summary>
         private static object CurrentBonus(ServerUser user)
         {
-            UserBonus current = user.Bonuses.Where(b => b.Obtained).OrderByDescending(b => b.Priority).FirstOrDefault();
+            UserBonus current = TopBonus(user);
             int count = user.Bonuses.Count(b => b.Obtained);
             if (current == null)
             {
                 return new { bonuses_count = count };
             }
-            return new { sysname = current.SysName, title = current.Name, sum = current.Sum, progress = current.Progress, bonuses_count = count };
+            return new { sysname = current.SysName, title = current.Name, sum = current.Sum, bonuses_count = count };
         }
     }
 }

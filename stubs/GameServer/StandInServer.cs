@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -34,6 +35,15 @@ namespace GameServer
         {
             string value;
             return Params.TryGetValue(name, out value) && value != null ? value : string.Empty;
+        }
+
+        /// <summary>
+        /// The param as a whole number, or 0 when it was not sent or is not one.
+        /// </summary>
+        public int GetInt(string name)
+        {
+            int value;
+            return int.TryParse(Get(name), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
         }
     }
 
@@ -82,8 +92,6 @@ namespace GameServer
         /// </summary>
         public string Url { get; private set; }
 
-        public int Port { get; private set; }
-
         // ---- State (tests may read and change it between requests) ----
 
         public readonly List<ServerUser> Users = new List<ServerUser>();
@@ -122,7 +130,6 @@ namespace GameServer
                     continue;
                 }
                 listener = candidate;
-                Port = chosen;
                 Url = "http://127.0.0.1:" + chosen;
                 break;
             }
@@ -341,9 +348,9 @@ namespace GameServer
             return new ServerReply { Body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value, JsonSettings)) };
         }
 
-        private static ServerReply Text(string text, string contentType = "text/plain; charset=utf-8")
+        private static ServerReply Text(string text, string contentType = "text/plain; charset=utf-8", int status = 200)
         {
-            return new ServerReply { ContentType = contentType, Body = Encoding.UTF8.GetBytes(text) };
+            return new ServerReply { Status = status, ContentType = contentType, Body = Encoding.UTF8.GetBytes(text) };
         }
     }
 }

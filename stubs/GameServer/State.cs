@@ -37,7 +37,6 @@ namespace GameServer
         public string ZipCode;
         public string Mobile;
         public string GoodTime;
-        public bool MobileConfirmed;
         public List<string> Mobiles = new List<string>();
 
         // Money, in Currency. Mode is "real" or "fun": which balance the game plays with.
@@ -69,9 +68,6 @@ namespace GameServer
         public string MaxDepSum;
         public int Priority;
         public bool Obtained;
-        public double? Progress;
-        public int? LeftSeconds;
-        public DateTime? Date;
     }
 
     /// <summary>

@@ -12,16 +12,6 @@ public class EventDelegate
         mCallback = callback;
     }
 
-    public bool Execute()
-    {
-        if (mCallback == null)
-        {
-            return false;
-        }
-        mCallback();
-        return true;
-    }
-
     /// <summary>
     /// Runs every delegate of the list in order. A callback may change the list while it runs.
     /// </summary>
@@ -33,9 +23,9 @@ public class EventDelegate
         }
         foreach (EventDelegate del in list.ToArray())
         {
-            if (del != null)
+            if (del != null && del.mCallback != null)
             {
-                del.Execute();
+                del.mCallback();
             }
         }
     }

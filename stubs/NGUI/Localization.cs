@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using UnityEngine;
 
 /// <summary>
 /// The CSV has NGUI's shape: the first row is "KEY,Language1,Language2,...", each further row a
@@ -77,11 +76,6 @@ public static class Localization
             }
         }
         return key;
-    }
-
-    public static bool LoadCSV(TextAsset asset, bool merge = false)
-    {
-        return asset != null && LoadText(asset.text, merge);
     }
 
     public static bool LoadCSV(byte[] bytes, bool merge = false)

@@ -59,15 +59,11 @@ public class UIButtonColor : UIWidgetContainer
 }
 
 /// <summary>
-/// A click arrives as the "OnClick" message (NGUI's UICamera sends it; a test sends it) and runs
-/// onClick while the button is enabled. The UI2DSprite on the same GameObject shows
-/// normalSprite2D while enabled and disabledSprite2D while disabled.
+/// The UI2DSprite on the same GameObject shows normalSprite2D while enabled and
+/// disabledSprite2D while disabled.
 /// </summary>
 public class UIButton : UIButtonColor
 {
-    public static UIButton current;
-
-    public List<EventDelegate> onClick = new List<EventDelegate>();
     public Sprite hoverSprite2D;
     public Sprite disabledSprite2D;
 
@@ -127,22 +123,6 @@ public class UIButton : UIButtonColor
         }
     }
 
-    protected void OnClick()
-    {
-        if (current == null && isEnabled)
-        {
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onClick);
-            }
-            finally
-            {
-                current = null;
-            }
-        }
-    }
-
     private void InitSprite()
     {
         if (mSpriteInit)
@@ -176,7 +156,6 @@ public class UIButton : UIButtonColor
 /// Before Start, value reads and writes startsActive; Start applies it. A change runs onChange
 /// with UIToggle.current set. Toggles with the same non-zero group are a radio group: switching
 /// one on switches the others off, and a grouped toggle is not switched off directly.
-/// A click ("OnClick" message) flips the value.
 /// </summary>
 public class UIToggle : UIWidgetContainer
 {
@@ -231,14 +210,6 @@ public class UIToggle : UIWidgetContainer
         Set(startsActive);
     }
 
-    protected void OnClick()
-    {
-        if (enabled)
-        {
-            value = !value;
-        }
-    }
-
     private void Set(bool state)
     {
         if (!mStarted)
@@ -282,12 +253,10 @@ public class UIToggle : UIWidgetContainer
 }
 
 /// <summary>
-/// Setting a new non-null value runs onChange with UIPopupList.current set.
+/// Setting a new non-null value runs onChange.
 /// </summary>
 public class UIPopupList : UIWidgetContainer
 {
-    public static UIPopupList current;
-
     public List<string> items = new List<string>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -303,19 +272,9 @@ public class UIPopupList : UIWidgetContainer
                 return;
             }
             mSelectedItem = value;
-            if (mSelectedItem == null)
-            {
-                return;
-            }
-            UIPopupList old = current;
-            current = this;
-            try
+            if (mSelectedItem != null)
             {
                 EventDelegate.Execute(onChange);
-            }
-            finally
-            {
-                current = old;
             }
         }
     }
@@ -365,14 +324,11 @@ public class UIProgressBar : UIWidgetContainer
 }
 
 /// <summary>
-/// A text field. Setting a different value runs onChange with UIInput.current set. onSubmit and
-/// onCancel (the project's patched UIInput has onCancel) are run by whoever submits or cancels.
+/// A text field. Setting a different value runs onChange. onCancel (the project's patched UIInput
+/// has it) is run by whoever cancels.
 /// </summary>
 public class UIInput : MonoBehaviour
 {
-    public static UIInput current;
-
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public List<EventDelegate> onCancel = new List<EventDelegate>();
 
@@ -389,16 +345,7 @@ public class UIInput : MonoBehaviour
                 return;
             }
             mValue = v;
-            UIInput old = current;
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onChange);
-            }
-            finally
-            {
-                current = old;
-            }
+            EventDelegate.Execute(onChange);
         }
     }
 }

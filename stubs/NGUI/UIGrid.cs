@@ -2,38 +2,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Reposition puts the children, in order, into cells of cellWidth x cellHeight: left to right
-/// (Horizontal) or top to bottom (Vertical), starting a new line after maxPerLine (0: one line).
+/// Reposition puts the children, in order, in one line left to right, in cells of NGUI's default
+/// width (no caller sets the grid's arrangement or cell size).
 /// </summary>
 public class UIGrid : UIWidgetContainer
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public int maxPerLine;
+    private const float CellWidth = 200f;
 
     public virtual void Reposition()
     {
-        int x = 0;
-        int y = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
-            float z = child.localPosition.z;
-            child.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            child.localPosition = new Vector3(CellWidth * i, 0f, child.localPosition.z);
         }
     }
 }

@@ -9,7 +9,6 @@ using UnityEngine;
 /// </summary>
 public abstract class UIRect : MonoBehaviour
 {
-    [Serializable]
     public class AnchorPoint
     {
         public Transform target;

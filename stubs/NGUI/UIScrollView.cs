@@ -11,19 +11,18 @@ public class UIScrollView : MonoBehaviour
     {
         Horizontal,
         Vertical,
-        Unrestricted,
     }
 
     public Movement movement = Movement.Horizontal;
 
     public bool canMoveHorizontally
     {
-        get { return movement == Movement.Horizontal || movement == Movement.Unrestricted; }
+        get { return movement == Movement.Horizontal; }
     }
 
     public bool canMoveVertically
     {
-        get { return movement == Movement.Vertical || movement == Movement.Unrestricted; }
+        get { return movement == Movement.Vertical; }
     }
 
     /// <summary>

@@ -4,18 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Records what it is asked: app id, dev key, the name of the callback object, tracked events.
+/// Records what it is asked: the dev key and the tracked events.
 /// </summary>
 public class AppsFlyer : MonoBehaviour
 {
-    public static string AppId { get; private set; }
-
     public static string DevKey { get; private set; }
-
-    /// <summary>
-    /// The name of the GameObject that receives the SDK's callbacks (given to init).
-    /// </summary>
-    public static string CallbackObject { get; private set; }
 
     /// <summary>
     /// trackEvent calls: event name and value.
@@ -27,15 +20,14 @@ public class AppsFlyer : MonoBehaviour
     /// </summary>
     public static readonly List<KeyValuePair<string, Dictionary<string, string>>> RichEvents = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
+    // An iOS setting; the game is a Google Play build.
     public static void setAppID(string appleAppId)
     {
-        AppId = appleAppId;
     }
 
     public static void init(string devKey, string callbackObject)
     {
         DevKey = devKey;
-        CallbackObject = callbackObject;
     }
 
     public static void trackEvent(string eventName, string eventValue)
@@ -51,9 +43,7 @@ public class AppsFlyer : MonoBehaviour
 
     internal static void Reset()
     {
-        AppId = null;
         DevKey = null;
-        CallbackObject = null;
         Events.Clear();
         RichEvents.Clear();
     }

@@ -12,22 +12,8 @@ public class NativeDialogs
 {
     public class Dialog
     {
-        public bool IsPrompt;
         public string Title;
         public string Message;
-        public string DefaultText;
-        public string[] Buttons;
-        public bool Cancelable;
-        public string Hint;
-        public bool Numeric;
-        public bool ShowKeyboard;
-        public int MaxLength;
-
-        /// <summary>
-        /// The answer given: the button pressed and (for a prompt) the text entered.
-        /// </summary>
-        public string Button;
-        public string Text;
     }
 
     private class Answer
@@ -68,52 +54,32 @@ public class NativeDialogs
 
     public void ShowMessageBox(string title, string message, string[] buttons, bool cancelable, Action<string> onClick)
     {
-        Dialog dialog = new Dialog
-        {
-            Title = title,
-            Message = message,
-            Buttons = buttons,
-            Cancelable = cancelable,
-        };
-        Respond(dialog);
+        string button = Respond(title, message, buttons).Button;
         if (onClick != null)
         {
-            EngineHost.Post(() => onClick(dialog.Button));
+            EngineHost.Post(() => onClick(button));
         }
     }
 
     public void ShowPromptMessageBox(string title, string message, string defaultText, string[] buttons, bool cancelable, Action<string, string> onClick, string hint = null, bool numeric = false, bool showKeyboard = true, int maxLength = 0)
     {
-        Dialog dialog = new Dialog
-        {
-            IsPrompt = true,
-            Title = title,
-            Message = message,
-            DefaultText = defaultText,
-            Buttons = buttons,
-            Cancelable = cancelable,
-            Hint = hint,
-            Numeric = numeric,
-            ShowKeyboard = showKeyboard,
-            MaxLength = maxLength,
-        };
-        Respond(dialog);
+        Answer answer = Respond(title, message, buttons);
+        string text = answer.Text ?? defaultText;
         if (onClick != null)
         {
-            EngineHost.Post(() => onClick(dialog.Text, dialog.Button));
+            EngineHost.Post(() => onClick(text, answer.Button));
         }
     }
 
-    private void Respond(Dialog dialog)
+    // Records the dialog and gives the queued answer, else the first button with no text.
+    private Answer Respond(string title, string message, string[] buttons)
     {
-        Answer answer = answers.Count > 0 ? answers.Dequeue() : null;
-        string defaultButton = dialog.Buttons != null && dialog.Buttons.Length > 0 ? dialog.Buttons[0] : null;
-        dialog.Button = answer != null ? answer.Button : defaultButton;
-        if (dialog.IsPrompt)
+        Shown.Add(new Dialog { Title = title, Message = message });
+        if (answers.Count > 0)
         {
-            dialog.Text = answer != null && answer.Text != null ? answer.Text : dialog.DefaultText;
+            return answers.Dequeue();
         }
-        Shown.Add(dialog);
+        return new Answer { Button = buttons != null && buttons.Length > 0 ? buttons[0] : null };
     }
 
     internal static void Reset()

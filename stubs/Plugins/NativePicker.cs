@@ -4,31 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Each picker is recorded in Shown and answered on the next frame: with the next answer a test
-/// queued (QueueAnswer / QueueCancel), else with OK on the preselected entry or date. A list
-/// picker answers the item index (-1 is the add button); a date picker answers the date as whole
-/// seconds since 1970-01-01 UTC, which ConvertToDateTime turns back into the date.
+/// Each picker is answered OK on the next frame: with the next answer a test queued (QueueAnswer),
+/// else with the preselected entry or date. A list picker answers the item index (-1 is the add
+/// button); a date picker answers the date as whole seconds since 1970-01-01 UTC, which
+/// ConvertToDateTime turns back into the date.
 /// </summary>
 public class NativePicker
 {
-    public class Picker
-    {
-        public bool IsDatePicker;
-        public Rect Rect;
-        public string[] Items;
-        public int SelectedItem;
-        public DateTime Date;
-        public string Title;
-        public string CancelButton;
-        public string OkButton;
-        public string AddButton;
-
-        /// <summary>
-        /// The answer given; null when cancelled.
-        /// </summary>
-        public long? Result;
-    }
-
     private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
     private static NativePicker instance;
@@ -45,17 +27,7 @@ public class NativePicker
         }
     }
 
-    /// <summary>
-    /// Every picker shown, in order.
-    /// </summary>
-    public readonly List<Picker> Shown = new List<Picker>();
-
-    /// <summary>
-    /// How many times HidePicker was called.
-    /// </summary>
-    public int HideCount { get; private set; }
-
-    private readonly Queue<long?> answers = new Queue<long?>();
+    private readonly Queue<long> answers = new Queue<long>();
 
     /// <summary>
     /// Test hook (no game code calls it): the next picker answers OK with this value.
@@ -65,45 +37,18 @@ public class NativePicker
         answers.Enqueue(value);
     }
 
-    /// <summary>
-    /// Test hook (no game code calls it): the next picker is cancelled.
-    /// </summary>
-    public void QueueCancel()
-    {
-        answers.Enqueue(null);
-    }
-
     public void ShowSimplePicker(Rect rect, string[] items, int selectedItem, string title, string cancelButton, string okButton, string addButton, Action<long> onSelected, Action onCancel)
     {
-        Picker picker = new Picker
-        {
-            Rect = rect,
-            Items = items,
-            SelectedItem = selectedItem,
-            Title = title,
-            CancelButton = cancelButton,
-            OkButton = okButton,
-            AddButton = addButton,
-        };
-        Respond(picker, selectedItem, onSelected, onCancel);
+        Respond(selectedItem, onSelected);
     }
 
     public void ShowDatePicker(Rect rect, DateTime date, string cancelButton, string okButton, Action<long> onSelected, Action onCancel)
     {
-        Picker picker = new Picker
-        {
-            IsDatePicker = true,
-            Rect = rect,
-            Date = date,
-            CancelButton = cancelButton,
-            OkButton = okButton,
-        };
-        Respond(picker, ToValue(date), onSelected, onCancel);
+        Respond(ToValue(date), onSelected);
     }
 
     public void HidePicker()
     {
-        HideCount++;
     }
 
     /// <summary>
@@ -128,28 +73,13 @@ public class NativePicker
         return (long)Math.Floor((utc - Epoch).TotalSeconds);
     }
 
-    private void Respond(Picker picker, long defaultValue, Action<long> onSelected, Action onCancel)
+    private void Respond(long defaultValue, Action<long> onSelected)
     {
-        picker.Result = answers.Count > 0 ? answers.Dequeue() : defaultValue;
-        Shown.Add(picker);
-        long? result = picker.Result;
-        EngineHost.Post(() =>
+        long result = answers.Count > 0 ? answers.Dequeue() : defaultValue;
+        if (onSelected != null)
         {
-            if (result.HasValue)
-            {
-                if (onSelected != null)
-                {
-                    onSelected(result.Value);
-                }
-            }
-            else
-            {
-                if (onCancel != null)
-                {
-                    onCancel();
-                }
-            }
-        });
+            EngineHost.Post(() => onSelected(result));
+        }
     }
 
     internal static void Reset()

@@ -17,9 +17,8 @@ public class OSSubscriptionStateChanges
 }
 
 /// <summary>
-/// Records what it is asked: the app id given to StartInit once EndInit ran, the tags sent, the
-/// log levels. There is no push service, so no notification arrives and the subscription changes
-/// only through ChangeSubscriptionForTest.
+/// Records what it is asked: the app id given to StartInit once EndInit ran, and the tags sent.
+/// There is no push service, so no notification arrives and the subscription never changes.
 /// </summary>
 public class OneSignal
 {
@@ -63,26 +62,9 @@ public class OneSignal
     /// </summary>
     public static readonly Dictionary<string, string> Tags = new Dictionary<string, string>();
 
-    public static LOG_LEVEL LogLevel { get; private set; }
-
-    public static LOG_LEVEL VisualLogLevel { get; private set; }
-
     public static OSInFocusDisplayOption inFocusDisplayType { get; set; }
 
     public static event SubscriptionObservable subscriptionObserver;
-
-    /// <summary>
-    /// Test hook (no game code calls it): the device's subscription changed to this state, as
-    /// the push service would report it; subscriptionObserver hears of it.
-    /// </summary>
-    public static void ChangeSubscriptionForTest(string userId, bool subscribed)
-    {
-        SubscriptionObservable handler = subscriptionObserver;
-        if (handler != null)
-        {
-            handler(new OSSubscriptionStateChanges { to = new OSSubscriptionState { userId = userId, subscribed = subscribed } });
-        }
-    }
 
     public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
     {
@@ -91,8 +73,6 @@ public class OneSignal
 
     public static void SetLogLevel(LOG_LEVEL inLogLevel, LOG_LEVEL inVisualLevel)
     {
-        LogLevel = inLogLevel;
-        VisualLogLevel = inVisualLevel;
     }
 
     public static void SendTag(string tagName, string tagValue)
@@ -113,8 +93,6 @@ public class OneSignal
         AppId = null;
         subscriptionObserver = null;
         Tags.Clear();
-        LogLevel = default(LOG_LEVEL);
-        VisualLogLevel = default(LOG_LEVEL);
         inFocusDisplayType = default(OSInFocusDisplayOption);
     }
 }

@@ -21,10 +21,6 @@ public static class PluginHost
 
         Localization.Reset();
         UIToggle.Reset();
-        UIButton.current = null;
-        UIPopupList.current = null;
         UIProgressBar.current = null;
-        UIInput.current = null;
-        UITweener.current = null;
     }
 }

@@ -26,11 +26,6 @@ namespace Prime31
     public class IAPProduct
     {
         public string productId { get; set; }
-
-        public override string ToString()
-        {
-            return productId;
-        }
     }
 
     /// <summary>
@@ -40,7 +35,7 @@ namespace Prime31
     /// </summary>
     public static class IAP
     {
-        public const string NotPaidError = "Purchase not paid";
+        private const string NotPaidError = "Purchase not paid";
 
         /// <summary>
         /// Every SKU that requestProductData was asked for, in order.

@@ -1,6 +1,5 @@
 // Stand-in for Unity Ads (not its code): UnityEngine.Advertisements.Advertisement, ShowOptions, ShowResult.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
@@ -17,24 +16,12 @@ namespace UnityEngine.Advertisements
     }
 
     /// <summary>
-    /// Supported; ready once initialised. Show records the placement (null for the default one)
-    /// and on the next frame calls back with NextShowResult, or Failed when not initialised.
+    /// Supported; ready once initialised. Show calls back on the next frame: Finished, or Failed
+    /// when not initialised.
     /// </summary>
     public static class Advertisement
     {
         public static string GameId { get; private set; }
-
-        public static bool TestMode { get; private set; }
-
-        /// <summary>
-        /// The placements shown, in order (null for the default placement).
-        /// </summary>
-        public static readonly List<string> Shown = new List<string>();
-
-        /// <summary>
-        /// Test hook (no game code sets it): how the next shown ads end. Default Finished.
-        /// </summary>
-        public static ShowResult NextShowResult = ShowResult.Finished;
 
         public static bool isSupported
         {
@@ -44,7 +31,6 @@ namespace UnityEngine.Advertisements
         public static void Initialize(string gameId, bool testMode)
         {
             GameId = gameId;
-            TestMode = testMode;
         }
 
         public static bool IsReady()
@@ -64,8 +50,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            Shown.Add(placementId);
-            ShowResult result = GameId != null ? NextShowResult : ShowResult.Failed;
+            ShowResult result = GameId != null ? ShowResult.Finished : ShowResult.Failed;
             if (options != null && options.resultCallback != null)
             {
                 Action<ShowResult> callback = options.resultCallback;
@@ -76,9 +61,6 @@ namespace UnityEngine.Advertisements
         internal static void Reset()
         {
             GameId = null;
-            TestMode = false;
-            Shown.Clear();
-            NextShowResult = ShowResult.Finished;
         }
     }
 }

@@ -48,8 +48,6 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		internal byte[] data;
-
 		internal Texture2D(string name)
 		{
 			objName = name;
@@ -71,13 +69,13 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static readonly string[] TextExtensions = { "", ".txt", ".json", ".csv", ".bytes", ".xml", ".html", ".htm", ".yaml" };
+		static readonly string[] TextExtensions = { ".txt", ".json" };
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-		// Without a type: a prefab (its placeholder), unless only a text file answers the path.
+		// Without a type: a prefab (its placeholder).
 		public static Object Load(string path)
 		{
-			return Load(path, typeof(Object));
+			return LoadPrefab(path);
 		}
 
 		public static T Load<T>(string path) where T : Object
@@ -87,41 +85,21 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			if (string.IsNullOrEmpty(path))
-			{
-				return null;
-			}
-			Type type = systemTypeInstance ?? typeof(Object);
-			if (type == typeof(TextAsset))
+			if (systemTypeInstance == typeof(TextAsset))
 			{
 				return LoadText(path);
 			}
-			if (type == typeof(GameObject))
+			if (systemTypeInstance == typeof(GameObject))
 			{
 				return LoadPrefab(path);
 			}
-			if (type == typeof(Object))
+			if (systemTypeInstance == typeof(Sprite))
 			{
-				if (!EngineHost.PrefabBuilders.ContainsKey(path) && !cache.ContainsKey("GameObject:" + path))
-				{
-					TextAsset text = LoadText(path);
-					if ((object)text != null)
-					{
-						return text;
-					}
-				}
-				return LoadPrefab(path);
+				return Cached("Sprite:" + path, () => new Sprite(AssetName(path)));
 			}
-			if (type == typeof(Sprite) || type == typeof(Texture) || type == typeof(Texture2D))
+			if (systemTypeInstance == typeof(Texture2D))
 			{
-				return Cached(type.Name + ":" + path, () =>
-				{
-					if (type == typeof(Sprite))
-					{
-						return new Sprite(AssetName(path));
-					}
-					return new Texture2D(AssetName(path));
-				});
+				return Cached("Texture2D:" + path, () => new Texture2D(AssetName(path)));
 			}
 			return null;
 		}
@@ -129,8 +107,8 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation op = new AsyncOperation();
-			op.progressValue = 1f;
-			op.doneFlag = true;
+			op.progress = 1f;
+			op.isDone = true;
 			return op;
 		}
 
@@ -156,7 +134,7 @@ namespace UnityEngine
 			return slash < 0 ? path : path.Substring(slash + 1);
 		}
 
-		// The file under ResourcesPath with that name, as is or with a text extension; null when none.
+		// The file under ResourcesPath with that name and a text extension; null when none.
 		static TextAsset LoadText(string path)
 		{
 			string root = EngineHost.ResourcesPath;
@@ -200,38 +178,24 @@ namespace UnityEngine
 		}
 	}
 
-	// Only local files ("file://...") are fetched: the one use reads a downloaded bundle.
-	public class WWW : CustomYieldInstruction, IDisposable
+	// Only local files ("file://...") are fetched, at once: the one use reads a downloaded bundle.
+	public class WWW : YieldInstruction
 	{
-		readonly string url;
-		readonly byte[] data;
+		readonly string file;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Uri uri;
 			if (Uri.TryCreate(url, UriKind.Absolute, out uri) && uri.IsFile && File.Exists(uri.LocalPath))
 			{
-				data = File.ReadAllBytes(uri.LocalPath);
+				file = uri.LocalPath;
 			}
 		}
 
-		public override bool keepWaiting
-		{
-			get { return false; }
-		}
-
-		// The bundle read from the file (a placeholder named after it); null when there was no file.
+		// The bundle in the file (a placeholder named after it); null when there was no file.
 		public AssetBundle assetBundle
 		{
-			get
-			{
-				if (data == null)
-				{
-					return null;
-				}
-				return new AssetBundle(Path.GetFileNameWithoutExtension(new Uri(url).LocalPath));
-			}
+			get { return file == null ? null : new AssetBundle(Path.GetFileNameWithoutExtension(file)); }
 		}
 
 		public void Dispose()

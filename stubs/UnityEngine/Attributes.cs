@@ -14,12 +14,8 @@ namespace UnityEngine
 	{
 	}
 
-	public abstract class PropertyAttribute : Attribute
-	{
-	}
-
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class HeaderAttribute : PropertyAttribute
+	public class HeaderAttribute : Attribute
 	{
 		public HeaderAttribute(string header)
 		{

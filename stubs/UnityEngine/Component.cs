@@ -39,12 +39,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return go.tag; }
-			set { go.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return go.GetComponent<T>();
@@ -53,11 +47,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>()
 		{
 			return go.GetComponentInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return go.GetComponentsInChildren<T>();
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -73,41 +62,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			go.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			go.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			go.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			go.SendMessage(methodName, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			go.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			go.BroadcastMessage(methodName, parameter);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			go.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			go.BroadcastMessage(methodName, options);
 		}
 	}
 

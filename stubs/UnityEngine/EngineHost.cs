@@ -53,17 +53,11 @@ namespace UnityEngine
 				}
 				return resourcesPath;
 			}
-			set { resourcesPath = value; }
 		}
 
 		public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static bool LogToConsole { get; set; }
-
-		public static int FrameCount
-		{
-			get { return frameCount; }
-		}
 
 		// Scene name -> builds what the scene holds (called when the scene becomes active).
 		public static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
@@ -171,7 +165,7 @@ namespace UnityEngine
 					IEnumerator routine = result as IEnumerator;
 					if (routine != null && Runs(mb) && mb.go.activeInHierarchy)
 					{
-						StartCoroutine(mb, routine, "Start");
+						StartCoroutine(mb, routine);
 					}
 				}
 			}
@@ -661,26 +655,13 @@ namespace UnityEngine
 
 		// The clone's root goes in the scene at the original's world position; its scripts get Awake and
 		// OnEnable once the whole copy is made (if active), Start at the next frame.
-		internal static Object Clone(Object original)
+		// Only prefabs (GameObjects) are instantiated.
+		internal static GameObject Clone(GameObject source)
 		{
-			if ((object)original == null)
+			if ((object)source == null)
 			{
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
-			GameObject source = original as GameObject;
-			if ((object)source == null && original is Component)
-			{
-				source = ((Component)original).go;
-			}
-			if ((object)source == null)
-			{
-				Object copy = original.CloneRaw();
-				copy.destroyed = false;
-				copy.dying = false;
-				copy.objName = original.name + "(Clone)";
-				return copy;
-			}
-
 			Dictionary<object, Object> map = new Dictionary<object, Object>(ReferenceEqualityComparer.Instance);
 			List<Component> cloned = new List<Component>();
 			BeginBatch();
@@ -707,7 +688,7 @@ namespace UnityEngine
 			{
 				EndBatch();
 			}
-			return map[original];
+			return (GameObject)map[source];
 		}
 
 		static GameObject CloneTree(GameObject source, Dictionary<object, Object> map, List<Component> cloned)
@@ -784,11 +765,9 @@ namespace UnityEngine
 
 		static object RemapValue(object value, Dictionary<object, Object> map)
 		{
-			Object o = value as Object;
-			if ((object)o != null)
+			if (value is Object)
 			{
-				Object m;
-				return map.TryGetValue(o, out m) ? m : value;
+				return Mapped(value, map);
 			}
 			Array array = value as Array;
 			if (array != null)
@@ -798,7 +777,7 @@ namespace UnityEngine
 				{
 					for (int i = 0; i < copy.Length; i++)
 					{
-						copy.SetValue(RemapValue(copy.GetValue(i), map, false), i);
+						copy.SetValue(Mapped(copy.GetValue(i), map), i);
 					}
 				}
 				return copy;
@@ -811,7 +790,7 @@ namespace UnityEngine
 				{
 					for (int i = 0; i < copy.Count; i++)
 					{
-						copy[i] = RemapValue(copy[i], map, false);
+						copy[i] = Mapped(copy[i], map);
 					}
 				}
 				return copy;
@@ -819,15 +798,11 @@ namespace UnityEngine
 			return value;
 		}
 
-		static object RemapValue(object element, Dictionary<object, Object> map, bool unused)
+		// The clone of an object of the cloned hierarchy; anything else as it is.
+		static object Mapped(object value, Dictionary<object, Object> map)
 		{
-			Object o = element as Object;
 			Object m;
-			if ((object)o != null && map.TryGetValue(o, out m))
-			{
-				return m;
-			}
-			return element;
+			return value != null && map.TryGetValue(value, out m) ? m : value;
 		}
 
 		static bool CanHoldObject(Type t)
@@ -837,16 +812,11 @@ namespace UnityEngine
 
 		// ---- scenes ----
 
-		internal static AsyncOperation QueueSceneLoad(string sceneName, bool additive, bool immediate)
+		internal static AsyncOperation QueueSceneLoad(string sceneName, bool additive)
 		{
 			AsyncOperation op = new AsyncOperation();
 			op.sceneName = sceneName;
 			op.additive = additive;
-			if (immediate)
-			{
-				op.loadFrames = 3;
-				op.progressValue = 0.9f;
-			}
 			sceneOps.Add(op);
 			return op;
 		}
@@ -863,9 +833,9 @@ namespace UnityEngine
 			if (op.loadFrames < 3)
 			{
 				op.loadFrames++;
-				op.progressValue = Math.Min(0.9f, 0.3f * op.loadFrames);
+				op.progress = Math.Min(0.9f, 0.3f * op.loadFrames);
 			}
-			if (op.loadFrames >= 3 && op.allowActivation)
+			if (op.loadFrames >= 3 && op.allowSceneActivation)
 			{
 				sceneOps.RemoveAt(0);
 				ActivateScene(op);
@@ -903,19 +873,18 @@ namespace UnityEngine
 			}
 			finally
 			{
-				op.progressValue = 1f;
-				op.doneFlag = true;
+				op.progress = 1f;
+				op.isDone = true;
 			}
 		}
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine c = new Coroutine();
 			c.owner = owner;
 			c.routine = routine;
-			c.methodName = methodName;
 			coroutines.Add(c);
 			Step(c);
 			return c;
@@ -967,12 +936,9 @@ namespace UnityEngine
 					child.waiter = c;
 				}
 			}
-			else if (y is CustomYieldInstruction)
-			{
-			}
 			else if (y is IEnumerator)
 			{
-				Coroutine child = StartCoroutine(c.owner, (IEnumerator)y, null);
+				Coroutine child = StartCoroutine(c.owner, (IEnumerator)y);
 				c.waitObject = child;
 				if (!child.done)
 				{
@@ -1014,10 +980,6 @@ namespace UnityEngine
 			if (w is AsyncOperation)
 			{
 				return ((AsyncOperation)w).isDone;
-			}
-			if (w is CustomYieldInstruction)
-			{
-				return !((CustomYieldInstruction)w).keepWaiting;
 			}
 			return true;
 		}
@@ -1082,11 +1044,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour owner, string methodName)
 		{
 			invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.name == methodName));
-		}
-
-		internal static bool HasInvoke(MonoBehaviour owner, string methodName)
-		{
-			return invokes.Exists(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.name == methodName));
 		}
 
 		// Due calls run in time order; they also run on disabled scripts and inactive objects, as in Unity.

@@ -14,10 +14,6 @@ namespace UnityEngine
 		internal bool dontDestroyOnLoad;
 		internal string tagValue = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			objName = name;
@@ -197,11 +193,6 @@ namespace UnityEngine
 			SendMessage(methodName, value, true, SendMessageOptions.RequireReceiver);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, false, options);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			SendMessage(methodName, value, true, options);
@@ -214,16 +205,6 @@ namespace UnityEngine
 			{
 				Debug.LogError(string.Format("SendMessage {0} has no receiver!", methodName));
 			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, false, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, true, SendMessageOptions.RequireReceiver);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
@@ -256,35 +237,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (name == null)
-			{
-				return null;
-			}
-			if (name.Contains("/"))
-			{
-				bool fromRoot = name.StartsWith("/");
-				string path = name.TrimStart('/');
-				int slash = path.IndexOf('/');
-				string first = slash < 0 ? path : path.Substring(0, slash);
-				string rest = slash < 0 ? null : path.Substring(slash + 1);
-				foreach (GameObject go in EngineHost.SceneObjects())
-				{
-					if (go.objName != first || !go.activeInHierarchy || (fromRoot && (object)go.transformC.parentT != null))
-					{
-						continue;
-					}
-					if (rest == null)
-					{
-						return go;
-					}
-					Transform t = go.transformC.Find(rest);
-					if ((object)t != null && t.go.activeInHierarchy)
-					{
-						return t.go;
-					}
-				}
-				return null;
-			}
 			foreach (GameObject go in EngineHost.SceneObjects())
 			{
 				if (go.objName == name && go.activeInHierarchy)
@@ -293,11 +245,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)
@@ -310,19 +257,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject go in EngineHost.SceneObjects())
-			{
-				if (go.tagValue == tag && go.activeInHierarchy)
-				{
-					result.Add(go);
-				}
-			}
-			return result.ToArray();
 		}
 	}
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): MonoBehaviour, the base of scripts: coroutines and
 // delayed calls by method name. The lifecycle calls (Awake, OnEnable, Start, Update ...) come from EngineHost.
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -22,44 +21,18 @@ namespace UnityEngine
 				Debug.LogError("StartCoroutine: routine is null");
 				return null;
 			}
-			return Launch(routine, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = EngineHost.FindMethod(GetType(), methodName, 0);
-			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-			{
-				Debug.LogError(string.Format("Coroutine '{0}' couldn't be started!", methodName));
-				return null;
-			}
-			return Launch((IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null), methodName);
-		}
-
-		// Runs the routine to its first yield at once; refused on an inactive object, as in Unity.
-		Coroutine Launch(IEnumerator routine, string methodName)
-		{
+			// Runs the routine to its first yield at once; refused on an inactive object, as in Unity.
 			if (destroyed || (object)go == null || go.isAsset || !go.activeInHierarchy)
 			{
 				Debug.LogError(string.Format("Coroutine couldn't be started because the game object '{0}' is inactive!", name));
 				return null;
 			}
-			return EngineHost.StartCoroutine(this, routine, methodName);
+			return EngineHost.StartCoroutine(this, routine);
 		}
 
 		public void StopCoroutine(Coroutine routine)
 		{
 			EngineHost.StopCoroutines(this, c => c == routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			EngineHost.StopCoroutines(this, c => c.routine == routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			EngineHost.StopCoroutines(this, c => c.methodName == methodName);
 		}
 
 		public void StopAllCoroutines()
@@ -87,16 +60,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			EngineHost.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return EngineHost.HasInvoke(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineHost.HasInvoke(this, methodName);
 		}
 	}
 }

@@ -1,9 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): Object, the base of everything the engine owns, with
 // its destroyed-equals-null comparison, Instantiate (deep clone), Destroy, DontDestroyOnLoad and lookups.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -19,11 +15,6 @@ namespace UnityEngine
 		{
 			get { return objName; }
 			set { objName = value; }
-		}
-
-		public override string ToString()
-		{
-			return string.Format("{0} ({1})", name, GetType().FullName);
 		}
 
 		public override bool Equals(object other)
@@ -93,15 +84,6 @@ namespace UnityEngine
 			EngineHost.ScheduleDestroy(obj);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if ((object)obj == null || obj.destroyed || obj.dying)
-			{
-				return;
-			}
-			EngineHost.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			if ((object)target == null)
@@ -149,10 +131,10 @@ namespace UnityEngine
 
 		// ---- instantiation ----
 
-		// A deep copy of the object's hierarchy, placed in the scene (see EngineHost.Clone).
+		// A deep copy of the prefab's hierarchy, placed in the scene (see EngineHost.Clone).
 		public static Object Instantiate(Object original)
 		{
-			return EngineHost.Clone(original);
+			return EngineHost.Clone((GameObject)original);
 		}
 	}
 }

@@ -12,34 +12,13 @@ namespace UnityEngine
 	{
 		const string FileName = "playerprefs.json";
 
-		// key -> [type, value]; type is "int", "float" or "string".
+		// key -> [type, value]; type is "int" or "string".
 		static Dictionary<string, string[]> values;
-
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
 
 		public static int GetInt(string key, int defaultValue)
 		{
 			string v = Read(key, "int");
 			return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string v = Read(key, "float");
-			return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, string.Empty);
 		}
 
 		public static string GetString(string key, string defaultValue)
@@ -53,31 +32,9 @@ namespace UnityEngine
 			Write(key, "int", value.ToString(CultureInfo.InvariantCulture));
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Write(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Write(key, "string", value ?? string.Empty);
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-			Store();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Store();
 		}
 
 		public static void Save()

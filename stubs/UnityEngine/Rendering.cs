@@ -1,21 +1,17 @@
 // Stand-in for the Unity engine (not Unity's code): the drawing, physics and animation components the scripts
-// touch (Renderer, SpriteRenderer, Material, Collider, BoxCollider, Animator, SortingLayer). They hold the
-// values set on them; nothing is drawn, hit-tested or animated.
+// touch (SpriteRenderer, Material, Collider, BoxCollider, Animator, SortingLayer). They hold the values set
+// on them; nothing is drawn, hit-tested or animated.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Renderer : Component
+	public class SpriteRenderer : Component
 	{
-		bool disabledFlag;
 		Material materialValue;
 
-		public bool enabled
-		{
-			get { return !disabledFlag; }
-			set { disabledFlag = !value; }
-		}
+		public bool enabled { get; set; } = true;
 
+		// The renderer's own material, made on first use.
 		public Material material
 		{
 			get
@@ -23,7 +19,6 @@ namespace UnityEngine
 				if ((object)materialValue == null)
 				{
 					materialValue = new Material();
-					materialValue.name = "Default-Material (Instance)";
 				}
 				return materialValue;
 			}
@@ -31,19 +26,10 @@ namespace UnityEngine
 		}
 
 		public int sortingOrder { get; set; }
-	}
-
-	public class SpriteRenderer : Renderer
-	{
-		Color colorValue = Color.white;
 
 		public Sprite sprite { get; set; }
 
-		public Color color
-		{
-			get { return colorValue; }
-			set { colorValue = value; }
-		}
+		public Color color { get; set; } = Color.white;
 	}
 
 	public class Material : Object
@@ -58,26 +44,14 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		bool disabledFlag;
-
-		public bool enabled
-		{
-			get { return !disabledFlag; }
-			set { disabledFlag = !value; }
-		}
+		public bool enabled { get; set; } = true;
 	}
 
 	public class BoxCollider : Collider
 	{
-		Vector3 sizeValue = Vector3.one;
-
 		public Vector3 center { get; set; }
 
-		public Vector3 size
-		{
-			get { return sizeValue; }
-			set { sizeValue = value; }
-		}
+		public Vector3 size { get; set; } = Vector3.one;
 	}
 
 	// Keeps the parameters set on it; there are no states or clips, so Play does nothing and no animation

@@ -40,13 +40,7 @@ namespace UnityEngine.SceneManagement
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
-			return EngineHost.QueueSceneLoad(sceneName, mode == LoadSceneMode.Additive, false);
-		}
-
-		// Takes effect at the next frame.
-		public static void LoadScene(string sceneName)
-		{
-			EngineHost.QueueSceneLoad(sceneName, false, true);
+			return EngineHost.QueueSceneLoad(sceneName, mode == LoadSceneMode.Additive);
 		}
 	}
 }

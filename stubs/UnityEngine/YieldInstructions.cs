@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): what a coroutine can wait on (YieldInstruction,
-// Coroutine, WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation).
+// Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation).
 using System.Collections;
 
 namespace UnityEngine
@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
 
 		// What the coroutine waits on now (see EngineHost.Step).
@@ -38,37 +37,11 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
-		public WaitForEndOfFrame()
-		{
-		}
-	}
-
-	// Waits while keepWaiting is true, checked once per frame.
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-
-		public object Current
-		{
-			get { return null; }
-		}
-
-		public bool MoveNext()
-		{
-			return keepWaiting;
-		}
-
-		public virtual void Reset()
-		{
-		}
 	}
 
 	// A scene load (see SceneManager) or an operation that is already over.
 	public class AsyncOperation : YieldInstruction
 	{
-		internal float progressValue;
-		internal bool doneFlag;
-		internal bool allowActivation = true;
 		internal string sceneName;
 		internal bool additive;
 		internal int loadFrames;
@@ -77,20 +50,10 @@ namespace UnityEngine
 		{
 		}
 
-		public bool isDone
-		{
-			get { return doneFlag; }
-		}
+		public bool isDone { get; internal set; }
 
-		public float progress
-		{
-			get { return progressValue; }
-		}
+		public float progress { get; internal set; }
 
-		public bool allowSceneActivation
-		{
-			get { return allowActivation; }
-			set { allowActivation = value; }
-		}
+		public bool allowSceneActivation { get; set; } = true;
 	}
 }

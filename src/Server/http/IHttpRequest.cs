@@ -15,13 +15,13 @@ namespace Server.http
 
 		RequestMethod RequestMethod { get; }
 
-		IList<Cookies> Cookies { get; set; }
+		IList<Cookies> Cookies { get; }
 
-		IDictionary<string, string> Headers { get; set; }
+		IDictionary<string, string> Headers { get; }
 
-		short? TimeOut { get; set; }
+		short? TimeOut { get; }
 
-		short? ConnectionTimeOut { get; set; }
+		short? ConnectionTimeOut { get; }
 
 		/// <summary>
 		/// Name of the request class, used in logs and to recognise downloads.

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Server.http
@@ -22,10 +21,6 @@ namespace Server.http
 
 		Texture2D GetBodyAsTexture();
 
-		List<Cookies> GetCookies();
-
 		bool IsIgnoreException();
-
-		object GetOriginalResponseObject();
 	}
 }

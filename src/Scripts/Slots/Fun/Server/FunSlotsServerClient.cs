@@ -66,13 +66,13 @@ namespace Scripts.Slots.Fun.Server
 
 			public RequestMethod RequestMethod { get; private set; }
 
-			public IList<Cookies> Cookies { get; set; }
+			public IList<Cookies> Cookies { get { return null; } }
 
-			public IDictionary<string, string> Headers { get; set; }
+			public IDictionary<string, string> Headers { get { return null; } }
 
-			public short? TimeOut { get; set; }
+			public short? TimeOut { get { return null; } }
 
-			public short? ConnectionTimeOut { get; set; }
+			public short? ConnectionTimeOut { get { return null; } }
 
 			public string ClassName { get; private set; }
 		}
