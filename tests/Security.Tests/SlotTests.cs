@@ -181,6 +181,35 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void MaxBetAndLinesButtonsSetWhatTheNextSpinStakes()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                server.StartRealBalance = 2000;
+                List<Component> parts = null;
+                SlotController controller = SlotScene.OpenOnline(server, "moneygame", root => parts = Decor("moneygame", root));
+                UILabel infobox = SlotScene.Get<UILabel>(parts[0], "infobox");
+
+                // Every line at the level's highest bet (100), and it spins.
+                server.NextReels = SlotScene.LosingReels();
+                controller.MaxBetTouch();
+                Assert.True(EngineHost.RunUntil(() => infobox.text == SlotScene.PlaceYourBet));
+                Assert.Equal(1000d.FormatMoney(false), BalanceShown());
+                Assert.Equal(1000, server.Users[0].RealBalance);
+
+                // After all ten lines the lines button starts again at one.
+                controller.LinesTouch();
+                Assert.Equal("1", Text(CommonHelper.SlotMenuInfoBar, "linesLabel"));
+                Assert.Equal("100", Text(CommonHelper.SlotMenuInfoBar, "totalBetLabel"));
+                server.NextReels = SlotScene.LosingReels();
+                controller.SpinTouch();
+                Assert.True(EngineHost.RunUntil(() => BalanceShown() == "900"));
+                Assert.Equal(900, server.Users[0].RealBalance);
+            }
+        }
+
+        [Fact]
         public void LosingSpinAsksForTheBetAndAFailedFreeSpinIsGivenBack()
         {
             using (var server = new GameServer.StandInServer())
