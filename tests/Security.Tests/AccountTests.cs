@@ -6,17 +6,13 @@ using Server.Response;
 using Server.Response.User;
 using UnityEngine;
 using Xunit;
+using static Security.Tests.Game;
 
 namespace Security.Tests
 {
     /// <summary>J3 (the online start with login) and J4 (loading the account).</summary>
     public class AccountTests
     {
-        private static SessionData Session
-        {
-            get { return SessionData.Instance; }
-        }
-
         [Fact]
         public void FirstStartRegistersAndTheNextOneLogsInByTheFastKey()
         {

@@ -4,6 +4,9 @@ using System.Reflection;
 using DalveRa;
 using UnityEngine;
 using Xunit;
+using static Security.Tests.Build;
+using static Security.Tests.Game;
+using static Security.Tests.SlotScene;
 
 namespace Security.Tests
 {
@@ -15,11 +18,6 @@ namespace Security.Tests
     /// </summary>
     public class BonusTests
     {
-        private static SessionData Session
-        {
-            get { return SessionData.Instance; }
-        }
-
         /// <summary>
         /// Opens the slot online with its usual decor, the bonus keywords it has, and its bonus
         /// games built by bonus into the hidden container.
@@ -72,18 +70,6 @@ namespace Security.Tests
             Assert.Equal(user.RealBalance, Session.Balance);
             Assert.Equal(won, CommonHelper.SlotMenuInfoBar.Win);
             Assert.False(server.InBonusGame(user));
-        }
-
-        private static string BalanceShown()
-        {
-            return SlotScene.Get<UILabel>(CommonHelper.SlotMenuInfoBar, "balanceLabel").text;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.parent = parent.transform;
-            return child;
         }
 
         private static T[] Children<T>(GameObject parent, string name, int count, Func<GameObject, T> make)
@@ -496,24 +482,14 @@ namespace Security.Tests
 
                 GameObject container = SpinToBonus(server, controller, 9);
                 // The session is gone when the line is picked: the request fails.
-                var sessions = new System.Collections.Generic.Dictionary<string, GameServer.ServerUser>(server.Sessions);
-                lock (server.Sync)
-                {
-                    server.Sessions.Clear();
-                }
+                Action restore = DropSessions(server);
                 lines[0].SendMessage("OnClick");
                 Assert.True(EngineHost.RunUntil(() => !container.activeSelf));
                 Assert.Equal(900, Session.Balance);
                 Assert.Equal("900", BalanceShown());
 
                 // The reels play on.
-                lock (server.Sync)
-                {
-                    foreach (var session in sessions)
-                    {
-                        server.Sessions[session.Key] = session.Value;
-                    }
-                }
+                restore();
                 server.NextReels = SlotScene.LosingReels();
                 controller.SpinTouch();
                 Assert.True(EngineHost.RunUntil(() => BalanceShown() == "800"));
@@ -525,35 +501,24 @@ namespace Security.Tests
         public void TestSceneFunDoorRequestIsAnsweredAndLogged()
         {
             using (var server = new GameServer.StandInServer())
-            using (var log = new System.IO.StringWriter())
             {
                 server.Start(0);
                 Game.StartOnline(server);
                 GameServer.ServerUser user = server.Users[0];
                 double funBalance = user.FunBalance;
-                System.IO.TextWriter console = Console.Out;
-                Console.SetOut(log);
-                EngineHost.LogToConsole = true;
-                try
+                string[] lines;
+                using (var log = new GameLog())
                 {
                     server.NextBonusSteps.Enqueue(true);
                     new GameObject("TestScene").AddComponent<TestSceneController>();
-                    Assert.True(EngineHost.RunUntil(() => log.ToString().Contains("BodyAsText = ")));
+                    Assert.True(EngineHost.RunUntil(() => log.Text.Contains("BodyAsText = ")));
 
                     // Without a session the fun error comes back and is logged.
-                    lock (server.Sync)
-                    {
-                        server.Sessions.Clear();
-                    }
+                    DropSessions(server);
                     new GameObject("TestScene").AddComponent<TestSceneController>();
-                    Assert.True(EngineHost.RunUntil(() => log.ToString().Contains("errorData = ")));
+                    Assert.True(EngineHost.RunUntil(() => log.Text.Contains("errorData = ")));
+                    lines = log.Text.Split('\n');
                 }
-                finally
-                {
-                    EngineHost.LogToConsole = false;
-                    Console.SetOut(console);
-                }
-                string[] lines = log.ToString().Split('\n');
                 Assert.Contains("status code = 200", lines.Select(l => l.Trim()));
                 string body = lines.Single(l => l.StartsWith("BodyAsText = ")).Substring("BodyAsText = ".Length);
                 var reply = Newtonsoft.Json.JsonConvert.DeserializeObject<Scripts.Slots.Fun.Server.Response.FunJsonDataResponse<Server.Response.FunSafeDoorFreeGameResponse>>(body);

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UI.Cashbox;
 using UnityEngine;
 using Xunit;
+using static Security.Tests.Build;
 
 namespace Security.Tests
 {
@@ -56,17 +56,13 @@ namespace Security.Tests
         /// </summary>
         public static CashierScene Open()
         {
-            var root = new GameObject("UI Root (2D)");
-            root.AddComponent<PopupManager>();
-            // The manager's lists are static; a new process starts with none.
-            PopupManager.CloseAllPopups();
-
+            HallScene.Popups();
             var bar = new GameObject("TopBar");
             bar.SetActive(false);
             var topBar = bar.AddComponent<TopBar>();
-            topBar.BalanceLabel = Child(bar, "Balance").AddComponent<UILabel>();
-            topBar.LevelLabel = Child(bar, "Level").AddComponent<UILabel>();
-            topBar.BonusLabel = Child(bar, "Bonus").AddComponent<UILabel>();
+            topBar.BalanceLabel = Add<UILabel>(bar, "Balance");
+            topBar.LevelLabel = Add<UILabel>(bar, "Level");
+            topBar.BonusLabel = Add<UILabel>(bar, "Bonus");
             bar.SetActive(true);
 
             EngineHost.PrefabBuilders[Popup] = BuildCashier;
@@ -74,8 +70,8 @@ namespace Security.Tests
             EngineHost.PrefabBuilders[QiwiPopup] = popup =>
             {
                 var qiwi = popup.AddComponent<QiwiPopupController>();
-                qiwi.sumLabel = Child(popup, "Sum").AddComponent<UILabel>();
-                qiwi.phoneNumberLabel = Child(popup, "Phone").AddComponent<UILabel>();
+                qiwi.sumLabel = Add<UILabel>(popup, "Sum");
+                qiwi.phoneNumberLabel = Add<UILabel>(popup, "Phone");
             };
 
             TopBar.Instance.ChangeScene();
@@ -135,23 +131,12 @@ namespace Security.Tests
         /// </summary>
         public static string ToastAfter(Action action)
         {
-            var log = new StringWriter();
-            TextWriter console = Console.Out;
-            bool logging = EngineHost.LogToConsole;
-            Console.SetOut(log);
-            EngineHost.LogToConsole = true;
-            try
+            using (var log = new GameLog())
             {
                 action();
-                Assert.True(EngineHost.RunUntil(() => log.ToString().Contains("[Toast")));
+                Assert.True(EngineHost.RunUntil(() => log.Toasts.Count > 0));
+                return log.Toasts[0];
             }
-            finally
-            {
-                EngineHost.LogToConsole = logging;
-                Console.SetOut(console);
-            }
-            string line = log.ToString().Split('\n').First(l => l.StartsWith("[Toast"));
-            return line.Substring(line.IndexOf("] ") + 2).TrimEnd('\r');
         }
 
         // The cashier: its backgrounds, the bonus offer and the three tabs.
@@ -159,8 +144,8 @@ namespace Security.Tests
         {
             var cashbox = popup.AddComponent<CashboxController>();
             popup.AddComponent<BonusPopupController>();
-            cashbox.MainBackground = Child(popup, "MainBackground").AddComponent<UI2DSprite>();
-            cashbox.AdditionalBackground = Child(popup, "AdditionalBackground").AddComponent<UISprite>();
+            cashbox.MainBackground = Add<UI2DSprite>(popup, "MainBackground");
+            cashbox.AdditionalBackground = Add<UISprite>(popup, "AdditionalBackground");
             cashbox.CashInContainer = Child(popup, "CashInContainer");
             cashbox.CashOutContainer = Child(popup, "CashOutContainer");
             cashbox.HistoryContainer = Child(popup, "HistoryContainer");
@@ -178,7 +163,7 @@ namespace Security.Tests
             {
                 var toggle = Child(tab, i.ToString()).AddComponent<UIToggle>();
                 toggle.group = 2;
-                Child(toggle.gameObject, "Label").AddComponent<UILabel>();
+                Add<UILabel>(toggle.gameObject, "Label");
                 EventDelegate.Set(toggle.onChange, () =>
                 {
                     UIToggle tapped = UIToggle.current;
@@ -197,9 +182,9 @@ namespace Security.Tests
             cashIn.defaultSumsMobileUSD = new[] { 1, 3, 5, 10, 30 };
             cashIn.cardNumberLabel = Child(tab, "CardNumberLabel");
             cashIn.phoneNumberLabel = Child(tab, "PhoneNumberLabel");
-            cashIn.numberInput = Child(tab, "Number").AddComponent<UILabel>();
-            cashIn.paymentUrl = Child(tab, "PaymentPage").AddComponent<OpenUrlController>();
-            cashIn.applyCollider = Child(tab, "Apply").AddComponent<BoxCollider>();
+            cashIn.numberInput = Add<UILabel>(tab, "Number");
+            cashIn.paymentUrl = Add<OpenUrlController>(tab, "PaymentPage");
+            cashIn.applyCollider = Add<BoxCollider>(tab, "Apply");
         }
 
         private static void BuildCashOut(GameObject tab, CashboxController cashbox)
@@ -207,41 +192,41 @@ namespace Security.Tests
             var cashOut = tab.AddComponent<CashOutController>();
             cashOut.cashboxController = cashbox;
             cashOut.toggles = MethodToggles(tab, 3).ToList();
-            cashOut.sumLabel = Child(tab, "Sum").AddComponent<UILabel>();
+            cashOut.sumLabel = Add<UILabel>(tab, "Sum");
             cashOut.numberContainer = Child(tab, "NumberContainer");
-            cashOut.numberLabel = Child(cashOut.numberContainer, "Number").AddComponent<UILabel>();
+            cashOut.numberLabel = Add<UILabel>(cashOut.numberContainer, "Number");
             cashOut.cardholderContainer = Child(tab, "CardholderContainer");
-            cashOut.cardholderLabel = Child(cashOut.cardholderContainer, "Cardholder").AddComponent<UILabel>();
+            cashOut.cardholderLabel = Add<UILabel>(cashOut.cardholderContainer, "Cardholder");
             cashOut.requisitesContainer = Child(tab, "RequisitesContainer");
-            cashOut.requisitesLabel = Child(cashOut.requisitesContainer, "Requisites").AddComponent<UILabel>();
-            cashOut.profileFilledLabel = Child(tab, "ProfileFilled").AddComponent<UILabel>();
-            cashOut.emailConfirmLabel = Child(tab, "EmailConfirmed").AddComponent<UILabel>();
-            cashOut.acceptAgreementCheckbox = Child(tab, "AcceptAgreement").AddComponent<UIToggle>();
-            cashOut.applyButton = Child(tab, "Apply").AddComponent<UIButton>();
+            cashOut.requisitesLabel = Add<UILabel>(cashOut.requisitesContainer, "Requisites");
+            cashOut.profileFilledLabel = Add<UILabel>(tab, "ProfileFilled");
+            cashOut.emailConfirmLabel = Add<UILabel>(tab, "EmailConfirmed");
+            cashOut.acceptAgreementCheckbox = Add<UIToggle>(tab, "AcceptAgreement");
+            cashOut.applyButton = Add<UIButton>(tab, "Apply");
         }
 
         private static void BuildHistory(GameObject tab)
         {
             var history = tab.AddComponent<CashHistoryController>();
             history.historyItemGO = Resources.Load<GameObject>(HistoryRow);
-            history.contentGrid = Child(tab, "Grid").AddComponent<UIGrid>();
+            history.contentGrid = Add<UIGrid>(tab, "Grid");
             history.operationsHistoryTable = Child(tab, "Table");
             history.navigation = Child(tab, "Navigation");
-            Child(history.navigation, "CurrentPage").AddComponent<UILabel>();
-            Child(history.navigation, "TotalPages").AddComponent<UILabel>();
+            Add<UILabel>(history.navigation, "CurrentPage");
+            Add<UILabel>(history.navigation, "TotalPages");
         }
 
         private static void BuildHistoryRow(GameObject row)
         {
             var item = row.AddComponent<CashHistoryItemController>();
-            item.itemNumber = Child(row, "Number").AddComponent<UILabel>();
-            item.directionSprite = Child(row, "Direction").AddComponent<UISprite>();
-            item.methodSprite = Child(row, "Method").AddComponent<UISprite>();
-            item.itemOperationTypeIcons = Child(row, "OperationIcons").AddComponent<UILabel>();
-            item.itemOperationType = Child(row, "Operation").AddComponent<UILabel>();
-            item.itemSum = Child(row, "Sum").AddComponent<UILabel>();
-            item.itemDate = Child(row, "Date").AddComponent<UILabel>();
-            item.itemStatus = Child(row, "Status").AddComponent<UILabel>();
+            item.itemNumber = Add<UILabel>(row, "Number");
+            item.directionSprite = Add<UISprite>(row, "Direction");
+            item.methodSprite = Add<UISprite>(row, "Method");
+            item.itemOperationTypeIcons = Add<UILabel>(row, "OperationIcons");
+            item.itemOperationType = Add<UILabel>(row, "Operation");
+            item.itemSum = Add<UILabel>(row, "Sum");
+            item.itemDate = Add<UILabel>(row, "Date");
+            item.itemStatus = Add<UILabel>(row, "Status");
             item.cancelButton = Child(row, "Cancel");
         }
 
@@ -251,7 +236,7 @@ namespace Security.Tests
         {
             return Enum.GetNames(typeof(PaymentType)).Select(name =>
             {
-                var toggle = Child(tab, name).AddComponent<UIToggle>();
+                var toggle = Add<UIToggle>(tab, name);
                 toggle.group = group;
                 EventDelegate.Set(toggle.onChange, () =>
                 {
@@ -263,13 +248,6 @@ namespace Security.Tests
                 });
                 return toggle;
             }).ToArray();
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.parent = parent.transform;
-            return child;
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Linq;
 using UI.Cashbox;
 using UnityEngine;
 using Xunit;
+using static Security.Tests.Game;
 
 namespace Security.Tests
 {
@@ -12,11 +13,6 @@ namespace Security.Tests
     /// </summary>
     public class CashierTests
     {
-        private static SessionData Session
-        {
-            get { return SessionData.Instance; }
-        }
-
         private static GameServer.StandInServer StartServer(System.Action<GameServer.StandInServer> setUp = null)
         {
             var server = new GameServer.StandInServer();
@@ -233,14 +229,6 @@ namespace Security.Tests
                 Assert.DoesNotContain(NativeDialogs.Instance.Shown, d => d.Message == Constants.CashboxMessageOutSuccess);
                 Assert.Empty(server.CashierOperations);
                 Assert.Equal(1000, user.RealBalance);
-            }
-        }
-
-        private static int Requests(GameServer.StandInServer server, string request)
-        {
-            lock (server.Sync)
-            {
-                return server.Log.Count(line => line == request);
             }
         }
 

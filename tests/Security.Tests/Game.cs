@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +19,11 @@ namespace Security.Tests
     {
         /// <summary>A URL where nothing answers.</summary>
         public const string Nowhere = "http://127.0.0.1:9";
+
+        public static SessionData Session
+        {
+            get { return SessionData.Instance; }
+        }
 
         public static string NewDataFolder()
         {
@@ -38,9 +46,7 @@ namespace Security.Tests
             }
             DomainConstants.M_URL = string.Empty;
             DomainConstants.F_URL = string.Empty;
-            Constants.TIME_URL = new Uri(Nowhere + "/slt/application.dat");
-            DomainConstants.ApiDomains = new System.Collections.Generic.Dictionary<string, bool> { { Nowhere, true } };
-            DomainConstants.FtpDomains = new System.Collections.Generic.Dictionary<string, bool> { { Nowhere, true } };
+            UseDomain(Nowhere);
             Constants.Reload();
         }
 
@@ -50,9 +56,25 @@ namespace Security.Tests
         /// </summary>
         public static void UseServer(GameServer.StandInServer server)
         {
-            Constants.TIME_URL = new Uri(server.Url + "/slt/application.dat");
-            DomainConstants.ApiDomains = new System.Collections.Generic.Dictionary<string, bool> { { server.Url, true } };
-            DomainConstants.FtpDomains = new System.Collections.Generic.Dictionary<string, bool> { { server.Url, true } };
+            UseDomain(server.Url);
+        }
+
+        private static void UseDomain(string url)
+        {
+            Constants.TIME_URL = new Uri(url + "/slt/application.dat");
+            DomainConstants.ApiDomains = new Dictionary<string, bool> { { url, true } };
+            DomainConstants.FtpDomains = new Dictionary<string, bool> { { url, true } };
+        }
+
+        /// <summary>
+        /// The splash scene (with new plug-ins) runs until it has loaded the next scene; gives its name.
+        /// </summary>
+        public static string Splash()
+        {
+            PluginHost.Reset();
+            SplashScene.Build();
+            Assert.True(SplashScene.RunUntilSceneLoaded());
+            return SceneManager.GetActiveScene().name;
         }
 
         /// <summary>
@@ -64,15 +86,104 @@ namespace Security.Tests
             server.TimeFileHoldsKey = true;
             Start(dataPath);
             UseServer(server);
-            Plugins();
-            SplashScene.Build();
-            Assert.True(SplashScene.RunUntilSceneLoaded());
-            Assert.Equal("Gamehall", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal("Gamehall", Splash());
         }
 
-        public static void Plugins()
+        /// <summary>
+        /// The server forgets every session; the action it gives back restores them.
+        /// </summary>
+        public static Action DropSessions(GameServer.StandInServer server)
         {
-            PluginHost.Reset();
+            lock (server.Sync)
+            {
+                var sessions = new Dictionary<string, GameServer.ServerUser>(server.Sessions);
+                server.Sessions.Clear();
+                return () =>
+                {
+                    lock (server.Sync)
+                    {
+                        foreach (KeyValuePair<string, GameServer.ServerUser> session in sessions)
+                        {
+                            server.Sessions[session.Key] = session.Value;
+                        }
+                    }
+                };
+            }
+        }
+
+        /// <summary>
+        /// How many times the server was sent the request ("GET /path").
+        /// </summary>
+        public static int Requests(GameServer.StandInServer server, string request)
+        {
+            lock (server.Sync)
+            {
+                return server.Log.Count(line => line == request);
+            }
+        }
+    }
+
+    /// <summary>
+    /// What scenes and prefabs are made of: child objects, with a component or not.
+    /// </summary>
+    public static class Build
+    {
+        public static GameObject Child(GameObject parent, string name, bool active = true)
+        {
+            var child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            child.SetActive(active);
+            return child;
+        }
+
+        public static T Add<T>(GameObject parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
+        }
+    }
+
+    /// <summary>
+    /// The game's log (Debug.Log*, and the toasts that PhoneUtils writes to it) while it is open.
+    /// </summary>
+    public sealed class GameLog : IDisposable
+    {
+        private readonly StringWriter log = new StringWriter();
+        private readonly TextWriter console = Console.Out;
+        private readonly bool logging = EngineHost.LogToConsole;
+
+        public GameLog()
+        {
+            Console.SetOut(log);
+            EngineHost.LogToConsole = true;
+        }
+
+        public string Text
+        {
+            get { return log.ToString(); }
+        }
+
+        /// <summary>The toasts' texts, in order.</summary>
+        public List<string> Toasts
+        {
+            get
+            {
+                var toasts = new List<string>();
+                foreach (string line in Text.Split('\n'))
+                {
+                    int at = line.IndexOf("[Toast", StringComparison.Ordinal);
+                    if (at >= 0)
+                    {
+                        toasts.Add(line.Substring(line.IndexOf(']', at) + 1).Trim());
+                    }
+                }
+                return toasts;
+            }
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+            EngineHost.LogToConsole = logging;
         }
     }
 }

@@ -1,8 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using DalveRa;
 using UnityEngine;
+using Xunit;
+using static Security.Tests.Build;
 
 namespace Security.Tests
 {
@@ -50,8 +51,7 @@ namespace Security.Tests
             panel.baseClipRegion = new Vector4(0f, 0f, 1200f, 400f);
             view.AddComponent<UIScrollView>();
             view.AddComponent<BoxCollider>();
-            var grid = new GameObject("Grid");
-            grid.transform.parent = view.transform;
+            var grid = Child(view, "Grid");
             var wrap = grid.AddComponent<SlotsWrapContent>();
             wrap.itemSize = 240;
             grid.AddComponent<UICenterOnChild>();
@@ -77,7 +77,7 @@ namespace Security.Tests
             actions.SlotCollider = collider;
             actions.trigger = item.AddComponent<UIEventTrigger>();
             actions.audioController = item.AddComponent<AudioController>();
-            actions.Icon = Child(item, "Icon", true).AddComponent<UI2DSprite>();
+            actions.Icon = Add<UI2DSprite>(item, "Icon");
             actions.ProgressBar = Child(item, "ProgressBar", false);
             actions.ProgressBar.AddComponent<UIProgressBar>().value = 0f;
             actions.ProgressBar.AddComponent<DalveRa.ProgressBar>();
@@ -88,14 +88,6 @@ namespace Security.Tests
             actions.DemoButton = Button(item, "DemoButton");
             actions.Soon = Child(item, "Soon", false);
             actions.NewSlot = Child(item, "NewSlot", false);
-        }
-
-        private static GameObject Child(GameObject parent, string name, bool active)
-        {
-            var child = new GameObject(name);
-            child.transform.parent = parent.transform;
-            child.SetActive(active);
-            return child;
         }
 
         private static GameObject Button(GameObject item, string name)
@@ -110,7 +102,7 @@ namespace Security.Tests
         /// </summary>
         public static SlotItemActions[] Fill(SlotsList list)
         {
-            Assert(EngineHost.RunUntil(() => list.GridObject.activeSelf && list.GridObject.transform.childCount > 0
+            Assert.True(EngineHost.RunUntil(() => list.GridObject.activeSelf && list.GridObject.transform.childCount > 0
                 && Array.TrueForAll(list.GridObject.GetComponentsInChildren<SlotItemActions>(), Settled)));
             return list.GridObject.GetComponentsInChildren<SlotItemActions>();
         }
@@ -130,7 +122,7 @@ namespace Security.Tests
         /// </summary>
         public static void Centre(SlotsList list, SlotItemActions[] items, int index)
         {
-            Assert(EngineHost.RunUntil(() => list.GetCurrentPosition() == index
+            Assert.True(EngineHost.RunUntil(() => list.GetCurrentPosition() == index
                 && items[index].transform.localScale == items[index].normal
                 && Array.TrueForAll(items, Settled)));
         }
@@ -138,9 +130,10 @@ namespace Security.Tests
         /// <summary>
         /// The slot menu scene (Slotmenu or SlotmenuDemo) as the engine loads it: the loader
         /// (SlotLoaderChecker on "SlotMenuLoader", with the "LoaderContainer" and its iOS bar) and
-        /// the container that the slot's scene moves into (tag "SlotMenuGameContainer").
+        /// the container that the slot's scene moves into (tag "SlotMenuGameContainer"), and what
+        /// more adds.
         /// </summary>
-        public static void SlotMenu(string scene)
+        public static void SlotMenu(string scene, Action more = null)
         {
             EngineHost.SceneBuilders[scene] = () =>
             {
@@ -148,30 +141,36 @@ namespace Security.Tests
                 var container = new GameObject("SlotMenuGameContainer");
                 container.tag = "SlotMenuGameContainer";
                 var loaders = new GameObject("LoaderContainer");
-                var ios = new GameObject("iOS");
-                ios.transform.parent = loaders.transform;
-                ios.SetActive(false);
-                var bar = new GameObject("Progress Bar");
-                bar.transform.parent = ios.transform;
+                var ios = Child(loaders, "iOS", false);
+                var bar = Child(ios, "Progress Bar");
                 var progress = bar.AddComponent<LoadingProgressBar>();
                 progress.ProgressBar = bar.AddComponent<UIProgressBar>();
-                progress.ProgressLabel = Child(bar, "Label", true).AddComponent<UILabel>();
+                progress.ProgressLabel = Add<UILabel>(bar, "Label");
                 var loader = new GameObject("SlotMenuLoader");
                 loader.AddComponent<SlotLoaderChecker>().iOS = ios;
+                if (more != null)
+                {
+                    more();
+                }
             };
         }
 
         /// <summary>
-        /// A slot's scene (from its bundle, or built in): its root with OnSlotLoaded and
-        /// OnSlotmenuLoaded.
+        /// A slot's scene (from its bundle, or built in): its root (tag SlotContainer) with
+        /// OnSlotLoaded, which moves it into the menu's container, OnSlotmenuLoaded, and what more adds.
         /// </summary>
-        public static void Slot(string scene)
+        public static void Slot(string scene, Action<GameObject> more = null)
         {
             EngineHost.SceneBuilders[scene] = () =>
             {
                 var root = new GameObject(scene);
+                root.tag = "SlotContainer";
                 root.AddComponent<OnSlotLoaded>();
                 root.AddComponent<OnSlotmenuLoaded>();
+                if (more != null)
+                {
+                    more(root);
+                }
             };
         }
 
@@ -183,7 +182,7 @@ namespace Security.Tests
             var bar = new GameObject("TopBarDemo");
             bar.SetActive(false);
             var topBar = bar.AddComponent<TopBarDemo>();
-            topBar.BalanceLabel = Child(bar, "Balance", true).AddComponent<UILabel>();
+            topBar.BalanceLabel = Add<UILabel>(bar, "Balance");
             bar.SetActive(true);
             return topBar;
         }
@@ -215,40 +214,5 @@ namespace Security.Tests
             return Path.Combine(Application.persistentDataPath, slot + ".bundle");
         }
 
-        /// <summary>
-        /// The toasts shown while the action runs (PhoneUtils writes them to the log).
-        /// </summary>
-        public static List<string> Toasts(Action action)
-        {
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            bool logged = EngineHost.LogToConsole;
-            Console.SetOut(output);
-            EngineHost.LogToConsole = true;
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(console);
-                EngineHost.LogToConsole = logged;
-            }
-            var toasts = new List<string>();
-            foreach (string line in output.ToString().Split('\n'))
-            {
-                int at = line.IndexOf("[Toast", StringComparison.Ordinal);
-                if (at >= 0)
-                {
-                    toasts.Add(line.Substring(line.IndexOf(']', at) + 1).Trim());
-                }
-            }
-            return toasts;
-        }
-
-        private static void Assert(bool condition)
-        {
-            Xunit.Assert.True(condition);
-        }
     }
 }

@@ -3,17 +3,13 @@ using System.IO;
 using DalveRa;
 using UnityEngine;
 using Xunit;
+using static Security.Tests.Game;
 
 namespace Security.Tests
 {
     /// <summary>J10 slot list, J11 download, J12 open a slot, J13 demo cashier.</summary>
     public class HallTests
     {
-        private static SessionData Session
-        {
-            get { return SessionData.Instance; }
-        }
-
         [Fact]
         public void SlotListShowsEachSlotsStateAndMovesTheSelection()
         {
@@ -112,13 +108,12 @@ namespace Security.Tests
                 list.NextSlot();
                 HallScene.Centre(list, items, 1);
 
-                List<string> toasts = HallScene.Toasts(() =>
+                using (var log = new GameLog())
                 {
                     items[1].DownloadSlot();
                     Assert.True(EngineHost.RunUntil(() => !items[1].ProgressBar.activeSelf));
-                });
-
-                Assert.Equal(new[] { "Не удалось загрузить автомат" }, toasts);
+                    Assert.Equal(new[] { "Не удалось загрузить автомат" }, log.Toasts);
+                }
                 Assert.False(Session.IsSlotDownloaded("moneygame"));
                 Assert.False(File.Exists(HallScene.BundleFile("moneygame")));
                 AssertButtons(items[1], play: false, download: true, update: false);
@@ -178,14 +173,13 @@ namespace Security.Tests
                 HallScene.SlotMenu("Slotmenu");
                 File.Delete(HallScene.BundleFile("moneygame"));
 
-                List<string> toasts = HallScene.Toasts(() =>
+                using (var log = new GameLog())
                 {
                     items[1].PlayReal();
                     Assert.True(EngineHost.RunUntil(() => Session.IsSlotMenuScene));
                     Assert.True(EngineHost.RunUntil(() => Session.ActiveScene == "Gamehall"));
-                });
-
-                Assert.Equal(new[] { "При открытии автомата произошла ошибка" }, toasts);
+                    Assert.Equal(new[] { "При открытии автомата произошла ошибка" }, log.Toasts);
+                }
                 Assert.False(Session.IsSlotMenuLoaded);
                 Assert.Null(Session.Bundle);
             }
@@ -195,10 +189,7 @@ namespace Security.Tests
         public void DemoItemOpensTheOfflineSlotWithoutAServer()
         {
             Game.Start(network: false);
-            Game.Plugins();
-            SplashScene.Build();
-            Assert.True(SplashScene.RunUntilSceneLoaded());
-            Assert.Equal("GamehallDemo", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal("GamehallDemo", Splash());
             HallScene.Popups();
             var item = new GameObject("fruit");
             item.SetActive(false);
@@ -251,9 +242,7 @@ namespace Security.Tests
         public void OfflineDemoCashierAddsOnlyPaidCoinsToTheLocalBalance()
         {
             Game.Start(network: false);
-            Game.Plugins();
-            SplashScene.Build();
-            Assert.True(SplashScene.RunUntilSceneLoaded());
+            Splash();
             HallScene.Popups();
             TopBarDemo topBar = HallScene.DemoTopBar();
             DemoCashierController cashier = OpenDemoCashier();

@@ -5,35 +5,17 @@ using System.Reflection;
 using DalveRa;
 using UnityEngine;
 using Xunit;
+using static Security.Tests.Game;
+using static Security.Tests.SlotScene;
 
 namespace Security.Tests
 {
     /// <summary>J21 red/black double and its variants, J22 five-card double, J23 offline doubles.</summary>
     public class RiskTests
     {
-        private static SessionData Session
-        {
-            get { return SessionData.Instance; }
-        }
-
         private static Sprite Art(string name)
         {
             return Resources.Load<Sprite>("risk/" + name);
-        }
-
-        private static string Text(Component component, string label)
-        {
-            return SlotScene.Get<UILabel>(component, label).text;
-        }
-
-        private static string WinShown()
-        {
-            return Text(CommonHelper.SlotMenuInfoBar, "winLabel");
-        }
-
-        private static string BalanceShown()
-        {
-            return Text(CommonHelper.SlotMenuInfoBar, "balanceLabel");
         }
 
         // ---- what the slots' scenes hold for the double ----
@@ -44,8 +26,7 @@ namespace Security.Tests
         /// </summary>
         private static T Double<T>(GameObject slot) where T : RiskController
         {
-            var container = new GameObject("Double");
-            container.transform.parent = slot.transform;
+            GameObject container = Build.Child(slot, "Double");
             T risk = SlotScene.Add<T>(container);
             SlotScene.Set(risk, "doubleGameContainer", container);
             SlotScene.Set(risk, "mainGameContainer", slot.GetComponentInChildren<SlotReelsManager>().gameObject);
@@ -83,11 +64,7 @@ namespace Security.Tests
                 case "pirate":
                     var row = SlotScene.Add<DalveRa.RedBlackHistory>(container);
                     SlotScene.Set(row, "history", Enumerable.Range(0, row.GetHeight()).Select(i =>
-                    {
-                        var place = new GameObject("Card" + i);
-                        place.transform.parent = row.transform;
-                        return place.AddComponent<SpriteRenderer>();
-                    }).ToList());
+                        Build.Add<SpriteRenderer>(row.gameObject, "Card" + i)).ToList());
                     SlotScene.Set(risk, "history", row);
                     SlotScene.Add<Pirate.InfoBoxDouble>(container);
                     SlotScene.Add<Pirate.RiskStepCounter>(container);
@@ -213,6 +190,18 @@ namespace Security.Tests
         }
 
         /// <summary>
+        /// The slot with its red/black double, opened online; a win, doubled.
+        /// </summary>
+        private static SlotController RedBlackDouble(GameServer.StandInServer server, string slot, out RedBlackRiskController risk)
+        {
+            RedBlackRiskController built = null;
+            SlotController controller = SlotScene.OpenOnline(server, slot, root => built = RedBlack(slot, root));
+            risk = built;
+            WinAndDouble(server, controller, risk);
+            return controller;
+        }
+
+        /// <summary>
         /// Three 7s on line 1 at the default bet (5 x 10 = 50 from 1000 - 100), then the double.
         /// </summary>
         private static void WinAndDouble(GameServer.StandInServer server, SlotController controller, RiskController risk)
@@ -236,9 +225,8 @@ namespace Security.Tests
             using (var server = new GameServer.StandInServer())
             {
                 server.Start(0);
-                RedBlackRiskController risk = null;
-                SlotController controller = SlotScene.OpenOnline(server, slot, root => risk = RedBlack(slot, root));
-                WinAndDouble(server, controller, risk);
+                RedBlackRiskController risk;
+                SlotController controller = RedBlackDouble(server, slot, out risk);
 
                 // Red, and the double wins: a red card (the bear's win), the win doubled and paid.
                 server.NextDoubleWin = true;
@@ -320,9 +308,7 @@ namespace Security.Tests
         public void OfflineDoubleIsPlayedLocallyIntoTheOfflineBalance(bool fiveCards)
         {
             Game.Start(network: false);
-            PluginHost.Reset();
-            SplashScene.Build();
-            Assert.True(SplashScene.RunUntilSceneLoaded());
+            Splash();
             RiskController risk = null;
             SlotController controller = SlotScene.OpenOffline("fruit", SlotScene.Masks(GameServer.StandInServer.StandardLines),
                 root => risk = fiveCards ? FiveCards(root) : RedBlack("moneygame", root));
@@ -382,9 +368,8 @@ namespace Security.Tests
             using (var server = new GameServer.StandInServer())
             {
                 server.Start(0);
-                RedBlackRiskController risk = null;
-                SlotController controller = SlotScene.OpenOnline(server, "moneygame", root => risk = RedBlack("moneygame", root));
-                WinAndDouble(server, controller, risk);
+                RedBlackRiskController risk;
+                SlotController controller = RedBlackDouble(server, "moneygame", out risk);
 
                 // Five doubles won (50 to 1600); the step counter then ends the double.
                 for (int step = 1; step <= RiskStepController.MAX_DOUBLES_COUNT; step++)
@@ -406,9 +391,8 @@ namespace Security.Tests
             using (var server = new GameServer.StandInServer())
             {
                 server.Start(0);
-                RedBlackRiskController risk = null;
-                SlotController controller = SlotScene.OpenOnline(server, "moneygame", root => risk = RedBlack("moneygame", root));
-                WinAndDouble(server, controller, risk);
+                RedBlackRiskController risk;
+                SlotController controller = RedBlackDouble(server, "moneygame", out risk);
 
                 // One double won, then the win taken (the spin button): 900 + 100.
                 server.NextDoubleWin = true;
@@ -421,25 +405,14 @@ namespace Security.Tests
 
                 // The next win's double fails (the session is gone): back to the reels, the win kept.
                 WinAndDouble(server, controller, risk);
-                Dictionary<string, GameServer.ServerUser> sessions;
-                lock (server.Sync)
-                {
-                    sessions = new Dictionary<string, GameServer.ServerUser>(server.Sessions);
-                    server.Sessions.Clear();
-                }
+                Action restore = DropSessions(server);
                 risk.RedChoice();
                 Assert.True(EngineHost.RunUntil(() => !Container(risk).activeSelf));
                 Assert.Equal("950", BalanceShown());
                 Assert.Equal(950, server.Users[0].RealBalance);
 
                 // The reels play on.
-                lock (server.Sync)
-                {
-                    foreach (KeyValuePair<string, GameServer.ServerUser> session in sessions)
-                    {
-                        server.Sessions[session.Key] = session.Value;
-                    }
-                }
+                restore();
                 server.NextReels = SlotScene.LosingReels();
                 controller.SpinTouch();
                 Assert.True(EngineHost.RunUntil(() => BalanceShown() == "850"));

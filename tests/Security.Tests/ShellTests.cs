@@ -13,6 +13,8 @@ using Server.Response.Game;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
+using static Security.Tests.Build;
+using static Security.Tests.Game;
 
 namespace Security.Tests
 {
@@ -34,11 +36,6 @@ namespace Security.Tests
         public void Dispose()
         {
             server.Dispose();
-        }
-
-        private static SessionData Session
-        {
-            get { return SessionData.Instance; }
         }
 
         private static string Ok
@@ -291,7 +288,7 @@ namespace Security.Tests
             settings.SaveForm();
             EngineHost.RunFrames(20);
             Assert.True(settings.PhoneLabel.transform.Find("WarningIcon").GetComponent<UISprite>().enabled);
-            Assert.False(Sent("POST /v2/user/data.json"));
+            Assert.Equal(0, Requests(server, "POST /v2/user/data.json"));
         }
 
         [Fact]
@@ -315,8 +312,7 @@ namespace Security.Tests
             support.Send();
             EngineHost.RunFrames(20);
             Assert.Equal("textfields_anketa_bad", support.MessageInputTransform.Find("Background").GetComponent<UISprite>().spriteName);
-            Assert.Empty(server.SupportMessages);
-            Assert.False(Sent("POST /support/message.json"));
+            Assert.Equal(0, Requests(server, "POST /support/message.json"));
         }
 
         [Fact]
@@ -352,8 +348,7 @@ namespace Security.Tests
             EngineHost.RunFrames(20);
             Assert.True(PopupManager.IsPopupOpened("LostConnection"));
             Assert.False(PopupManager.IsPopupOpened("SystemPreloader"));
-            Assert.Empty(server.SupportMessages);
-            Assert.False(Sent("POST /support/message.json"));
+            Assert.Equal(0, Requests(server, "POST /support/message.json"));
         }
 
         // ---- What the scene and the prefabs hold, built as the engine would ----
@@ -617,30 +612,9 @@ namespace Security.Tests
             Assert.True(EngineHost.RunUntil(() => Session.UserData.Profile.UserContact.Email == email));
         }
 
-        private bool Sent(string route)
-        {
-            lock (server.Sync)
-            {
-                return server.Log.Contains(route);
-            }
-        }
-
         private static List<LivetexMessageController> Bubbles(LivetexChatController chat)
         {
             return chat.messageContainer.GetComponentsInChildren<LivetexMessageController>().ToList();
-        }
-
-        private static T Add<T>(GameObject parent, string name) where T : Component
-        {
-            return Child(parent, name).AddComponent<T>();
-        }
-
-        private static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            go.SetActive(active);
-            return go;
         }
 
         /// <summary>

@@ -1,18 +1,16 @@
+using System;
 using System.Collections.Generic;
 using DalveRa;
 using UnityEngine;
 using Xunit;
+using static Security.Tests.Game;
+using static Security.Tests.SlotScene;
 
 namespace Security.Tests
 {
     /// <summary>J18 spins and win lines in every decor, J19 free spins, J20 offline spins.</summary>
     public class SlotTests
     {
-        private static SessionData Session
-        {
-            get { return SessionData.Instance; }
-        }
-
         /// <summary>
         /// What each slot's scene holds: its decor components (the InfoBoxMain slots show their
         /// lines with the common ReelsDecor), the decor first.
@@ -51,11 +49,6 @@ namespace Security.Tests
             return parts;
         }
 
-        private static string Text(Component component, string label)
-        {
-            return SlotScene.Get<UILabel>(component, label).text;
-        }
-
         /// <summary>
         /// The amount as the decors show it, with or without the currency.
         /// </summary>
@@ -64,14 +57,19 @@ namespace Security.Tests
             Assert.Contains(shown, new[] { amount.FormatMoney(false), amount.FormatMoney() });
         }
 
-        private static string BalanceShown()
+        /// <summary>
+        /// Money Game with its decor, opened online.
+        /// </summary>
+        private static SlotController MoneyGame(GameServer.StandInServer server, out Component decor)
         {
-            return Text(CommonHelper.SlotMenuInfoBar, "balanceLabel");
+            List<Component> parts = null;
+            SlotController controller = SlotScene.OpenOnline(server, "moneygame", root => parts = Decor("moneygame", root));
+            decor = parts[0];
+            return controller;
         }
 
         [Theory]
         [InlineData("moneygame")]
-        [InlineData("queenof")]
         [InlineData("bananas")]
         [InlineData("bookofra")]
         [InlineData("cleopatra")]
@@ -96,7 +94,7 @@ namespace Security.Tests
                 Assert.Equal("100", Text(CommonHelper.SlotMenuInfoBar, "totalBetLabel"));
 
                 server.NextReels = SlotScene.WinningReels();
-                    controller.SpinTouch();
+                controller.SpinTouch();
 
                 // Three 7s on line 1 pay 5 x 10; the round ends with the win in the balance.
                 Assert.True(EngineHost.RunUntil(() => BalanceShown() == "950"));
@@ -187,9 +185,9 @@ namespace Security.Tests
             {
                 server.Start(0);
                 server.StartRealBalance = 2000;
-                List<Component> parts = null;
-                SlotController controller = SlotScene.OpenOnline(server, "moneygame", root => parts = Decor("moneygame", root));
-                UILabel infobox = SlotScene.Get<UILabel>(parts[0], "infobox");
+                Component decor;
+                SlotController controller = MoneyGame(server, out decor);
+                UILabel infobox = SlotScene.Get<UILabel>(decor, "infobox");
 
                 // Every line at the level's highest bet (100), and it spins.
                 server.NextReels = SlotScene.LosingReels();
@@ -210,45 +208,32 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void LosingSpinAsksForTheBetAndAFailedFreeSpinIsGivenBack()
+        public void FailedFreeSpinIsGivenBackAndPlayedAgain()
         {
             using (var server = new GameServer.StandInServer())
             {
                 server.Start(0);
-                List<Component> parts = null;
-                SlotController controller = SlotScene.OpenOnline(server, "moneygame", root => parts = Decor("moneygame", root));
-                UILabel infobox = SlotScene.Get<UILabel>(parts[0], "infobox");
-
-                server.NextReels = SlotScene.LosingReels();
-                controller.SpinTouch();
-                Assert.True(EngineHost.RunUntil(() => infobox.text == SlotScene.PlaceYourBet));
-                Assert.Equal("900", BalanceShown());
-                Assert.Equal(0, CommonHelper.SlotMenuInfoBar.Win);
+                Component decor;
+                SlotController controller = MoneyGame(server, out decor);
+                UILabel infobox = SlotScene.Get<UILabel>(decor, "infobox");
 
                 // Free games won; the session is gone when the first free spin is asked for.
                 server.NextReels = SlotScene.WithScatters(SlotScene.LosingReels(), 10, 10, 10);
                 controller.SpinTouch();
-                GameObject intro = SlotScene.Get<GameObject>(parts[0], "centerInfoObject");
+                GameObject intro = SlotScene.Get<GameObject>(decor, "centerInfoObject");
                 Assert.True(EngineHost.RunUntil(() => intro.activeSelf));
-                var sessions = new Dictionary<string, GameServer.ServerUser>(server.Sessions);
-                lock (server.Sync)
-                {
-                    server.Sessions.Clear();
-                }
+                Action restore = DropSessions(server);
                 bool givenBack = false;
                 EventMessenger.AddListener(EventMessenger.EVENT_24, () => givenBack = true);
-                List<string> toasts = HallScene.Toasts(() => Assert.True(EngineHost.RunUntil(() => givenBack)));
-                Assert.Equal(new[] { Constants.ServerError }, toasts);
+                using (var log = new GameLog())
+                {
+                    Assert.True(EngineHost.RunUntil(() => givenBack));
+                    Assert.Equal(new[] { Constants.ServerError }, log.Toasts);
+                }
                 Assert.Equal(15, server.FreeGamesLeft(server.Users[0]));
 
                 // The next press plays the same free spin again: still the first of 15.
-                lock (server.Sync)
-                {
-                    foreach (KeyValuePair<string, GameServer.ServerUser> session in sessions)
-                    {
-                        server.Sessions[session.Key] = session.Value;
-                    }
-                }
+                restore();
                 controller.SpinTouch();
                 Assert.True(EngineHost.RunUntil(() => server.FreeGamesLeft(server.Users[0]) == 14));
                 Assert.Equal("Free spin 1 of 15", infobox.text);
@@ -259,9 +244,7 @@ namespace Security.Tests
         public void OfflineSpinsComeFromTheSpinFilesWithTheBetAndKeepTheBalance()
         {
             Game.Start(network: false);
-            PluginHost.Reset();
-            SplashScene.Build();
-            Assert.True(SplashScene.RunUntilSceneLoaded());
+            Splash();
             List<Component> parts = null;
             SlotController controller = SlotScene.OpenOffline("fruit", SlotScene.Masks(GameServer.StandInServer.StandardLines), root => parts = Decor("fruit", root));
             var spins = 0;

@@ -2,33 +2,20 @@ using DalveRa;
 using Prime31;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Security.Tests.Game;
 
 namespace Security.Tests
 {
     /// <summary>J1 (start and pick the mode) and J2 (the offline demo start).</summary>
     public class StartTests
     {
-        private static SessionData Session
-        {
-            get { return SessionData.Instance; }
-        }
-
-        private static string StartSplash()
-        {
-            PluginHost.Reset();
-            SplashScene.Build();
-            Assert.True(SplashScene.RunUntilSceneLoaded());
-            return SceneManager.GetActiveScene().name;
-        }
-
         [Fact]
         public void OfflineStartLoadsTheDemoHallInEnglish()
         {
             Game.Start(network: false);
 
-            Assert.Equal("GamehallDemo", StartSplash());
+            Assert.Equal("GamehallDemo", Splash());
             Assert.True(Session.IsOfflineMode);
             Assert.False(Session.IsRealMode);
             Assert.True(Session.IsFun);
@@ -46,7 +33,7 @@ namespace Security.Tests
             var data = Game.NewDataFolder();
             Game.Start(data);
 
-            Assert.Equal("GamehallDemo", StartSplash());
+            Assert.Equal("GamehallDemo", Splash());
             Assert.False(Session.IsRealMode);
             Assert.True(Session.IsOfflineMode);
             // The demo branch of Init sets up billing with the app's key.
@@ -55,7 +42,7 @@ namespace Security.Tests
 
             // A second start on the same device counts one more launch.
             Game.Start(data, network: false);
-            StartSplash();
+            Splash();
             Assert.Equal(2L, GamePrefs.GetLong("launchCount", 0L));
         }
 
@@ -65,7 +52,7 @@ namespace Security.Tests
             Game.Start();
             Session.IsCashInDep = true;
 
-            Assert.Equal("GamehallDemo", StartSplash());
+            Assert.Equal("GamehallDemo", Splash());
             Assert.False(Session.IsRealMode);
             Assert.True(Session.IsOfflineMode);
             // The real-mode path was taken: the demo billing set-up never ran.
