@@ -60,22 +60,22 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        // The game's server: the stand-in's address unless another is given.
+        string server = "http://127.0.0.1:8085";
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             switch (args[i])
             {
                 case "--data": EngineHost.DataPath = args[i + 1]; break;
                 case "--network": EngineHost.InternetReachability = args[i + 1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
-                case "--time-url": Constants.TIME_URL = new Uri(args[i + 1]); break;
-                case "--server":
-                    // The mode file and the domains that the start checks are the server's.
-                    Constants.TIME_URL = new Uri(args[i + 1] + "/slt/application.dat");
-                    DomainConstants.ApiDomains = new Dictionary<string, bool> { { args[i + 1], true } };
-                    DomainConstants.FtpDomains = new Dictionary<string, bool> { { args[i + 1], true } };
-                    break;
-                default: Console.Error.WriteLine("usage: Example [--data DIR] [--network on|off] [--time-url URL] [--server URL]"); return 2;
+                case "--server": server = args[i + 1]; break;
+                default: Console.Error.WriteLine("usage: Example [--data DIR] [--network on|off] [--server URL]"); return 2;
             }
         }
+        // The mode file and the domains that the start checks are the server's.
+        Constants.TIME_URL = new Uri(server + "/slt/application.dat");
+        DomainConstants.ApiDomains = new Dictionary<string, bool> { { server, true } };
+        DomainConstants.FtpDomains = new Dictionary<string, bool> { { server, true } };
         EngineHost.LogToConsole = Environment.GetEnvironmentVariable("SECURITY_LOG") == "1";
 
         SplashScene.Build();
