@@ -36,7 +36,7 @@ namespace GameServer
         /// The bonus games of each slot (by slot id), the first whose symbols are on the reels
         /// coming with the spin: Pirate's barrels (9s) and chests (10s), the dig and raft of
         /// Alcatraz, the hives and doors of SweetLife, the wagons and super chest of Gnome (9s),
-        /// Island's lines (9s) and the key and vault doors of Fruit (9s).
+        /// Island's lines (9s) and one-pick safe (10s), and the key and vault doors of Fruit (9s).
         /// </summary>
         public Dictionary<string, BonusGameRule[]> BonusGames { get; } = new Dictionary<string, BonusGameRule[]>
         {
@@ -50,7 +50,7 @@ namespace GameServer
             { "alcatraz", new[] { new BonusGameRule { Keyword = "supergame", Symbol = 9, BetLife = true, DoorAfter = 3, Doors = 3 } } },
             { "sweetlife", new[] { new BonusGameRule { Keyword = "supergame", Symbol = 9, DoorAfter = 3, Picks = 5 } } },
             { "gnome", new[] { new BonusGameRule { Keyword = "supergame", Symbol = 9, BetLife = true, DoorAfter = 3, Picks = 5 } } },
-            { "island", new[] { new BonusGameRule { Keyword = "supergame", Symbol = 9, DoorOnly = true } } },
+            { "island", new[] { new BonusGameRule { Keyword = "supergame", Symbol = 9, DoorOnly = true }, new BonusGameRule { Keyword = "selectbox", Symbol = 10, Picks = 1 } } },
             { "fruit", new[] { new BonusGameRule { Keyword = "selectkey", Symbol = 9, DoorOnly = true, Doors = 2 } } }
         };
 

@@ -358,7 +358,8 @@ namespace Security.Tests
         /// <summary>
         /// Island's bonus games as its scene holds them: the bonus games' controller showing the
         /// game of the keyword (a safe game for "selectbox", the door game that the pick-a-line game
-        /// asks for "supergame"); three lines and the man.
+        /// asks for "supergame"); three lines and the man. The safe game's result is taken as its
+        /// scene script would (none is in src/): noted, then back to the reels.
         /// </summary>
         private static void IslandBonus(GameObject container, Action<Island.BonusGameLine[], IslandParts> built)
         {
@@ -373,7 +374,16 @@ namespace Security.Tests
             var safeGame = safe.AddComponent<BonusGameBase>();
             safeGame.keyName = "selectbox";
             SlotScene.Set(safeGame, "colliders", new Collider[0]);
-            safe.AddComponent<SafeGame>();
+            var box = safe.AddComponent<SafeGame>();
+            var results = new System.Collections.Generic.List<string>();
+            Action<string> end = result =>
+            {
+                results.Add(result);
+                CommonHelper.SlotController.BonusGameEnded();
+            };
+            box.EventWin += coef => end("win " + coef);
+            box.EventFail += () => end("fail");
+            box.EventError += () => end("error");
             SlotScene.Set(games, "superGames", new[] { safeGame, game });
             GameObject lines = Child(island, "Lines");
             lines.AddComponent<Island.SuperBonusGame>();
@@ -396,7 +406,7 @@ namespace Security.Tests
                 SlotScene.Set(animator, part, new AnimationSequence { Sprites = Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("man/" + part + i)).ToList() });
             }
             man.AddComponent<Island.SBGSounds>();
-            built(picks, new IslandParts { Man = animator, Game = island, Other = safe });
+            built(picks, new IslandParts { Man = animator, Game = island, Other = safe, Safe = box, SafeResults = results });
         }
 
         private class IslandParts
@@ -404,6 +414,8 @@ namespace Security.Tests
             public Island.SBGManAnimator Man;
             public GameObject Game;
             public GameObject Other;
+            public SafeGame Safe;
+            public System.Collections.Generic.List<string> SafeResults;
         }
 
         [Fact]
@@ -414,7 +426,7 @@ namespace Security.Tests
                 server.Start(0);
                 Island.BonusGameLine[] lines = null;
                 IslandParts parts = null;
-                SlotController controller = Open(server, "island", new[] { "supergame" }, container => IslandBonus(container, (l, p) =>
+                SlotController controller = Open(server, "island", new[] { "supergame", "selectbox" }, container => IslandBonus(container, (l, p) =>
                 {
                     lines = l;
                     parts = p;
@@ -430,6 +442,16 @@ namespace Security.Tests
                 Assert.True(EngineHost.RunUntil(() => !meat.activeSelf));
                 Assert.All(lines, line => Assert.False(line.GetComponent<Collider>().enabled));
                 AssertPaid(server, container, 1000);
+
+                // Three 10s bring the safe game instead: its one pick wins the coefficient.
+                double balance = server.Users[0].RealBalance;
+                SpinToBonus(server, controller, 10);
+                Assert.True(parts.Other.activeSelf);
+                Assert.False(parts.Game.activeSelf);
+                server.NextBonusSteps.Enqueue(true);
+                parts.Safe.Select();
+                AssertPaid(server, container, balance);
+                Assert.Equal(new[] { "win " + GameState.CurrentGame.TotalWinScore / 100 }, parts.SafeResults);
             }
         }
 
@@ -478,7 +500,12 @@ namespace Security.Tests
             {
                 server.Start(0);
                 Island.BonusGameLine[] lines = null;
-                SlotController controller = Open(server, "island", new[] { "supergame" }, container => IslandBonus(container, (l, p) => lines = l));
+                IslandParts parts = null;
+                SlotController controller = Open(server, "island", new[] { "supergame", "selectbox" }, container => IslandBonus(container, (l, p) =>
+                {
+                    lines = l;
+                    parts = p;
+                }));
 
                 GameObject container = SpinToBonus(server, controller, 9);
                 // The session is gone when the line is picked: the request fails.
@@ -494,6 +521,15 @@ namespace Security.Tests
                 controller.SpinTouch();
                 Assert.True(EngineHost.RunUntil(() => BalanceShown() == "800"));
                 Assert.False(container.activeSelf);
+
+                // A safe game's pick without a session ends its game the same way.
+                Assert.True(EngineHost.RunUntil(() => !SlotScene.Get<bool>(controller, "busy")));
+                SpinToBonus(server, controller, 10);
+                DropSessions(server);
+                parts.Safe.Select();
+                Assert.True(EngineHost.RunUntil(() => !container.activeSelf));
+                Assert.Equal(new[] { "error" }, parts.SafeResults);
+                Assert.Equal("700", BalanceShown());
             }
         }
 
