@@ -82,7 +82,8 @@ namespace GameServer
 
         /// <summary>
         /// The keys every game reply has (GameBaseResponse): the balance of the user's mode and his
-        /// level; an action adds its own keys to it.
+        /// level, and bonus_up once for a bonus obtained since the last game reply; an action adds
+        /// its own keys to it.
         /// </summary>
         private Dictionary<string, object> GameReply(ServerUser user)
         {
@@ -90,7 +91,7 @@ namespace GameServer
             int index = Levels.IndexOf(level);
             ServerLevel next = index + 1 < Levels.Count ? Levels[index + 1] : null;
             double span = level.MaxExp - level.MinExp;
-            return new Dictionary<string, object>
+            var reply = new Dictionary<string, object>
             {
                 { "balance", user.ActualBalance },
                 {
@@ -114,6 +115,13 @@ namespace GameServer
                     }
                 }
             };
+            UserBonus up = user.Bonuses.FirstOrDefault(b => b.Obtained && !b.Announced);
+            if (up != null)
+            {
+                up.Announced = true;
+                reply["bonus_up"] = new { sysname = up.SysName, title = up.Name, sum = up.Sum };
+            }
+            return reply;
         }
 
         // POST /game.json: the action named by the "action" param.

@@ -68,6 +68,8 @@ namespace GameServer
         public string MaxDepSum;
         public int Priority;
         public bool Obtained;
+        // Whether a game reply has carried it as bonus_up since it was obtained.
+        public bool Announced;
     }
 
     /// <summary>

@@ -7,9 +7,6 @@ using DalveRa;
 using Facebook.Unity;
 using Facebook.Unity.Settings;
 using GameServer;
-using Newtonsoft.Json;
-using Server.Response;
-using Server.Response.Game;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -202,15 +199,21 @@ namespace Security.Tests
         public void BonusPopupsShowTheReceivedBonusAndTheOfferThatLeadsToTheCashier()
         {
             server.Texts["popup_get_bonus_text"] = new[] { "You got the bonus \"{0}\"", "Вы получили бонус «{0}»" };
-            Hall();
+            SlotController slot = SlotScene.OpenOnline(server, "moneygame", root => SlotScene.Add<ReelsDecor>(root));
+            EngineHost.PrefabBuilders["Prefabs/Popup/GetBonusPopup"] = GetBonusPrefab;
+            EngineHost.PrefabBuilders["Prefabs/Popup/BonusLocalizedPopupTemplate"] = BonusOfferPrefab;
 
-            // A game reply's bonus_up, as a spin hands it to the session.
-            Session.ReceivedBonus = JsonConvert.DeserializeObject<JsonDataResponse<SpinResponse>>(
-                "{\"data\":{\"balance\":1100,\"bonus_up\":{\"sysname\":\"level_up\",\"title\":\"Новый уровень\",\"sum\":100}},\"ttl\":0,\"state\":200}",
-                ServerHelper.jsonSettings).Data.ReceivedBonus;
+            // The server gives the player a bonus (as after a deposit); the next spin's reply brings it as bonus_up.
+            lock (server.Sync)
+            {
+                server.Users.Single().Bonuses.Single(b => b.SysName == "qiwi_ps").Obtained = true;
+            }
+            server.NextReels = SlotScene.LosingReels();
+            slot.SpinTouch();
+            Assert.True(EngineHost.RunUntil(() => Session.ReceivedBonus != null));
             var received = Open("GetBonusPopup").GetComponent<GetBonusPopupController>();
-            Assert.Equal("Вы получили бонус «Новый уровень»", received.textLabel.text);
-            Assert.Equal(100.0.FormatMoney(), received.sumLabel.text);
+            Assert.Equal("Вы получили бонус «Бонус QIWI»", received.textLabel.text);
+            Assert.Equal(50.0.FormatMoney(), received.sumLabel.text);
             Assert.Null(Session.ReceivedBonus);
             received.Close();
             Assert.False(PopupManager.IsPopupOpened("GetBonusPopup"));
