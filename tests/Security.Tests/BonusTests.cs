@@ -418,19 +418,29 @@ namespace Security.Tests
             public System.Collections.Generic.List<string> SafeResults;
         }
 
+        private static SlotController OpenIsland(GameServer.StandInServer server, out Island.BonusGameLine[] lines, out IslandParts parts)
+        {
+            Island.BonusGameLine[] built = null;
+            IslandParts builtParts = null;
+            SlotController controller = Open(server, "island", new[] { "supergame", "selectbox" }, container => IslandBonus(container, (l, p) =>
+            {
+                built = l;
+                builtParts = p;
+            }));
+            lines = built;
+            parts = builtParts;
+            return controller;
+        }
+
         [Fact]
         public void IslandLinePickedThroughTheBonusGamesController()
         {
             using (var server = new GameServer.StandInServer())
             {
                 server.Start(0);
-                Island.BonusGameLine[] lines = null;
-                IslandParts parts = null;
-                SlotController controller = Open(server, "island", new[] { "supergame", "selectbox" }, container => IslandBonus(container, (l, p) =>
-                {
-                    lines = l;
-                    parts = p;
-                }));
+                Island.BonusGameLine[] lines;
+                IslandParts parts;
+                SlotController controller = OpenIsland(server, out lines, out parts);
 
                 GameObject container = SpinToBonus(server, controller, 9);
                 Assert.True(parts.Game.activeSelf);
@@ -499,13 +509,9 @@ namespace Security.Tests
             using (var server = new GameServer.StandInServer())
             {
                 server.Start(0);
-                Island.BonusGameLine[] lines = null;
-                IslandParts parts = null;
-                SlotController controller = Open(server, "island", new[] { "supergame", "selectbox" }, container => IslandBonus(container, (l, p) =>
-                {
-                    lines = l;
-                    parts = p;
-                }));
+                Island.BonusGameLine[] lines;
+                IslandParts parts;
+                SlotController controller = OpenIsland(server, out lines, out parts);
 
                 GameObject container = SpinToBonus(server, controller, 9);
                 // The session is gone when the line is picked: the request fails.
