@@ -109,7 +109,7 @@ namespace UnityEngine
 
 		// ---- the loop ----
 
-		// One frame: posted actions, scene loading, Start for new behaviours, Update, Invokes, coroutines,
+		// One frame: scene loading, Start for new behaviours, posted actions, Update, Invokes, coroutines,
 		// LateUpdate, end-of-frame waits, Destroy, then time advances by FrameTime.
 		public static void Frame()
 		{
@@ -136,6 +136,23 @@ namespace UnityEngine
 		{
 			WaitForWork();
 
+			SceneStep();
+
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+			{
+				if (!mb.started && mb.enableCalled && Runs(mb))
+				{
+					mb.started = true;
+					object result = Call(mb, Script(mb).Start, null);
+					IEnumerator routine = result as IEnumerator;
+					if (routine != null && Runs(mb) && mb.go.activeInHierarchy)
+					{
+						StartCoroutine(mb, routine);
+					}
+				}
+			}
+
+			// Plug-ins hand back their answers in the Update phase, after Start of what was shown.
 			int count = posted.Count;
 			for (int i = 0; i < count; i++)
 			{
@@ -151,22 +168,6 @@ namespace UnityEngine
 				catch (Exception e)
 				{
 					Debug.LogException(e);
-				}
-			}
-
-			SceneStep();
-
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-			{
-				if (!mb.started && mb.enableCalled && Runs(mb))
-				{
-					mb.started = true;
-					object result = Call(mb, Script(mb).Start, null);
-					IEnumerator routine = result as IEnumerator;
-					if (routine != null && Runs(mb) && mb.go.activeInHierarchy)
-					{
-						StartCoroutine(mb, routine);
-					}
 				}
 			}
 
@@ -663,21 +664,22 @@ namespace UnityEngine
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
 			Dictionary<object, Object> map = new Dictionary<object, Object>(ReferenceEqualityComparer.Instance);
-			List<Component> cloned = new List<Component>();
+			List<Component> originals = new List<Component>();
 			BeginBatch();
 			try
 			{
-				GameObject clone = CloneTree(source, map, cloned);
+				GameObject clone = CloneTree(source, map, originals);
 				clone.objName = source.objName + "(Clone)";
 				clone.transformC.localPosition = source.transformC.position;
-				foreach (Component c in cloned)
+				foreach (Component c in originals)
 				{
-					RemapFields(c, map);
-					c.AfterClone();
+					Component copy = (Component)map[c];
+					CopyFields(c, copy, map);
+					copy.AfterClone();
 				}
-				foreach (Component c in cloned)
+				foreach (Component c in originals)
 				{
-					MonoBehaviour mb = c as MonoBehaviour;
+					MonoBehaviour mb = map[c] as MonoBehaviour;
 					if ((object)mb != null)
 					{
 						RegisterBehaviour(mb);
@@ -691,7 +693,8 @@ namespace UnityEngine
 			return (GameObject)map[source];
 		}
 
-		static GameObject CloneTree(GameObject source, Dictionary<object, Object> map, List<Component> cloned)
+		// Each component of the copy is a new one, made as AddComponent makes it (its field initializers run).
+		static GameObject CloneTree(GameObject source, Dictionary<object, Object> map, List<Component> originals)
 		{
 			GameObject go = new GameObject(source.objName);
 			go.tagValue = source.tagValue;
@@ -707,21 +710,11 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Component copy = (Component)c.CloneRaw();
+				Component copy = CreateComponent(c.GetType());
 				copy.go = go;
-				copy.destroyed = false;
-				copy.dying = false;
-				MonoBehaviour mb = copy as MonoBehaviour;
-				if ((object)mb != null)
-				{
-					mb.awoken = false;
-					mb.enableCalled = false;
-					mb.started = false;
-					mb.queued = false;
-				}
 				go.components.Add(copy);
 				map[c] = copy;
-				cloned.Add(copy);
+				originals.Add(c);
 			}
 			foreach (Transform child in source.transformC.children)
 			{
@@ -729,7 +722,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				GameObject childClone = CloneTree(child.go, map, cloned);
+				GameObject childClone = CloneTree(child.go, map, originals);
 				childClone.transformC.parentT = go.transformC;
 				go.transformC.children.Add(childClone.transformC);
 				roots.Remove(childClone);
@@ -737,30 +730,97 @@ namespace UnityEngine
 			return go;
 		}
 
-		// References into the cloned hierarchy point at the clones, also inside arrays and lists, which
-		// the clone gets its own copies of. The engine's own fields are left to the component (AfterClone).
-		static void RemapFields(Component c, Dictionary<object, Object> map)
+		// As Unity deserializes a copy: a script's serialized fields (public or [SerializeField], of a type
+		// that Unity serializes) are copied, lists, arrays and [Serializable] objects as new ones; the
+		// engine's and plug-ins' own components (the stand-ins) keep all their state. References into the
+		// cloned hierarchy point at the clones. Deeper engine-held state is left to the component (AfterClone).
+		static void CopyFields(Component source, Component copy, Dictionary<object, Object> map)
 		{
-			for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+			for (Type t = source.GetType(); t != typeof(Object); t = t.BaseType)
 			{
-				if (t.Namespace == "UnityEngine")
+				if (t == typeof(Component) || t == typeof(MonoBehaviour))
 				{
 					continue;
 				}
+				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					object value = f.GetValue(c);
-					if (value == null)
+					if (engine)
 					{
-						continue;
+						f.SetValue(copy, RemapValue(f.GetValue(source), map));
 					}
-					object mapped = RemapValue(value, map);
-					if (!ReferenceEquals(mapped, value))
+					else if (Serialized(f))
 					{
-						f.SetValue(c, mapped);
+						f.SetValue(copy, CopyValue(f.GetValue(source), map));
 					}
 				}
 			}
+		}
+
+		static bool Serialized(FieldInfo f)
+		{
+			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+				&& Serializable(f.FieldType, true);
+		}
+
+		// Plain values, engine objects, the stand-ins' types, [Serializable] classes and structs of the
+		// game, and (not nested) arrays and lists of them.
+		static bool Serializable(Type t, bool collection)
+		{
+			if (t.IsArray)
+			{
+				return collection && t.GetArrayRank() == 1 && Serializable(t.GetElementType(), false);
+			}
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.Assembly == typeof(Object).Assembly)
+			{
+				return true;
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				return collection && Serializable(t.GetGenericArguments()[0], false);
+			}
+			return t.IsSerializable && !t.IsAbstract && !t.IsGenericType && t.Assembly != typeof(object).Assembly;
+		}
+
+		static object CopyValue(object value, Dictionary<object, Object> map)
+		{
+			Array array = value as Array;
+			if (array != null)
+			{
+				Array copy = (Array)array.Clone();
+				for (int i = 0; i < copy.Length; i++)
+				{
+					copy.SetValue(CopyValue(copy.GetValue(i), map), i);
+				}
+				return copy;
+			}
+			Type type = value == null ? null : value.GetType();
+			if (type == null || value is Object || value is string || type.IsPrimitive || type.IsEnum || type.Assembly == typeof(Object).Assembly)
+			{
+				return Mapped(value, map);
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList copy = (IList)Activator.CreateInstance(type, value);
+				for (int i = 0; i < copy.Count; i++)
+				{
+					copy[i] = CopyValue(copy[i], map);
+				}
+				return copy;
+			}
+			object result = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (Serialized(f))
+					{
+						f.SetValue(result, CopyValue(f.GetValue(value), map));
+					}
+				}
+			}
+			return result;
 		}
 
 		static object RemapValue(object value, Dictionary<object, Object> map)
@@ -782,8 +842,8 @@ namespace UnityEngine
 				}
 				return copy;
 			}
-			Type type = value.GetType();
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			Type type = value == null ? null : value.GetType();
+			if (type != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList copy = (IList)Activator.CreateInstance(type, value);
 				if (CanHoldObject(type.GetGenericArguments()[0]))

@@ -67,11 +67,6 @@ namespace UnityEngine
 			return !Compare(exists, null);
 		}
 
-		internal Object CloneRaw()
-		{
-			return (Object)MemberwiseClone();
-		}
-
 		// ---- destruction ----
 
 		// At the end of the frame.

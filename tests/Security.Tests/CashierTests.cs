@@ -53,9 +53,16 @@ namespace Security.Tests
                 Assert.True(cashier.Cashbox.CashOutContainer.activeSelf);
                 Assert.False(cashier.Cashbox.CashInContainer.activeSelf);
 
+                // The first visit to the history shows its page, then the balance as the server has it now.
+                lock (server.Sync)
+                {
+                    server.Users.Last().RealBalance = 1234;
+                }
                 cashier.SwitchTo("HistoryContainer");
                 Assert.True(cashier.Cashbox.HistoryContainer.activeSelf);
                 Assert.Empty(cashier.Rows);
+                Assert.Equal("1", cashier.History.navigation.transform.Find("CurrentPage").GetComponent<UILabel>().text);
+                Assert.True(EngineHost.RunUntil(() => cashier.TopBar.BalanceLabel.text == StringUtil.FormatMoney(1234, false)));
             }
         }
 

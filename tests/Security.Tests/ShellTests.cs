@@ -115,6 +115,15 @@ namespace Security.Tests
             SupportMessage sent = server.SupportMessages.Single();
             Assert.Equal(new[] { "Иван", "ivan@example.com", "Вопрос технической службе поддержки", "Не открывается слот, помогите" },
                 new[] { sent.Name, sent.Email, sent.Subject, sent.Text });
+
+            // The form opens again from its prefab and sends again.
+            support = Open("SupportPopup").GetComponent<SupportController>();
+            Say(Ok, "Иван", support.OnInputName);
+            Pick(0, support.OnSubjectPicker);
+            Say(Ok, "Спасибо, слот открылся", support.OnInputMessage);
+            support.Send();
+            Assert.True(EngineHost.RunUntil(() => !PopupManager.IsOpenedPopupExist()));
+            Assert.Equal("Вопрос администрации сайта", server.SupportMessages[1].Subject);
         }
 
         [Fact]
