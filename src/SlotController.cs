@@ -148,7 +148,7 @@ public class SlotController : MonoBehaviour
             return;
         }
         SetBet((betIndex + 1) % session.Bets.Count);
-        EventMessenger.Broadcast<int>(EventMessenger.EVENT_7, GameState.CurrentGame.Bet);
+        EventMessenger.Broadcast<int>(EventMessenger.EVENT_7, (int)GameState.CurrentGame.Bet);
     }
 
     /// <summary>
@@ -235,6 +235,7 @@ public class SlotController : MonoBehaviour
         {
             LogUtil.D(this, "The balance does not cover the bet");
             StopAutoplay();
+            PopupManager.Open(session.IsRealMode ? Constants.BankruptPopup : Constants.BankruptPopupDemo);
             return;
         }
         StartCoroutine(Round(false));
@@ -291,7 +292,7 @@ public class SlotController : MonoBehaviour
     {
         betIndex = index;
         CurrentGameState game = GameState.CurrentGame;
-        game.Bet = (int)session.Bets[index];
+        game.Bet = session.Bets[index];
         game.TotalBet = game.Bet * game.Lines;
         CommonHelper.SlotMenuInfoBar.ShowBet(game.Bet, game.Lines, game.TotalBet);
     }
@@ -363,6 +364,10 @@ public class SlotController : MonoBehaviour
             yield return null;
         }
         EventMessenger.Broadcast(EventMessenger.EVENT_29);
+        if (session.ReceivedBonus != null)
+        {
+            PopupManager.Open(Constants.GetBonusPopup);
+        }
         while (!game.IsDone)
         {
             yield return null;

@@ -32,9 +32,9 @@ public class SlotMenuInfoBar : MonoBehaviour
         balanceLabel.text = StringUtil.FormatMoney(balance, false);
     }
 
-    public void ShowBet(int bet, int lines, double totalBet)
+    public void ShowBet(double bet, int lines, double totalBet)
     {
-        betLabel.text = bet.ToString();
+        betLabel.text = StringUtil.FormatMoney(bet, false);
         linesLabel.text = lines.ToString();
         totalBetLabel.text = StringUtil.FormatMoney(totalBet, false);
     }

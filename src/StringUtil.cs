@@ -153,7 +153,8 @@ public static class StringUtil
     }
 
     /// <summary>
-    /// The UTF-8 text of a base64 string. Text that is not base64 is returned as it is.
+    /// The UTF-8 text of a base64 string. Text that is not base64, or whose bytes are not UTF-8
+    /// text (e.g. "None"), is returned as it is.
     /// </summary>
     public static string FromBase64(string s)
     {
@@ -163,9 +164,9 @@ public static class StringUtil
         }
         try
         {
-            return Encoding.UTF8.GetString(Convert.FromBase64String(s));
+            return new UTF8Encoding(false, true).GetString(Convert.FromBase64String(s));
         }
-        catch (FormatException)
+        catch (Exception e) when (e is FormatException || e is DecoderFallbackException)
         {
             return s;
         }

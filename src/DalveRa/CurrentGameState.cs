@@ -22,7 +22,7 @@ namespace DalveRa
 
         // Round settings: Clear keeps them.
         public string Game;
-        public int Bet;
+        public double Bet;
         public int Lines;
         public double TotalBet;
         public BonusGameData[] BonusKeywords;

@@ -101,7 +101,7 @@ namespace GameServer
         private class FreeGamePlay
         {
             public int Left;
-            public int Bet;
+            public double Bet;
             public int Lines;
             public int WildBonus;
         }
@@ -143,12 +143,12 @@ namespace GameServer
         {
             ServerUser user = request.User;
             int lines = request.GetInt("lines");
-            int bet = request.GetInt("bet");
+            double bet = request.GetDouble("bet");
             if (lines < 1 || lines > Lines.Count)
             {
                 return Error("game__invalid_lines", "Неверное число линий");
             }
-            if (bet < 1)
+            if (bet <= 0)
             {
                 return Error("game__invalid_bet", "Неверная ставка");
             }
@@ -177,7 +177,7 @@ namespace GameServer
         /// Turns the reels, pays the user the lines won and starts or adds free games for the
         /// scatters.
         /// </summary>
-        private Dictionary<string, object> Play(ServerUser user, int bet, int lines, bool free)
+        private Dictionary<string, object> Play(ServerUser user, double bet, int lines, bool free)
         {
             int[] symbols = NextReels ?? Enumerable.Range(0, 15).Select(i => reelRandom.Next(1, SymbolCount + 1)).ToArray();
             NextReels = null;
@@ -198,7 +198,7 @@ namespace GameServer
                 {
                     winLines.Add(line);
                     lengths.Add(length);
-                    scores.Add((double)pays * bet);
+                    scores.Add(pays * bet);
                 }
             }
             double win = scores.Sum();

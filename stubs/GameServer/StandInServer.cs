@@ -45,6 +45,15 @@ namespace GameServer
             int value;
             return int.TryParse(Get(name), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
         }
+
+        /// <summary>
+        /// The param as a number ("0.05"), or 0 when it was not sent or is not one.
+        /// </summary>
+        public double GetDouble(string name)
+        {
+            double value;
+            return double.TryParse(Get(name), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0;
+        }
     }
 
     /// <summary>

@@ -57,13 +57,7 @@ namespace Security.Tests
         public static CashierScene Open()
         {
             HallScene.Popups();
-            var bar = new GameObject("TopBar");
-            bar.SetActive(false);
-            var topBar = bar.AddComponent<TopBar>();
-            topBar.BalanceLabel = Add<UILabel>(bar, "Balance");
-            topBar.LevelLabel = Add<UILabel>(bar, "Level");
-            topBar.BonusLabel = Add<UILabel>(bar, "Bonus");
-            bar.SetActive(true);
+            TopBar topBar = HallScene.TopBar();
 
             EngineHost.PrefabBuilders[Popup] = BuildCashier;
             EngineHost.PrefabBuilders[HistoryRow] = BuildHistoryRow;

@@ -175,6 +175,21 @@ namespace Security.Tests
         }
 
         /// <summary>
+        /// The top bar of the real-mode scenes with its labels.
+        /// </summary>
+        public static TopBar TopBar()
+        {
+            var bar = new GameObject("TopBar");
+            bar.SetActive(false);
+            var topBar = bar.AddComponent<TopBar>();
+            topBar.BalanceLabel = Add<UILabel>(bar, "Balance");
+            topBar.LevelLabel = Add<UILabel>(bar, "Level");
+            topBar.BonusLabel = Add<UILabel>(bar, "Bonus");
+            bar.SetActive(true);
+            return topBar;
+        }
+
+        /// <summary>
         /// The demo top bar with its balance label.
         /// </summary>
         public static TopBarDemo DemoTopBar()

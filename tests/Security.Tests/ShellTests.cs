@@ -219,8 +219,10 @@ namespace Security.Tests
             }
             server.NextReels = SlotScene.LosingReels();
             slot.SpinTouch();
-            Assert.True(EngineHost.RunUntil(() => Session.ReceivedBonus != null));
-            var received = Open("GetBonusPopup").GetComponent<GetBonusPopupController>();
+            // Once the round's win is shown, the slot shows the bonus.
+            Assert.True(EngineHost.RunUntil(() => PopupManager.IsPopupOpened("GetBonusPopup")));
+            EngineHost.RunFrames(1);
+            var received = Opened("GetBonusPopup").GetComponent<GetBonusPopupController>();
             Assert.Equal("Вы получили бонус «Бонус QIWI»", received.textLabel.text);
             Assert.Equal(50.0.FormatMoney(), received.sumLabel.text);
             Assert.Null(Session.ReceivedBonus);
@@ -280,6 +282,12 @@ namespace Security.Tests
             Assert.Equal("Deposit", deposit.Key);
             Assert.Equal(new[] { "RUB", "500", "1" }, new[] { deposit.Value["af_currency"], deposit.Value["af_revenue"], deposit.Value["af_quantity"] });
             Assert.Equal(new KeyValuePair<string, string>("Deposit_first", "true"), AppsFlyer.Events.Single());
+
+            // An install on another device whose campaign is "None" stores no referrer.
+            Game.StartOnline(server);
+            GameObject.Find("AppsFlyerTrackerCallbacks").GetComponent<AppsFlyerTrackerCallbacks>()
+                .didReceiveConversionData("{\"af_status\":\"Non-organic\",\"campaign\":\"None\"}");
+            Assert.Equal(string.Empty, GamePrefs.GetString(Constants.SettingsGoogleReferrer));
         }
 
         // ---- The error paths the jobs rest on ----

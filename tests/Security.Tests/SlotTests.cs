@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DalveRa;
 using UnityEngine;
 using Xunit;
@@ -205,6 +206,64 @@ namespace Security.Tests
                 Assert.True(EngineHost.RunUntil(() => BalanceShown() == "900"));
                 Assert.Equal(900, server.Users[0].RealBalance);
             }
+        }
+
+        [Fact]
+        public void DollarAccountStakesCentsAndIsPaidOnThem()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                // No bet list from the server: the client's dollar bets, from the default of 0.05.
+                server.Currency = "USD";
+                server.Bets.Clear();
+                server.Levels[0].MinBet = 0.01;
+                server.DefaultBet = 0.05;
+                Component decor;
+                SlotController controller = MoneyGame(server, out decor);
+                Assert.Equal("0.50", Text(CommonHelper.SlotMenuInfoBar, "totalBetLabel"));
+
+                // Line 1 pays 5 x 0.05.
+                server.NextReels = SlotScene.WinningReels();
+                controller.SpinTouch();
+                Assert.True(EngineHost.RunUntil(() => BalanceShown() == "999.75"));
+                Assert.Equal(999.75, server.Users[0].RealBalance, 6);
+            }
+        }
+
+        [Fact]
+        public void SpinAboveTheBalanceOpensTheBankruptPopupOnlineAndOffline()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                server.StartRealBalance = 50;
+                Component decor;
+                SlotController controller = MoneyGame(server, out decor);
+                HallScene.TopBar();
+                EngineHost.PrefabBuilders["Prefabs/Popup/" + Constants.BankruptPopup] = go => go.AddComponent<BankruptPopupController>();
+
+                // Ten lines at 10 are more than the balance of 50: nothing is staked, and the hall is offered.
+                controller.SpinTouch();
+                Assert.True(PopupManager.IsPopupOpened(Constants.BankruptPopup));
+                EngineHost.RunFrames(1);
+                Assert.Equal(50, server.Users[0].RealBalance);
+                GameObject.Find(Constants.BankruptPopup).GetComponent<BankruptPopupController>().OpenGamehall();
+                Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == Constants.SettingsGamehallScene));
+            }
+
+            // Offline, with 5 left of the demo money, the demo cashier is offered.
+            Game.Start(network: false);
+            GamePrefs.Add(Constants.OfflineBalance, 5d);
+            Splash();
+            SlotController offline = SlotScene.OpenOffline("fruit", SlotScene.Masks(GameServer.StandInServer.StandardLines), root => Decor("fruit", root));
+            EngineHost.PrefabBuilders["Prefabs/Popup/" + Constants.BankruptPopupDemo] = go => go.AddComponent<BankruptPopupController>();
+            offline.SpinTouch();
+            Assert.True(PopupManager.IsPopupOpened(Constants.BankruptPopupDemo));
+            EngineHost.RunFrames(1);
+            GameObject.Find(Constants.BankruptPopupDemo).GetComponent<BankruptPopupController>().OpenDemoCashier();
+            Assert.Equal(new[] { false, true }, new[] { Constants.BankruptPopupDemo, Constants.DemoCashierPopup }.Select(PopupManager.IsPopupOpened));
+            Assert.Equal(5, Session.Balance);
         }
 
         [Fact]

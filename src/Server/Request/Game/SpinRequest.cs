@@ -9,7 +9,7 @@ namespace Server.Request.Game
 	/// </summary>
 	public sealed class SpinRequest : BaseGameRequest
 	{
-		private readonly int _bet;
+		private readonly double _bet;
 
 		public SpinRequest()
 		{
