@@ -127,6 +127,35 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void NewPlayersGiveTheirEmailInTheRegistrationPopupFromSettingsTheCashierAndTheSupportForm()
+        {
+            // Settings show the new e-mail; the account has it, not yet confirmed.
+            ServerUser user = Hall();
+            var settings = Open("Setting").GetComponent<SettingsController>();
+            Register("ivan@example.com", settings.ShowEmailPopup);
+            Assert.Equal("ivan@example.com", settings.EmailLabel.text);
+            Assert.Equal(new object[] { "ivan@example.com", false }, new object[] { user.Email, user.EmailConfirmed });
+
+            // On another new device the card payment goes on to the provider's page.
+            Game.StartOnline(server);
+            EngineHost.PrefabBuilders["Prefabs/Popup/RegistrationPopup"] = RegistrationPrefab;
+            var cashier = CashierScene.Open();
+            Register("petr@example.com", cashier.CashIn.OnConfirmPayment);
+            cashier.CashIn.OnConfirmPayment();
+            Assert.True(EngineHost.RunUntil(() => EngineHost.OpenedUrls.Count > 0));
+
+            // And on a third the support message goes with the new e-mail.
+            Hall();
+            var support = Open("SupportPopup").GetComponent<SupportController>();
+            Say(Ok, "Анна", support.OnInputName);
+            Say(Ok, "Не открывается слот, помогите", support.OnInputMessage);
+            Register("anna@example.com", support.Send);
+            support.Send();
+            Assert.True(EngineHost.RunUntil(() => server.SupportMessages.Count == 1));
+            Assert.Equal("anna@example.com", server.SupportMessages[0].Email);
+        }
+
+        [Fact]
         public void ChatDeliversTheMessageAndTheHallKeepsTheOperatorsAnswerForTheHistory()
         {
             ServerUser user = Hall();
@@ -304,13 +333,25 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void SupportAsksAPlayerWithoutEmailToRegisterAndRefusesAShortMessage()
+        public void SupportAsksAPlayerWithoutEmailToRegisterAndRefusesATakenEmailAndAShortMessage()
         {
             ServerUser user = Hall();
+            lock (server.Sync)
+            {
+                server.Users.Add(new ServerUser { Id = 99, Login = "other", Email = "petr@example.com" });
+            }
             var support = Open("SupportPopup").GetComponent<SupportController>();
             support.Send();
             Assert.True(PopupManager.IsPopupOpened("RegistrationPopup"));
             Assert.Equal(RegistrationType.Support, Session.RegistrationPopupType);
+            // An empty answer sends nothing; another account's e-mail is refused with the server's
+            // message, and the popup stays.
+            var registration = Opened("RegistrationPopup").GetComponent<RegistrationPopupController>();
+            Say(Ok, " ", registration.OnInputEmail);
+            Assert.Equal("Этот e-mail уже зарегистрирован", CashierScene.ToastAfter(() => Say(Ok, "petr@example.com", registration.OnInputEmail)));
+            Assert.True(PopupManager.IsPopupOpened("RegistrationPopup"));
+            Assert.Equal(1, Requests(server, "POST /v2/user/email.json"));
+            Assert.Null(user.Email);
             PopupManager.Close("RegistrationPopup");
 
             GiveEmail(user, "ivan@example.com");
@@ -381,6 +422,7 @@ namespace Security.Tests
             EngineHost.PrefabBuilders["Prefabs/Popup/GetBonusPopup"] = GetBonusPrefab;
             EngineHost.PrefabBuilders["Prefabs/Popup/BonusLocalizedPopupTemplate"] = BonusOfferPrefab;
             EngineHost.PrefabBuilders["Prefabs/Popup/SystemPreloader"] = go => go.AddComponent<UIWidget>().depth = 50;
+            EngineHost.PrefabBuilders["Prefabs/Popup/RegistrationPopup"] = RegistrationPrefab;
 
             var root = new GameObject(Constants.SettingsUIRoot2D);
             root.SetActive(false);
@@ -391,7 +433,7 @@ namespace Security.Tests
             // The popup list is static; a new process starts with none open.
             PopupManager.CloseAllPopups();
             EngineHost.RunFrames(1);
-            return server.Users.Single();
+            return server.Users.Last();
         }
 
         private static void TopBarPrefab(GameObject go)
@@ -521,6 +563,11 @@ namespace Security.Tests
             Add<ClosePopup>(go, "Close");
         }
 
+        private static void RegistrationPrefab(GameObject go)
+        {
+            go.AddComponent<RegistrationPopupController>();
+        }
+
         private static void GetBonusPrefab(GameObject go)
         {
             var received = go.AddComponent<GetBonusPopupController>();
@@ -608,6 +655,18 @@ namespace Security.Tests
             NativePicker.Instance.QueueAnswer(value);
             open();
             EngineHost.RunFrames(1);
+        }
+
+        /// <summary>
+        /// The screen's action opens the registration popup, and the player gives it the e-mail:
+        /// runs until the popup has closed.
+        /// </summary>
+        private static void Register(string email, Action open)
+        {
+            open();
+            Assert.True(PopupManager.IsPopupOpened("RegistrationPopup"));
+            Say(Ok, email, Opened("RegistrationPopup").GetComponent<RegistrationPopupController>().OnInputEmail);
+            Assert.True(EngineHost.RunUntil(() => !PopupManager.IsPopupOpened("RegistrationPopup")));
         }
 
         /// <summary>
