@@ -54,17 +54,18 @@ public class GnomeInfoBoxMain : BaseSlotBehaviour {
         List<int> reelPoss = new List<int>();
         // Line numbers are 1-based. linesIndex holds a bitmask of the cells on each line, and set
         // bit i adds cell index i in ascending order. For example, mask 0b101 gives cells 0 and 2.
-        int line = _slotInfo.linesIndex[info.line - 1];
+        // A scatter win (line 0) has no line, so no cells and no icons.
+        int line = info.line > 0 ? _slotInfo.linesIndex[info.line - 1] : 0;
         for (int i = 0; i < 5 * rowsNum; i++) {
             if (((1 << i) & line) != 0) {
                 reelPoss.Add(i);
             }
         }
 
-        // info.line must be in WinLines. Its index selects the win length, and it also tells
-        // whether this is the last line.
+        // A line win's line is in WinLines (a scatter win's is not). Its index selects the win
+        // length, and it also tells whether this is the last line.
         var lineNum = GameState.CurrentGame.WinLines.ToList().IndexOf(info.line);
-        int winLen = GameState.CurrentGame.WinLinesLength[lineNum];
+        int winLen = lineNum >= 0 ? GameState.CurrentGame.WinLinesLength[lineNum] : 0;
 
         // A negative length means the win counts from the other end, so the cell order is
         // reversed.
@@ -78,7 +79,7 @@ public class GnomeInfoBoxMain : BaseSlotBehaviour {
             // at least icons.Length entries.
             UI2DSprite icon = icons[winLen > 0 ? i : icons.Length - 1 - i];
             // Symbol ids are 1-based, so 1 is subtracted to index the icon list.
-            icon.sprite2D = _slotInfo.icons[GameState.CurrentGame.ReelSymbols[reelPoss[i]] - 1];
+            icon.sprite2D = i < reelPoss.Count ? _slotInfo.icons[GameState.CurrentGame.ReelSymbols[reelPoss[i]] - 1] : null;
             // Only the first |winLen| icons are shown. For example, -3 shows three icons.
             if (i < Mathf.Abs(winLen)) {
                 icon.gameObject.SetActive(true);

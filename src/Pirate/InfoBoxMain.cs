@@ -78,7 +78,8 @@ namespace Pirate
             var positions = new List<int>();
             // info.line is 1-based. Each mask marks cells of the 15-cell grid, so a mask of 0b101
             // gives cells 0 and 2.
-            var positionsIndex = slotInfo.linesIndex[info.line - 1];
+            // A scatter win (line 0) has no line, so no cells and no icons.
+            var positionsIndex = info.line > 0 ? slotInfo.linesIndex[info.line - 1] : 0;
 
             for (int i = 0; i < reelsNum * rowsNum; i++)
             {
@@ -89,7 +90,7 @@ namespace Pirate
             }
 
             int index = GameState.CurrentGame.WinLines.ToList().IndexOf(info.line);
-            var symbolAmount = GameState.CurrentGame.WinLinesLength[index];
+            var symbolAmount = index >= 0 ? GameState.CurrentGame.WinLinesLength[index] : 0;
             // A negative length marks a win counted from the other end. Positions and icon slots
             // are then both walked in reverse, and the first |length| slots are shown.
             if (symbolAmount < 0)
@@ -102,7 +103,7 @@ namespace Pirate
                 // positions must hold at least iconPlaces.Length cells, so every line mask needs
                 // at least that many bits set.
                 var icon = iconPlaces[symbolAmount > 0 ? i : iconPlaces.Length - 1 - i];
-                icon.sprite2D = icons[GameState.CurrentGame.ReelSymbols[positions[i]] - 1];
+                icon.sprite2D = i < positions.Count ? icons[GameState.CurrentGame.ReelSymbols[positions[i]] - 1] : null;
 
                 if (i < Mathf.Abs(symbolAmount))
                 {

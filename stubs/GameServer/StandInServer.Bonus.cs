@@ -1,6 +1,8 @@
 // Stand-in for the game's server (not the real server): the bonus games that a spin brings (action
 // "bonus" of /game.json with step "safe" or "door"), each step decided by a seeded random source and
-// paid to the balance, and the fun API's door game (POST /game/door/{slot}).
+// paid to the balance, and the fun API's door game (POST /game/door/{slot}). In a game with doors,
+// as the client plays it, a winning pick goes on or starts the doors (a winning last pick starts
+// them), and only a losing pick ends the game, when no lives are left (a lost last pick leaves none).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +15,8 @@ namespace GameServer
     /// beyond two (and one more with BetLife when the spin's total bet reaches bet4life), in its
     /// safe stage (picks; a lost pick costs a life, or ends it with LossEnds) unless DoorOnly. The
     /// pick that wins for the DoorAfter-th time opens its door stage (startDoor); Picks (or one per
-    /// symbol, at most five, with PickPerSymbol) caps the picks. A door that loses, or the last of
+    /// symbol, at most five, with PickPerSymbol) caps the picks: the last pick opens the door stage
+    /// when it wins (where there is one), else it ends the game. A door that loses, or the last of
     /// its Doors, ends it.
     /// </summary>
     public class BonusGameRule
@@ -188,7 +191,11 @@ namespace GameServer
                 if (play.PicksLeft > 0)
                 {
                     play.PicksLeft--;
-                    if (play.PicksLeft == 0 && !startDoor)
+                    if (play.PicksLeft == 0 && win && play.Rule.DoorAfter > 0)
+                    {
+                        startDoor = true;
+                    }
+                    else if (play.PicksLeft == 0 && !startDoor)
                     {
                         play.Lives = 0;
                     }

@@ -1,6 +1,8 @@
 // Stand-in for the game's server (not the real server): the cashier routes (payment methods, deposits
 // by card, QIWI and mobile, withdrawals and their cancelling, the histories) and the payment
-// provider's stand-in, a billing service whose pages answer unpaid unless a test paid.
+// provider's stand-in, a billing service whose pages answer unpaid unless a test paid. The cards of
+// a user's paid card deposits are kept and offered for paying again (rebill_numbers); a payment
+// with one of them goes to the payment page as well, which answers it the same way.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -126,9 +128,9 @@ namespace GameServer
 
         /// <summary>
         /// Test hook (the provider's side, no client calls it): the player pays the deposit with
-        /// this transaction id; it is credited to the balance.
+        /// this transaction id (a card deposit with this card); it is credited to the balance.
         /// </summary>
-        public void PayForTest(long transId)
+        public void PayForTest(long transId, string card = null)
         {
             lock (sync)
             {
@@ -139,6 +141,7 @@ namespace GameServer
                 }
                 deposit.Status = "fin";
                 deposit.ProcDate = DateTime.UtcNow;
+                deposit.Number = card ?? deposit.Number;
                 Users.First(u => u.Id == deposit.UserId).RealBalance += deposit.Sum;
             }
         }
@@ -400,8 +403,7 @@ namespace GameServer
                 billing = "billing",
                 last_success_billed_number = lastPaid != null && method.SysName != "cc" ? lastPaid.Number : string.Empty,
                 disabled = false,
-                // The provider keeps no card for paying again.
-                rebill_numbers = new List<string>(),
+                rebill_numbers = method.SysName == "cc" ? own.Where(o => o.Status == "fin" && o.Number.Length > 0).Select(o => o.Number).Distinct().ToList() : new List<string>(),
                 deposit_range = Range(user, method.DepositRange),
                 cashout_range = Range(user, method.CashoutRange),
                 fields = new

@@ -1,5 +1,6 @@
 // Stand-in for the game's server (not the real server): the static files of the file domain
-// (F_URL) and the start's time file, made from the server's settings.
+// (F_URL) and the start's time file, made from the server's settings. The bonus descriptions give
+// each offer its popup's image (a blank image that the server serves) and each control its anchors.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,9 @@ namespace GameServer
     {
         public const string RealModeKey = "jaltavel_3x5";
 
+        // A blank (transparent) 1x1 PNG.
+        private const string BlankImage = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=";
+
         private void AddFileRoutes()
         {
             FileRoute("/slt/application\\.dat", TimeFile);
@@ -19,6 +23,7 @@ namespace GameServer
             FileRoute("/mobile/localization/v2/terms_[^/]*\\.csv", request => Text(Csv(Terms), "text/csv; charset=utf-8"));
             FileRoute("/mobile/localization/u/[^/]*_localization_[^/]*\\.csv", request => Text(Csv(Texts), "text/csv; charset=utf-8"));
             FileRoute("/mobile/bonus/bonus_all_info\\.json", BonusInfoFile);
+            FileRoute("/mobile/bonus/images/[^/]*\\.png", request => new ServerReply { ContentType = "image/png", Body = Convert.FromBase64String(BlankImage) });
         }
 
         // The server time; with TimeFileHoldsKey also the real-mode key (the client looks for the
@@ -73,7 +78,8 @@ namespace GameServer
             return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
-        // BonusList: one item per bonus offer, each popup section with one variant.
+        // BonusList: one item per bonus offer, each popup section with one variant: the header at
+        // the top, the text below it, the button at the bottom.
         private ServerReply BonusInfoFile(ServerRequest request)
         {
             var empty = new object[0];
@@ -85,20 +91,25 @@ namespace GameServer
                     payment_type = offer.PaymentType,
                     sum = offer.Sum,
                     game_hall = offer.GameHall,
-                    header = Controls(offer.HeaderKey),
-                    main_text = Controls(offer.TextKey),
+                    image = Url + "/mobile/bonus/images/" + offer.SysName + ".png",
+                    header = Controls(offer.HeaderKey, 0.1f, 0.9f, 0.75f, 0.95f),
+                    main_text = Controls(offer.TextKey, 0.1f, 0.9f, 0.35f, 0.7f),
                     central_text = empty,
                     additional_text = empty,
                     additional_second_text = empty,
-                    get_button = Controls(offer.ButtonKey)
+                    get_button = Controls(offer.ButtonKey, 0.3f, 0.7f, 0.05f, 0.25f)
                 }).ToList()
             });
         }
 
-        // A section with one control showing the key's text, in the prefab's size and layout.
-        private static object[] Controls(string key)
+        // A section with one control showing the key's text, in the prefab's size, anchored at
+        // these fractions of the popup.
+        private static object[] Controls(string key, float left, float right, float bottom, float top)
         {
-            return string.IsNullOrEmpty(key) ? new object[0] : new object[] { new { text = key, size = 0 } };
+            return string.IsNullOrEmpty(key) ? new object[0] : new object[]
+            {
+                new { text = key, size = 0, anchor = new { left = left, right = right, bottom = bottom, top = top } }
+            };
         }
     }
 }

@@ -1,5 +1,9 @@
 // Stand-in for the game's server (not the real server): the slots' spin and free spin actions of
-// /game.json, with reels from a seeded random source, a plain pay table and free games.
+// /game.json, with reels from a seeded random source, a plain pay table and free games. Three or
+// more of a slot's scatter anywhere on the reels pay ScatterPay times the total bet (scatter_win).
+// In a book slot's free spins the symbol chosen when the free game started (wild_bonus) expands on
+// every reel where it lands and, on as many reels as the pay table pays, pays on every line played
+// (free_lines, free_scores).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +18,8 @@ namespace GameServer
     {
         public int[] Scatters;
         public Dictionary<int, int> Games = new Dictionary<int, int>();
+        // A book slot: its bonus symbol (wild_bonus) expands in the free spins.
+        public bool Expands;
 
         public int GamesFor(int count)
         {
@@ -80,12 +86,27 @@ namespace GameServer
             { "moneygame", Rule(new[] { 10 }, 3, 15) },
             { "queenof", Rule(new[] { 10 }, 3, 8, 4, 15, 5, 20) },
             { "bananas", Rule(new[] { 13 }, 3, 45) },
-            { "bookofra", Rule(new[] { 10 }, 3, 10) },
+            { "bookofra", new FreeGameRule { Scatters = new[] { 10 }, Games = { { 3, 10 } }, Expands = true } },
             { "cleopatra", Rule(new[] { 13 }, 3, 10) },
             { "oliversbar", Rule(new[] { 15 }, 3, 20) },
             { "secretelixir", Rule(new[] { 12 }, 3, 12) },
             { "sharky", Rule(new[] { 10, 11 }, 2, 10, 3, 0) }
         };
+
+        /// <summary>
+        /// The scatter of each slot (by slot id), the symbol that its decor shows a scatter win on.
+        /// </summary>
+        public Dictionary<string, int> Scatters { get; } = new Dictionary<string, int>
+        {
+            { "moneygame", 10 }, { "queenof", 10 }, { "bananas", 13 }, { "bookofra", 10 }, { "cleopatra", 13 },
+            { "oliversbar", 15 }, { "secretelixir", 12 }, { "sharky", 12 }, { "justjewelsdeluxe", 8 },
+            { "sizzlinghotdeluxe", 8 }, { "alcatraz", 10 }, { "pirate", 10 }, { "sweetlife", 10 }, { "gnome", 10 }
+        };
+
+        /// <summary>
+        /// What three or more scatters pay, in total bets.
+        /// </summary>
+        public int ScatterPay { get; set; } = 2;
 
         /// <summary>
         /// The 15 symbols of the next spin or free spin instead of random ones (used once).
@@ -174,8 +195,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Turns the reels, pays the user the lines won and starts or adds free games for the
-        /// scatters.
+        /// Turns the reels, pays the user the lines, scatters and expanded bonus symbol won and
+        /// starts or adds free games for the scatters.
         /// </summary>
         private Dictionary<string, object> Play(ServerUser user, int bet, int lines, bool free)
         {
@@ -202,10 +223,9 @@ namespace GameServer
                 }
             }
             double win = scores.Sum();
-            AddToBalance(user, win);
 
             int freeGamesWon = 0;
-            FreeGameRule rule;
+            FreeGameRule rule = null;
             string game = CurrentGame(user);
             if (game != null && FreeGames.TryGetValue(game, out rule))
             {
@@ -213,6 +233,22 @@ namespace GameServer
             }
             FreeGamePlay play;
             freeGamePlays.TryGetValue(user.Id, out play);
+            int scatter;
+            double scatterWin = game != null && Scatters.TryGetValue(game, out scatter) && symbols.Count(s => s == scatter) >= 3 ? ScatterPay * bet * lines : 0;
+            var freeLines = new List<int>();
+            double freeWin = 0;
+            if (free && play != null && rule != null && rule.Expands)
+            {
+                int pays;
+                int reels = Enumerable.Range(0, 5).Count(reel => symbols.Skip(reel * 3).Take(3).Contains(play.WildBonus));
+                if (PayTable.TryGetValue(reels, out pays))
+                {
+                    freeLines.AddRange(Enumerable.Range(1, lines));
+                    freeWin = (double)pays * bet * lines;
+                }
+            }
+            win += scatterWin + freeWin;
+            AddToBalance(user, win);
             if (freeGamesWon > 0)
             {
                 if (play == null)
@@ -235,7 +271,7 @@ namespace GameServer
             reply["winLinesLenght"] = lengths;
             reply["scores"] = scores;
             reply["wild_coefs"] = winLines.Select(l => 1).ToList();
-            reply["scatter_win"] = 0;
+            reply["scatter_win"] = scatterWin;
             reply["wild_bonus"] = play != null ? play.WildBonus : 0;
             reply["freegame_count"] = freeGamesWon;
             if (bonus != null)
@@ -245,9 +281,9 @@ namespace GameServer
             if (free)
             {
                 reply["last"] = play == null ? 1 : 0;
-                reply["free_scores"] = 0;
-                reply["free_lines"] = new int[0];
-                reply["freegame_scores"] = new double[0];
+                reply["free_scores"] = freeWin;
+                reply["free_lines"] = freeLines;
+                reply["freegame_scores"] = freeLines.Count > 0 ? new[] { freeWin } : new double[0];
             }
             KeepForDouble(user, reply, win, free);
             return reply;

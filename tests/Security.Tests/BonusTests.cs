@@ -43,13 +43,17 @@ namespace Security.Tests
         }
 
         /// <summary>
-        /// A losing spin with these symbols on three more cells; runs until its bonus game shows and
-        /// its parts have started (a frame later).
+        /// A losing spin with this symbol on three more cells (and on the more cells given); runs
+        /// until its bonus game shows and its parts have started (a frame later).
         /// </summary>
-        private static GameObject SpinToBonus(GameServer.StandInServer server, SlotController controller, int symbol)
+        private static GameObject SpinToBonus(GameServer.StandInServer server, SlotController controller, int symbol, params int[] more)
         {
             GameObject container = controller.GetComponentsInChildren<Transform>(true).Single(t => t.gameObject.tag == "BonusGameContainer").gameObject;
             server.NextReels = SlotScene.WithScatters(SlotScene.LosingReels(), symbol, symbol, symbol);
+            foreach (int cell in more)
+            {
+                server.NextReels[cell] = symbol;
+            }
             controller.SpinTouch();
             Assert.True(EngineHost.RunUntil(() => container.activeSelf));
             EngineHost.RunFrames(2);
@@ -249,9 +253,10 @@ namespace Security.Tests
                     Chain(new[] { SlotScene.Get<BonusWinAnimation>(doors, "winScore") });
                 });
 
-                // A hive with honey, one with bees (a life spent), two more with honey: the doors.
-                GameObject container = SpinToBonus(server, controller, 9);
-                bool[] picks = { true, false, true, true };
+                // Six nines give four lives. A hive with bees (a life spent), one with honey, two
+                // more with bees, and the last hive with honey: the doors.
+                GameObject container = SpinToBonus(server, controller, 9, 2, 14);
+                bool[] picks = { false, true, false, false, true };
                 for (int i = 0; i < picks.Length; i++)
                 {
                     server.NextBonusSteps.Enqueue(picks[i]);

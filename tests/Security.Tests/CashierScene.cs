@@ -17,6 +17,7 @@ namespace Security.Tests
         public const string Popup = "Prefabs/Popup/CashboxPopup";
         public const string HistoryRow = "Prefabs/Cashbox/CashHistoryItem";
         public const string QiwiPopup = "Prefabs/Popup/QiwiPopup";
+        public const string BonusOffer = "Prefabs/Popup/BonusLocalizedPopupTemplate";
 
         public CashboxController Cashbox;
         public CashInController CashIn;
@@ -67,6 +68,7 @@ namespace Security.Tests
 
             EngineHost.PrefabBuilders[Popup] = BuildCashier;
             EngineHost.PrefabBuilders[HistoryRow] = BuildHistoryRow;
+            EngineHost.PrefabBuilders[BonusOffer] = BuildBonusOffer;
             EngineHost.PrefabBuilders[QiwiPopup] = popup =>
             {
                 var qiwi = popup.AddComponent<QiwiPopupController>();
@@ -228,6 +230,34 @@ namespace Security.Tests
             item.itemDate = Add<UILabel>(row, "Date");
             item.itemStatus = Add<UILabel>(row, "Status");
             item.cancelButton = Child(row, "Cancel");
+        }
+
+        // The bonus offer: its background, the welcome countdown, the texts of each layout and
+        // the button.
+        private static void BuildBonusOffer(GameObject go)
+        {
+            var offer = go.AddComponent<RealBonusLocalizedPopupController>();
+            offer.BgTexture = go.AddComponent<UITexture>();
+            offer.WelcomeBonusContainer = Child(go, "Welcome");
+            offer.RemainingTimeContainer = Child(offer.WelcomeBonusContainer, "RemainingTime");
+            offer.HoursLabel = Add<UILabel>(offer.RemainingTimeContainer, "Hours");
+            offer.MinutesLabel = Add<UILabel>(offer.RemainingTimeContainer, "Minutes");
+            offer.SecondsLabel = Add<UILabel>(offer.RemainingTimeContainer, "Seconds");
+            offer.ClassBonusContainer = BonusTexts(go, "Class");
+            offer.VIPBonusContainer = BonusTexts(go, "VIP");
+            offer.OrdinalBonusContainer = BonusTexts(go, "Ordinal");
+            offer.GetBonusButton = Add<UIWidget>(go, "GetBonus").gameObject;
+            offer.GetBonusButtonLabel = Add<UILabel>(offer.GetBonusButton, "Label");
+        }
+
+        private static GameObject BonusTexts(GameObject parent, string name)
+        {
+            GameObject container = Child(parent, name);
+            foreach (string label in new[] { "Header", "MainText", "AdditionalText", "AdditionalSecondText", "Value", "AdditionalText_2", "Value_2" })
+            {
+                Add<UILabel>(container, label);
+            }
+            return container;
         }
 
         // The method tabs "CreditCard", "QIWI" and "Mobile" (PaymentType's names and order): a tap

@@ -7,9 +7,9 @@ using static Security.Tests.Game;
 namespace Security.Tests
 {
     /// <summary>
-    /// J14 (open the cashier, switch tabs), J15 (deposit by card, mobile, QIWI), J16 (withdrawal)
-    /// and J17 (history, cancelling a pending withdrawal), for a user logged in against the
-    /// server stand-in.
+    /// J14 (open the cashier with J8's bonus offer, switch tabs), J15 (deposit by card, a saved
+    /// card, mobile, QIWI), J16 (withdrawal) and J17 (history, cancelling a pending withdrawal), for
+    /// a user logged in against the server stand-in.
     /// </summary>
     public class CashierTests
     {
@@ -41,9 +41,22 @@ namespace Security.Tests
                 Assert.True(cashier.CashInMethod(PaymentType.CreditCard).value);
                 Assert.Equal(Constants.CashboxNewCard, cashier.CashIn.numberInput.text);
                 Assert.Equal("+" + StringUtil.FormatMoney(1000), cashier.CashIn.sumsToggles[1].transform.Find("Label").GetComponent<UILabel>().text);
-                // The welcome bonus is offered over the cashier.
+                // The welcome bonus is offered over the cashier, its button below its text; taken,
+                // its sum is the card deposit's.
                 Assert.Equal("eightdays1", Session.BonusSysNameToShow);
                 Assert.True(PopupManager.IsPopupOpened(Constants.BonusLocalizedPopupTemplate));
+                var offer = Object.FindObjectOfType<RealBonusLocalizedPopupController>();
+                Transform texts = offer.OrdinalBonusContainer.transform;
+                Assert.True(offer.OrdinalBonusContainer.activeSelf);
+                Assert.Equal("Приветственный бонус", texts.Find("Header").GetComponent<UILabel>().text);
+                Assert.Equal("Пополните счёт картой и получите бонус", texts.Find("MainText").GetComponent<UILabel>().text);
+                Assert.Equal("Получить бонус", offer.GetBonusButtonLabel.text);
+                Assert.True(offer.GetBonusButton.GetComponent<UIWidget>().topAnchor.relative < texts.Find("MainText").GetComponent<UILabel>().bottomAnchor.relative);
+                offer.GetBonus();
+                EngineHost.RunFrames(1);
+                Assert.False(PopupManager.IsPopupOpened(Constants.BonusLocalizedPopupTemplate));
+                Assert.True(cashier.CashIn.sumsToggles[5].value);
+                Assert.Equal("+" + StringUtil.FormatMoney(100), cashier.CashIn.sumsToggles[5].transform.Find("Label").GetComponent<UILabel>().text);
 
                 CashierScene.Tap(cashier.CashInMethod(PaymentType.QIWI));
                 Assert.True(cashier.CashIn.phoneNumberLabel.activeSelf);
@@ -70,15 +83,17 @@ namespace Security.Tests
         // back to the game from it. The deposit's transaction id is returned.
         private static long DepositByCard(CashierScene cashier)
         {
+            int opened = EngineHost.OpenedUrls.Count;
             CashierScene.Tap(cashier.CashIn.sumsToggles[1]);
             cashier.CashIn.OnConfirmPayment();
-            Assert.True(EngineHost.RunUntil(() => EngineHost.OpenedUrls.Count > 0));
-            return long.Parse(EngineHost.OpenedUrls[0].Substring(EngineHost.OpenedUrls[0].LastIndexOf('/') + 1));
+            Assert.True(EngineHost.RunUntil(() => EngineHost.OpenedUrls.Count > opened));
+            return long.Parse(EngineHost.OpenedUrls[opened].Substring(EngineHost.OpenedUrls[opened].LastIndexOf('/') + 1));
         }
 
         [Fact]
-        public void CardDepositPaidOnTheProvidersPageGrowsTheBalance()
+        public void CardDepositPaidOnTheProvidersPageGrowsTheBalanceAndTheCardIsOfferedAgain()
         {
+            const string card = "411111******1111";
             using (var server = StartServer())
             {
                 var user = CashierScene.ReadyUser(server);
@@ -86,7 +101,7 @@ namespace Security.Tests
 
                 long transId = DepositByCard(cashier);
                 Assert.Equal(server.Url + "/billing/pay/" + transId, EngineHost.OpenedUrls[0]);
-                server.PayForTest(transId);
+                server.PayForTest(transId, card);
                 EngineHost.SendApplicationPause(false);
 
                 Assert.True(EngineHost.RunUntil(() => cashier.TopBar.BalanceLabel.text == StringUtil.FormatMoney(2000, false)));
@@ -96,6 +111,20 @@ namespace Security.Tests
                 Assert.Equal("+", row.SysName);
                 Assert.Equal(1000, row.Sum);
                 Assert.True(Session.IsCashInDep);
+
+                // The paid card is offered for the next deposit; paying with it goes to the
+                // provider's page too, which refuses it unpaid.
+                Assert.Equal(new[] { card, Constants.CashboxNewCard }, cashier.CashIn.GetPickerItems());
+                NativePicker.Instance.QueueAnswer(0);
+                cashier.CashIn.OnSelectNumber();
+                EngineHost.RunFrames(2);
+                Assert.Equal(card, cashier.CashIn.numberInput.text);
+                DepositByCard(cashier);
+                Assert.Equal(card, server.CashierOperations.Last().Number);
+                EngineHost.SendApplicationPause(false);
+                Assert.True(EngineHost.RunUntil(() => CashierScene.LastDialog.Title == Constants.TitleError));
+                Assert.Equal(server.UnpaidMessage, CashierScene.LastDialog.Message);
+                Assert.Equal(2000, user.RealBalance);
             }
         }
 

@@ -205,12 +205,11 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void BonusPopupsShowTheReceivedBonusAndTheOfferThatLeadsToTheCashier()
+        public void ReceivedBonusPopupShowsTheBonusThatTheNextSpinBrings()
         {
             server.Texts["popup_get_bonus_text"] = new[] { "You got the bonus \"{0}\"", "Вы получили бонус «{0}»" };
             SlotController slot = SlotScene.OpenOnline(server, "moneygame", root => SlotScene.Add<ReelsDecor>(root));
             EngineHost.PrefabBuilders["Prefabs/Popup/GetBonusPopup"] = GetBonusPrefab;
-            EngineHost.PrefabBuilders["Prefabs/Popup/BonusLocalizedPopupTemplate"] = BonusOfferPrefab;
 
             // The server gives the player a bonus (as after a deposit); the next spin's reply brings it as bonus_up.
             lock (server.Sync)
@@ -226,24 +225,6 @@ namespace Security.Tests
             Assert.Null(Session.ReceivedBonus);
             received.Close();
             Assert.False(PopupManager.IsPopupOpened("GetBonusPopup"));
-
-            // The offer of the welcome bonus; its background is art, which the stand-ins leave blank.
-            Session.BonusSysNameToShow = "eightdays1";
-            Session.Bonuses["eightdays1"].Image = Resources.Load<Texture2D>("Textures/Bonus/eightdays1");
-            var offer = Open("BonusLocalizedPopupTemplate").GetComponent<RealBonusLocalizedPopupController>();
-            Transform texts = offer.OrdinalBonusContainer.transform;
-            Assert.True(offer.OrdinalBonusContainer.activeSelf);
-            Assert.Equal("Приветственный бонус", texts.Find("Header").GetComponent<UILabel>().text);
-            Assert.Equal("Пополните счёт картой и получите бонус", texts.Find("MainText").GetComponent<UILabel>().text);
-            Assert.Equal("Получить бонус", offer.GetBonusButtonLabel.text);
-            int offered = 0;
-            Action<int> cashier = sum => offered = sum;
-            EventMessenger.AddListener(EventMessenger.EVENT_5, cashier);
-            offer.GetBonus();
-            EventMessenger.RemoveListener(EventMessenger.EVENT_5, cashier);
-            Assert.Equal(100, offered);
-            Assert.Equal(UI.Cashbox.PaymentType.CreditCard, Session.CashierInPaymentType);
-            Assert.False(PopupManager.IsOpenedPopupExist());
         }
 
         [Fact]
@@ -379,7 +360,6 @@ namespace Security.Tests
             EngineHost.PrefabBuilders["Prefabs/Popup/" + Chat] = ChatPrefab;
             EngineHost.PrefabBuilders["Prefabs/Popup/Bankrupt"] = BankruptPrefab;
             EngineHost.PrefabBuilders["Prefabs/Popup/GetBonusPopup"] = GetBonusPrefab;
-            EngineHost.PrefabBuilders["Prefabs/Popup/BonusLocalizedPopupTemplate"] = BonusOfferPrefab;
             EngineHost.PrefabBuilders["Prefabs/Popup/SystemPreloader"] = go => go.AddComponent<UIWidget>().depth = 50;
 
             var root = new GameObject(Constants.SettingsUIRoot2D);
@@ -526,32 +506,6 @@ namespace Security.Tests
             var received = go.AddComponent<GetBonusPopupController>();
             received.textLabel = Add<UILabel>(go, "Text");
             received.sumLabel = Add<UILabel>(go, "Sum");
-        }
-
-        private static void BonusOfferPrefab(GameObject go)
-        {
-            var offer = go.AddComponent<RealBonusLocalizedPopupController>();
-            offer.BgTexture = go.AddComponent<UITexture>();
-            offer.WelcomeBonusContainer = Child(go, "Welcome");
-            offer.RemainingTimeContainer = Child(offer.WelcomeBonusContainer, "RemainingTime");
-            offer.HoursLabel = Add<UILabel>(offer.RemainingTimeContainer, "Hours");
-            offer.MinutesLabel = Add<UILabel>(offer.RemainingTimeContainer, "Minutes");
-            offer.SecondsLabel = Add<UILabel>(offer.RemainingTimeContainer, "Seconds");
-            offer.ClassBonusContainer = BonusTexts(go, "Class");
-            offer.VIPBonusContainer = BonusTexts(go, "VIP");
-            offer.OrdinalBonusContainer = BonusTexts(go, "Ordinal");
-            offer.GetBonusButton = Add<UIWidget>(go, "GetBonus").gameObject;
-            offer.GetBonusButtonLabel = Add<UILabel>(offer.GetBonusButton, "Label");
-        }
-
-        private static GameObject BonusTexts(GameObject parent, string name)
-        {
-            GameObject container = Child(parent, name);
-            foreach (string label in new[] { "Header", "MainText", "AdditionalText", "AdditionalSecondText", "Value", "AdditionalText_2", "Value_2" })
-            {
-                Add<UILabel>(container, label);
-            }
-            return container;
         }
 
         // ---- Helpers ----

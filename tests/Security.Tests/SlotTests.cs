@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DalveRa;
 using UnityEngine;
 using Xunit;
@@ -113,6 +114,36 @@ namespace Security.Tests
         }
 
         [Theory]
+        [InlineData("justjewelsdeluxe", 8)]
+        [InlineData("sizzlinghotdeluxe", 8)]
+        [InlineData("sharky", 12)]
+        [InlineData("alcatraz", 10)]
+        [InlineData("pirate", 10)]
+        [InlineData("sweetlife", 10)]
+        [InlineData("gnome", 10)]
+        public void ScattersAnywhereAreShownAndPaid(string slot, int scatter)
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                List<Component> parts = null;
+                SlotController controller = SlotScene.OpenOnline(server, slot, root => parts = Decor(slot, root));
+
+                server.NextReels = SlotScene.WithScatters(SlotScene.LosingReels(), scatter, scatter, scatter);
+                controller.SpinTouch();
+
+                // No line pays; three scatters anywhere pay twice the total bet of 100.
+                Assert.True(EngineHost.RunUntil(() => BalanceShown() == 1100.0.FormatMoney(false)));
+                Assert.Equal(1100, server.Users[0].RealBalance);
+                Assert.Equal(200, CommonHelper.SlotMenuInfoBar.Win);
+                if (parts.Count > 1)
+                {
+                    Money(200, Text(parts[1], "lineScoreLabel"));
+                }
+            }
+        }
+
+        [Theory]
         [InlineData("moneygame", 10, 15)]
         [InlineData("queenof", 10, 8)]
         [InlineData("bananas", 13, 45)]
@@ -142,6 +173,13 @@ namespace Security.Tests
                 {
                     OpenTheBook((Cleopatra.ReelsDecor)decor);
                 }
+                if (slot == "bookofra")
+                {
+                    // The first free spin has the symbol that the book chose on reels 0, 2 and 4.
+                    Assert.True(EngineHost.RunUntil(() => GameState.FreeGame.WildBonus > 0));
+                    int symbol = GameState.FreeGame.WildBonus;
+                    server.NextReels = Enumerable.Range(0, 15).Select(cell => cell / 3 % 2 == 0 ? symbol : symbol % 9 + 1).ToArray();
+                }
 
                 for (int spin = 1; spin <= freeSpins; spin++)
                 {
@@ -152,10 +190,12 @@ namespace Security.Tests
                 string total = banner.text;
                 Assert.True(EngineHost.RunUntil(() => BalanceShown() == server.Users[0].RealBalance.FormatMoney(false)));
 
-                // The banner showed what the server paid for the spin and its free games.
+                // The banner showed what the server paid for the spin and its free games: at least
+                // the line, the three scatters (2 x 100) and, in Book of Ra, the symbol expanded on
+                // three reels (5 x 10 on each of the ten lines).
                 double won = server.Users[0].RealBalance - (1000 - 100);
                 Money(won, total);
-                Assert.True(won >= 50);
+                Assert.True(won >= 50 + (slot == "sharky" ? 0 : 200) + (slot == "bookofra" ? 500 : 0));
                 Assert.Equal(0, server.FreeGamesLeft(server.Users[0]));
                 Assert.Equal(server.Users[0].RealBalance, Session.Balance);
             }
