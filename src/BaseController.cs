@@ -139,17 +139,7 @@ public class BaseController : MonoBehaviour
         }
 
         string domain = domains[index];
-        DownloadFileRequest request;
-        try
-        {
-            request = new DownloadFileRequest(domain + Constants.FTP_PING);
-        }
-        catch (UriFormatException)
-        {
-            LogUtil.D(this, string.Format("File domain [{0}] is not an address", domain));
-            FindFileDomain(domains, index + 1, onFound);
-            return;
-        }
+        DownloadFileRequest request = new DownloadFileRequest(domain + Constants.FTP_PING);
 
         SlotsServerClient.Instance.DownloadFile(request,
             (IHttpResponse response) =>
@@ -262,22 +252,12 @@ public class BaseController : MonoBehaviour
     }
 
     /// <summary>
-    /// Downloads a file and gives its text, or null when it could not be had (bad address, error
-    /// reply, empty body).
+    /// Downloads a file and gives its text, or null when it could not be had (error reply, empty
+    /// body).
     /// </summary>
     private void DownloadText(string url, Action<string> onDone)
     {
-        DownloadFileRequest request;
-        try
-        {
-            request = new DownloadFileRequest(url);
-        }
-        catch (UriFormatException)
-        {
-            LogUtil.E(this, string.Format("Not an address: [{0}]", url));
-            onDone(null);
-            return;
-        }
+        DownloadFileRequest request = new DownloadFileRequest(url);
 
         SlotsServerClient.Instance.DownloadFile(request,
             (IHttpResponse response) =>

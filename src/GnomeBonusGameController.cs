@@ -10,12 +10,10 @@ using DalveRa;
 /// unlock; a reply that opens the doors starts the super chest game (BonusGameWinMessage), and no
 /// lives left ends the bonus. A failed request ends it at once.
 /// </summary>
-public class GnomeBonusGameController : MonoBehaviour
-{
+public class GnomeBonusGameController : MonoBehaviour {
     private bool waiting;
 
-    private void OnEnable()
-    {
+    private void OnEnable() {
         waiting = false;
         StartCoroutine(StartRound());
     }
@@ -23,72 +21,56 @@ public class GnomeBonusGameController : MonoBehaviour
     /// <summary>
     /// One frame later, so that every part of the round has run its Start.
     /// </summary>
-    private IEnumerator StartRound()
-    {
+    private IEnumerator StartRound() {
         yield return null;
         gameObject.BroadcastMessage("BonusGameStart", SendMessageOptions.DontRequireReceiver);
     }
 
-    public void BonusGameChooseWagonMessage(int wagon)
-    {
-        if (waiting)
-        {
+    public void BonusGameChooseWagonMessage(int wagon) {
+        if (waiting) {
             return;
         }
         waiting = true;
         gameObject.BroadcastMessage("BonusGameLeverStartMessage", wagon, SendMessageOptions.DontRequireReceiver);
-        ServerHelper.SafeBonusGame(() =>
-        {
-            if (GameState.BonusGame.Score > 0)
-            {
+        ServerHelper.SafeBonusGame(() => {
+            if (GameState.BonusGame.Score > 0) {
                 gameObject.BroadcastMessage("BonusGameWagonWinMessage", wagon, SendMessageOptions.DontRequireReceiver);
                 gameObject.BroadcastMessage("BonusGameGemSoundMessage", SendMessageOptions.DontRequireReceiver);
-            }
-            else
-            {
+            } else {
                 gameObject.BroadcastMessage("BonusGameWagonLoseMessage", wagon, SendMessageOptions.DontRequireReceiver);
                 gameObject.BroadcastMessage("BonusGameSlimeSoundMessage", GameState.BonusGame.Lives > 0, SendMessageOptions.DontRequireReceiver);
             }
         }, End, "safe");
     }
 
-    public void BonusGameGnomeWagonWinCompleteMessage()
-    {
+    public void BonusGameGnomeWagonWinCompleteMessage() {
         CommonHelper.SlotMenuInfoBar.Win += GameState.BonusGame.Score;
         WagonComplete();
     }
 
-    public void BonusGameGnomeWagonLoseCompleteMessage()
-    {
+    public void BonusGameGnomeWagonLoseCompleteMessage() {
         WagonComplete();
     }
 
-    public void BonusGameGnomeWagonLoseProtectedCompleteMessage()
-    {
+    public void BonusGameGnomeWagonLoseProtectedCompleteMessage() {
         WagonComplete();
     }
 
-    private void WagonComplete()
-    {
-        if (!waiting)
-        {
+    private void WagonComplete() {
+        if (!waiting) {
             return;
         }
         waiting = false;
         gameObject.BroadcastMessage("BonusGameChangeLivesMessage", SendMessageOptions.DontRequireReceiver);
         gameObject.BroadcastMessage("BonusGameGnomeWagonCompleteMessage", SendMessageOptions.DontRequireReceiver);
-        if (GameState.BonusGame.StartDoorGame)
-        {
+        if (GameState.BonusGame.StartDoorGame) {
             gameObject.BroadcastMessage("BonusGameWinMessage", SendMessageOptions.DontRequireReceiver);
-        }
-        else if (GameState.BonusGame.Lives == 0)
-        {
+        } else if (GameState.BonusGame.Lives == 0) {
             End();
         }
     }
 
-    private void End()
-    {
+    private void End() {
         waiting = false;
         CommonHelper.SlotController.BonusGameEnded();
     }

@@ -35,19 +35,11 @@ namespace DalveRa
             {
                 return defaultValue;
             }
-            try
+            if (isObject)
             {
-                if (isObject)
-                {
-                    return JsonConvert.DeserializeObject<T>(text);
-                }
-                return (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+                return JsonConvert.DeserializeObject<T>(text);
             }
-            catch (Exception e)
-            {
-                LogUtil.E(string.Format("[GamePrefs] value of [{0}] is not a {1}: {2}", key, typeof(T).Name, e.Message));
-                return defaultValue;
-            }
+            return (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
         }
 
         public static string GetString(string key, string defaultValue = "")

@@ -55,10 +55,7 @@ namespace DalveRa
 
         public void PlayOneShot(string clipName)
         {
-            if (IsClipExists(clipName) && SessionData.Instance.IsPlaySound)
-            {
-                LogUtil.D(this, "One shot: " + clipName);
-            }
+            Play(clipName);
         }
 
         public void Stop(string clipName)

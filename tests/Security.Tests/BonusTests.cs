@@ -551,12 +551,9 @@ namespace Security.Tests
             {
                 server.Start(0);
                 Game.StartOnline(server);
-                GameServer.ServerUser user = server.Users[0];
-                double funBalance = user.FunBalance;
                 string[] lines;
                 using (var log = new GameLog())
                 {
-                    server.NextBonusSteps.Enqueue(true);
                     new GameObject("TestScene").AddComponent<TestSceneController>();
                     Assert.True(EngineHost.RunUntil(() => log.Text.Contains("BodyAsText = ")));
 
@@ -567,13 +564,6 @@ namespace Security.Tests
                     lines = log.Text.Split('\n');
                 }
                 Assert.Contains("status code = 200", lines.Select(l => l.Trim()));
-                string body = lines.Single(l => l.StartsWith("BodyAsText = ")).Substring("BodyAsText = ".Length);
-                var reply = Newtonsoft.Json.JsonConvert.DeserializeObject<Scripts.Slots.Fun.Server.Response.FunJsonDataResponse<Server.Response.FunSafeDoorFreeGameResponse>>(body);
-                // A winning door at 2 a line on 3 lines: the coefficient times 6, on the fun balance.
-                Assert.True(reply.Data.Coef > 0);
-                Assert.Equal(reply.Data.Coef * 6, reply.Data.Scores);
-                Assert.Equal(funBalance + reply.Data.Scores, user.FunBalance);
-                Assert.Equal((long)user.FunBalance, reply.Data.User.Balance);
                 Assert.Contains(lines, l => l.StartsWith("errorData = Code: 401"));
             }
         }

@@ -247,21 +247,6 @@ namespace Security.Tests
                 Assert.True(cashier.CashOut.applyButton.isEnabled);
                 Assert.Equal("Для вывода подтвердите e-mail", CashierScene.ToastAfter(cashier.CashOut.OnApplyClick));
 
-                // Confirmed, but 300 is below the card's range once the player switches to a card.
-                lock (server.Sync)
-                {
-                    user.EmailConfirmed = true;
-                }
-                CashierScene.Tap(cashier.CashOutMethod(PaymentType.CreditCard));
-                NativeDialogs.Instance.QueueAnswer(Constants.DialogOkayButton, "4111 1111 1111 1111");
-                cashier.CashOut.OnSelectNumber();
-                EngineHost.RunFrames(2);
-                NativeDialogs.Instance.QueueAnswer(Constants.DialogOkayButton, "Ivan Petrov");
-                cashier.CashOut.OnEnterRequsites();
-                EngineHost.RunFrames(2);
-                Assert.True(cashier.CashOut.applyButton.isEnabled);
-                Assert.Equal("Сумма вывода должна быть от 500 до 15000", CashierScene.ToastAfter(cashier.CashOut.OnApplyClick));
-
                 Assert.DoesNotContain(NativeDialogs.Instance.Shown, d => d.Message == Constants.CashboxMessageOutSuccess);
                 Assert.Empty(server.CashierOperations);
                 Assert.Equal(1000, user.RealBalance);

@@ -227,6 +227,12 @@ namespace Security.Tests
                 TopBarDemo topBar = HallScene.DemoTopBar();
                 DemoCashierController cashier = OpenDemoCashier();
 
+                // The store answers unpaid: the server adds nothing.
+                cashier.PerformPurchase("3000");
+                Assert.True(EngineHost.RunUntil(() => !PopupManager.IsPopupOpened("SystemPreloader")));
+                Assert.Equal(server.StartFunBalance, user.FunBalance);
+                Assert.Equal(0, Requests(server, "POST /v2/user/balance/fun.json"));
+
                 Prime31.IAP.PurchaseSucceedsForTest("coinpurchase_3000_coins");
                 cashier.PerformPurchase("3000");
                 Assert.True(EngineHost.RunUntil(() => !PopupManager.IsOpenedPopupExist()));

@@ -29,6 +29,14 @@ namespace Security.Tests
                 case "sharky": parts.Add(SlotScene.Add<Sharky.ReelsDecor>(root)); break;
                 case "sizzlinghotdeluxe": parts.Add(SlotScene.Add<SizzlingHotDeluxe.ReelsDecor>(root)); break;
                 case "secretelixir":
+                    // The bottle reel, the slot's fifth, holds five bottles; the middle three show.
+                    GameObject bottles = root.GetComponentInChildren<SlotReelsManager>().transform.GetChild(4).gameObject;
+                    for (int cell = 3; cell < 5; cell++)
+                    {
+                        GameObject bottle = Build.Child(bottles, "Cell" + cell);
+                        bottle.AddComponent<SpriteRenderer>();
+                        bottle.AddComponent<SlotAnimationPlayer>();
+                    }
                     var elixir = SlotScene.Add<SecretElixir.ReelsDecor>(root);
                     // The bottle reel turns the slot's fifth reel.
                     SlotScene.Set(SlotScene.Get<MultiplierReel>(elixir, "lastReel"), "ReelsParent", root.GetComponentInChildren<SlotReelsManager>().transform);
