@@ -3,7 +3,10 @@
 // more of a slot's scatter anywhere on the reels pay ScatterPay times the total bet (scatter_win).
 // In a book slot's free spins the symbol chosen when the free game started (wild_bonus) expands on
 // every reel where it lands and, on as many reels as the pay table pays, pays on every line played
-// (free_lines, free_scores).
+// (free_lines, free_scores). In Sharky a ship and an island together pay 5 total bets in
+// scatter_win; in its free games each ship that lands becomes a boat that moves a reel to the right
+// on each free spin (gone past the last reel) and sinks under a shark, and each boat takes every
+// chest under it or on the cells around it for a total bet each (freegame_scores).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +23,8 @@ namespace GameServer
         public Dictionary<int, int> Games = new Dictionary<int, int>();
         // A book slot: its bonus symbol (wild_bonus) expands in the free spins.
         public bool Expands;
+        // Sharky: its ships sail as boats in the free games and take the chests around them.
+        public bool Boats;
 
         public int GamesFor(int count)
         {
@@ -90,8 +95,11 @@ namespace GameServer
             { "cleopatra", Rule(new[] { 13 }, 3, 10) },
             { "oliversbar", Rule(new[] { 15 }, 3, 20) },
             { "secretelixir", Rule(new[] { 12 }, 3, 12) },
-            { "sharky", Rule(new[] { 10, 11 }, 2, 10, 3, 0) }
+            { "sharky", new FreeGameRule { Scatters = new[] { Ship, Island }, Games = { { 2, 10 }, { 3, 0 } }, Boats = true } }
         };
+
+        // Sharky's symbols.
+        private const int Chest = 7, Ship = 10, Island = 11, Shark = 13;
 
         /// <summary>
         /// The scatter of each slot (by slot id), the symbol that its decor shows a scatter win on.
@@ -125,6 +133,8 @@ namespace GameServer
             public double Bet;
             public int Lines;
             public int WildBonus;
+            // Sharky: the cells of the boats.
+            public List<int> Boats = new List<int>();
         }
 
         // User id -> the free game under way.
@@ -235,6 +245,11 @@ namespace GameServer
             freeGamePlays.TryGetValue(user.Id, out play);
             int scatter;
             double scatterWin = game != null && Scatters.TryGetValue(game, out scatter) && symbols.Count(s => s == scatter) >= 3 ? ScatterPay * bet * lines : 0;
+            if (rule != null && rule.Boats && symbols.Contains(Ship) && symbols.Contains(Island))
+            {
+                scatterWin += 5 * bet * lines;
+            }
+            List<double> chestScores = free && play != null && rule != null && rule.Boats ? SailBoats(play.Boats, symbols, bet * lines) : new List<double>();
             var freeLines = new List<int>();
             double freeWin = 0;
             if (free && play != null && rule != null && rule.Expands)
@@ -247,7 +262,7 @@ namespace GameServer
                     freeWin = (double)pays * bet * lines;
                 }
             }
-            win += scatterWin + freeWin;
+            win += scatterWin + freeWin + chestScores.Sum();
             AddToBalance(user, win);
             if (freeGamesWon > 0)
             {
@@ -255,6 +270,10 @@ namespace GameServer
                 {
                     play = new FreeGamePlay { Bet = bet, Lines = lines, WildBonus = reelRandom.Next(1, 10) };
                     freeGamePlays[user.Id] = play;
+                    if (rule.Boats && symbols.Contains(Ship))
+                    {
+                        play.Boats.Add(Array.IndexOf(symbols, Ship));
+                    }
                 }
                 play.Left += freeGamesWon;
             }
@@ -283,10 +302,50 @@ namespace GameServer
                 reply["last"] = play == null ? 1 : 0;
                 reply["free_scores"] = freeWin;
                 reply["free_lines"] = freeLines;
-                reply["freegame_scores"] = freeLines.Count > 0 ? new[] { freeWin } : new double[0];
+                reply["freegame_scores"] = freeLines.Count > 0 ? new List<double> { freeWin } : chestScores;
             }
             KeepForDouble(user, reply, win, free);
             return reply;
+        }
+
+        /// <summary>
+        /// Sharky's boats on a free spin: each moves a reel to the right, a ship that lands adds
+        /// one and a shark on a boat sinks it. Then each boat takes the chests on its cell and the
+        /// eight around it (a row up or down stays on its reel), a score each.
+        /// </summary>
+        private static List<double> SailBoats(List<int> boats, int[] symbols, double chestPay)
+        {
+            List<int> moved = boats.Select(boat => boat + 3).Where(boat => boat < symbols.Length).ToList();
+            boats.Clear();
+            boats.AddRange(moved);
+            if (symbols.Contains(Ship))
+            {
+                boats.Add(Array.IndexOf(symbols, Ship));
+            }
+            for (int cell = 0; cell < symbols.Length; cell++)
+            {
+                if (symbols[cell] == Shark)
+                {
+                    boats.Remove(cell);
+                }
+            }
+            var scores = new List<double>();
+            foreach (int boat in boats)
+            {
+                for (int up = -1; up <= 1; up++)
+                {
+                    for (int right = -1; right <= 1; right++)
+                    {
+                        int row = boat % 3 - up;
+                        int target = boat - up + right * 3;
+                        if (row >= 0 && row <= 2 && target >= 0 && target < symbols.Length && symbols[target] == Chest)
+                        {
+                            scores.Add(chestPay);
+                        }
+                    }
+                }
+            }
+            return scores;
         }
 
         private static void AddToBalance(ServerUser user, double amount)

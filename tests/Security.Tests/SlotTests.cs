@@ -188,6 +188,15 @@ namespace Security.Tests
                     int symbol = GameState.FreeGame.WildBonus;
                     server.NextReels = Enumerable.Range(0, 15).Select(cell => cell / 3 % 2 == 0 ? symbol : symbol % 9 + 1).ToArray();
                 }
+                if (slot == "sharky")
+                {
+                    // The ship's boat moves from cell 0 to 3 on the first free spin: a chest under it
+                    // and one beside it (cell 6).
+                    Assert.True(EngineHost.RunUntil(() => server.FreeGamesLeft(server.Users[0]) > 0));
+                    int[] chests = SlotScene.LosingReels();
+                    chests[3] = 7;
+                    server.NextReels = chests;
+                }
 
                 for (int spin = 1; spin <= freeSpins; spin++)
                 {
@@ -199,11 +208,12 @@ namespace Security.Tests
                 Assert.True(EngineHost.RunUntil(() => BalanceShown() == server.Users[0].RealBalance.FormatMoney(false)));
 
                 // The banner showed what the server paid for the spin and its free games: at least
-                // the line, the three scatters (2 x 100) and, in Book of Ra, the symbol expanded on
-                // three reels (5 x 10 on each of the ten lines).
+                // the line, the three scatters (2 x 100) or Sharky's ship and island (5 x 100) and
+                // two chests (100 each), and, in Book of Ra, the symbol expanded on three reels (5 x 10
+                // on each of the ten lines).
                 double won = server.Users[0].RealBalance - (1000 - 100);
                 Money(won, total);
-                Assert.True(won >= 50 + (slot == "sharky" ? 0 : 200) + (slot == "bookofra" ? 500 : 0));
+                Assert.True(won >= 50 + (slot == "sharky" ? 700 : 200) + (slot == "bookofra" ? 500 : 0));
                 Assert.Equal(0, server.FreeGamesLeft(server.Users[0]));
                 Assert.Equal(server.Users[0].RealBalance, Session.Balance);
             }
