@@ -127,14 +127,13 @@ public class CashHistoryController : MonoBehaviour {
 			allHistoryList.Add(hitem);
 		}
 
-		// Newest date first, with ties broken by descending Id. Id is compared as a string, so "9"
-		// sorts before "10".
+		// Newest date first, with ties broken by descending Id, compared as a number.
 		allHistoryList.Sort(delegate(UnitedHistoryItem i1, UnitedHistoryItem i2) {
 			if (!(i1.Date.Equals(i2.Date))) {
 				return -1 * i1.Date.CompareTo(i2.Date);
 			}
 			
-			return -1 * i1.Id.CompareTo(i2.Id);
+			return -1 * long.Parse(i1.Id).CompareTo(long.Parse(i2.Id));
 		});
 		
 		ChangePage();

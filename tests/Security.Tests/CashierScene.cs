@@ -53,14 +53,15 @@ namespace Security.Tests
 
         /// <summary>
         /// The hall's UI root (PopupManager) and top bar, then the player taps the cashier button:
-        /// runs until the cashier has loaded and shows its deposit tab.
+        /// runs until the cashier has loaded and shows its deposit tab. Without bonusOffer, the
+        /// cashier's prefab holds no bonus offer.
         /// </summary>
-        public static CashierScene Open()
+        public static CashierScene Open(bool bonusOffer = true)
         {
             HallScene.Popups();
             TopBar topBar = HallScene.TopBar();
 
-            EngineHost.PrefabBuilders[Popup] = BuildCashier;
+            EngineHost.PrefabBuilders[Popup] = popup => BuildCashier(popup, bonusOffer);
             EngineHost.PrefabBuilders[HistoryRow] = BuildHistoryRow;
             EngineHost.PrefabBuilders[BonusOffer] = BuildBonusOffer;
             EngineHost.PrefabBuilders[QiwiPopup] = popup =>
@@ -135,11 +136,14 @@ namespace Security.Tests
             }
         }
 
-        // The cashier: its backgrounds, the bonus offer and the three tabs.
-        private static void BuildCashier(GameObject popup)
+        // The cashier: its backgrounds, the bonus offer (if any) and the three tabs.
+        private static void BuildCashier(GameObject popup, bool bonusOffer)
         {
             var cashbox = popup.AddComponent<CashboxController>();
-            popup.AddComponent<BonusPopupController>();
+            if (bonusOffer)
+            {
+                popup.AddComponent<BonusPopupController>();
+            }
             cashbox.MainBackground = Add<UI2DSprite>(popup, "MainBackground");
             cashbox.AdditionalBackground = Add<UISprite>(popup, "AdditionalBackground");
             cashbox.CashInContainer = Child(popup, "CashInContainer");

@@ -79,6 +79,20 @@ namespace Security.Tests
             }
         }
 
+        [Fact]
+        public void CashierWithoutABonusOfferShowsItsDepositTab()
+        {
+            using (var server = StartServer())
+            {
+                var cashier = CashierScene.Open(bonusOffer: false);
+
+                Assert.True(cashier.Cashbox.MainBackground.enabled);
+                Assert.True(cashier.Cashbox.AdditionalBackground.enabled);
+                Assert.True(cashier.CashInMethod(PaymentType.CreditCard).value);
+                Assert.False(PopupManager.IsPopupOpened(Constants.BonusLocalizedPopupTemplate));
+            }
+        }
+
         // The player pays 1000 by a new card: the provider's page opens, and the player comes
         // back to the game from it. The deposit's transaction id is returned.
         private static long DepositByCard(CashierScene cashier)
@@ -144,6 +158,23 @@ namespace Security.Tests
                 Assert.DoesNotContain(NativeDialogs.Instance.Shown, d => d.Message == Constants.VisaBillingSuccessMessage);
                 Assert.Equal(1000, user.RealBalance);
                 Assert.True(cashier.CashIn.applyCollider.enabled);
+            }
+        }
+
+        [Fact]
+        public void CardPaymentPageThatFailsToLoadReleasesTheCashier()
+        {
+            using (var server = StartServer())
+            {
+                CashierScene.ReadyUser(server);
+                var cashier = CashierScene.Open();
+
+                DepositByCard(cashier);
+                server.Stop();
+                EngineHost.SendApplicationPause(false);
+
+                Assert.True(EngineHost.RunUntil(() => cashier.CashIn.applyCollider.enabled));
+                Assert.False(PopupManager.IsPopupOpened("SystemPreloader"));
             }
         }
 
@@ -250,6 +281,29 @@ namespace Security.Tests
                 Assert.DoesNotContain(NativeDialogs.Instance.Shown, d => d.Message == Constants.CashboxMessageOutSuccess);
                 Assert.Empty(server.CashierOperations);
                 Assert.Equal(1000, user.RealBalance);
+            }
+        }
+
+        [Fact]
+        public void CardholderIsRefusedUnlessTheWholeNameIsLatinWords()
+        {
+            using (var server = StartServer())
+            {
+                CashierScene.ReadyUser(server);
+                var cashier = CashierScene.Open();
+                cashier.SwitchTo("CashOutContainer");
+
+                // By card (the tab's first method): a name with digits after it is refused and
+                // the prompt, shown again, is cancelled; a plain name is taken.
+                NativeDialogs.Instance.QueueAnswer(Constants.DialogOkayButton, "John Smith 123");
+                NativeDialogs.Instance.QueueAnswer(Constants.DialogCancelButton);
+                cashier.CashOut.OnEnterRequsites();
+                EngineHost.RunFrames(3);
+                Assert.Equal(string.Empty, cashier.CashOut.cardholderLabel.text);
+                NativeDialogs.Instance.QueueAnswer(Constants.DialogOkayButton, "O'Brien Smith");
+                cashier.CashOut.OnEnterRequsites();
+                EngineHost.RunFrames(2);
+                Assert.Equal("O'BRIEN SMITH", cashier.CashOut.cardholderLabel.text);
             }
         }
 

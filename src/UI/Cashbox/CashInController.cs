@@ -598,7 +598,7 @@ namespace UI.Cashbox
                 if (sum == defaultSums[i])
                 {
                     session.TempOtherBillingSum[(int)type] = 0;
-                    session.TempIndexBillingSum[(int)currentPaymentType] = i;
+                    session.TempIndexBillingSum[(int)type] = i;
                     return;
                 }
             }
@@ -610,6 +610,7 @@ namespace UI.Cashbox
         private void OnVisaPaymentFailed()
         {
            applyCollider.enabled = true;
+           PopupManager.CloseSystemPopup();
         }
 
         private void UpdateUserData()

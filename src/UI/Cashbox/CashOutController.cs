@@ -357,7 +357,7 @@ namespace UI.Cashbox
 			
 			// Latin letters only, in any case; accepted forms include "JOHN SMITH" and "O'BRIEN
 			// SMITH".
-			return Regex.IsMatch(_cardholder, "^([a-z]{1,1}[']*[a-z]{2,}[\\s][a-z]{2,}[\\.][\\s][a-z]{2,})|([a-z]{2,}[\\s][a-z]{2,}[\\.][\\s][a-z]{1,1}[']*[a-z]{2,})|([a-z]{1,1}[']*[a-z]{2,}[\\s][a-z]{2,})|([a-z]{1,1}[a-z]{2,}[\\s][a-z]{1,1}['][a-z]{2,})", RegexOptions.IgnoreCase);
+			return Regex.IsMatch(_cardholder, "^(([a-z]{1,1}[']*[a-z]{2,}[\\s][a-z]{2,}[\\.][\\s][a-z]{2,})|([a-z]{2,}[\\s][a-z]{2,}[\\.][\\s][a-z]{1,1}[']*[a-z]{2,})|([a-z]{1,1}[']*[a-z]{2,}[\\s][a-z]{2,})|([a-z]{1,1}[a-z]{2,}[\\s][a-z]{1,1}['][a-z]{2,}))$", RegexOptions.IgnoreCase);
 		}
 		
 		/// <summary>
@@ -656,7 +656,7 @@ namespace UI.Cashbox
 				else
 				{
 					// IndexOf returns -1 when the label text is not one of the items.
-					ShowNumberPicker(items, Array.IndexOf(items, numberLabel.text), Constants.DialogMobileTitleLbl, Constants.DialogAddButton);
+					ShowNumberPicker(items, Array.IndexOf(items, StringUtil.ShortMobile(requisitesLabel.text)), Constants.DialogMobileTitleLbl, Constants.DialogAddButton);
 				}
 			}
 		}

@@ -46,10 +46,10 @@ namespace UI.Cashbox {
 
 								if (bonusPopupController != null) {
 									bonusPopupController.Init();
-									SwitchContainer(CashInContainer.transform.name);
 								} else {
 									PopupManager.CloseSystemPopup();
 								}
+								SwitchContainer(CashInContainer.transform.name);
 							});
 						});
 					});
