@@ -23,7 +23,7 @@ public class AddTopBar : MonoBehaviour
         // The bar is anchored to the parent's top edge, with its bottom barHeight pixels lower, so
         // a barHeight of 80 gives an 80-pixel bar.
         widget.bottomAnchor.Set (1f, -barHeight);
-        widget.topAnchor.Set (1f, 1f);
+        widget.topAnchor.Set (1f, 0f);
         widget.UpdateAnchors ();
     }
 }

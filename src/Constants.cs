@@ -1101,6 +1101,7 @@ public class Constants : MonoBehaviour
 		CashOutStatusCanceled = Localization.Get("const_CashOutStatusCanceled");
 		CashOutStatusReady = Localization.Get("const_CashOutStatusReady");
 		BonusMoreInformation = Localization.Get("popup_bonus_list_more_info");
+		BonusGetInformation = Localization.Get("popup_bonus_list_get_info");
 		CashBoxStatusBonusPlayed = Localization.Get("popup_cashbox_history_played_status");
 		CashOutStatusDel = Localization.Get("const_CashOutStatusDel");
 		CashOutStatusFin = Localization.Get("const_CashOutStatusFin");
@@ -1121,6 +1122,7 @@ public class Constants : MonoBehaviour
 		BanTitle = Localization.Get("const_BanTitle");
 		BanMessage = Localization.Get("const_BanMessage");
 		NoBonus = Localization.Get("const_NoBonus");
+		AvailableBonus = Localization.Get("const_AvailableBonus");
 		Lobby = Localization.Get("const_Lobby");
 		Cashier = Localization.Get("const_Cashier");
 		SupportEmailChooser = Localization.Get("const_email_support_chooser_popup");

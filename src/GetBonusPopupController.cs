@@ -35,10 +35,10 @@ public class GetBonusPopupController : MonoBehaviour {
 	/// Start this instance.
 	/// </summary>
 	void Start(){
-		LogUtil.D("[GetBonusPopupController] sys name => " + SysName);
 		SessionData session = SessionData.Instance;
 
 		SysName = session.ReceivedBonus.SysName;
+		LogUtil.D("[GetBonusPopupController] sys name => " + SysName);
 
 		// This branch and the one in Close are paired: Start lowers the displayed balance and
 		// Close adds ReceivedBonus back, so any change to one must match the other.

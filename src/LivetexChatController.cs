@@ -270,9 +270,8 @@ public class LivetexChatController : MonoBehaviour
         {
             Dictionary<long, LivetexMessageInfo> sortedDictionary = new Dictionary<long, LivetexMessageInfo>();
             sortedDictionary = session.LivetexMessageInfoList;
-            sortedDictionary.OrderBy(i => i.Key);
 
-            foreach (var item in session.LivetexMessageInfoList)
+            foreach (var item in sortedDictionary.OrderBy(i => i.Key))
             {
                 GameObject prefab = GetPrefabByType(item.Value.MessageType, item.Value.Direction);
 

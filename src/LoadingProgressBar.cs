@@ -20,10 +20,10 @@ public class LoadingProgressBar : MonoBehaviour
 
     void Start()
     {
-        SceneLoadProgress = StartProgressPosition;
         // Label visibility is read once, so a label activated later never gets updated.
         showProgressLabel = ProgressLabel.gameObject.activeSelf;
         formatWithPrefix = !string.IsNullOrEmpty(Prefix);
+        SceneLoadProgress = StartProgressPosition;
     }
 
     public float SceneLoadProgress

@@ -237,12 +237,12 @@ public class PopupManager : MonoBehaviour
                 NGUITools.Destroy(OpenedPopupsObjects[popupName]);
             }
 
-            // These are reset on every close, whatever other popups stay open.
-            CurrentPopupName = String.Empty;
+            // The last popup opened of those that stay open becomes the current one.
+            CurrentPopupName = OpenedPopupNames.FindLast(name => name != popupName) ?? String.Empty;
             OpenedPopupNames.Remove(popupName);
             OpenedPopupsObjects.Remove(popupName);
 
-            session.IsPopupShowed = false;
+            session.IsPopupShowed = OpenedPopupNames.Count > 0;
 
             Resources.UnloadUnusedAssets();
 

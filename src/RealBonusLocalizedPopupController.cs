@@ -394,14 +394,14 @@ public class RealBonusLocalizedPopupController : BaseController {
 	/// <param name="leftSeconds">Left seconds.</param>
 	private IEnumerator RemainingTimeCountdown(int leftSeconds) {
 		// Decrements before drawing, so the first value shown is one second less. For example,
-		// 3661 shows 01:00:00 first. TimeSpan.Hours wraps at a day, so 90000 s shows 01. The loop
-		// stops at 00:00:00.
+		// 3661 shows 01:00:00 first. The hours hold the whole days too, so 90000 s shows 24:59:59.
+		// The loop stops at 00:00:00.
 		while (leftSeconds > 0) {
 			leftSeconds--;
 			
 			System.TimeSpan remainingTime = System.TimeSpan.FromSeconds(leftSeconds);
 
-			HoursLabel.text = string.Format("{0:00}", remainingTime.Hours); 
+			HoursLabel.text = string.Format("{0:00}", (int)remainingTime.TotalHours); 
 			MinutesLabel.text = string.Format("{0:00}", remainingTime.Minutes); 
 			SecondsLabel.text = string.Format("{0:00}", remainingTime.Seconds); 
 			

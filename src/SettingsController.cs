@@ -606,9 +606,7 @@ public class SettingsController : BaseController
         {
             UISprite warningIco = CountryLabel.transform.Find("WarningIcon").gameObject.GetComponent<UISprite>();
 
-            // The field name in the toast comes from activeControl, the last field opened via an
-            // input popup, not from CountryLabel.
-            string key = activeControl.transform.Find("HiddenInputLabel").gameObject.GetComponent<UILocalize>().key;
+            string key = CountryLabel.transform.Find("HiddenInputLabel").gameObject.GetComponent<UILocalize>().key;
             string fieldLabel = Localization.Get(key);
             warningIco.enabled = false;
 

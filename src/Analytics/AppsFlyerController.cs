@@ -76,10 +76,8 @@ namespace Analytics
                             session.IsReferrerUpdated = true;
                         }
                         
-                        // This check reads IsReferrerUpdated. An empty or "None" referrer marked
-                        // just above therefore also skips the click id and marks the transaction
-                        // id. Literal tokens such as "{clickid}" are rejected too.
-                        if(!string.IsNullOrEmpty(convData.GetClickId) && !session.IsReferrerUpdated &&
+                        // Literal tokens such as "{clickid}" are rejected.
+                        if(!string.IsNullOrEmpty(convData.GetClickId) && !session.IsTrIdUpdated &&
                            !convData.GetClickId.Equals("{clickid}", StringComparison.OrdinalIgnoreCase) && 
                            !convData.GetClickId.Equals("{click_id}", StringComparison.OrdinalIgnoreCase) && 
                            !convData.GetClickId.Equals("{transaction_id}", StringComparison.OrdinalIgnoreCase) && 

@@ -93,7 +93,8 @@ namespace GameServer
                     Sum = offer.Sum,
                     MinDepSum = offer.MinDepSum,
                     MaxDepSum = offer.MaxDepSum,
-                    Priority = offer.Priority
+                    Priority = offer.Priority,
+                    LeftSeconds = offer.LeftSeconds
                 });
             }
             Users.Add(user);
@@ -341,7 +342,8 @@ namespace GameServer
                 min_dep_sum = bonus.MinDepSum,
                 max_dep_sum = bonus.MaxDepSum,
                 bonus_popup_sum = bonus.Sum.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                priority = bonus.Priority
+                priority = bonus.Priority,
+                left_seconds = bonus.LeftSeconds
             };
         }
     }

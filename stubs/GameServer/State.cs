@@ -67,6 +67,8 @@ namespace GameServer
         public string MinDepSum;
         public string MaxDepSum;
         public int Priority;
+        // Seconds left to take it (left_seconds), or none.
+        public int? LeftSeconds;
         public bool Obtained;
         // Whether a game reply has carried it as bonus_up since it was obtained.
         public bool Announced;
@@ -86,6 +88,8 @@ namespace GameServer
         public string MinDepSum;
         public string MaxDepSum;
         public int Priority;
+        // Seconds left to take it, given to each new account's bonus, or none.
+        public int? LeftSeconds;
         // Localization keys of the popup texts (served in the localization CSV).
         public string HeaderKey;
         public string TextKey;

@@ -28,7 +28,7 @@ namespace Security.Tests
         [Fact]
         public void OpeningTheCashierLoadsItsDataAndSwitchesTabs()
         {
-            using (var server = StartServer())
+            using (var server = StartServer(s => s.BonusOffers[0].LeftSeconds = 8 * 24 * 3600))
             {
                 var cashier = CashierScene.Open();
 
@@ -51,6 +51,8 @@ namespace Security.Tests
                 Assert.Equal("Приветственный бонус", texts.Find("Header").GetComponent<UILabel>().text);
                 Assert.Equal("Пополните счёт картой и получите бонус", texts.Find("MainText").GetComponent<UILabel>().text);
                 Assert.Equal("Получить бонус", offer.GetBonusButtonLabel.text);
+                // Its eight days left count down in hours.
+                Assert.Equal(new[] { "191", "59", "59" }, new[] { offer.HoursLabel.text, offer.MinutesLabel.text, offer.SecondsLabel.text });
                 Assert.True(offer.GetBonusButton.GetComponent<UIWidget>().topAnchor.relative < texts.Find("MainText").GetComponent<UILabel>().bottomAnchor.relative);
                 offer.GetBonus();
                 EngineHost.RunFrames(1);

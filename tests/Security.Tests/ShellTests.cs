@@ -215,6 +215,8 @@ namespace Security.Tests
             PopupManager.OpenSystemPopup();
             Assert.True(Opened("SystemPreloader").GetComponent<UIWidget>().depth > popup.GetComponent<UIWidget>().depth);
             PopupManager.CloseSystemPopup();
+            Assert.Equal("Bankrupt", PopupManager.GetOpenedPopupName());
+            Assert.True(Session.IsPopupShowed);
             popup.transform.Find("Close").SendMessage("OnClick");
             Assert.False(PopupManager.IsOpenedPopupExist());
 
@@ -293,11 +295,12 @@ namespace Security.Tests
             Assert.Equal(new[] { "RUB", "500", "1" }, new[] { deposit.Value["af_currency"], deposit.Value["af_revenue"], deposit.Value["af_quantity"] });
             Assert.Equal(new KeyValuePair<string, string>("Deposit_first", "true"), AppsFlyer.Events.Single());
 
-            // An install on another device whose campaign is "None" stores no referrer.
+            // An install on another device whose campaign is "None" stores no referrer, but its click id.
             Game.StartOnline(server);
             GameObject.Find("AppsFlyerTrackerCallbacks").GetComponent<AppsFlyerTrackerCallbacks>()
-                .didReceiveConversionData("{\"af_status\":\"Non-organic\",\"campaign\":\"None\"}");
+                .didReceiveConversionData("{\"af_status\":\"Non-organic\",\"campaign\":\"None\",\"clickid\":\"click-888\"}");
             Assert.Equal(string.Empty, GamePrefs.GetString(Constants.SettingsGoogleReferrer));
+            Assert.Equal("click-888", GamePrefs.GetString(Constants.SettingsRealTransactionId));
         }
 
         // ---- The error paths the jobs rest on ----
