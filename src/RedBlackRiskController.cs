@@ -119,6 +119,7 @@ public class RedBlackRiskController : RiskController
 	protected override void ResetState()
 	{
 		this.choiceIsMade = false;
+		CancelInvoke("SetResultMessage");
 		if (this.resultMessage != null)
 		{
 			this.resultMessage.sprite = null;
@@ -232,7 +233,7 @@ public abstract class RiskController : BaseSlotBehaviour
 		{
 			// A response that arrives after this object was disabled is ignored, because a
 			// coroutine cannot start on an inactive object.
-			if (!gameObject.activeSelf)
+			if (!gameObject.activeInHierarchy)
 			{
 				LogUtil.W(this, "SO-520 case");
 				return;

@@ -570,7 +570,7 @@ namespace Cleopatra
             // A retrigger on the final free spin cancels the ending and runs the intro again.
             if (last && first)
             {
-                last = first = false;
+                last = false;
             }
 
             // The wild symbol is taken from the server only when free games are awarded; otherwise

@@ -48,8 +48,7 @@ namespace Pirate
 
         void ResetState()
         {
-            // ResetState shows the box, so Start and ShowDouble both leave it visible.
-            infoBox.SetActive(true);
+            infoBox.SetActive(false);
         }
     }
 }

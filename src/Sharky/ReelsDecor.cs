@@ -137,6 +137,7 @@ namespace Sharky
 				i.HideBoat();
 				i.ClearSwim();
 			}
+			boatPoints.Clear();
 			GameState.CurrentGame.IsDone = true;
 		}
 

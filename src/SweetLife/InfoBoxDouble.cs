@@ -13,8 +13,9 @@ namespace SweetLife
         /// </summary>
         bool firstStep = true;
 
-        void Start()
+        void Awake()
         {
+           ActivateListener();
            ResetState();
         }
 

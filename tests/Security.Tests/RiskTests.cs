@@ -236,6 +236,8 @@ namespace Security.Tests
                 Assert.True(EngineHost.RunUntil(() => controller.RiskStep == 2));
                 EngineHost.RunFrames(20);
                 Assert.True(slot == "sweetlife" || Newest(risk) == Art("red"));
+                // The won step's message is gone in the next step.
+                Assert.Null(SlotScene.Get<SpriteRenderer>(risk, "resultMessage").sprite);
                 Assert.Equal(1000, server.Users[0].RealBalance);
                 // The info box offers the next double.
                 GameObject container = Container(risk);
@@ -251,6 +253,45 @@ namespace Security.Tests
                 Assert.Equal("900", BalanceShown());
                 Assert.Equal(900, Session.Balance);
                 Assert.Equal(900, server.Users[0].RealBalance);
+            }
+        }
+
+        [Fact]
+        public void PirateDoubleBoxIsHiddenUntilTheDoubleOffersTheNextWin()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                RedBlackRiskController risk = null;
+                SlotController controller = SlotScene.OpenOnline(server, "pirate", root => risk = RedBlack("pirate", root));
+                var box = Container(risk).GetComponentsInChildren<Pirate.InfoBoxDouble>(true)[0];
+                GameObject shown = SlotScene.Get<GameObject>(box, "infoBox");
+                Assert.False(shown.activeSelf);
+
+                WinAndDouble(server, controller, risk);
+                Assert.True(shown.activeSelf);
+                Assert.Equal(100, SlotScene.Get<SpriteNumber>(box, "sn").Value);
+            }
+        }
+
+        [Fact]
+        public void SweetLifeDoubleBoxShowsTheNextWinWhenFirstShown()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                RedBlackRiskController risk = null;
+                // The scene holds the double hidden: its box is shown for the first time with it.
+                SlotController controller = SlotScene.OpenOnline(server, "sweetlife", root =>
+                {
+                    risk = RedBlack("sweetlife", root);
+                    Container(risk).SetActive(false);
+                });
+                WinAndDouble(server, controller, risk);
+                EngineHost.RunFrames(2);
+                var box = Container(risk).GetComponentInChildren<SweetLife.InfoBoxDouble>();
+                Assert.True(box.infoRoot.activeSelf);
+                Assert.Equal(100.0.FormatMoney(), box.DoubleToValue.text);
             }
         }
 
@@ -382,6 +423,35 @@ namespace Security.Tests
                 Assert.Equal(1600.0.FormatMoney(false), WinShown());
                 Assert.Equal(2500.0.FormatMoney(false), BalanceShown());
                 Assert.Equal(2500, server.Users[0].RealBalance);
+            }
+        }
+
+        [Fact]
+        public void ADoubleAnsweredAfterTheWinWasTakenLeavesTheNextWinFreeToTake()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                RedBlackRiskController risk;
+                SlotController controller = RedBlackDouble(server, "moneygame", out risk);
+
+                // Red, and the win taken (the spin button) before the answer comes.
+                server.NextDoubleWin = true;
+                risk.RedChoice();
+                controller.SpinTouch();
+                Assert.False(Container(risk).activeSelf);
+                Assert.True(EngineHost.RunUntil(() => GameState.CurrentGame.TotalWinScore == 100));
+
+                // The next win (950 - 100 staked) can be taken: the server's 1000 after the double,
+                // - 100 + 50.
+                server.NextReels = SlotScene.WinningReels();
+                controller.SpinTouch();
+                Assert.True(EngineHost.RunUntil(() => BalanceShown() == "850"));
+                Assert.True(EngineHost.RunUntil(() =>
+                {
+                    controller.SpinTouch();
+                    return BalanceShown() == "950";
+                }));
             }
         }
 

@@ -219,6 +219,28 @@ namespace Security.Tests
             }
         }
 
+        [Fact]
+        public void CleopatraFreeGamesWonOnTheLastFreeSpinOpenTheBookAgain()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                List<Component> parts = null;
+                SlotController controller = SlotScene.OpenOnline(server, "cleopatra", root => parts = Decor("cleopatra", root));
+                var decor = (Cleopatra.ReelsDecor)parts[0];
+                UILabel infobox = SlotScene.Get<UILabel>(decor, "infobox");
+                server.NextReels = SlotScene.WithScatters(SlotScene.LosingReels(), 13, 13, 13);
+                controller.SpinTouch();
+                OpenTheBook(decor);
+
+                // The last of the ten free spins brings three books again: the book, then ten more.
+                Assert.True(EngineHost.RunUntil(() => server.FreeGamesLeft(server.Users[0]) == 1));
+                server.NextReels = SlotScene.WithScatters(SlotScene.LosingReels(), 13, 13, 13);
+                OpenTheBook(decor);
+                Assert.True(EngineHost.RunUntil(() => infobox.text == "Free spin 11 of 20"));
+            }
+        }
+
         /// <summary>
         /// Cleopatra's free game starts once the player has clicked a book twice: the free spins,
         /// then the bonus symbol (each page ends with the book clip's animation event).
