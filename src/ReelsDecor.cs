@@ -303,7 +303,7 @@ public class ReelsDecor : BaseSlotBehaviour
     }
     else
     {
-      PlayWinSound(info.winLinesCount);
+      PlayWinSound(Mathf.Abs(info.winLinesCount));
     }
   }
 

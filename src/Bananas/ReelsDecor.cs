@@ -233,7 +233,7 @@ namespace Bananas
             }
 
             ApplyWinInfo(info);
-            SoundManager.Instance.Play("win:" + info.winLinesCount);
+            SoundManager.Instance.Play("win:" + Mathf.Abs(info.winLinesCount));
         }
 
         /// <summary>

@@ -273,8 +273,8 @@ namespace BookOfRa
             transparentBack.SetActive(true);
             if (info.line > 0)
             {
-                // Only the length reaches LinePlay. A win of 3 plays "win:3", and a negative count
-                // gives "win:-3".
+                // Only the length reaches LinePlay. A win of 3 plays "win:3", and so does a count
+                // of -3.
                 int numSymbol = 10;
                 for (int i = 0; i < reelsNum; i++)
                 {
@@ -283,7 +283,7 @@ namespace BookOfRa
                         numSymbol = info.symbols[i];
                     }
                 }
-                LinePlay(info.winLinesCount, numSymbol - 1);
+                LinePlay(Mathf.Abs(info.winLinesCount), numSymbol - 1);
             }
         }
 

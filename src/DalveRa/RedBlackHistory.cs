@@ -14,7 +14,7 @@ namespace DalveRa
 		[SerializeField]
 		private Vector3 deltaPosition;
 
-		private Sprite pendingSprite;
+		private Queue<Sprite> pendingSprite = new Queue<Sprite>();
 		private const int MaxHistoryLength = 4;
 
 		private List<Sprite> sprites = new List<Sprite>();
@@ -45,10 +45,10 @@ namespace DalveRa
 
 		public override void Add(Sprite sprite)
 		{
-			this.pendingSprite = sprite;
+			this.pendingSprite.Enqueue(sprite);
 			this.tweenPosition = TweenPosition.Begin(this.gameObject, 1, this.defaulPosition + this.deltaPosition);
 			// The one-second delay matches the tween duration, so the sprites shift after the
-			// slide has finished. A second Add inside that second replaces pendingSprite.
+			// slide has finished. A second Add inside that second queues its sprite behind the first.
 			this.Invoke("TweenFishihedHandler", 1f);
 		}
 
@@ -59,7 +59,7 @@ namespace DalveRa
 			// The oldest entry is dropped before the new one is added, so the count keeps its
 			// filled length.
 			this.sprites.RemoveAt(0);
-			sprites.Add(this.pendingSprite);
+			sprites.Add(this.pendingSprite.Dequeue());
 			for (int i = 0; i < sprites.Count; i++)
 			{
 				this.history[i].sprite = sprites[i];

@@ -60,7 +60,7 @@ namespace JustJewels
             yield return new WaitForEndOfFrame();
             yield return new WaitForEndOfFrame();
             var linesCount = GameState.CurrentGame.Lines;
-            for( var i = 0; i < reelsNum; ++i )
+            for( var i = 0; i < linesPl.Length; ++i )
             {
                 linesPl[i].SetActive( i < linesCount );
             }

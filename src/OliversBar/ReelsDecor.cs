@@ -226,7 +226,7 @@ namespace OliversBar
             // count.
             if (info.line != 0)
             {
-                string soundUrl = info.winLinesCount.ToString();
+                string soundUrl = Mathf.Abs(info.winLinesCount).ToString();
                 if (symbols[0] == 10 && symbols[8] == 10 && symbols[11] == 10)
                 {
                     soundUrl = "special:5aces";

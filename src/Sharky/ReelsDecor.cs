@@ -621,7 +621,7 @@ namespace Sharky
 			winLinesInfo.Add(info);
 			if (info.line != 0)
 			{
-				string sound = info.winLinesCount.ToString();
+				string sound = Mathf.Abs(info.winLinesCount).ToString();
 				sound = "win:" + sound;
 				SoundManager.Instance.Play(sound);
 			}

@@ -69,8 +69,7 @@ namespace SizzlingHotDeluxe
             yield return new WaitForEndOfFrame();
             yield return new WaitForEndOfFrame();
             int linesCount = GameState.CurrentGame.Lines;
-            // The bound is fixed at 5, so linesPl needs at least five entries.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < linesPl.Length; i++)
             {
                 linesPl[i].SetActive(i < linesCount);
             }
@@ -197,9 +196,9 @@ namespace SizzlingHotDeluxe
             ShowScore(info.amount);
             transparentBack.SetActive(true);
 
-            string linesCount = info.winLinesCount.ToString();
+            string linesCount = Mathf.Abs(info.winLinesCount).ToString();
             // A count of 2 reuses the "win3" sound. A count of 4 plays "win4".
-            if (info.winLinesCount == 2) linesCount = "3";
+            if (Mathf.Abs(info.winLinesCount) == 2) linesCount = "3";
             string winSoundName = "win" + linesCount;
             SoundManager.Instance.Play(winSoundName);
 

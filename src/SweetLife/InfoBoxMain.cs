@@ -84,6 +84,11 @@ namespace SweetLife
             winLineInfo.SetActive(false);
             infoSprite.enabled = false;
             playToCredits.SetActive(false);
+            // Stops a delayed ShowTakeOrWin from WinMessage so it cannot overwrite a newer panel.
+            if (timer != null)
+            {
+                timer.Stop();
+            }
         }
 
         public override void WinMessage(WMWinInfo info)
