@@ -42,6 +42,10 @@ public class BonusWinAnimation : BaseSlotBehaviour
 
     private void OnDestroy()
     {
+        if (prev != null)
+        {
+            prev.EndAnimation -= PlayAnimation;
+        }
         DeactivateListener();
         EndAnimation = null;
     }

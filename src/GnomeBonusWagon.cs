@@ -16,7 +16,7 @@ public class GnomeBonusWagon : MonoBehaviour {
         label = GetComponentInChildren<UILabel>();
         // The integer Random.Range excludes the maximum, so the first shine comes 5 to 7 seconds
         // after start, and each later one 5 to 7 seconds after the last.
-        nextIdleTime = Random.Range(5, 8);
+        nextIdleTime = Time.time + Random.Range(5, 8);
     }
 
     private void Update() {

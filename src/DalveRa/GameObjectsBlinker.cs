@@ -14,9 +14,9 @@ namespace DalveRa
         private float blinkTime = 0.5f;
 
         /// <summary>
-        /// Time of the last toggle. A value of 0 means blinking is stopped.
+        /// Time of the last toggle. A negative value means blinking is stopped.
         /// </summary>
-        private float timer;
+        private float timer = -1;
         private bool nowEnableFlag = true;
 
         private void Start()
@@ -28,7 +28,7 @@ namespace DalveRa
         {
             // Toggles once per blinkTime. When both objects are set, exactly one of them is
             // active.
-            if (timer != 0 && Time.time - timer >= blinkTime)
+            if (timer >= 0 && Time.time - timer >= blinkTime)
             {
                 timer = Time.time;
                 Show(!nowEnableFlag);
@@ -41,7 +41,7 @@ namespace DalveRa
         public void Stop()
         {
             Show(defaultEnableFirst);
-            timer = 0;
+            timer = -1;
         }
 
         public void Play()

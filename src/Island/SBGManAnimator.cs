@@ -55,12 +55,13 @@ namespace Island
         }
 
         /// <summary>
-        /// Enabling restores the props to the state before the fail sequence: meat and big shadow
-        /// shown, small shadow hidden.
+        /// Enabling forgets the last chain part and restores the props to the state before the fail
+        /// sequence: meat and big shadow shown, small shadow hidden.
         /// </summary>
         private void OnEnable()
         {
             IsIdle = true;
+            CurrentAnimation = null;
             if (Meat != null)
             {
                 Meat.SetActive(true);

@@ -31,8 +31,8 @@ namespace Island
 
         public void LineSelected(int id)
         {
-            // Further picks are dropped until DoorGame answers. Waiting is cleared only in OnWin
-            // and OnFail.
+            // Further picks are dropped until DoorGame answers. Waiting is cleared in OnWin, OnFail
+            // and OnError.
             if (Waiting)
                 return;
 
@@ -86,6 +86,7 @@ namespace Island
 
         private void OnError()
         {
+            Waiting = false;
             BonusGameSwitcher.BackToMainGame();
         }
 

@@ -164,7 +164,10 @@ namespace Pirate
                 }
                 else
                 {
-                    Invoke("PlayGemsAnimations", delay);
+                    if (symbol >= 0)
+                    {
+                        Invoke("PlayGemsAnimations", delay);
+                    }
                     SoundManager.Instance.Play("bonus:barrel:gun");
                     cannon.Play("CannonShot");
                     Invoke("ResetState", delay + 1);

@@ -163,11 +163,12 @@ namespace SweetLife
                    bearCrawls.Play("Win");
                    Invoke("PlayBeehiveWinAnimation", 0.5f);
                    Invoke("PlayWinSound", 1.5f);
-                   // The door game starts the score animation at 2 s and switches roots at 8 s.
-                   // PrepareNextChoice is still scheduled at 2.3 s.
+                   // The door game starts the score animation at 2 s and switches roots at 8 s;
+                   // the next choice is not prepared.
                    if (GameState.BonusGame.StartDoorGame)
                    {
                        CancelInvoke("ProcessIdle");
+                       CancelInvoke("PrepareNextChoice");
                        Invoke("StartScoreAnimation", 2f);
                        Invoke("LoadDoor", 8f);
                    }

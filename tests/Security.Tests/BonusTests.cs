@@ -135,19 +135,25 @@ namespace Security.Tests
                     SlotScene.Set(changer, "bonuses", roots);
                 });
 
-                // Nines bring the barrels: two throws find gems, the third an empty barrel.
+                // Nines bring the barrels with two lives, where an empty barrel costs a life: a gem,
+                // an empty barrel, a gem, and the last empty barrel.
+                server.BonusGames["pirate"][0].LossEnds = false;
                 GameObject bonus = SpinToBonus(server, controller, 9);
                 Assert.True(barrels.gameObject.activeSelf);
                 Assert.False(chests.gameObject.activeSelf);
                 Animator dice = SlotScene.Get<Animator>(barrels, "rightDice");
-                foreach (bool win in new[] { true, true, false })
+                using (var log = new GameLog())
                 {
-                    server.NextBonusSteps.Enqueue(win);
-                    Assert.True(EngineHost.RunUntil(() => !Flag(barrels, "inputBlocked")));
-                    barrels.SendRequest(dice);
+                    foreach (bool win in new[] { true, false, true, false })
+                    {
+                        server.NextBonusSteps.Enqueue(win);
+                        Assert.True(EngineHost.RunUntil(() => !Flag(barrels, "inputBlocked")));
+                        barrels.SendRequest(dice);
+                    }
+                    // The gems count up into the info bar before the bonus game ends.
+                    Assert.True(EngineHost.RunUntil(() => CommonHelper.SlotMenuInfoBar.Win == GameState.CurrentGame.TotalWinScore && Flag(barrels, "winScoreAnimationPlaying")));
+                    Assert.DoesNotContain("Exception", log.Text);
                 }
-                // The gems count up into the info bar before the bonus game ends.
-                Assert.True(EngineHost.RunUntil(() => CommonHelper.SlotMenuInfoBar.Win == GameState.CurrentGame.TotalWinScore && Flag(barrels, "winScoreAnimationPlaying")));
                 Assert.True(bonus.activeSelf);
                 AssertPaid(server, bonus, 1000);
 
@@ -165,6 +171,32 @@ namespace Security.Tests
                 chests.Open(chestAnimators[1]);
                 Assert.True(EngineHost.RunUntil(() => CommonHelper.SlotMenuInfoBar.Win == GameState.CurrentGame.TotalWinScore && bonus.activeSelf));
                 AssertPaid(server, bonus, balance);
+            }
+        }
+
+        [Fact]
+        public void DestroyedCountUpLeavesTheChain()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                BonusWinAnimation[] chain = null;
+                Open(server, "pirate", new string[0], container =>
+                {
+                    chain = Children(container.transform.parent.gameObject, "Count", 2, go => go.AddComponent<BonusWinAnimation>());
+                    Chain(chain);
+                });
+                // The second count-up, with its score set, goes while the first stays.
+                chain[1].Coef = 1;
+                chain[1].Score = 100;
+                UnityEngine.Object.Destroy(chain[1].gameObject);
+                EngineHost.RunFrames(1);
+                using (var log = new GameLog())
+                {
+                    EventMessenger.Broadcast(EventMessenger.EVENT_26);
+                    EngineHost.RunFrames(20);
+                    Assert.DoesNotContain("Error", log.Text);
+                }
             }
         }
 
@@ -263,6 +295,9 @@ namespace Security.Tests
                     Assert.True(EngineHost.RunUntil(() => !Flag(safe, "blockedUI")));
                     safe.OnTouch(hives[i]);
                 }
+                // The hives take no pick while the doors load.
+                EngineHost.RunFrames(60);
+                Assert.True(Flag(safe, "blockedUI"));
                 Assert.True(EngineHost.RunUntil(() => doors.gameObject.activeSelf));
                 Assert.False(safe.gameObject.activeSelf);
                 // The honey was counted into the info bar.
@@ -325,6 +360,8 @@ namespace Security.Tests
 
                 // Gems, slime under the umbrella (a life spent), two gems: the super chest game.
                 GameObject container = SpinToBonus(server, controller, 9);
+                // The wagons first shine some seconds after they show.
+                Assert.DoesNotContain(wagons, wagon => wagon.GetComponent<Animator>().GetBool("Shine"));
                 bool[] pulls = { true, false, true, true };
                 for (int i = 0; i < pulls.Length; i++)
                 {
@@ -410,6 +447,7 @@ namespace Security.Tests
             {
                 SlotScene.Set(animator, part, new AnimationSequence { Sprites = Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("man/" + part + i)).ToList() });
             }
+            animator.IdleActionAnimations.Add(new AnimationSequence { Sprites = Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>("man/Idle" + i)).ToList() });
             man.AddComponent<Island.SBGSounds>();
             built(picks, new IslandParts { Man = animator, Game = island, Other = safe, Safe = box, SafeResults = results });
         }
@@ -458,8 +496,17 @@ namespace Security.Tests
                 Assert.All(lines, line => Assert.False(line.GetComponent<Collider>().enabled));
                 AssertPaid(server, container, 1000);
 
-                // Three 10s bring the safe game instead: its one pick wins the coefficient.
+                // Shown again, the game waits for a pick while the man idles (an idle action ends).
                 double balance = server.Users[0].RealBalance;
+                SpinToBonus(server, controller, 9);
+                EngineHost.RunFrames(220);
+                Assert.True(container.activeSelf);
+                server.NextBonusSteps.Enqueue(true);
+                lines[0].SendMessage("OnClick");
+                AssertPaid(server, container, balance);
+
+                // Three 10s bring the safe game instead: its one pick wins the coefficient.
+                balance = server.Users[0].RealBalance;
                 SpinToBonus(server, controller, 10);
                 Assert.True(parts.Other.activeSelf);
                 Assert.False(parts.Game.activeSelf);
@@ -509,6 +556,20 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void BlinkerShownAtSceneLoadBlinks()
+        {
+            // A blinker in the scene as it loads, at time 0, toggles every half second.
+            Game.Start();
+            var blinker = new GameObject("Blinker").AddComponent<GameObjectsBlinker>();
+            SlotScene.Fill(blinker);
+            GameObject shown = SlotScene.Get<GameObject>(blinker, "blinkShow");
+            EngineHost.RunFrames(1);
+            Assert.True(shown.activeSelf);
+            EngineHost.RunFrames(11);
+            Assert.False(shown.activeSelf);
+        }
+
+        [Fact]
         public void FailedBonusRequestReturnsToTheReels()
         {
             using (var server = new GameServer.StandInServer())
@@ -541,6 +602,14 @@ namespace Security.Tests
                 Assert.True(EngineHost.RunUntil(() => !container.activeSelf));
                 Assert.Equal(new[] { "error" }, parts.SafeResults);
                 Assert.Equal("700", BalanceShown());
+
+                // The line game, shown again, takes its pick.
+                restore();
+                Assert.True(EngineHost.RunUntil(() => !SlotScene.Get<bool>(controller, "busy")));
+                SpinToBonus(server, controller, 9);
+                server.NextBonusSteps.Enqueue(true);
+                lines[1].SendMessage("OnClick");
+                AssertPaid(server, container, 700);
             }
         }
 
