@@ -898,7 +898,7 @@ public class SessionData
         // never gets its flags changed, and a null or empty list assigns an empty one.
         var slotInfoList = new List<SlotInfo>();
 
-        List<SlotInfo> listFromPref = Instance.SlotList;
+        List<SlotInfo> listFromPref = GamePrefs.GetSlotList();
 
         if (listFromPref != null && listFromPref.Count > 0)
         {
@@ -1049,7 +1049,7 @@ public class SessionData
 
     public void UpdateSlotVersion(string slotId)
     {
-        List<SlotInfo> slotListFromPrefs = Instance.SlotList;
+        List<SlotInfo> slotListFromPrefs = GamePrefs.GetSlotList();
         foreach (SlotInfo item in slotListFromPrefs)
         {
             if (item.Id.Equals(slotId) && item.Version != item.NewVersion)

@@ -82,13 +82,19 @@ public class SlotItemActions : BaseController
 			this.ProgressBarController = this.ProgressBar.GetComponent<ProgressBar>();
         }
 
-        this.Icon.MakePixelPerfect();
-        this.Icon.transform.localScale = this.normal;
+        if (this.Icon != null)
+        {
+            this.Icon.MakePixelPerfect();
+            this.Icon.transform.localScale = this.normal;
+        }
 
 		UICenterOnChild centerOnChild = NGUITools.FindInParents<UICenterOnChild>(gameObject);
 		// Assignment replaces a handler set by another item. OnCenter uses only its argument, so
 		// whichever item assigns last behaves the same.
-		centerOnChild.onCenter = this.OnCenter;
+		if (centerOnChild != null)
+		{
+			centerOnChild.onCenter = this.OnCenter;
+		}
 	}
 
     private void OnCenter(GameObject centeredObject)
@@ -112,7 +118,7 @@ public class SlotItemActions : BaseController
 
             this.CenterOnClick.transform.localScale = Vector3.Lerp(this.transform.localScale, this.target, 20f * Time.fixedDeltaTime);
 
-            if (!Icon.enabled)
+            if (Icon != null && !Icon.enabled)
             {
                 Icon.enabled = true;
             }
@@ -197,14 +203,14 @@ public class SlotItemActions : BaseController
 
 		// After the first refresh, items whose icon is off screen only update the download button
 		// and return early. They skip the color and other button changes.
-		if (!Icon.isVisible && initialized && !isDownloading)
+		if (Icon != null && !Icon.isVisible && initialized && !isDownloading)
 		{
 			DownloadButton.SetActive(!isDownloaded && !SlotInfo.ComingSoon);
 			return;
 		}
 
         Color32 color = needDwnloadOrUpdate ? Constants.DisabledSlotGray : Constants.White;
-        if(Icon.color != color)
+        if(Icon != null && Icon.color != color)
         {
             Icon.color = color;
         }
@@ -289,16 +295,25 @@ public class SlotItemActions : BaseController
 
 			string downloadPath = PhoneUtils.GetPhoneDocumentsPath() + "/"+ fileName;
 			// FileMode.Create overwrites an existing file, so an update replaces the old content.
-			FileStream fs = new FileStream(downloadPath, FileMode.Create);
-			fs.Write(data,0,data.Length);
-			fs.Close();
+			try
+			{
+				using (FileStream fs = new FileStream(downloadPath, FileMode.Create))
+				{
+					fs.Write(data,0,data.Length);
+				}
 
-			// Save current slot version
-            session.UpdateSlotVersion(SlotInfo.Id);
+				// Save current slot version
+				session.UpdateSlotVersion(SlotInfo.Id);
 
-            session.SetSlotDownloadedState(SlotInfo.Id, true);
+				session.SetSlotDownloadedState(SlotInfo.Id, true);
 
-            this.SlotInfo.UpdateSlot = false;
+				this.SlotInfo.UpdateSlot = false;
+			}
+			catch (IOException)
+			{
+				session.SetSlotDownloadedState(SlotInfo.Id, false);
+				PhoneUtils.ShowToast(Constants.ErrorDownloadingSlots);
+			}
 		}
 		else
 		{

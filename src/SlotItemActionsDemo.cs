@@ -83,6 +83,11 @@ public class SlotItemActionsDemo : BaseController
     }
     private void Play(bool isFun)
     {
+        if (SlotInfo == null)
+        {
+            return;
+        }
+
         // Offline storage uses the base Id, while the selected-slot preference gets the suffixed
         // Id, e.g. "abc" becomes "abc-fun".
         OfflineModeStorage.Init(SlotInfo.Id);

@@ -50,7 +50,7 @@ public class SlotItemCenterOnClick : MonoBehaviour
         }
         if (parentScrollView == null)
         {
-            this.parentScrollView = parentCenterController.GetComponent<UIScrollView>();
+            this.parentScrollView = NGUITools.FindInParents<UIScrollView>(Item.gameObject);
         }
         if (parentPanel == null)
         {

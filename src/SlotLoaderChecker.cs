@@ -26,7 +26,10 @@ public class SlotLoaderChecker : BaseController
 
 		if (session.SlotDebugMode)
 		{
-			NGUITools.DestroyImmediate(this.currentContainer.transform.parent.gameObject);
+			if (this.currentContainer != null)
+			{
+				NGUITools.DestroyImmediate(this.currentContainer.transform.parent.gameObject);
+			}
 		}
 		else
 		{
@@ -85,13 +88,16 @@ public class SlotLoaderChecker : BaseController
 				{
 					session.ClearTempBalance();
 					// Each step adds 0.01 to the bar, every 0.035 s while loading and every frame
-					// once done. The loader finishes only when the scene is loaded and the bar
+					// once done. The loader finishes only when the scene is loaded and the bar, if any,
 					// reaches 0.99.
 					while (true)
 					{
-						if (async.isDone && progressBar.SceneLoadProgress >= 0.99f)
+						if (async.isDone && (progressBar == null || progressBar.SceneLoadProgress >= 0.99f))
 						{
-							progressBar.SceneLoadProgress = 1.0f;
+							if (progressBar != null)
+							{
+								progressBar.SceneLoadProgress = 1.0f;
+							}
 
 							session.IsSlotMenuLoaded = true;
 
@@ -105,7 +111,7 @@ public class SlotLoaderChecker : BaseController
 							break;
 						}
 
-						if (this.progressBar.SceneLoadProgress != 0.99f)
+						if (this.progressBar != null && this.progressBar.SceneLoadProgress < 0.99f)
 						{
 							progressBar.SceneLoadProgress += 0.01f;
 						}

@@ -36,9 +36,9 @@ namespace Security.Tests
         /// <summary>
         /// The Gamehall's carousel: a clipped scroll view (tag "SlotsList") holding the SlotsList,
         /// its grid with the wrap content and UICenterOnChild, and the arrow buttons. Start fills it
-        /// from the slot item prefab.
+        /// from the slot item prefab. Without centreOnChild the grid holds no UICenterOnChild.
         /// </summary>
-        public static SlotsList Carousel()
+        public static SlotsList Carousel(bool centreOnChild = true)
         {
             Popups();
             EngineHost.PrefabBuilders[SlotItemPrefab] = BuildSlotItem;
@@ -54,7 +54,10 @@ namespace Security.Tests
             var grid = Child(view, "Grid");
             var wrap = grid.AddComponent<SlotsWrapContent>();
             wrap.itemSize = 240;
-            grid.AddComponent<UICenterOnChild>();
+            if (centreOnChild)
+            {
+                grid.AddComponent<UICenterOnChild>();
+            }
 
             var list = view.AddComponent<SlotsList>();
             list.SlotItemPrefab = Resources.Load<GameObject>(SlotItemPrefab);
@@ -131,21 +134,25 @@ namespace Security.Tests
         /// The slot menu scene (Slotmenu or SlotmenuDemo) as the engine loads it: the loader
         /// (SlotLoaderChecker on "SlotMenuLoader", with the "LoaderContainer" and its iOS bar) and
         /// the container that the slot's scene moves into (tag "SlotMenuGameContainer"), and what
-        /// more adds.
+        /// more adds. Without loaderContainer the scene holds no "LoaderContainer".
         /// </summary>
-        public static void SlotMenu(string scene, Action more = null)
+        public static void SlotMenu(string scene, Action more = null, bool loaderContainer = true)
         {
             EngineHost.SceneBuilders[scene] = () =>
             {
                 Popups(false);
                 var container = new GameObject("SlotMenuGameContainer");
                 container.tag = "SlotMenuGameContainer";
-                var loaders = new GameObject("LoaderContainer");
-                var ios = Child(loaders, "iOS", false);
-                var bar = Child(ios, "Progress Bar");
-                var progress = bar.AddComponent<LoadingProgressBar>();
-                progress.ProgressBar = bar.AddComponent<UIProgressBar>();
-                progress.ProgressLabel = Add<UILabel>(bar, "Label");
+                GameObject ios = null;
+                if (loaderContainer)
+                {
+                    var loaders = new GameObject("LoaderContainer");
+                    ios = Child(loaders, "iOS", false);
+                    var bar = Child(ios, "Progress Bar");
+                    var progress = bar.AddComponent<LoadingProgressBar>();
+                    progress.ProgressBar = bar.AddComponent<UIProgressBar>();
+                    progress.ProgressLabel = Add<UILabel>(bar, "Label");
+                }
                 var loader = new GameObject("SlotMenuLoader");
                 loader.AddComponent<SlotLoaderChecker>().iOS = ios;
                 if (more != null)

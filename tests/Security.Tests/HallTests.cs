@@ -54,6 +54,42 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void CarouselWithoutACentreOnChildSpringsItsPanelToTheChosenItem()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                Game.StartOnline(server);
+                SlotsList list = HallScene.Carousel(centreOnChild: false);
+                SlotItemActions[] items = HallScene.Fill(list);
+
+                list.NextSlot();
+                HallScene.Centre(list, items, 1);
+                Assert.True(EngineHost.RunUntil(() => !list.GetComponent<SpringPanel>().enabled));
+                Assert.InRange(items[1].transform.position.x, -1f, 1f);
+                AssertButtons(items[1], play: false, download: true, update: false);
+            }
+        }
+
+        [Fact]
+        public void ItemsWithoutAnIconStillShowTheirButtons()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                Game.StartOnline(server);
+                SlotsList list = HallScene.Carousel();
+                list.SlotItemPrefab.GetComponent<SlotItemActions>().Icon = null;
+                SlotItemActions[] items = HallScene.Fill(list);
+
+                AssertButtons(items[0], play: true, download: false, update: false);
+                list.NextSlot();
+                HallScene.Centre(list, items, 1);
+                AssertButtons(items[1], play: false, download: true, update: false);
+            }
+        }
+
+        [Fact]
         public void DownloadSavesTheBundleAndAnUpdateReplacesIt()
         {
             // A device with Queen of Hearts downloaded at an older version.
@@ -188,18 +224,9 @@ namespace Security.Tests
         [Fact]
         public void DemoItemOpensTheOfflineSlotWithoutAServer()
         {
-            Game.Start(network: false);
-            Assert.Equal("GamehallDemo", Splash());
-            HallScene.Popups();
-            var item = new GameObject("fruit");
-            item.SetActive(false);
-            item.AddComponent<SlotItemCenterOnClick>();
-            var demo = item.AddComponent<SlotItemActionsDemo>();
-            demo.SlotId = "fruit";
-            item.SetActive(true);
+            SlotItemActionsDemo demo = DemoItem("fruit");
             HallScene.SlotMenu("SlotmenuDemo");
             HallScene.Slot("fruit-fun");
-            EngineHost.RunFrames(1);
 
             demo.PlayFun();
             Assert.True(EngineHost.RunUntil(() => Session.IsSlotMenuLoaded));
@@ -208,6 +235,73 @@ namespace Security.Tests
             Assert.Equal("SlotmenuDemo", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal("SlotMenuGameContainer", GameObject.Find("fruit-fun").transform.parent.name);
             Assert.Null(Session.Bundle);
+        }
+
+        [Fact]
+        public void DemoItemOfNoKnownSlotOpensNothing()
+        {
+            SlotItemActionsDemo demo = DemoItem("nosuchslot");
+
+            demo.PlayFun();
+            EngineHost.RunFrames(5);
+
+            Assert.Equal("GamehallDemo", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void SlotMenuWithoutALoaderContainerStillOpensTheSlot()
+        {
+            SlotItemActionsDemo demo = DemoItem("fruit");
+            HallScene.SlotMenu("SlotmenuDemo", loaderContainer: false);
+            HallScene.Slot("fruit-fun");
+
+            demo.PlayFun();
+            Assert.True(EngineHost.RunUntil(() => Session.IsSlotMenuLoaded));
+            Assert.Equal("SlotMenuGameContainer", GameObject.Find("fruit-fun").transform.parent.name);
+            Assert.Null(GameObject.Find("SlotMenuLoader"));
+        }
+
+        [Fact]
+        public void SlotDebugModeWithoutALoaderContainerLoadsNoSlot()
+        {
+            SlotItemActionsDemo demo = DemoItem("fruit");
+            HallScene.SlotMenu("SlotmenuDemo", loaderContainer: false);
+            HallScene.Slot("fruit-fun");
+            Session.SlotDebugMode = true;
+
+            using (var log = new GameLog())
+            {
+                demo.PlayFun();
+                Assert.True(EngineHost.RunUntil(() => Session.IsSlotMenuScene));
+                EngineHost.RunFrames(5);
+                Assert.DoesNotContain("Exception", log.Text);
+            }
+            Assert.Null(GameObject.Find("fruit-fun"));
+        }
+
+        [Fact]
+        public void SlotLoaderBarStopsAtFullWhileTheSlotSceneIsStillLoading()
+        {
+            SlotItemActionsDemo demo = DemoItem("fruit");
+            UnityEngine.AsyncOperation held = null;
+            // A load ahead of the slot's that the engine holds, so the slot's scene loads slowly.
+            HallScene.SlotMenu("SlotmenuDemo", () =>
+            {
+                held = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Held", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+                held.allowSceneActivation = false;
+            });
+            HallScene.Slot("fruit-fun");
+
+            demo.PlayFun();
+            LoadingProgressBar bar = null;
+            Assert.True(EngineHost.RunUntil(() => (bar = Object.FindObjectOfType<LoadingProgressBar>()) != null && bar.SceneLoadProgress >= 0.99f));
+            EngineHost.RunFrames(20);
+            Assert.InRange(bar.SceneLoadProgress, 0.99f, 1f);
+            Assert.False(Session.IsSlotMenuLoaded);
+
+            held.allowSceneActivation = true;
+            Assert.True(EngineHost.RunUntil(() => Session.IsSlotMenuLoaded));
+            Assert.Equal(1f, bar.SceneLoadProgress);
         }
 
         [Fact]
@@ -267,6 +361,22 @@ namespace Security.Tests
             Assert.Equal(start + 1000, Session.Balance);
             Assert.Equal(start + 1000, GamePrefs.GetDouble("OfflineBalance", 0));
             Assert.Equal(StringUtil.FormatMoney(start + 1000, false), topBar.BalanceLabel.text);
+        }
+
+        // The demo hall after an offline start, with one started item for slotId.
+        private static SlotItemActionsDemo DemoItem(string slotId)
+        {
+            Game.Start(network: false);
+            Assert.Equal("GamehallDemo", Splash());
+            HallScene.Popups();
+            var item = new GameObject(slotId);
+            item.SetActive(false);
+            item.AddComponent<SlotItemCenterOnClick>();
+            var demo = item.AddComponent<SlotItemActionsDemo>();
+            demo.SlotId = slotId;
+            item.SetActive(true);
+            EngineHost.RunFrames(1);
+            return demo;
         }
 
         // The demo cashier popup, opened as the bankrupt popup's button opens it.
