@@ -51,9 +51,8 @@ public static class OfflineModeStorage
 
                 if (t != null && !String.IsNullOrEmpty(t.text))
                 {
-                    // Split on '\n' only: a '\r' from CRLF files stays at line end, and a trailing
-                    // newline yields an empty last line.
-                    var lines = t.text.Split('\n');
+                    // One spin per line; empty lines (e.g. after the last newline) are skipped.
+                    var lines = t.text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                     int size = lines.Length;
                     string[] data = new string[lines.Length];
 

@@ -109,7 +109,7 @@ namespace GameServer
 
         // POST /v2/user/login.json: fkey + login (fast login), or password + email or udid.
         // A refused password login answers user__login_invalid_login with data.email of the
-        // account that the identity names (when it has one).
+        // account that the identity names (the data part only when it has one).
         private ServerReply Login(ServerRequest request)
         {
             string fastKey = request.Get("fkey");
@@ -134,7 +134,7 @@ namespace GameServer
             if (user == null)
             {
                 ServerUser known = named.LastOrDefault();
-                return Error("user__login_invalid_login", "Неверный логин или пароль", new { email = known != null ? known.Email : null });
+                return Error("user__login_invalid_login", "Неверный логин или пароль", known != null && known.Email != null ? new { email = known.Email } : null);
             }
             return WithSession(Data(Auth(user)), user);
         }

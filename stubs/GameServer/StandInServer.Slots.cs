@@ -121,6 +121,11 @@ namespace GameServer
         /// </summary>
         public int[] NextReels { get; set; }
 
+        /// <summary>
+        /// Whether spin replies hold the "bonus" object (a reply may leave it out).
+        /// </summary>
+        public bool SpinHoldsBonus { get; set; } = true;
+
         private readonly Random reelRandom = new Random(1);
 
         /// <summary>
@@ -284,7 +289,10 @@ namespace GameServer
             string bonus = free ? null : StartBonus(user, game, symbols, bet * lines);
 
             Dictionary<string, object> reply = GameReply(user);
-            reply["bonus"] = CurrentBonus(user);
+            if (SpinHoldsBonus)
+            {
+                reply["bonus"] = CurrentBonus(user);
+            }
             reply["symbols"] = symbols;
             reply["winLines"] = winLines;
             reply["winLinesLenght"] = lengths;

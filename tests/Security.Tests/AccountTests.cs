@@ -58,6 +58,32 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void RefusedPasswordLoginIsShownAndDoesNotLogIn()
+        {
+            using (var server = new StandInServer())
+            {
+                server.Start(0);
+                var device = Game.NewDataFolder();
+                Game.StartOnline(server, device);
+
+                // Neither the fast key nor the stored password fits any more; the account has no
+                // e-mail, so the refusal holds no data part.
+                server.Users[0].FastKey = "renewed";
+                server.Users[0].Password = "changed";
+                Game.Start(device);
+                Game.UseServer(server);
+                using (var log = new GameLog())
+                {
+                    PluginHost.Reset();
+                    SplashScene.Build();
+                    Assert.True(EngineHost.RunUntil(() => log.Toasts.Count > 0));
+                    Assert.Equal(new[] { "Неверный логин или пароль" }, log.Toasts);
+                }
+                Assert.False(Session.IsLoggedIn);
+            }
+        }
+
+        [Fact]
         public void LoadUserDataFillsTheAccountFromTheServer()
         {
             using (var server = new StandInServer())

@@ -121,6 +121,22 @@ namespace Security.Tests
             }
         }
 
+        [Fact]
+        public void SpinReplyWithoutTheBonusObjectEndsTheRound()
+        {
+            using (var server = new GameServer.StandInServer())
+            {
+                server.Start(0);
+                Component decor;
+                SlotController controller = MoneyGame(server, out decor);
+
+                server.SpinHoldsBonus = false;
+                server.NextReels = SlotScene.WinningReels();
+                controller.SpinTouch();
+                Assert.True(EngineHost.RunUntil(() => BalanceShown() == "950"));
+            }
+        }
+
         [Theory]
         [InlineData("justjewelsdeluxe", 8)]
         [InlineData("sizzlinghotdeluxe", 8)]
@@ -381,6 +397,32 @@ namespace Security.Tests
             Assert.True(SlotScene.Framed(parts[0], "overlay", 1, 1, 4, 7));
             Assert.Equal(balance, GamePrefs.GetDouble("OfflineBalance"));
             Assert.Equal(balance, Session.Balance);
+        }
+
+        [Fact]
+        public void OfflineSpinFileEndingWithANewlineStillSpins()
+        {
+            // The spin file of ten lines: its losing spin and a newline.
+            string file = System.IO.Path.Combine(EngineHost.ResourcesPath, "cache", "slot", "fruit-spins-1-10.txt");
+            string spins = System.IO.File.ReadAllText(file);
+            System.IO.File.WriteAllText(file, spins.Split('\n')[0] + "\n");
+            try
+            {
+                Game.Start(network: false);
+                Splash();
+                SlotController controller = SlotScene.OpenOffline("fruit", SlotScene.Masks(GameServer.StandInServer.StandardLines), root => Decor("fruit", root));
+                var started = 0;
+                EventMessenger.AddListener(EventMessenger.EVENT_10, () => started++);
+
+                // A spin that picked the empty last line would stop the autoplay for good.
+                controller.AutoplayTouch();
+                Assert.True(EngineHost.RunUntil(() => started == 12));
+                controller.AutoplayTouch();
+            }
+            finally
+            {
+                System.IO.File.WriteAllText(file, spins);
+            }
         }
     }
 }

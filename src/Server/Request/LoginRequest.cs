@@ -66,7 +66,7 @@ namespace Server.Request
 		
 		public override string ToString ()
 		{
-			return string.Format ("Email: {0}, UDID: {1}, Password: {2}", _email, _udid, _password);
+			return string.Format ("Email: {0}, UDID: {1}, Password: ***", _email, _udid);
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace Server.Response.Game
 
         public override string ToString()
         {
-            return string.Format("Balance: {0}, Win: {1}, Cards: {2}", Balance, Win, Cards);
+            return string.Format("Balance: {0}, Win: {1}, Cards: {2}", Balance, Win, StringUtil.List2Str(Cards, ","));
         }
     }
 }

@@ -139,12 +139,11 @@ namespace Server.Response.Game
         }
 
         /// <summary>
-        /// Bonus must be set, since its ToString is called directly. Every value is followed by a
-        /// newline.
+        /// Every value is followed by a newline; a missing Bonus shows as empty.
         /// </summary>
         public override string ToString()
         {
-            return string.Format("[SpinResponse] Symbols: {0}\n, Scores: {1}\n, WinLines {2}\n, WinLinesLength: {3}\n, ScatterWin: {4}\n, CardForDouble: {5}\n, SuperGame: {6}\n, DemoBonusProgress: {7}\n, IsBonusReceived: {8}\n, Balance: {9}\n, BaseBonus {10}\n", StringUtil.List2Str(Symbols, ","), StringUtil.List2Str(Scores, ","), StringUtil.List2Str(WinLines, ","), StringUtil.List2Str(WinLinesLength, ","), ScatterScore, CardForDouble, SuperGame, DemoBonusProgress, IsBonusReceived, Balance, Bonus.ToString());
+            return string.Format("[SpinResponse] Symbols: {0}\n, Scores: {1}\n, WinLines {2}\n, WinLinesLength: {3}\n, ScatterWin: {4}\n, CardForDouble: {5}\n, SuperGame: {6}\n, DemoBonusProgress: {7}\n, IsBonusReceived: {8}\n, Balance: {9}\n, BaseBonus {10}\n", StringUtil.List2Str(Symbols, ","), StringUtil.List2Str(Scores, ","), StringUtil.List2Str(WinLines, ","), StringUtil.List2Str(WinLinesLength, ","), ScatterScore, CardForDouble, SuperGame, DemoBonusProgress, IsBonusReceived, Balance, Bonus);
         }
     }
 }

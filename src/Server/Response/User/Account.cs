@@ -37,9 +37,9 @@ namespace Server.Response.User
 			}
 			set
 			{
-				// Writes FunBalance only while IsFun holds and the cashbox popup is closed. Every
-				// other case writes MainBalance, and IsRealMode is not consulted here.
-				if (SessionData.Instance.IsFun && !PopupManager.IsPopupOpened("CashboxPopup"))
+				// Writes the balance that the getter reads: FunBalance in the same cases, else
+				// MainBalance.
+				if ((SessionData.Instance.IsFun && !PopupManager.IsPopupOpened("CashboxPopup")) || !SessionData.Instance.IsRealMode)
 				{
 					FunBalance = value;
 				}

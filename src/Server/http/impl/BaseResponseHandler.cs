@@ -126,24 +126,25 @@ namespace Server.http.impl
 	                break;
 				case 200:
 				case 304:		
+				BaseJsonResponse json = null;
 				try	
 				{
 					
 					// A 200 can still carry an error object, and its presence, not the status,
 					// decides between success and error.
-					BaseJsonResponse json = JsonConvert.DeserializeObject<BaseJsonResponse> (response.GetBodyAsText());
+					json = JsonConvert.DeserializeObject<BaseJsonResponse> (response.GetBodyAsText());
 										
 					if(json.Error != null)
 					{
 
 						json.Error.State = json.State;
 						
-						// On a rejected login the server may echo the e-mail. It is kept in the
-						// session only when non-empty.
+						// On a rejected login the server may echo the e-mail (its data part may be
+						// missing). It is kept in the session only when non-empty.
 						if(json.Error.ContainCode(new[] { "user__login_invalid_login" }))
 						{
 							JsonDataResponse<AuthData> jsonAuth = JsonConvert.DeserializeObject<JsonDataResponse<AuthData>> (response.GetBodyAsText(), ServerHelper.jsonSettings);
-							if(!string.IsNullOrEmpty(jsonAuth.Data.Email))
+							if(jsonAuth.Data != null && !string.IsNullOrEmpty(jsonAuth.Data.Email))
 							{
 								SessionData.Instance.TempUserEmail = jsonAuth.Data.Email;
 							}
@@ -165,14 +166,15 @@ namespace Server.http.impl
 				catch(Exception e)
 				{	
 					// A body that is not JSON still counts as success. The parse failure is logged
-					// except for property, CSV and text files and the bonus info URL.
+					// except for property, CSV and text files and the bonus info URL. A callback that
+					// threw after a parsed reply is not called again.
 					if(!response.GetRequestUri().Contains(".properties") && !response.GetRequestUri().Contains(".csv") 
 						&& !response.GetRequestUri().Contains(".txt") && !response.GetRequestUri().Contains("bonus/bonus_all_info.json"))
 					{
 						LogUtil.D(string.Format("[{0}] Error deserialize response from [{1}]\n {2}", response.GetRequestName(), response.GetRequestUri(), e.StackTrace));
 					}			
 						
-					if(_onSuccessRequestDelegate != null) {
+					if(json == null && _onSuccessRequestDelegate != null) {
 						_onSuccessRequestDelegate(response);
 					}
 				}
@@ -184,11 +186,11 @@ namespace Server.http.impl
 			}
 			catch
 			{
-				// Any exception that escapes the handling above is swallowed. Only requests sent
-				// with ignoreException get a null error callback.
-				if(response.IsIgnoreException())
+				// Any exception that escapes the handling above ends in the error callback: null for
+				// requests sent with ignoreException, ErrorData(500) for the rest.
+				if(_onErrorRequestDelegate != null)
 				{
-					_onErrorRequestDelegate(null);
+					_onErrorRequestDelegate(response.IsIgnoreException() ? null : new ErrorData(500));
 				}
 			}
 		}
