@@ -53,6 +53,7 @@ namespace UnityEngine
 				}
 				return resourcesPath;
 			}
+			set { resourcesPath = value; }
 		}
 
 		public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -424,10 +424,18 @@ namespace Security.Tests
         [Fact]
         public void OfflineSpinFileEndingWithANewlineStillSpins()
         {
-            // The spin file of ten lines: its losing spin and a newline.
-            string file = System.IO.Path.Combine(EngineHost.ResourcesPath, "cache", "slot", "fruit-spins-1-10.txt");
-            string spins = System.IO.File.ReadAllText(file);
-            System.IO.File.WriteAllText(file, spins.Split('\n')[0] + "\n");
+            // The resources with the spin file of ten lines cut to its losing spin and a newline.
+            string resources = EngineHost.ResourcesPath;
+            string copy = Game.NewDataFolder();
+            foreach (string file in System.IO.Directory.GetFiles(resources, "*", System.IO.SearchOption.AllDirectories))
+            {
+                string target = System.IO.Path.Combine(copy, System.IO.Path.GetRelativePath(resources, file));
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+                System.IO.File.Copy(file, target);
+            }
+            string spins = System.IO.Path.Combine(copy, "cache", "slot", "fruit-spins-1-10.txt");
+            System.IO.File.WriteAllText(spins, System.IO.File.ReadAllText(spins).Split('\n')[0] + "\n");
+            EngineHost.ResourcesPath = copy;
             try
             {
                 Game.Start(network: false);
@@ -443,7 +451,7 @@ namespace Security.Tests
             }
             finally
             {
-                System.IO.File.WriteAllText(file, spins);
+                EngineHost.ResourcesPath = resources;
             }
         }
     }
