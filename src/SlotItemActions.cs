@@ -118,7 +118,7 @@ public class SlotItemActions : BaseController
 
             this.CenterOnClick.transform.localScale = Vector3.Lerp(this.transform.localScale, this.target, 20f * Time.fixedDeltaTime);
 
-            if (Icon != null && !Icon.enabled)
+            if (!Icon.enabled)
             {
                 Icon.enabled = true;
             }
@@ -295,25 +295,16 @@ public class SlotItemActions : BaseController
 
 			string downloadPath = PhoneUtils.GetPhoneDocumentsPath() + "/"+ fileName;
 			// FileMode.Create overwrites an existing file, so an update replaces the old content.
-			try
-			{
-				using (FileStream fs = new FileStream(downloadPath, FileMode.Create))
-				{
-					fs.Write(data,0,data.Length);
-				}
+			FileStream fs = new FileStream(downloadPath, FileMode.Create);
+			fs.Write(data,0,data.Length);
+			fs.Close();
 
-				// Save current slot version
-				session.UpdateSlotVersion(SlotInfo.Id);
+			// Save current slot version
+            session.UpdateSlotVersion(SlotInfo.Id);
 
-				session.SetSlotDownloadedState(SlotInfo.Id, true);
+            session.SetSlotDownloadedState(SlotInfo.Id, true);
 
-				this.SlotInfo.UpdateSlot = false;
-			}
-			catch (IOException)
-			{
-				session.SetSlotDownloadedState(SlotInfo.Id, false);
-				PhoneUtils.ShowToast(Constants.ErrorDownloadingSlots);
-			}
+            this.SlotInfo.UpdateSlot = false;
 		}
 		else
 		{

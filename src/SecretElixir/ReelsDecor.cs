@@ -202,19 +202,19 @@ namespace SecretElixir {
 			PlayWinAnimation(info);
             if (info.line != 0)
             {
-                if (info.winLinesCount >= 2 && info.winLinesCount < 3)
+                if (Mathf.Abs(info.winLinesCount) >= 2 && Mathf.Abs(info.winLinesCount) < 3)
                 {
                     SoundManager.Instance.PlayOneShot("multiplier:3");
                 }
-                else if (info.winLinesCount >= 3 && info.winLinesCount < 4)
+                else if (Mathf.Abs(info.winLinesCount) >= 3 && Mathf.Abs(info.winLinesCount) < 4)
                 {
                     SoundManager.Instance.PlayOneShot("multiplier:4");
                 }
-                else if (info.winLinesCount >= 4 && info.winLinesCount < 5)
+                else if (Mathf.Abs(info.winLinesCount) >= 4 && Mathf.Abs(info.winLinesCount) < 5)
                 {
                     SoundManager.Instance.PlayOneShot("multiplier:5");
                 }
-                else if (info.winLinesCount >= 5)
+                else if (Mathf.Abs(info.winLinesCount) >= 5)
                 {
                     SoundManager.Instance.PlayOneShot("multiplier:20");
                 }

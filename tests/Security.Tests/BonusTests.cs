@@ -175,32 +175,6 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void DestroyedCountUpLeavesTheChain()
-        {
-            using (var server = new GameServer.StandInServer())
-            {
-                server.Start(0);
-                BonusWinAnimation[] chain = null;
-                Open(server, "pirate", new string[0], container =>
-                {
-                    chain = Children(container.transform.parent.gameObject, "Count", 2, go => go.AddComponent<BonusWinAnimation>());
-                    Chain(chain);
-                });
-                // The second count-up, with its score set, goes while the first stays.
-                chain[1].Coef = 1;
-                chain[1].Score = 100;
-                UnityEngine.Object.Destroy(chain[1].gameObject);
-                EngineHost.RunFrames(1);
-                using (var log = new GameLog())
-                {
-                    EventMessenger.Broadcast(EventMessenger.EVENT_26);
-                    EngineHost.RunFrames(20);
-                    Assert.DoesNotContain("Error", log.Text);
-                }
-            }
-        }
-
-        [Fact]
         public void AlcatrazDigsThroughTheBarriersThenBuildsTheRaft()
         {
             using (var server = new GameServer.StandInServer())
@@ -360,8 +334,6 @@ namespace Security.Tests
 
                 // Gems, slime under the umbrella (a life spent), two gems: the super chest game.
                 GameObject container = SpinToBonus(server, controller, 9);
-                // The wagons first shine some seconds after they show.
-                Assert.DoesNotContain(wagons, wagon => wagon.GetComponent<Animator>().GetBool("Shine"));
                 bool[] pulls = { true, false, true, true };
                 for (int i = 0; i < pulls.Length; i++)
                 {

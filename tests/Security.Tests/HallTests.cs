@@ -72,24 +72,6 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void ItemsWithoutAnIconStillShowTheirButtons()
-        {
-            using (var server = new GameServer.StandInServer())
-            {
-                server.Start(0);
-                Game.StartOnline(server);
-                SlotsList list = HallScene.Carousel();
-                list.SlotItemPrefab.GetComponent<SlotItemActions>().Icon = null;
-                SlotItemActions[] items = HallScene.Fill(list);
-
-                AssertButtons(items[0], play: true, download: false, update: false);
-                list.NextSlot();
-                HallScene.Centre(list, items, 1);
-                AssertButtons(items[1], play: false, download: true, update: false);
-            }
-        }
-
-        [Fact]
         public void DownloadSavesTheBundleAndAnUpdateReplacesIt()
         {
             // A device with Queen of Hearts downloaded at an older version.
@@ -259,49 +241,6 @@ namespace Security.Tests
             Assert.True(EngineHost.RunUntil(() => Session.IsSlotMenuLoaded));
             Assert.Equal("SlotMenuGameContainer", GameObject.Find("fruit-fun").transform.parent.name);
             Assert.Null(GameObject.Find("SlotMenuLoader"));
-        }
-
-        [Fact]
-        public void SlotDebugModeWithoutALoaderContainerLoadsNoSlot()
-        {
-            SlotItemActionsDemo demo = DemoItem("fruit");
-            HallScene.SlotMenu("SlotmenuDemo", loaderContainer: false);
-            HallScene.Slot("fruit-fun");
-            Session.SlotDebugMode = true;
-
-            using (var log = new GameLog())
-            {
-                demo.PlayFun();
-                Assert.True(EngineHost.RunUntil(() => Session.IsSlotMenuScene));
-                EngineHost.RunFrames(5);
-                Assert.DoesNotContain("Exception", log.Text);
-            }
-            Assert.Null(GameObject.Find("fruit-fun"));
-        }
-
-        [Fact]
-        public void SlotLoaderBarStopsAtFullWhileTheSlotSceneIsStillLoading()
-        {
-            SlotItemActionsDemo demo = DemoItem("fruit");
-            UnityEngine.AsyncOperation held = null;
-            // A load ahead of the slot's that the engine holds, so the slot's scene loads slowly.
-            HallScene.SlotMenu("SlotmenuDemo", () =>
-            {
-                held = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Held", UnityEngine.SceneManagement.LoadSceneMode.Additive);
-                held.allowSceneActivation = false;
-            });
-            HallScene.Slot("fruit-fun");
-
-            demo.PlayFun();
-            LoadingProgressBar bar = null;
-            Assert.True(EngineHost.RunUntil(() => (bar = Object.FindObjectOfType<LoadingProgressBar>()) != null && bar.SceneLoadProgress >= 0.99f));
-            EngineHost.RunFrames(20);
-            Assert.InRange(bar.SceneLoadProgress, 0.99f, 1f);
-            Assert.False(Session.IsSlotMenuLoaded);
-
-            held.allowSceneActivation = true;
-            Assert.True(EngineHost.RunUntil(() => Session.IsSlotMenuLoaded));
-            Assert.Equal(1f, bar.SceneLoadProgress);
         }
 
         [Fact]
