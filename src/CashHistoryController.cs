@@ -84,7 +84,7 @@ public class CashHistoryController : MonoBehaviour {
 
 		string method, direction, status, name, requisites;
 		long date;
-		foreach (Server.Response.Сashier.CashierFullHistoryItem item in session.CashierFullList) {
+		foreach (Server.Response.Cashier.CashierFullHistoryItem item in session.CashierFullList) {
 			method = item.MethodSysName;
 			name = item.Name;
 			status = string.Empty;

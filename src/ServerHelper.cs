@@ -9,7 +9,7 @@ using Server.Response;
 using Server.Response.Game;
 using Server.Response.Game.Fruit;
 using Server.Response.User;
-using Server.Response.Сashier;
+using Server.Response.Cashier;
 using Server.http.impl;
 using Slots.Scripts;
 using Slots.Scripts.Common;

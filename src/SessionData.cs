@@ -9,7 +9,7 @@ using DalveRa;
 using System.Collections.Generic;
 using Server.http.impl;
 using Newtonsoft.Json;
-using Server.Response.Сashier;
+using Server.Response.Cashier;
 using BestHTTP;
 using Server.Request;
 using UI.Cashbox;
@@ -219,7 +219,7 @@ public class SessionData
 	// For correct updating items in Deposit Form if isCashierRefresh goes through as True
 	public bool CashierItemsUpdated;
 
-	public IDictionary<string, Server.Response.Сashier.CashierSettingData> CashierSettingsDictionary;
+	public IDictionary<string, Server.Response.Cashier.CashierSettingData> CashierSettingsDictionary;
 
 	// Current count of pages, based on cashier full history 
 	public int HistoryPagesCount;

@@ -148,14 +148,14 @@ namespace Analytics
                     SessionData session = SessionData.Instance;
 
                     ServerHelper.CashierHistory(1, "%2B", 20,
-                        delegate (List<Server.Response.Сashier.CashierHistoryItem> list, int pages)
+                        delegate (List<Server.Response.Cashier.CashierHistoryItem> list, int pages)
                     {
                         // An empty or null list reports nothing and leaves LastBillingDate
                         // unchanged.
                         if (list != null && list.Count > 0)
                         {
                             //сортируем по датам
-                            list.Sort(delegate (Server.Response.Сashier.CashierHistoryItem x, Server.Response.Сashier.CashierHistoryItem y)
+                            list.Sort(delegate (Server.Response.Cashier.CashierHistoryItem x, Server.Response.Cashier.CashierHistoryItem y)
                             {
                                 // Sorts newest first, so list[0] holds the latest date, which is
                                 // saved as LastBillingDate at the end.
@@ -163,9 +163,9 @@ namespace Analytics
                             });
 
                             long lastBillingDate = session.LastBillingDate;
-                            List<Server.Response.Сashier.CashierHistoryItem> newItemList = new List<Server.Response.Сashier.CashierHistoryItem>();
+                            List<Server.Response.Cashier.CashierHistoryItem> newItemList = new List<Server.Response.Cashier.CashierHistoryItem>();
                             
-                            foreach (Server.Response.Сashier.CashierHistoryItem item in list)
+                            foreach (Server.Response.Cashier.CashierHistoryItem item in list)
                             {
                                 // The comparison is strict. A payment dated exactly at the saved
                                 // date is not reported again.
@@ -178,7 +178,7 @@ namespace Analytics
                                 Dictionary<string, string> eventValue = new Dictionary<string, string>();
 
                                 LogUtil.D("----------- ParseDepositHistory items start -----------");
-                                foreach (Server.Response.Сashier.CashierHistoryItem item in newItemList)
+                                foreach (Server.Response.Cashier.CashierHistoryItem item in newItemList)
                                 {
                                     bool paySysOk = !string.IsNullOrEmpty(item.MethodSysName);
                                     

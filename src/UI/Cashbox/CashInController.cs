@@ -132,7 +132,7 @@ namespace UI.Cashbox
                 };
                 LogUtil.D("Start request url for webview...");
 
-                ServerHelper.SendRequest<Server.Response.Сashier.CashierPayResponse>(request, response =>
+                ServerHelper.SendRequest<Server.Response.Cashier.CashierPayResponse>(request, response =>
                 {
                     var url = response.Link;
                     
@@ -178,7 +178,7 @@ namespace UI.Cashbox
                     Currency = settings.DepositRange.Currency
                 };
 
-                ServerHelper.SendRequest<Server.Response.Сashier.CashierPayResponse>(request, response =>
+                ServerHelper.SendRequest<Server.Response.Cashier.CashierPayResponse>(request, response =>
                 {
                     // This balance, bonus and history refresh is started but not waited on; the
                     // result dialog below shows straight away.
@@ -395,7 +395,7 @@ namespace UI.Cashbox
             return IsCreditCard() ? "cc" : (currentPaymentType.Equals(PaymentType.QIWI) ? "qiwi" : "mk");
         }
         
-        private Server.Response.Сashier.CashierSettingData GetCashierSettings()
+        private Server.Response.Cashier.CashierSettingData GetCashierSettings()
         {
             return session.CashierSettingsDictionary[GetPaymentTypeAbbr()];
         }

@@ -7,7 +7,7 @@ namespace UI.Cashbox
     using Server.http.impl;
     using Server.Request;
     using Server.Response;
-    using Server.Response.Сashier;
+    using Server.Response.Cashier;
     using UnityEngine;
     using DalveRa;
 

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// One deposit history entry as the server sends it. Fields bind by their JSON keys, so a C#

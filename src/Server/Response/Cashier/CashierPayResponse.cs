@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// Reply to a payment request: a status, the "goto" value kept as Link, and a 64-bit

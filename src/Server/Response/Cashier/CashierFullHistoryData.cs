@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// One page of the full cashier history (/cashier/fullhistory.json): deposits, pay-outs and

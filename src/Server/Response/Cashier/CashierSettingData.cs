@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// Settings for one payment method: cashier and billing identifiers, deposit and cash-out
@@ -19,11 +19,10 @@ namespace Server.Response.Сashier
         public string Action;
 
         /// <summary>
-        /// Nullable ids let an absent key stay null instead of reading as 0. The name starts with a
-        /// Cyrillic С, as the namespace does, so it must be typed exactly.
+        /// Nullable ids let an absent key stay null instead of reading as 0.
         /// </summary>
         [JsonProperty(PropertyName = "cashier_id")]
-        public int? СashierId;
+        public int? CashierId;
 
         [JsonProperty(PropertyName = "cashier")]
         public string Cashier;
@@ -70,7 +69,7 @@ namespace Server.Response.Сashier
 
         public override string ToString()
         {
-            return string.Format("Fields: {0}, CashoutRange: {1}, RebillNumbers: {2}, Billing: {3}, CashierDomain: {4}, Cashier: {5}, Action: {6}, SysName: {7}, Name: {8}, СashierId: {9}, BillingId: {10}, IsDisabled: {11}, DepositRange: {12}, LastBillingError: {13}", Fields, CashoutRange, RebillNumbers, Billing, CashierDomain, Cashier, Action, SysName, Name, СashierId, BillingId, IsDisabled, DepositRange, LastBillingError);
+            return string.Format("Fields: {0}, CashoutRange: {1}, RebillNumbers: {2}, Billing: {3}, CashierDomain: {4}, Cashier: {5}, Action: {6}, SysName: {7}, Name: {8}, CashierId: {9}, BillingId: {10}, IsDisabled: {11}, DepositRange: {12}, LastBillingError: {13}", Fields, CashoutRange, RebillNumbers, Billing, CashierDomain, Cashier, Action, SysName, Name, CashierId, BillingId, IsDisabled, DepositRange, LastBillingError);
         }
     }
 }

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// Данные о валюте возвращемые сервером

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// A cashier input field for money that adds the allowed amount range and the exchange data to

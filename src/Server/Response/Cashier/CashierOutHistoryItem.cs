@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// One cash-out request as the server lists it, with its requisites, status and processing

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// Pay-out details of a full history entry, with the keys of CashierOutHistoryItem.

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// One entry of the full cashier history. Pay-outs carry their requisites, status and

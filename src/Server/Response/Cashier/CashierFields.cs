@@ -1,4 +1,4 @@
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// The input fields of one payment method ("fields" of CashierSettingData).

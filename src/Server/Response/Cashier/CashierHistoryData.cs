@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// One page of deposit history (/cashier/history.json): "pages" gives the page count and

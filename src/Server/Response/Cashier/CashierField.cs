@@ -1,4 +1,4 @@
-namespace Server.Response.Сashier
+namespace Server.Response.Cashier
 {
     /// <summary>
     /// The base of the cashier input fields; CashierMoneyField and CashierNumberField give their
