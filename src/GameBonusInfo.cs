@@ -101,8 +101,8 @@ public class GameBonusInfo : MonoBehaviour
 	public bool PartOfCount(int partIndex)
 	{
 		bool result = false;
-		int num = coefArray[partIndex];
-		if (num > 0)
+		int coef = coefArray[partIndex];
+		if (coef > 0)
 		{
 			// All digits are cleared first because the count can lose a digit, as from 10 to 9,
 			// which would otherwise leave a stale leading digit.
@@ -111,11 +111,9 @@ public class GameBonusInfo : MonoBehaviour
 				coeffDigitsMas[partIndex].childSpriteRenderers[i].enabled = false;
 			}
 			SoundManager.Instance.Play("bonus:addcredit");
-			num--;
-			double num2 = CommonHelper.SlotMenuInfoBar.Win;
-			num2 += GameState.CurrentGame.TotalBet;
-			CommonHelper.SlotMenuInfoBar.Win = num2;
-			coefArray[partIndex] = num;
+			coef--;
+			CommonHelper.SlotMenuInfoBar.Win += GameState.CurrentGame.TotalBet;
+			coefArray[partIndex] = coef;
 			int[] numberDigits = NumberOperation.getNumberDigits(coefArray[partIndex]);
 			for (int j = 0; j < numberDigits.Length; j++)
 			{
@@ -133,22 +131,20 @@ public class GameBonusInfo : MonoBehaviour
 	public bool BigPartOfCount()
 	{
 		bool result = false;
-		int num = coefBigArray;
-		if (num > 0)
+		int coef = coefBigArray;
+		if (coef > 0)
 		{
 			for (int i = 0; i < coeffDigitsBigMas.childSpriteRenderers.Length; i++)
 			{
 				coeffDigitsBigMas.childSpriteRenderers[i].enabled = false;
 			}
 			SoundManager.Instance.Play("bonus:addcredit");
-			num--;
-			double num2 = CommonHelper.SlotMenuInfoBar.Win;
-			num2 += scoreCoef;
+			coef--;
+			CommonHelper.SlotMenuInfoBar.Win += scoreCoef;
 			// totalWinScore holds what is still unpaid. For example, a total of 250 pays 2.5 per
 			// step over 100 steps.
 			totalWinScore -= scoreCoef;
-			CommonHelper.SlotMenuInfoBar.Win = num2;
-			coefBigArray = num;
+			coefBigArray = coef;
 			int[] numberDigits = NumberOperation.getNumberDigits(coefBigArray);
 			for (int j = 0; j < numberDigits.Length; j++)
 			{
@@ -161,9 +157,7 @@ public class GameBonusInfo : MonoBehaviour
 			result = true;
 			// When the count finishes, the leftover is added so the shown win gains the whole
 			// total despite rounding from the repeated subtractions.
-			double num3 = CommonHelper.SlotMenuInfoBar.Win;
-			num3 += totalWinScore;
-			CommonHelper.SlotMenuInfoBar.Win = num3;
+			CommonHelper.SlotMenuInfoBar.Win += totalWinScore;
 		}
 		return result;
 	}
@@ -171,7 +165,7 @@ public class GameBonusInfo : MonoBehaviour
 	public void SetWinScore(double totalScore)
 	{
 		totalWinScore = totalScore;
-		scoreCoef = totalWinScore / (double)coefBigArray;
+		scoreCoef = totalWinScore / coefBigArray;
 	}
 }
 [System.Serializable]
@@ -188,31 +182,31 @@ public static class NumberOperation
 	public static int[] getNumberDigits(int number)
 	{
 		int numberDigitsCount = getNumberDigitsCount(number);
-		int[] array = new int[numberDigitsCount];
-		for (int num = numberDigitsCount - 1; num >= 0; num--)
+		int[] digits = new int[numberDigitsCount];
+		for (int i = numberDigitsCount - 1; i >= 0; i--)
 		{
 			if (number / 10 != 0)
 			{
-				array[num] = number % 10;
+				digits[i] = number % 10;
 				number /= 10;
 			}
 			else
 			{
-				array[num] = number;
+				digits[i] = number;
 			}
 		}
-		return array;
+		return digits;
 	}
 
 	public static int getNumberDigitsCount(int number)
 	{
 		// Starts at 1 so that zero counts as one digit.
-		int num = 1;
+		int count = 1;
 		while (number / 10 != 0)
 		{
 			number /= 10;
-			num++;
+			count++;
 		}
-		return num;
+		return count;
 	}
 }
