@@ -7,8 +7,9 @@ using Server.Response;
 using Server.Response.Game;
 
 /// <summary>
-/// Five-card double round played locally. State is kept in static fields: GDC sets cdc and csdc,
-/// and FCD, PDC, PCS and GCWCD read them.
+/// Five-card double round played locally. State is kept in static fields: NewDealerCard sets
+/// dealerCard and dealerCardValue, and FiveCardsDouble, DealCards, WithRandomSuit and OtherCard
+/// read them.
 /// </summary>
 public static class OfflineDouble
 {
@@ -17,10 +18,10 @@ public static class OfflineDouble
 
     private static Random rnd = new Random();
     /// <summary>
-    /// cdc is a suited card id, while csdc is the bare value 2..14.
+    /// dealerCard is a suited card id, while dealerCardValue is the bare value 2..14.
     /// </summary>
-    public static int cdc; //current double (new) card
-    public static int csdc; //current selected double card
+    public static int dealerCard; //current double (new) card
+    public static int dealerCardValue; //current selected double card
 
     // Значения карт на сервере
     private static int jCard = 54;
@@ -34,136 +35,139 @@ public static class OfflineDouble
     private static int tCard = 2;
 
     /// <summary>
-    /// csdc must already hold 2..14 from GDC, because a lower value makes rnd.Next(2, csdc) in GOC
-    /// throw. The outcome is judged against this csdc; then GDC runs again and replaces csdc and
-    /// cdc, so PDC builds the hand around the new card.
+    /// dealerCardValue must already hold 2..14 from NewDealerCard, because a lower value makes
+    /// rnd.Next(2, dealerCardValue) in PlayerCardValue throw. The outcome is judged against this
+    /// dealerCardValue; then NewDealerCard runs again and replaces dealerCardValue and dealerCard,
+    /// so DealCards builds the hand around the new card.
     /// </summary>
-    public static FiveCardsDoubleResponse FCD(int sssci)
+    public static FiveCardsDoubleResponse FiveCardsDouble(int playerSlot)
     {
         //Шанс определения исхода игры
-        int gc = GOC(50, 40, csdc);
+        int playerValue = PlayerCardValue(50, 40, dealerCardValue);
 
-        var jr = JsonConvert.DeserializeObject<JsonDataResponse<FiveCardsDoubleResponse>>(Template, ServerHelper.jsonSettings);
+        var response = JsonConvert.DeserializeObject<JsonDataResponse<FiveCardsDoubleResponse>>(Template, ServerHelper.jsonSettings);
 
         //Если выбрана выигрышная для игрока, задать значение Win
-        jr.Data.Win = csdc > gc ? (byte) 0 : (byte) 1;
+        response.Data.Win = dealerCardValue > playerValue ? (byte) 0 : (byte) 1;
 
         //При выигрыше новая будет выигрышная, при проигрыше - проигрышная
-        int nc = GDC();
+        int nextDealerCard = NewDealerCard();
 
         //Полчаить сгенерированные карты
-        jr.Data.Cards = PDC(jr.Data.IsWin, nc, gc, sssci);
+        response.Data.Cards = DealCards(response.Data.IsWin, nextDealerCard, playerValue, playerSlot);
 
-        return jr.Data;
+        return response.Data;
     }
 
     //Рандом выпадения выигрыша
-    public static bool RBD()
+    public static bool RandomWin()
     {
         // Next(1, 101) yields 1..100, so values above 50 give a 50% chance.
         return rnd.Next(1, 101) > 50;
     }
 
     //Формирование карт для вывода
-    public static List<int> PDC(bool win, int newCard, int sc, int sci)
+    public static List<int> DealCards(bool win, int newCard, int playerCard, int playerSlot)
     {
         //Выбор игроком
-        sc = PCS(sc, true);
+        playerCard = WithRandomSuit(playerCard, true);
 
         //Выбранная карта
-        int sscv = csdc;
+        int dealerValue = dealerCardValue;
 
         //Карты которые формируются в соотвествии со способом выхода карт
-        var gcs = new int[5];
+        var otherCards = new int[5];
 
         //Сгенерированная карта живет "одним щелчком выше логически", это гарантировать карту выигрышную для игрока, при необходимости проигрыша, генерируется карта ниже её и т.д.
-        int sscv1 = sscv != 14 ? sscv + 1 : sscv;
+        int aboveDealer = dealerValue != aCard ? dealerValue + 1 : dealerValue;
 
-        // gcs gets three cards, which fill positions 1..4 together with the player's card. On a
-        // win they are one from 2..csdc, one above it (ace stays 14) and one of any value.
+        // otherCards gets three cards, which fill positions 1..4 together with the player's card.
+        // On a win they are one from 2..dealerValue, one above it (ace stays 14) and one of any
+        // value.
         if (win)
         {
-            gcs[0] = GCWCD(gcs, sc, 2, sscv);
-            gcs[1] = GCWCD(gcs, sc, sscv1, 14);
-            gcs[2] = GCWCD(gcs, sc, 2, 14);
+            otherCards[0] = OtherCard(otherCards, playerCard, 2, dealerValue);
+            otherCards[1] = OtherCard(otherCards, playerCard, aboveDealer, 14);
+            otherCards[2] = OtherCard(otherCards, playerCard, 2, 14);
         }
         else
         {
-            if (sscv <= 5) //От 2 до 6
+            if (dealerValue <= 5) //От 2 до 6
             {
-                gcs[0] = GCWCD(gcs, sc, 2, sscv - 1);
-                gcs[1] = GCWCD(gcs, sc, 2, 14);
-                gcs[2] = GCWCD(gcs, sc, sscv1, 14);
+                otherCards[0] = OtherCard(otherCards, playerCard, 2, dealerValue - 1);
+                otherCards[1] = OtherCard(otherCards, playerCard, 2, 14);
+                otherCards[2] = OtherCard(otherCards, playerCard, aboveDealer, 14);
             }
-            else if (sscv > 5 && sscv <= 8) //От 6 до 9
+            else if (dealerValue > 5 && dealerValue <= 8) //От 6 до 9
             {
-                gcs[0] = GCWCD(gcs, sc, 2, sscv);
-                gcs[1] = GCWCD(gcs, sc, sscv1, 14);
-                gcs[2] = GCWCD(gcs, sc, sscv1, 14);
+                otherCards[0] = OtherCard(otherCards, playerCard, 2, dealerValue);
+                otherCards[1] = OtherCard(otherCards, playerCard, aboveDealer, 14);
+                otherCards[2] = OtherCard(otherCards, playerCard, aboveDealer, 14);
             }
-            else if (sscv >= 9) //От 9 до Туз
+            else if (dealerValue >= 9) //От 9 до Туз
             {
-                gcs[0] = GCWCD(gcs, sc, 2, sscv - 1);
-                gcs[1] = GCWCD(gcs, sc, 2, sscv);
+                otherCards[0] = OtherCard(otherCards, playerCard, 2, dealerValue - 1);
+                otherCards[1] = OtherCard(otherCards, playerCard, 2, dealerValue);
                 // No value ranks above an ace, so the joker id fills this slot.
-                gcs[2] = sscv == aCard ? jCard : GCWCD(gcs, sc, sscv1);
+                otherCards[2] = dealerValue == aCard ? jCard : OtherCard(otherCards, playerCard, aboveDealer);
             }
         }
 
-        var cc = new List<int>();
+        var cards = new List<int>();
         // The dealer card always comes first.
-        cc.Add(newCard);
+        cards.Add(newCard);
 
-        var x = 0;
-        // Slot sci, expected 1..4, takes the player's card and the other slots take gcs in order.
-        // With sci outside 1..4, a fourth slot gets gcs[3], which is still 0.
+        var next = 0;
+        // Slot playerSlot, expected 1..4, takes the player's card and the other slots take
+        // otherCards in order. With playerSlot outside 1..4, a fourth slot gets otherCards[3],
+        // which is still 0.
         for (int i = 1; i < 5; i++)
         {
-            if (i == sci)
+            if (i == playerSlot)
             {
-                cc.Add(sc);
+                cards.Add(playerCard);
             }
             else
             {
-                cc.Add(gcs[x]);
-                x++;
+                cards.Add(otherCards[next]);
+                next++;
             }
         }
 
-        return cc;
+        return cards;
     }
 
 
     /// <summary>
     /// Возвращает значение и масть выбранной карты
     /// </summary>
-    /// <param name="c"></param>
-    /// <param name="cwd">Для случаев, когда нам не нужна эта карта при переборе</param>
+    /// <param name="value"></param>
+    /// <param name="notDealerCard">Для случаев, когда нам не нужна эта карта при переборе</param>
     /// <returns></returns>
-    public static int PCS(int c, bool cwd = false)
+    public static int WithRandomSuit(int value, bool notDealerCard = false)
     {
         // jCard has no suit and is returned unchanged.
-        if (c != jCard) //From 2 to A hearts, clubs, diamonds, spades
+        if (value != jCard) //From 2 to A hearts, clubs, diamonds, spades
         {
-            int ck = rnd.Next(0, 4);
-            int nc = 0;
-            if (ck == 0)
+            int suit = rnd.Next(0, 4);
+            int card = 0;
+            if (suit == 0)
             {
-                nc = c;
+                card = value;
             }
             else
             {
-                // Example: c = 10, ck = 2 gives 36.
-                nc = c + ck * 13;
+                // Example: value = 10, suit = 2 gives 36.
+                card = value + suit * 13;
             }
 
-            // With cwd, the suit is re-rolled until the id differs from the dealer card cdc.
-            if (cwd && nc == cdc)
+            // With notDealerCard, the suit is re-rolled until the id differs from dealerCard.
+            if (notDealerCard && card == dealerCard)
             {
-                nc = PCS(c, cwd);
+                card = WithRandomSuit(value, notDealerCard);
             }
 
-            return nc;
+            return card;
         }
 
         return jCard;
@@ -175,74 +179,74 @@ public static class OfflineDouble
     /// (5% - 2, 65% - от 3 до 8, 30% - от 9 до туза)
     /// </summary>
     /// <returns></returns>
-    public static int GDC()
+    public static int NewDealerCard()
     {
-        // ck is 1..100: 1..5 gives 2, 6..70 gives 3..8 (Next excludes its upper bound), 71..100
+        // roll is 1..100: 1..5 gives 2, 6..70 gives 3..8 (Next excludes its upper bound), 71..100
         // gives 9..ace.
-        var ck = rnd.Next(1, 101);
+        var roll = rnd.Next(1, 101);
 
-        if (ck <= 5)
+        if (roll <= 5)
         {
-            csdc = 2;
+            dealerCardValue = 2;
         }
-        else if (ck > 5 && ck <= 70)
+        else if (roll > 5 && roll <= 70)
         {
-            csdc = rnd.Next(3, 9);
+            dealerCardValue = rnd.Next(3, 9);
         }
         else
         {
-            csdc = rnd.Next(9, aCard + 1);
+            dealerCardValue = rnd.Next(9, aCard + 1);
         }
 
-        cdc = PCS(csdc);
-        return cdc;
+        dealerCard = WithRandomSuit(dealerCardValue);
+        return dealerCard;
     }
 
 
     /// <summary>
     /// Какой вариант 5 карты нужно сгенерировать - выигрыш или поражение
     /// </summary>
-    /// <param name="lp">Процент проигрыша</param>
-    /// <param name="wp">Процент выигрыша</param>
+    /// <param name="losePercent">Процент проигрыша</param>
+    /// <param name="winPercent">Процент выигрыша</param>
     /// <returns></returns>
-    public static int GOC(int lp, int wp, int cccdc)
+    public static int PlayerCardValue(int losePercent, int winPercent, int dealerValue)
     {
-        // The first lp rolls give a value below cccdc (a loss in FCD) and the next wp rolls give
-        // one above it. The rest return cccdc, which FCD counts as a win. Example: cccdc 7, ck 30
-        // gives 2..6.
-        var ck = rnd.Next(1, 101);
+        // The first losePercent rolls give a value below dealerValue (a loss in FiveCardsDouble)
+        // and the next winPercent rolls give one above it. The rest return dealerValue, which
+        // FiveCardsDouble counts as a win. Example: dealerValue 7, roll 30 gives 2..6.
+        var roll = rnd.Next(1, 101);
 
-        if (ck <= lp)
+        if (roll <= losePercent)
         {
             //Проигрыш, условно пройденный случай
-            if (cccdc == tCard)
+            if (dealerValue == tCard)
             {
                 //если выбрана двойка, то все ок, игрок выиграет
-                return cccdc;
+                return dealerValue;
             }
             else
             {
                 //Генерируем число ниже текущей карты
-                return rnd.Next(2, cccdc);
+                return rnd.Next(2, dealerValue);
             }
         }
-        else if (ck > lp && ck <= lp + wp)
+        else if (roll > losePercent && roll <= losePercent + winPercent)
         {
             //Выигрыш, если выбран туз, то пик внутри выбранного, если нет - то текущий выбранный уже туза будет, достаем гарантированно значение пика
-            if (cccdc == aCard)
+            if (dealerValue == aCard)
             {
                 return jCard;
             }
             else
             {
                 //Генерируем число внутри выгишного значения
-                return rnd.Next(cccdc + 1, aCard + 1);
+                return rnd.Next(dealerValue + 1, aCard + 1);
             }
         }
         else
         {
             //Идем туда, куда курсор закатится после выбора. Но на всякий слуйчай возвращаем искомое значение
-            return cccdc;
+            return dealerValue;
         }
     }
 
@@ -251,20 +255,20 @@ public static class OfflineDouble
     /// Проверка генерации уникальных значений X - contains, если уже есть - перегенерируем, проверяем X - s* (success) (победные) карты
     /// </summary>
     /// <returns></returns>
-    public static int GCWCD(int[] gcs, int ssc, int sstc = 2, int eeenc = 14)
+    public static int OtherCard(int[] otherCards, int playerCard, int minValue = 2, int maxValue = 14)
     {
-        // Both bounds are inclusive, hence eeenc + 1.
-        var c = rnd.Next(sstc, eeenc + 1);
-        var nc = PCS(c);
+        // Both bounds are inclusive, hence maxValue + 1.
+        var value = rnd.Next(minValue, maxValue + 1);
+        var card = WithRandomSuit(value);
 
-        // Re-roll until the card is not already in gcs, not the player's card ssc and not the
-        // dealer card cdc. Unfilled slots hold 0 and never match, since ids start at 2.
-        while (gcs.Contains(nc) || nc == ssc || nc == cdc)
+        // Re-roll until the card is not already in otherCards, not playerCard and not dealerCard.
+        // Unfilled slots hold 0 and never match, since ids start at 2.
+        while (otherCards.Contains(card) || card == playerCard || card == dealerCard)
         {
-            c = rnd.Next(sstc, eeenc + 1);
-            nc = PCS(c);
+            value = rnd.Next(minValue, maxValue + 1);
+            card = WithRandomSuit(value);
         }
 
-        return nc;
+        return card;
     }
 }

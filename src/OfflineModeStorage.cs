@@ -111,8 +111,9 @@ public static class OfflineModeStorage
 
             if (fiveCardDouble)
             {
-                // Sets OfflineDouble's csdc and cdc, which a later FCD call relies on.
-                response.CardForDouble = OfflineDouble.GDC();
+                // Sets OfflineDouble's dealerCardValue and dealerCard, which a later FiveCardsDouble
+                // call relies on.
+                response.CardForDouble = OfflineDouble.NewDealerCard();
             }
         }
 

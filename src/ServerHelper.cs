@@ -663,8 +663,8 @@ public static class ServerHelper
 		if (session.IsOfflineMode) {
 			// Offline, the double result is delivered after half a second.
 			TopBarDemo.Instance.StartCoroutine (WaitAndInvokeAction.Instance.WaitAndInvoke (() => {
-				GameState.CurrentGame.IsDoubleWin = OfflineDouble.RBD ();
-				FiveCardsDoubleResponse response = OfflineDouble.FCD (cardNum);
+				GameState.CurrentGame.IsDoubleWin = OfflineDouble.RandomWin ();
+				FiveCardsDoubleResponse response = OfflineDouble.FiveCardsDouble (cardNum);
 				ProcessFiveCardDouble (response, cardNum, oldCardIndex, callback);
 				// Offline, the shown balance is the stored balance plus the score after the double
 				// has been applied.
@@ -730,7 +730,7 @@ public static class ServerHelper
 
 		if (session.IsOfflineMode) {
 			TopBarDemo.Instance.StartCoroutine (WaitAndInvokeAction.Instance.WaitAndInvoke (() => {
-				GameState.CurrentGame.IsDoubleWin = OfflineDouble.RBD ();
+				GameState.CurrentGame.IsDoubleWin = OfflineDouble.RandomWin ();
 				if (GameState.CurrentGame.IsDoubleWin) {
 					GameState.CurrentGame.TotalWinScore *= 2;
 				} else {
