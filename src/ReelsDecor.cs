@@ -501,8 +501,7 @@ public class ReelsDecor : BaseSlotBehaviour
       CommonHelper.SlotController.SlotLinesManager.ResetState();
       yield return new WaitForEndOfFrame();
       OverrideInfoBar(GameState.CurrentGame.TotalWinScore);
-      Coroutine spin = StartCoroutine(FreeSpin());
-      yield return spin;
+      yield return StartCoroutine(FreeSpin());
     }
     else
     {
@@ -520,16 +519,14 @@ public class ReelsDecor : BaseSlotBehaviour
     if (first && !last)
     {
 			PlayStartFreespinSound();
-      Coroutine firstFreeSpinAnimation = StartCoroutine(FirstFreeSpinAnimation());
-      yield return firstFreeSpinAnimation;
+      yield return StartCoroutine(FirstFreeSpinAnimation());
     }
     else if (last)
     {
       last = false;
 			PlayEndFreespinSound();
       Reset();
-      Coroutine animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-      yield return animateEndFreeGame;
+      yield return StartCoroutine(AnimateEndFreeGame());
       // Cleared only after AnimateEndFreeGame has shown freeSpinFullCount on the banner.
       freeSpinFullCount = 0;
       totalScore = 0;
