@@ -204,14 +204,14 @@ public class MultiplierReel : BaseSlotBehaviour
 
 	float GetMinPosition()
 	{
-		float max = Mathf.Infinity;
+		float min = Mathf.Infinity;
 
 		foreach (var elem in reel4Icons)
 		{
-			if (elem.localPosition.y < max)
-				max = elem.localPosition.y;
+			if (elem.localPosition.y < min)
+				min = elem.localPosition.y;
 		}
-		return max;
+		return min;
 	}
 
 	float GetDelta()
@@ -252,15 +252,15 @@ public class MultiplierReel : BaseSlotBehaviour
 	void UpdateIcon(SpriteRenderer place)
 	{
 		// A full bottle appears 1 time in 4, because Range(0, 4) yields 0..3.
-		bool step = Random.Range(0, 4) != 0;
-		int num = Random.Range(0, 5);
-		if(step)
+		bool empty = Random.Range(0, 4) != 0;
+		int bottle = Random.Range(0, 5);
+		if(empty)
 		{
-			place.sprite = emptyBottles[num];
+			place.sprite = emptyBottles[bottle];
 		}
 		else
 		{
-			place.sprite = fullBottles[num];
+			place.sprite = fullBottles[bottle];
 		}
 	}
 
