@@ -56,7 +56,7 @@ public class GnomeInfoBoxMain : BaseSlotBehaviour {
         // bit i adds cell index i in ascending order. For example, mask 0b101 gives cells 0 and 2.
         // A scatter win (line 0) has no line, so no cells and no icons.
         int line = info.line > 0 ? _slotInfo.linesIndex[info.line - 1] : 0;
-        for (int i = 0; i < 5 * rowsNum; i++) {
+        for (int i = 0; i < reelsNum * rowsNum; i++) {
             if (((1 << i) & line) != 0) {
                 reelPoss.Add(i);
             }
