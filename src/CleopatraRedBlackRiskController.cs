@@ -37,11 +37,11 @@ public class CleopatraRedBlackRiskController : RedBlackRiskController
 		StartCoroutine(AnimateHistory());
 
 		// With the default delays a win waits 1 + 1 + winDelay and a loss waits 1 + loseDelay.
-		var time = cardAnimationDelay + historyAnimationDelay + winDelay;
-		var otherTime = cardAnimationDelay + loseDelay;
+		var winTime = cardAnimationDelay + historyAnimationDelay + winDelay;
+		var loseTime = cardAnimationDelay + loseDelay;
 		return GameState.CurrentGame.IsDoubleWin
-			? time
-			: otherTime;
+			? winTime
+			: loseTime;
 	}
 
 	private IEnumerator AnimateHistory()
@@ -96,9 +96,9 @@ public class CleopatraRedBlackRiskController : RedBlackRiskController
 		moveHistory.transform.localPosition = historyStartPosition;
 
 		// Alpha goes back to 1 so the next round starts with this sprite fully visible.
-		var tmp = hideCartSprite.color;
-		tmp.a = 1;
-		hideCartSprite.color = tmp;
+		var color = hideCartSprite.color;
+		color.a = 1;
+		hideCartSprite.color = color;
 
 		moveHistory.transform.gameObject.SetActive(true);
 		hideCartSprite.transform.gameObject.SetActive(true);

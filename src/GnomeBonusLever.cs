@@ -32,8 +32,8 @@ public class GnomeBonusLever : MonoBehaviour {
         }
     }
 
-    public void SetColliderState(Transform obj, bool state) {
-        Collider collider = obj.GetComponent<Collider>();
+    public void SetColliderState(Transform wagon, bool state) {
+        Collider collider = wagon.GetComponent<Collider>();
         if (collider != null) {
             collider.enabled = state;
         }

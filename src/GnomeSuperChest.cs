@@ -42,8 +42,8 @@ public class GnomeSuperChest : MonoBehaviour {
         }
     }
 
-    public void SetColliderState(Transform obj, bool state) {
-        Collider collider = obj.GetComponent<Collider>();
+    public void SetColliderState(Transform chest, bool state) {
+        Collider collider = chest.GetComponent<Collider>();
         if (collider != null) {
             collider.enabled = state;
         }
