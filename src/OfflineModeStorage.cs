@@ -47,12 +47,12 @@ public static class OfflineModeStorage
             {
                 //busters-spins-1-1
                 var key = string.Format("cache/slot/{0}-spins-1-{1}", slotName, i);
-                var t = (UnityEngine.TextAsset)UnityEngine.Resources.Load(key, typeof(UnityEngine.TextAsset));
+                var asset = (UnityEngine.TextAsset)UnityEngine.Resources.Load(key, typeof(UnityEngine.TextAsset));
 
-                if (t != null && !String.IsNullOrEmpty(t.text))
+                if (asset != null && !String.IsNullOrEmpty(asset.text))
                 {
                     // One spin per line; empty lines (e.g. after the last newline) are skipped.
-                    var lines = t.text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                    var lines = asset.text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                     int size = lines.Length;
                     string[] data = new string[lines.Length];
 
@@ -95,11 +95,11 @@ public static class OfflineModeStorage
 
             // Each cached line is spliced into the "data" object, so it must be JSON members
             // without outer braces.
-            var jr = JsonConvert.DeserializeObject<JsonDataResponse<SpinResponse>>(data, ServerHelper.jsonSettings);
+            var json = JsonConvert.DeserializeObject<JsonDataResponse<SpinResponse>>(data, ServerHelper.jsonSettings);
 
-            if (jr != null)
+            if (json != null)
             {
-                response = jr.Data;
+                response = json.Data;
             }
 
             //Далее модифицируем значения джекпота, используя размер ставки игрока
