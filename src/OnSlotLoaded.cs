@@ -7,16 +7,16 @@ public class OnSlotLoaded : MonoBehaviour {
     {
         // Keeps the device screen from sleeping while the slot is loaded.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        var SlotMenuGameContainer = GameObject.FindGameObjectWithTag("SlotMenuGameContainer");
-        if (SlotMenuGameContainer != null)
+        var container = GameObject.FindGameObjectWithTag("SlotMenuGameContainer");
+        if (container != null)
         {
-            var _tr = this.gameObject.transform;
+            var slot = this.gameObject.transform;
             // When the container exists, the slot is reparented into it and its local transform
             // reset. Otherwise it stays where it is.
-            _tr.parent = SlotMenuGameContainer.transform;
-            _tr.localPosition = Vector3.zero;
-            _tr.localRotation = Quaternion.identity;
-            _tr.localScale = new Vector3(101, 101, 100);
+            slot.parent = container.transform;
+            slot.localPosition = Vector3.zero;
+            slot.localRotation = Quaternion.identity;
+            slot.localScale = new Vector3(101, 101, 100);
         }
     }
 }
