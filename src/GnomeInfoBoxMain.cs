@@ -55,9 +55,9 @@ public class GnomeInfoBoxMain : BaseSlotBehaviour {
         // Line numbers are 1-based. linesIndex holds a bitmask of the cells on each line, and set
         // bit i adds cell index i in ascending order. For example, mask 0b101 gives cells 0 and 2.
         // A scatter win (line 0) has no line, so no cells and no icons.
-        int line = info.line > 0 ? _slotInfo.linesIndex[info.line - 1] : 0;
+        int lineMask = info.line > 0 ? _slotInfo.linesIndex[info.line - 1] : 0;
         for (int i = 0; i < reelsNum * rowsNum; i++) {
-            if (((1 << i) & line) != 0) {
+            if (((1 << i) & lineMask) != 0) {
                 reelPoss.Add(i);
             }
         }
