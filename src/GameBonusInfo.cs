@@ -19,7 +19,7 @@ public class GameBonusInfo : MonoBehaviour
 
 	private int[] coefArray;
 
-	private int coefBigArray;
+	private int coefBig;
 
 	private double scoreCoef;
 
@@ -56,9 +56,9 @@ public class GameBonusInfo : MonoBehaviour
 	{
 		// The big count is always 100 steps. SetWinScore divides by this value, so it must be
 		// called after ActivateBigPart.
-		coefBigArray = 100;
+		coefBig = 100;
 		BonusCoeffSpritesBigObject.enabled = true;
-		int[] numberDigits = NumberOperation.getNumberDigits(coefBigArray);
+		int[] numberDigits = NumberOperation.getNumberDigits(coefBig);
 		for (int i = 0; i < numberDigits.Length; i++)
 		{
 			coeffDigitsBigMas.childSpriteRenderers[coeffDigitsBigMas.childSpriteRenderers.Length - numberDigits.Length + i].enabled = true;
@@ -131,7 +131,7 @@ public class GameBonusInfo : MonoBehaviour
 	public bool BigPartOfCount()
 	{
 		bool result = false;
-		int coef = coefBigArray;
+		int coef = coefBig;
 		if (coef > 0)
 		{
 			for (int i = 0; i < coeffDigitsBigMas.childSpriteRenderers.Length; i++)
@@ -144,8 +144,8 @@ public class GameBonusInfo : MonoBehaviour
 			// totalWinScore holds what is still unpaid. For example, a total of 250 pays 2.5 per
 			// step over 100 steps.
 			totalWinScore -= scoreCoef;
-			coefBigArray = coef;
-			int[] numberDigits = NumberOperation.getNumberDigits(coefBigArray);
+			coefBig = coef;
+			int[] numberDigits = NumberOperation.getNumberDigits(coefBig);
 			for (int j = 0; j < numberDigits.Length; j++)
 			{
 				coeffDigitsBigMas.childSpriteRenderers[coeffDigitsBigMas.childSpriteRenderers.Length - numberDigits.Length + j].enabled = true;
@@ -165,7 +165,7 @@ public class GameBonusInfo : MonoBehaviour
 	public void SetWinScore(double totalScore)
 	{
 		totalWinScore = totalScore;
-		scoreCoef = totalWinScore / coefBigArray;
+		scoreCoef = totalWinScore / coefBig;
 	}
 }
 [System.Serializable]
