@@ -12,7 +12,7 @@ namespace PrivaNia
 		/// <summary>
 		/// An reference of a GameObject
 		/// </summary>
-		public GameObject obj;
+		public GameObject gameObject;
 
 		/// <summary>
 		/// The sprite renderer.
@@ -50,10 +50,10 @@ namespace PrivaNia
 		/// <returns>String representation string.</returns>
 		public override string ToString()
 		{
-			// obj must be non-null. time is formatted with the current culture, and step defaults
+			// gameObject must be non-null. time is formatted with the current culture, and step defaults
 			// to 1.
 			return string.Format("[Object = {0}, Current Frame =  {1}, Current Time = {2}, Loop = {3}, Step = {4}]",
-				obj.name,
+				gameObject.name,
 				frame,
 				time,
 				Loop,
