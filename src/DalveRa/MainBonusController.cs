@@ -27,37 +27,37 @@ namespace DalveRa
 
 		private void OnEnable()
 		{
-			bool flag = GameState.CurrentGame.CurrentSuperGames.Count > 0;
-			string text = (!flag) ? string.Empty : GameState.CurrentGame.CurrentSuperGames[0].Keyword;
+			bool hasSuperGame = GameState.CurrentGame.CurrentSuperGames.Count > 0;
+			string keyword = (!hasSuperGame) ? string.Empty : GameState.CurrentGame.CurrentSuperGames[0].Keyword;
 			// With no current super games nothing is started, and every game stays hidden.
-			if (text == null || !flag)
+			if (keyword == null || !hasSuperGame)
 			{
 				return;
 			}
-			StartGame(text);
+			StartGame(keyword);
 		}
 
 		private void StartGame(string name)
 		{
 			LogUtil.D("StartGame - " + name);
-			int num = -1;
+			int matchIndex = -1;
 			for (int i = 0; i < superGames.Length; i++)
 			{
 				// Null entries are skipped. If nothing matches, all games stay hidden and none is
 				// initialised.
-				bool flag = superGames[i] != null && superGames[i].keyName == name;
+				bool matches = superGames[i] != null && superGames[i].keyName == name;
 				if (superGames[i] != null)
 				{
-					superGames[i].gameObject.SetActive(flag);
+					superGames[i].gameObject.SetActive(matches);
 				}
-				if (flag)
+				if (matches)
 				{
-					num = i;
+					matchIndex = i;
 				}
 			}
-			if (num != -1)
+			if (matchIndex != -1)
 			{
-				superGames[num].Init();
+				superGames[matchIndex].Init();
 			}
 		}
 	}
