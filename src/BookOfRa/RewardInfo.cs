@@ -22,7 +22,7 @@ namespace BookOfRa
 				{ 6, new List<int>{750,100,30,5}},
 				{ 7, new List<int>{750,100,30,5}},
                 { 8, new List<int>{2000,400,40,5}},
-                { 9, new List<int>{5000,1000,100,scatter}},
+                { 9, new List<int>{5000,1000,100,10}},
                 { scatter, new List<int>{200,20,2}}
 			};
 		}

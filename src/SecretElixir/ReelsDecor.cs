@@ -95,7 +95,7 @@ namespace SecretElixir {
 			for (int i = 0; i < wildSprites.Length; i++)
 			{
 				iconSprites[i + 0] = wildSprites[i];
-				iconSprites[i + SCATTER] = wildSprites[i];
+				iconSprites[i + 12] = wildSprites[i];
 			}
 
 			CommonHelper.SlotController.SlotReelsManager.FillIcons(iconSprites);
@@ -255,8 +255,8 @@ namespace SecretElixir {
 		private void CalcFreeSpinCount()
 		{
             int count = GameState.CurrentGame.ReelSymbols.Count(i => i == SCATTER);
-			// The award equals the SCATTER constant, so three or more scatters add 12 spins.
-			int current = count >= 3 ? SCATTER : 0;
+			// Three or more scatters add 12 spins.
+			int current = count >= 3 ? 12 : 0;
 			first = freespin == 0 && current > 0;
 			freespin += current;
 			freespinFullCount += current;

@@ -660,8 +660,8 @@ namespace Sharky
 
 		private void CalcFreeSpinCount()
 		{
-			int shipAndCompassCount = symbols.Count(i => i == SHIP || i == ISLAND);
-			int newFreespin = shipAndCompassCount == 2 ? SHIP : 0;
+			int shipAndIslandCount = symbols.Count(i => i == SHIP || i == ISLAND);
+			int newFreespin = shipAndIslandCount == 2 ? 10 : 0;
 
 			first = freespin == 0 && newFreespin > 0;
 

@@ -175,7 +175,7 @@ namespace SweetLife
 
         private void Lose()
         {
-            Invoke("StartWaprMoveUp", rightWarpPos);
+            Invoke("StartWaprMoveUp", 1.1f);
             bear.SetBool("Lose", true);
         }
 
