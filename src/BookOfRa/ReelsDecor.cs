@@ -419,7 +419,7 @@ namespace BookOfRa
             {
                 if (sym[i] == wildSymbol)
                 {
-                    reels.Add(i / 3);
+                    reels.Add(i / rowsNum);
                 }
             }
             reels = reels.Distinct().ToList();
@@ -428,9 +428,9 @@ namespace BookOfRa
             {
                 foreach (var reel in reels)
                 {
-                    for (int k = 0; k < 3; k++)
+                    for (int k = 0; k < rowsNum; k++)
                     {
-                        int index = reel * 3 + k;
+                        int index = reel * rowsNum + k;
                         winningOverlay[index].PlayFreeGameClip(wildSymbol);
                         // Writes into sym, so AnimateFreeLines treats the whole reel as the
                         // special symbol. sym is a copy owned by FreeSpin.
@@ -442,9 +442,9 @@ namespace BookOfRa
                 // 0.2 = 1.8s.
                 foreach (var reel in reels)
                 {
-                    for (int k = 0; k < 3; k++)
+                    for (int k = 0; k < rowsNum; k++)
                     {
-                        int index = reel * 3 + k;
+                        int index = reel * rowsNum + k;
                         winningOverlay[index].Show();
                         DalveRa.SoundManager.Instance.Play ("bonus:wildsym");
                         yield return new WaitForSeconds(0.2f);

@@ -280,13 +280,13 @@ namespace JustJewels
                 if (info.winLinesCount == 0)
                     idSprite = 1;
                 lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[tempSymbols[idSprite]].transform);
-                for (var i = 0; i < 5; i++)
+                for (var i = 0; i < reelsNum; i++)
                 {
                     if (i < Mathf.Abs(info.winLinesCount))
                     {
                         winningOverlay[tempSymbols[i]].ShowFrame(sprite);
                     }
-                    if (info.winLinesCount == 0 && i < 3)
+                    if (info.winLinesCount == 0 && i < rowsNum)
                     {
                         winningOverlay[tempSymbols[i + 1]].ShowFrame (sprite);
                     }

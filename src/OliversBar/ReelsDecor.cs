@@ -118,7 +118,7 @@ namespace OliversBar
             if (freespin <= 0 && !last)
             {
                 // Reel `key` owns entries 3*key..3*key+2; for key 2 that is 6, 7 and 8.
-                var count0 = from i in GameState.CurrentGame.ReelSymbols.GetRange(3 * key, 3) where
+                var count0 = from i in GameState.CurrentGame.ReelSymbols.GetRange(rowsNum * key, rowsNum) where
                          i == 15 select i;
 
                 SoundManager.Instance.Play(count0.Count() > 0 ? "scatter" : "reel:stop");

@@ -111,7 +111,7 @@ namespace SecretElixir {
 
 		public override void StopReelMessage(int key){
             // Symbols are stored three per reel, so reel key covers indices key*3 to key*3+2.
-            int countScatter = GameState.CurrentGame.ReelSymbols.GetRange(key * 3, 3).Count(x=> x == SCATTER);
+            int countScatter = GameState.CurrentGame.ReelSymbols.GetRange(key * ROWS_NUM, ROWS_NUM).Count(x=> x == SCATTER);
 
             SoundManager.Instance.Play(countScatter > 0 ? "scatter:" + key : "reel:stop");
         }

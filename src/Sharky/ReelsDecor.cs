@@ -166,8 +166,8 @@ namespace Sharky
 			{
 				// The three cells of the stopped reel choose the stop sound. An island takes
 				// priority over a ship.
-				bool islands = GameState.CurrentGame.ReelSymbols.GetRange(3 * key, 3).Any(x => x == ISLAND);
-				bool ships = GameState.CurrentGame.ReelSymbols.GetRange(3 * key, 3).Any(x => x == SHIP);
+				bool islands = GameState.CurrentGame.ReelSymbols.GetRange(rowsNum * key, rowsNum).Any(x => x == ISLAND);
+				bool ships = GameState.CurrentGame.ReelSymbols.GetRange(rowsNum * key, rowsNum).Any(x => x == SHIP);
 				SoundManager.Instance.Play(islands ? "island" : ships ? "ship" : "reel:stop");
 				if (key == 4)
 				{
