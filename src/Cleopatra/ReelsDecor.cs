@@ -305,13 +305,13 @@ namespace Cleopatra
             if (info.line > 0)
             {
                 Sprite sprite = frames[info.line - 1];
-                int[] symbol = info.symbols;
+                int[] positions = info.symbols;
                 currentLine = lines[info.line - 1];
                 currentLine.enabled = true;
                 if (lineScoreObject.gameObject.activeSelf == false)
                     lineScoreObject.gameObject.SetActive(true);
                 // The amount label is placed at the overlay of the line's first winning position.
-                lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[symbol[0]].transform);
+                lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[positions[0]].transform);
 
                 for (int i = 0; i < reelsNum; i++)
                 {
@@ -319,8 +319,8 @@ namespace Cleopatra
                     // first three positions of info.symbols, which are grid positions.
                     if (i < Mathf.Abs(info.winLinesCount))
                     {
-                        winningOverlay[symbol[i]].ShowFrame(sprite);
-                        ShowWildCoef(info, GameState.CurrentGame.ReelSymbols[symbol[i]], symbol[i]);
+                        winningOverlay[positions[i]].ShowFrame(sprite);
+                        ShowWildCoef(info, GameState.CurrentGame.ReelSymbols[positions[i]], positions[i]);
                     }
                 }
             }
@@ -653,8 +653,8 @@ namespace Cleopatra
             SoundManager.Instance.Stop("book:select:icon");
             SoundManager.Instance.Stop("book:select:page");  
             SoundManager.Instance.Stop("bonus:background");          
-            Coroutine animateEndFreeGame = StartCoroutine(SetMainForegroundState(true));
-            yield return animateEndFreeGame;            
+            Coroutine mainForegroundAnim = StartCoroutine(SetMainForegroundState(true));
+            yield return mainForegroundAnim;            
             SetFreeGameLogoContainer(false);
             SetBonusLabel(false, string.Empty);             
             freespinFullCount = 0;

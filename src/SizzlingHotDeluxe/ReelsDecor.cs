@@ -252,7 +252,7 @@ namespace SizzlingHotDeluxe
             if (info.line > Constant.NONE)
             {
                 Sprite frame = frames[info.line - 1];
-                int[] symbols = info.symbols;
+                int[] positions = info.symbols;
 
                 currentLine = lines[info.line - 1];
                 currentLine.enabled = true;
@@ -262,13 +262,13 @@ namespace SizzlingHotDeluxe
                     lineScoreObject.gameObject.SetActive(true);
                 }
                 // The score label is anchored at the first symbol of the line.
-                lineScoreObject.Set(frame, StringUtil.FormatMoney(info.amount), winningOverlay[symbols[0]].transform);
+                lineScoreObject.Set(frame, StringUtil.FormatMoney(info.amount), winningOverlay[positions[0]].transform);
 
                 for (int i = 0; i < reelsNum; i++)
                 {
                     if (i < Mathf.Abs(info.winLinesCount))
                     {
-                        winningOverlay[symbols[i]].ShowFrame(frame);
+                        winningOverlay[positions[i]].ShowFrame(frame);
                     }
                 }
             }
