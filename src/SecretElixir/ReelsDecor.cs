@@ -78,8 +78,8 @@ namespace SecretElixir {
 		Sprite[] wildSprites;
 
 		void Start () {
-			GameObject gameObject = GameObject.FindGameObjectWithTag("SlotContainer");
-			slotInfo = gameObject.GetComponent<CurrentSlotInfo>();
+			GameObject slotContainer = GameObject.FindGameObjectWithTag("SlotContainer");
+			slotInfo = slotContainer.GetComponent<CurrentSlotInfo>();
             HideAllFrames(true);
 			bigWinObject.SetActive(false);
 		}
@@ -170,17 +170,17 @@ namespace SecretElixir {
 			{
 				if (i < Mathf.Abs(info.winLinesCount))
 				{
-					var icon = info.symbols[i];
-					var s = GameState.CurrentGame.ReelSymbols[icon];
+					var position = info.symbols[i];
+					var symbol = GameState.CurrentGame.ReelSymbols[position];
 					if (freespin > 0 || last)
 					{
-						winningOverlay[icon].PlayFreeGameClip(s);
+						winningOverlay[position].PlayFreeGameClip(symbol);
 					} else
 					{
-						winningOverlay[icon].PlayWinClip(s);
+						winningOverlay[position].PlayWinClip(symbol);
 					}
 
-					winningOverlay[icon].Show();
+					winningOverlay[position].Show();
 				}
 			}
 
@@ -439,7 +439,7 @@ namespace SecretElixir {
 			{
                 // Line numbers start at 1; 0 means scatter.
                 Sprite sprite = frames [info.line - 1];
-				int[] symbols = info.symbols;
+				int[] positions = info.symbols;
                 currentLine = lines [info.line - 1];
 				currentLine.enabled = true;
 				if (!lineScoreObject.gameObject.activeSelf)
@@ -447,17 +447,17 @@ namespace SecretElixir {
 					lineScoreObject.gameObject.SetActive(true);
 				}
 
-				lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[symbols[0]].transform);
+				lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[positions[0]].transform);
 
                 int multiplier = info.symbols[4];
                 int symb = GameState.CurrentGame.ReelSymbols[multiplier];
-                Sprite sprite2 = null;
+                Sprite multiplierSprite = null;
                 // Symbol 1 means no multiplier; any other fifth-reel symbol must be a key of the
                 // multiplier mapping.
                 if (symb != 1)
                 {
                     winningOverlay[multiplier].PlayBottleClip(symb);
-                    sprite2 = lastReel.GetIcon(symb);
+                    multiplierSprite = lastReel.GetIcon(symb);
                     winningOverlay[multiplier].ShowFrame(sprite);
                 }
 				
@@ -465,10 +465,10 @@ namespace SecretElixir {
 				{
 					if (j < Mathf.Abs(info.winLinesCount))
 					{
-						winningOverlay[symbols[j]].ShowFrame(sprite);
-						if (sprite2 != null)
+						winningOverlay[positions[j]].ShowFrame(sprite);
+						if (multiplierSprite != null)
 						{
-							winningOverlay[symbols[j]].ShowMultiplier(sprite2);
+							winningOverlay[positions[j]].ShowMultiplier(multiplierSprite);
 						}
 					}				
 				}
