@@ -131,11 +131,11 @@ namespace Sharky
 			freespinCenterStartInfo.SetActive(false);
 			bigWin.text = string.Empty;
 			freespinFullCount = 0;
-			foreach (var i in winningOverlay)
+			foreach (var overlay in winningOverlay)
 			{
-				i.HideChestScore();
-				i.HideBoat();
-				i.ClearSwim();
+				overlay.HideChestScore();
+				overlay.HideBoat();
+				overlay.ClearSwim();
 			}
 			boatPoints.Clear();
 			GameState.CurrentGame.IsDone = true;
@@ -306,14 +306,12 @@ namespace Sharky
 					winningIcons.Reverse();
 				}
 
-				var numbers = wlength;
-
 				wmWinInfoList.Add(new WMWinInfo()
 				{
 					line = lineNumber,
 					amount = winValue,
 					symbols = winningIcons.ToArray(),
-					winLinesCount = numbers
+					winLinesCount = wlength
 				});
 			}
 			yield return new WaitForSeconds(0.5f);
@@ -832,15 +830,15 @@ namespace Sharky
 						lineScoreObject.gameObject.SetActive(true);
 					}
 
-					bool first = true;
+					bool isFirst = true;
 					for (int i = 0; i < symbols.Count; ++i)
 					{
 						if (symbols[i] == COMPASS)
 						{
 							winningOverlay[i].ShowFrame(frame);
-							if (first)
+							if (isFirst)
 							{
-								first = false;
+								isFirst = false;
 								lineScoreObject.Set(frame, StringUtil.FormatMoney(info.amount), winningOverlay[i].transform);
 							}
 						}
