@@ -249,8 +249,8 @@ namespace JustJewels
         {
             // ReelSymbols is read reel by reel, rowsNum entries each, e.g. key 2 covers indices 6
             // to 8. A scatter there plays "scatter:2" instead of "reel:stop".
-            bool flag = GameState.CurrentGame.ReelSymbols.GetRange (rowsNum * key, rowsNum).Count (x => x == Scatter) > 0;
-            DalveRa.SoundManager.Instance.Play (flag ? "scatter:" + key : "reel:stop");
+            bool hasScatter = GameState.CurrentGame.ReelSymbols.GetRange (rowsNum * key, rowsNum).Count (x => x == Scatter) > 0;
+            DalveRa.SoundManager.Instance.Play (hasScatter ? "scatter:" + key : "reel:stop");
             // The spin loop stops only when the last reel (key 4) lands.
             if (key == reelsNum - 1)
             {
@@ -272,14 +272,14 @@ namespace JustJewels
                 if (!lineScoreObject.gameObject.activeSelf)
                     lineScoreObject.gameObject.SetActive(true);
                 var tempSymbols = new List<int>(winningSymbols);
-                var idSprite = 0;
+                var anchorIndex = 0;
                 // Picks the symbol the score label is anchored to: 0 for a positive count, 5 +
                 // count for a negative one (e.g. -2 gives 3), 1 for zero.
                 if (info.winLinesCount < 0)
-                    idSprite = 5 + info.winLinesCount;
+                    anchorIndex = 5 + info.winLinesCount;
                 if (info.winLinesCount == 0)
-                    idSprite = 1;
-                lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[tempSymbols[idSprite]].transform);
+                    anchorIndex = 1;
+                lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[tempSymbols[anchorIndex]].transform);
                 for (var i = 0; i < reelsNum; i++)
                 {
                     if (i < Mathf.Abs(info.winLinesCount))

@@ -118,10 +118,10 @@ namespace OliversBar
             if (freespin <= 0 && !last)
             {
                 // Reel `key` owns entries 3*key..3*key+2; for key 2 that is 6, 7 and 8.
-                var count0 = from i in GameState.CurrentGame.ReelSymbols.GetRange(rowsNum * key, rowsNum) where
+                var scatters = from i in GameState.CurrentGame.ReelSymbols.GetRange(rowsNum * key, rowsNum) where
                          i == 15 select i;
 
-                SoundManager.Instance.Play(count0.Count() > 0 ? "scatter" : "reel:stop");
+                SoundManager.Instance.Play(scatters.Count() > 0 ? "scatter" : "reel:stop");
 
                 // Key 4 is the fifth and last reel, so the spin loop stops with it.
                 if (key == 4)
@@ -226,22 +226,22 @@ namespace OliversBar
             // count.
             if (info.line != 0)
             {
-                string soundUrl = Mathf.Abs(info.winLinesCount).ToString();
+                string soundKey = Mathf.Abs(info.winLinesCount).ToString();
                 if (symbols[0] == 10 && symbols[8] == 10 && symbols[11] == 10)
                 {
-                    soundUrl = "special:5aces";
+                    soundKey = "special:5aces";
                 }
                 else if (symbols[1] == 11 && symbols[5] == 11 && symbols[10] == 11)
                 {
-                    soundUrl = "special:5wilds";
+                    soundKey = "special:5wilds";
                 }
                 else if (symbols[1] == 0 && symbols[7] == 0 && symbols[12] == 0)
                 {
-                    soundUrl = "special:mastercard";
+                    soundKey = "special:mastercard";
                 }
 
-                    soundUrl = "win:" + soundUrl;
-                SoundManager.Instance.Play(soundUrl);
+                    soundKey = "win:" + soundKey;
+                SoundManager.Instance.Play(soundKey);
             }
             // Starts at -1 after Reset, so the first win gets index 0, matching the entry just
             // added.
@@ -279,17 +279,17 @@ namespace OliversBar
         /// </summary>
         private void CalcFreeSpinCount()
         {
-            var count0 = from i in GameState.CurrentGame.ReelSymbols where
+            var scatters = from i in GameState.CurrentGame.ReelSymbols where
                          i == 15 select i;
-            int count = count0.Count();
-            var value = 0;
+            int count = scatters.Count();
+            var awardedSpins = 0;
             if (count >= 3)
             {
-                value = 20;
+                awardedSpins = 20;
             }
-            first = freespin == 0 && value > 0;
-            freespin += value;
-            freespinFullCount += value;
+            first = freespin == 0 && awardedSpins > 0;
+            freespin += awardedSpins;
+            freespinFullCount += awardedSpins;
             // A retrigger on the final free spin clears both flags, so play goes on with no end or
             // start animation while the total grows (20 of 20 becomes 20 of 40).
             if (last && first)
@@ -524,15 +524,15 @@ namespace OliversBar
             {
                 renderer.enabled = false;
             }
-            foreach (var renderer in winningOverlay)
+            foreach (var overlay in winningOverlay)
             {
                 if (full)
                 {
-                    renderer.Hide();
+                    overlay.Hide();
                 }
                 else
                 {
-                    renderer.HideFrame();
+                    overlay.HideFrame();
                 }
             }
         }
