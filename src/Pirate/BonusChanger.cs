@@ -29,15 +29,15 @@ namespace Pirate
 
             var bonus = DalveRa.GameState.CurrentGame.CurrentSuperGames[0].Keyword;
 
-            foreach (BonusRoot t in bonuses)
+            foreach (BonusRoot root in bonuses)
             {
-                if (t.bonusName == bonus)
+                if (root.bonusName == bonus)
                 {
-                    t.bonusRoot.SetActive(true);
+                    root.bonusRoot.SetActive(true);
                 }
                 else
                 {
-                    t.bonusRoot.SetActive(false);
+                    root.bonusRoot.SetActive(false);
                 }
             }
         }

@@ -85,7 +85,7 @@ namespace Pirate
             }
 
             // Активирование сундуков
-            int chestNumber = Mathf.Min(Enumerable.Count(reelSymbols, x => x == 10), 5);
+            int chestNumber = Mathf.Min(reelSymbols.Count(x => x == 10), 5);
             // For example, three symbols of 10 activate chests 0 to 2, and six still activate only
             // five.
             for (i = 0; i < chestNumber; i++)
@@ -186,7 +186,7 @@ namespace Pirate
                     Invoke("PlayScoreAnimations", 0.85f);
                     // The wait grows with the opened chests: with three opened, the bonus ends
                     // after 3 * 1 + 0.9 = 3.9 s.
-                    Invoke("BonusEnded", ( chestOpened.Count(x => x == true) * 1f + 0.9f ));
+                    Invoke("BonusEnded", ( chestOpened.Count(x => x) * 1f + 0.9f ));
                 }
 
             }, () =>

@@ -48,9 +48,9 @@ namespace Pirate
             ResetState();
             ShowInfo();
 
-            GameObject transfer = GameObject.FindGameObjectWithTag("SlotContainer");
+            GameObject slotContainer = GameObject.FindGameObjectWithTag("SlotContainer");
             // slotInfo is only assigned here, so WinMessage must not arrive before Start.
-            slotInfo = transfer.GetComponent<CurrentSlotInfo>();
+            slotInfo = slotContainer.GetComponent<CurrentSlotInfo>();
         }
 
         void OnEnable()

@@ -186,7 +186,7 @@ namespace SweetLife
 
             // Runs on a server reply. Timeline: open sound at 1.2 s, result sound at 2 s, score at
             // 3 s on a win, end at 5 s. A nonzero bonus score means a win.
-            System.Action a = delegate ()
+            System.Action onResponse = delegate ()
             {
                 CancelInvoke("ProcessIdle");
                 Invoke("PlayOpenSound", 1.2f);
@@ -210,7 +210,7 @@ namespace SweetLife
                 }
             };
 
-            ServerHelper.DoorBonusGame(a, delegate ()
+            ServerHelper.DoorBonusGame(onResponse, delegate ()
             {
                 // On failure every pending invoke, including the idle clips, is cancelled and the
                 // bonus ends at once.
