@@ -75,8 +75,7 @@ namespace DalveRa
                 string platform = SessionData.Instance.Platform;
                 // The Uri constructor throws UriFormatException if the combined string is not a
                 // valid absolute URI.
-                Uri url = new Uri(String.Format("{0}/mobile/unity/prod/{1}/torrotro/{2}/{3}.bundle", DomainConstants.F_URL, DownloadVersion, platform, Id));
-                return url;
+                return new Uri(String.Format("{0}/mobile/unity/prod/{1}/torrotro/{2}/{3}.bundle", DomainConstants.F_URL, DownloadVersion, platform, Id));
             }
         }
 
