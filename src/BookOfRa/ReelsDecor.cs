@@ -468,10 +468,10 @@ namespace BookOfRa
                 var line = new List<int>();
                 // linesIndex is a bitmask over the 15 cells. Each line needs at least 5 bits set,
                 // because line[0..4] is read below.
-                int pos = slotInfo.linesIndex[freeLine - 1];
+                int lineMask = slotInfo.linesIndex[freeLine - 1];
                 for (int k = 0; k < rowsNum * reelsNum; k++)
                 {
-                    if (((1 << k) & pos) != 0)
+                    if (((1 << k) & lineMask) != 0)
                     {
                         line.Add(k);
                     }

@@ -103,8 +103,8 @@ namespace OliversBar
         void Start()
         {
 
-            GameObject csi = GameObject.FindGameObjectWithTag("SlotContainer");
-            slotInfo = csi.GetComponent<CurrentSlotInfo>();
+            GameObject slotContainer = GameObject.FindGameObjectWithTag("SlotContainer");
+            slotInfo = slotContainer.GetComponent<CurrentSlotInfo>();
             freespinCenterInfoBack.SetActive(false);
             freespinTop.SetActive(false);
             HideAllFrames(true);

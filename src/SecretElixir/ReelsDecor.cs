@@ -449,16 +449,16 @@ namespace SecretElixir {
 
 				lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[positions[0]].transform);
 
-                int multiplier = info.symbols[4];
-                int symb = GameState.CurrentGame.ReelSymbols[multiplier];
+                int multiplierPosition = info.symbols[4];
+                int multiplierSymbol = GameState.CurrentGame.ReelSymbols[multiplierPosition];
                 Sprite multiplierSprite = null;
                 // Symbol 1 means no multiplier; any other fifth-reel symbol must be a key of the
                 // multiplier mapping.
-                if (symb != 1)
+                if (multiplierSymbol != 1)
                 {
-                    winningOverlay[multiplier].PlayBottleClip(symb);
-                    multiplierSprite = lastReel.GetIcon(symb);
-                    winningOverlay[multiplier].ShowFrame(sprite);
+                    winningOverlay[multiplierPosition].PlayBottleClip(multiplierSymbol);
+                    multiplierSprite = lastReel.GetIcon(multiplierSymbol);
+                    winningOverlay[multiplierPosition].ShowFrame(sprite);
                 }
 				
 				for (int j = 0; j < REELS_NUM; j++)
