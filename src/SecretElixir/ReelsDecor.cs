@@ -78,8 +78,8 @@ namespace SecretElixir {
 		Sprite[] wildSprites;
 
 		void Start () {
-			GameObject gameObject = GameObject.FindGameObjectWithTag("SlotContainer");
-			slotInfo = gameObject.GetComponent<CurrentSlotInfo>();
+			GameObject slotContainer = GameObject.FindGameObjectWithTag("SlotContainer");
+			slotInfo = slotContainer.GetComponent<CurrentSlotInfo>();
             HideAllFrames(true);
 			bigWinObject.SetActive(false);
 		}
@@ -95,7 +95,7 @@ namespace SecretElixir {
 			for (int i = 0; i < wildSprites.Length; i++)
 			{
 				iconSprites[i + 0] = wildSprites[i];
-				iconSprites[i + SCATTER] = wildSprites[i];
+				iconSprites[i + 12] = wildSprites[i];
 			}
 
 			CommonHelper.SlotController.SlotReelsManager.FillIcons(iconSprites);
@@ -111,7 +111,7 @@ namespace SecretElixir {
 
 		public override void StopReelMessage(int key){
             // Symbols are stored three per reel, so reel key covers indices key*3 to key*3+2.
-            int countScatter = GameState.CurrentGame.ReelSymbols.GetRange(key * 3, 3).Count(x=> x == SCATTER);
+            int countScatter = GameState.CurrentGame.ReelSymbols.GetRange(key * ROWS_NUM, ROWS_NUM).Count(x=> x == SCATTER);
 
             SoundManager.Instance.Play(countScatter > 0 ? "scatter:" + key : "reel:stop");
         }
@@ -170,17 +170,17 @@ namespace SecretElixir {
 			{
 				if (i < Mathf.Abs(info.winLinesCount))
 				{
-					var icon = info.symbols[i];
-					var s = GameState.CurrentGame.ReelSymbols[icon];
+					var position = info.symbols[i];
+					var symbol = GameState.CurrentGame.ReelSymbols[position];
 					if (freespin > 0 || last)
 					{
-						winningOverlay[icon].PlayFreeGameClip(s);
+						winningOverlay[position].PlayFreeGameClip(symbol);
 					} else
 					{
-						winningOverlay[icon].PlayWinClip(s);
+						winningOverlay[position].PlayWinClip(symbol);
 					}
 
-					winningOverlay[icon].Show();
+					winningOverlay[position].Show();
 				}
 			}
 
@@ -255,8 +255,8 @@ namespace SecretElixir {
 		private void CalcFreeSpinCount()
 		{
             int count = GameState.CurrentGame.ReelSymbols.Count(i => i == SCATTER);
-			// The award equals the SCATTER constant, so three or more scatters add 12 spins.
-			int current = count >= 3 ? SCATTER : 0;
+			// Three or more scatters add 12 spins.
+			int current = count >= 3 ? 12 : 0;
 			first = freespin == 0 && current > 0;
 			freespin += current;
 			freespinFullCount += current;
@@ -439,7 +439,7 @@ namespace SecretElixir {
 			{
                 // Line numbers start at 1; 0 means scatter.
                 Sprite sprite = frames [info.line - 1];
-				int[] symbols = info.symbols;
+				int[] positions = info.symbols;
                 currentLine = lines [info.line - 1];
 				currentLine.enabled = true;
 				if (!lineScoreObject.gameObject.activeSelf)
@@ -447,28 +447,28 @@ namespace SecretElixir {
 					lineScoreObject.gameObject.SetActive(true);
 				}
 
-				lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[symbols[0]].transform);
+				lineScoreObject.Set(sprite, StringUtil.FormatMoney(info.amount), winningOverlay[positions[0]].transform);
 
-                int multiplier = info.symbols[4];
-                int symb = GameState.CurrentGame.ReelSymbols[multiplier];
-                Sprite sprite2 = null;
+                int multiplierPosition = info.symbols[4];
+                int multiplierSymbol = GameState.CurrentGame.ReelSymbols[multiplierPosition];
+                Sprite multiplierSprite = null;
                 // Symbol 1 means no multiplier; any other fifth-reel symbol must be a key of the
                 // multiplier mapping.
-                if (symb != 1)
+                if (multiplierSymbol != 1)
                 {
-                    winningOverlay[multiplier].PlayBottleClip(symb);
-                    sprite2 = lastReel.GetIcon(symb);
-                    winningOverlay[multiplier].ShowFrame(sprite);
+                    winningOverlay[multiplierPosition].PlayBottleClip(multiplierSymbol);
+                    multiplierSprite = lastReel.GetIcon(multiplierSymbol);
+                    winningOverlay[multiplierPosition].ShowFrame(sprite);
                 }
 				
 				for (int j = 0; j < REELS_NUM; j++)
 				{
 					if (j < Mathf.Abs(info.winLinesCount))
 					{
-						winningOverlay[symbols[j]].ShowFrame(sprite);
-						if (sprite2 != null)
+						winningOverlay[positions[j]].ShowFrame(sprite);
+						if (multiplierSprite != null)
 						{
-							winningOverlay[symbols[j]].ShowMultiplier(sprite2);
+							winningOverlay[positions[j]].ShowMultiplier(multiplierSprite);
 						}
 					}				
 				}

@@ -131,11 +131,11 @@ namespace Sharky
 			freespinCenterStartInfo.SetActive(false);
 			bigWin.text = string.Empty;
 			freespinFullCount = 0;
-			foreach (var i in winningOverlay)
+			foreach (var overlay in winningOverlay)
 			{
-				i.HideChestScore();
-				i.HideBoat();
-				i.ClearSwim();
+				overlay.HideChestScore();
+				overlay.HideBoat();
+				overlay.ClearSwim();
 			}
 			boatPoints.Clear();
 			GameState.CurrentGame.IsDone = true;
@@ -166,8 +166,8 @@ namespace Sharky
 			{
 				// The three cells of the stopped reel choose the stop sound. An island takes
 				// priority over a ship.
-				bool islands = GameState.CurrentGame.ReelSymbols.GetRange(3 * key, 3).Any(x => x == ISLAND);
-				bool ships = GameState.CurrentGame.ReelSymbols.GetRange(3 * key, 3).Any(x => x == SHIP);
+				bool islands = GameState.CurrentGame.ReelSymbols.GetRange(rowsNum * key, rowsNum).Any(x => x == ISLAND);
+				bool ships = GameState.CurrentGame.ReelSymbols.GetRange(rowsNum * key, rowsNum).Any(x => x == SHIP);
 				SoundManager.Instance.Play(islands ? "island" : ships ? "ship" : "reel:stop");
 				if (key == 4)
 				{
@@ -306,14 +306,12 @@ namespace Sharky
 					winningIcons.Reverse();
 				}
 
-				var numbers = wlength;
-
 				wmWinInfoList.Add(new WMWinInfo()
 				{
 					line = lineNumber,
 					amount = winValue,
 					symbols = winningIcons.ToArray(),
-					winLinesCount = numbers
+					winLinesCount = wlength
 				});
 			}
 			yield return new WaitForSeconds(0.5f);
@@ -660,8 +658,8 @@ namespace Sharky
 
 		private void CalcFreeSpinCount()
 		{
-			int shipAndCompassCount = symbols.Count(i => i == SHIP || i == ISLAND);
-			int newFreespin = shipAndCompassCount == 2 ? SHIP : 0;
+			int shipAndIslandCount = symbols.Count(i => i == SHIP || i == ISLAND);
+			int newFreespin = shipAndIslandCount == 2 ? 10 : 0;
 
 			first = freespin == 0 && newFreespin > 0;
 
@@ -832,15 +830,15 @@ namespace Sharky
 						lineScoreObject.gameObject.SetActive(true);
 					}
 
-					bool first = true;
+					bool isFirst = true;
 					for (int i = 0; i < symbols.Count; ++i)
 					{
 						if (symbols[i] == COMPASS)
 						{
 							winningOverlay[i].ShowFrame(frame);
-							if (first)
+							if (isFirst)
 							{
-								first = false;
+								isFirst = false;
 								lineScoreObject.Set(frame, StringUtil.FormatMoney(info.amount), winningOverlay[i].transform);
 							}
 						}
