@@ -114,7 +114,7 @@ public class LivetexChatController : MonoBehaviour
                 });
             }
 
-            yield return new WaitForSeconds(10);
+            yield return new WaitForSeconds(Constants.SettingsLivetexWaitTime);
         }
     }
 
@@ -128,7 +128,7 @@ public class LivetexChatController : MonoBehaviour
         switch (type)
         {
             case "message":
-                if (direction == 1)
+                if (direction == Constants.SettingsLivetexOperatorDirection)
                 {
                     prefab = operatorMsgPrefab;
                 }
@@ -157,7 +157,7 @@ public class LivetexChatController : MonoBehaviour
             if (SetStatus())
             {
                 // добавляем
-                var responseMessage = SetLivetexMessage(clientMsgPrefab, "message", clientMessage.value, DateUtil.GetCurrentTime(), "Sending", 2, 0);
+                var responseMessage = SetLivetexMessage(clientMsgPrefab, "message", clientMessage.value, DateUtil.GetCurrentTime(), "Sending", Constants.SettingsLivetexClientDirection, 0);
                 // The bubble is added in the "Sending" state with id 0 before the request goes
                 // out. Id 0 always passes the duplicate check.
                 string clientMessageValue = clientMessage.value;

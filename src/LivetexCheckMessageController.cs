@@ -19,7 +19,7 @@ public class LivetexCheckMessageController : MonoBehaviour
     {
         while (IsCheckMessage())
         {
-            yield return new WaitForSeconds(10);
+            yield return new WaitForSeconds(Constants.SettingsLivetexWaitTime);
             if (!IsCheckMessage()) break;
 
             ServerHelper.LivetexCheckTextMessage(delegate(Server.Response.LivetexListMessageResponse response)
@@ -46,7 +46,7 @@ public class LivetexCheckMessageController : MonoBehaviour
     {
         while (!IsCheckMessage())
         {
-            yield return new WaitForSeconds(10);
+            yield return new WaitForSeconds(Constants.SettingsLivetexWaitTime);
         }
         StartCoroutine(GetMessage());
     }

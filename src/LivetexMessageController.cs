@@ -89,7 +89,7 @@ public class LivetexMessageController : MonoBehaviour
             SetTime(response.Timestamp);
             SetState("Delivered");
             // Direction 2 marks a client message.
-            SetDirection(2);
+            SetDirection(Constants.SettingsLivetexClientDirection);
             SetID(response.ID);
             SaveMessage();
             SessionData.Instance.LivetexLocalMessagesId.Add(response.ID);

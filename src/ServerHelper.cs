@@ -306,7 +306,7 @@ public static class ServerHelper
 	{
 		var request = new CashierFullHistoryRequest {
 			Page = page,
-			PageSize = 4,
+			PageSize = Constants.HistoryOperationsPerPage,
 			OpSysName = string.Empty,
 			Currency = session.Currency
 		};

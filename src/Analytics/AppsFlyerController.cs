@@ -141,13 +141,13 @@ namespace Analytics
                 // Runs only when the launch count is a multiple of 3. Counts 0, 3 and 6 pass,
                 // while 4 skips.
                 long launchCount = GamePrefs.GetLong("launchCount", 0);
-                if(launchCount %3 == 0)
+                if(launchCount % Constants.AF_PeriodicalUpdate == 0)
                 {
                     LogUtil.D("[AppsFlyerController] -------- ParseDepositHistory start -------- ");
                     
                     SessionData session = SessionData.Instance;
 
-                    ServerHelper.CashierHistory(1, "%2B", 20,
+                    ServerHelper.CashierHistory(1, "%2B", Constants.AF_PerPage,
                         delegate (List<Server.Response.Сashier.CashierHistoryItem> list, int pages)
                     {
                         // An empty or null list reports nothing and leaves LastBillingDate
