@@ -268,10 +268,7 @@ public class LivetexChatController : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         if (session.LivetexMessageInfoList != null && session.LivetexMessageInfoList.Count > 0)
         {
-            Dictionary<long, LivetexMessageInfo> sortedDictionary = new Dictionary<long, LivetexMessageInfo>();
-            sortedDictionary = session.LivetexMessageInfoList;
-
-            foreach (var item in sortedDictionary.OrderBy(i => i.Key))
+            foreach (var item in session.LivetexMessageInfoList.OrderBy(i => i.Key))
             {
                 GameObject prefab = GetPrefabByType(item.Value.MessageType, item.Value.Direction);
 

@@ -558,9 +558,7 @@ public class SessionData
             {
                 // The offline balance lives only in prefs and starts at 1000 when nothing was
                 // saved.
-                double balance = GamePrefs.GetDouble("OfflineBalance", 1000);
-
-                return balance;
+                return GamePrefs.GetDouble("OfflineBalance", 1000);
             }
 
             if (UserData == null || UserData.Account == null)

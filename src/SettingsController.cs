@@ -555,7 +555,7 @@ public class SettingsController : BaseController
         float width = Screen.width / 2;
         float height = Screen.width / 14;
 
-        Rect rect = new Rect(((float)Screen.width - width) / 2, (float)height, width, (float)height);
+        Rect rect = new Rect((Screen.width - width) / 2, height, width, height);
         // A country missing from the sorted list gives -1, so the picker starts at the first
         // entry.
         int selectedIndex = Array.IndexOf(session.GetSortedCountryList(), CountryPopup.value);
@@ -631,7 +631,7 @@ public class SettingsController : BaseController
         // at y = 260 with height 260, and is converted from GUI to screen coordinates before it is
         // passed to the picker.
         float height = Screen.width / 3;
-        Rect rect = new Rect(((float)Screen.width - width) / 2, height - 100f, width, height - 100f);
+        Rect rect = new Rect((Screen.width - width) / 2, height - 100f, width, height - 100f);
 
         NativePicker.Instance.ShowDatePicker(toScreenRect(rect),
                                              value,

@@ -324,7 +324,7 @@ public class SlotItemActions : BaseController
     {
         // Percent of bytes received, e.g. 512 of 2048 gives 25. The division is in float, so a
         // zero length gives NaN or infinity, not an exception.
-        float bpc = (float)downloaded / (float)downloadLength * 100f;
+        float bpc = (float)downloaded / downloadLength * 100f;
 
         LogUtil.D("===>>>  Downloading progress: " + bpc.ToString("F2") + "%");
 
@@ -370,7 +370,7 @@ public class SlotItemActions : BaseController
         // Adds a 300 KB margin. A shortfall of 1,048,576 bytes reports (1,048,576 + 307,200) /
         // 1,048,576 ≈ 1.29 MB.
         long extraBytes = 300 * 1024;
-        double needMb = (double)(notEnoughSize + extraBytes)/1024d/1024d;
+        double needMb = (notEnoughSize + extraBytes)/1024d/1024d;
         string msg = String.Format(Constants.InstallError, needMb);
 
         NativeDialogs.Instance.ShowMessageBox(String.Empty, msg, new string[] { Constants.CloseBtn}, false, (action) =>

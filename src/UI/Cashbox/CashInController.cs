@@ -479,7 +479,7 @@ namespace UI.Cashbox
             var type = (int)currentPaymentType;
             numbers[type] = value;
 
-            numberInput.text = (int)currentPaymentType == (int)PaymentType.CreditCard ? value : StringUtil.FormatMobile(value);
+            numberInput.text = currentPaymentType == PaymentType.CreditCard ? value : StringUtil.FormatMobile(value);
         }
 
         public override void OnAddMobileAction(string value, string button)
@@ -690,8 +690,7 @@ namespace UI.Cashbox
         public int FindSumIndex(int sum)
         {
             int index = -1;
-            int[] defaultSums = new int[5];
-            defaultSums = GetDefaultSums();
+            int[] defaultSums = GetDefaultSums();
             for (int i = 0; i < defaultSums.Length; i++)
             {
                 if (defaultSums[i] == sum)

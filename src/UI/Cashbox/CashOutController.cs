@@ -686,8 +686,7 @@ namespace UI.Cashbox
 			// both buttons lead to OnSendOutRequestEnd.
 			if (balanceActual < balance)
 			{
-                String message = Constants.CashboxOutWarningMessage;
-                NativeDialogs.Instance.ShowMessageBox(string.Empty, message, new []{Constants.DialogOkayButton, Constants.DialogCancelButton}, false, OnSendOutRequest);
+                NativeDialogs.Instance.ShowMessageBox(string.Empty, Constants.CashboxOutWarningMessage, new []{Constants.DialogOkayButton, Constants.DialogCancelButton}, false, OnSendOutRequest);
             }
 			else
 			{
