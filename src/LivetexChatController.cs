@@ -344,11 +344,11 @@ public class LivetexChatController : MonoBehaviour
         SetAllChildColliderState(subPanel.gameObject, fullHeight > subPanel.finalClipRegion.w);
     }
 
-    private void SetAllChildColliderState(GameObject obj, bool state)
+    private void SetAllChildColliderState(GameObject parent, bool state)
     {
-        if (obj == null) return;
+        if (parent == null) return;
 
-        foreach (Transform child in obj.transform)
+        foreach (Transform child in parent.transform)
         {
             if(child == null) continue;
 

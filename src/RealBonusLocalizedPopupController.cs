@@ -272,7 +272,7 @@ public class RealBonusLocalizedPopupController : BaseController {
 		// The VIP second value and text always come from index 1, whatever random index ShowBonus
 		// used. They fill Value_2 and AdditionalText_2 and overwrite the additionalTextLocalized
 		// and bonusValue fields.
-		BonusPopupControl cental2Text = bonusItemInfo.GetPopupControl(BonusPopupSections.CentralText, 1);
+		BonusPopupControl central2Text = bonusItemInfo.GetPopupControl(BonusPopupSections.CentralText, 1);
 		BonusPopupControl additional2Text = bonusItemInfo.GetPopupControl(BonusPopupSections.AdditionalText, 1);
 
 		bonusContainer.SetActive(true);
@@ -284,8 +284,8 @@ public class RealBonusLocalizedPopupController : BaseController {
 		additionalText2Label.text = additionalTextLocalized;
 
 		UILabel bonusValueText2Label = bonusContainer.transform.Find("Value_2").GetComponent<UILabel>();
-		bonusValue = bonusItemInfo.FormatControlText(cental2Text);
-		SetControlProperties(cental2Text, bonusValueText2Label);
+		bonusValue = bonusItemInfo.FormatControlText(central2Text);
+		SetControlProperties(central2Text, bonusValueText2Label);
 		
 		bonusValueText2Label.text = bonusValue;
 	}

@@ -96,17 +96,17 @@ public static class ServerHelper
 	public static void GetBonuses (Action listener = null)
 	{
 		SendRequest (new BonusRequest (), (BonusData data) => {
-			var dataHelpr = BonusDataHelper.Instance;
-			var ntfCenter = NotificationCenter.Instance;
+			var bonusDataHelper = BonusDataHelper.Instance;
+			var notificationCenter = NotificationCenter.Instance;
 			session.UserBonuses = data;
-			dataHelpr.AvailableBonusList = data.AvailableBonuses;
-			ntfCenter.ScheduleNotification (false);
-			dataHelpr.SortAvailableBonuses (ref session.UserBonuses.AvailableBonuses);
+			bonusDataHelper.AvailableBonusList = data.AvailableBonuses;
+			notificationCenter.ScheduleNotification (false);
+			bonusDataHelper.SortAvailableBonuses (ref session.UserBonuses.AvailableBonuses);
 			// Needs session.UserData, which GetUserInfo sets before it reaches this through
 			// LoadBonusProperty.
 			Slots.Scripts.Common.OneSignalManager.Instance.SetCustomTag ("user_id", session.UserData.Id.ToString ());
 			if (!session.IsShowNotification) {
-				ntfCenter.RemoveAllNotification ();
+				notificationCenter.RemoveAllNotification ();
 			}
 
 			if (listener != null) {
@@ -212,7 +212,7 @@ public static class ServerHelper
 			// The message box has an empty body and its OK button closes every popup.
 			// errorCallback runs at once and does not wait for OK.
 			NativeDialogs.Instance.ShowMessageBox (Constants.TitleError, string.Empty, new string[] { Constants.DialogOkayButton }, false,
-				v1 => {
+				button => {
 					PopupManager.CloseAllPopups ();
 				});
 			if (errorCallback != null) {
@@ -635,8 +635,8 @@ public static class ServerHelper
 		// scores 5 and 3 lowers it by 2. Online it takes the server's balance as is.
 		if (session.IsOfflineMode) {
 			session.TempUserBalance -= GameState.CurrentGame.TotalBet;
-			foreach (double t in response.Scores) {
-				session.TempUserBalance += t;
+			foreach (double score in response.Scores) {
+				session.TempUserBalance += score;
 			}
 		} else {
 			session.TempUserBalance = response.Balance;

@@ -507,12 +507,12 @@ public class SettingsController : BaseController
     /// <summary>
     /// Hides both steps before showing the target, so exactly one step is ever visible.
     /// </summary>
-    private void GoToStep(GameObject _toFormStep)
+    private void GoToStep(GameObject formStep)
     {
         FormStep1.SetActive(false);
         FormStep2.SetActive(false);
 
-        _toFormStep.SetActive(true);
+        formStep.SetActive(true);
     }
 
     /// <summary>
@@ -534,11 +534,11 @@ public class SettingsController : BaseController
     /// </summary>
     private Rect toScreenRect(Rect rect)
     {
-        Vector2 vector = new Vector2(rect.x, rect.y);
-        Vector2 a = vector + new Vector2(rect.width, rect.height);
-        vector = GUIUtility.GUIToScreenPoint(vector);
-        a = GUIUtility.GUIToScreenPoint(a);
-        return new Rect(vector.x, vector.y, a.x - vector.x, a.y - vector.y);
+        Vector2 topLeft = new Vector2(rect.x, rect.y);
+        Vector2 bottomRight = topLeft + new Vector2(rect.width, rect.height);
+        topLeft = GUIUtility.GUIToScreenPoint(topLeft);
+        bottomRight = GUIUtility.GUIToScreenPoint(bottomRight);
+        return new Rect(topLeft.x, topLeft.y, bottomRight.x - topLeft.x, bottomRight.y - topLeft.y);
     }
 
     public void OnClosePopup()
@@ -934,8 +934,8 @@ public class SettingsController : BaseController
             {
                 // Same whole-value rule as for names, but letters, whitespace, hyphens and digits
                 // are allowed, so "Saint-Louis 2" passes.
-                Match match2 = Regex.Match(value, "^([а-яёa-z\\s\\-0-9]{1,})", RegexOptions.IgnoreCase);
-                if (!match2.Value.Equals(value))
+                Match cityMatch = Regex.Match(value, "^([а-яёa-z\\s\\-0-9]{1,})", RegexOptions.IgnoreCase);
+                if (!cityMatch.Value.Equals(value))
                 {
                     SetFieldInvald(activeControl, Constants.FieldFillError);
                     return;

@@ -27,7 +27,7 @@ public class SettingsFieldsChecker : MonoBehaviour
         return CheckStep(CheckedInputList2, UncheckedInputList2, out errorMessage);
     }
 
-    private bool CheckStep(List<Transform> checkedInputList, List<Transform> unheckedInputList, out string errorMessage)
+    private bool CheckStep(List<Transform> checkedInputList, List<Transform> uncheckedInputList, out string errorMessage)
     {
         bool result = true;
 
@@ -36,7 +36,7 @@ public class SettingsFieldsChecker : MonoBehaviour
         stringBuilder.Length = 0;
 
         // Optional fields are reset first, so a field flagged on an earlier call never stays red.
-        foreach (Transform input in unheckedInputList)
+        foreach (Transform input in uncheckedInputList)
         {
 			var icon = input.Find("WarningIcon").gameObject.GetComponent<UISprite>();
 			icon.enabled = false;

@@ -99,10 +99,10 @@ public class SlotItemActions : BaseController
 
     private void OnCenter(GameObject centeredObject)
     {
-        SlotItemCenterOnClick script = centeredObject.GetComponent<SlotItemCenterOnClick>();
-        if (script != null)
+        SlotItemCenterOnClick centerOnClick = centeredObject.GetComponent<SlotItemCenterOnClick>();
+        if (centerOnClick != null)
         {
-            EventMessenger.Broadcast(EventMessenger.EVENT_34, script.ItemIndex);
+            EventMessenger.Broadcast(EventMessenger.EVENT_34, centerOnClick.ItemIndex);
         }
     }
 
@@ -192,9 +192,9 @@ public class SlotItemActions : BaseController
         bool isUpdateAvailable = SlotInfo.UpdateSlot;
 
         // Slot available for download or update
-		bool needDwnloadOrUpdate = !isDownloaded || isUpdateAvailable;
+		bool needDownloadOrUpdate = !isDownloaded || isUpdateAvailable;
 
-        bool isPlayAvailable = isEnable && !needDwnloadOrUpdate && !isDownloading;
+        bool isPlayAvailable = isEnable && !needDownloadOrUpdate && !isDownloading;
 		if (PlayButton.activeSelf != isPlayAvailable)
 		{
 			PlayButton.SetActive(isPlayAvailable);
@@ -209,7 +209,7 @@ public class SlotItemActions : BaseController
 			return;
 		}
 
-        Color32 color = needDwnloadOrUpdate ? Constants.DisabledSlotGray : Constants.White;
+        Color32 color = needDownloadOrUpdate ? Constants.DisabledSlotGray : Constants.White;
         if(Icon != null && Icon.color != color)
         {
             Icon.color = color;
@@ -324,12 +324,12 @@ public class SlotItemActions : BaseController
     {
         // Percent of bytes received, e.g. 512 of 2048 gives 25. The division is in float, so a
         // zero length gives NaN or infinity, not an exception.
-        float bpc = (float)downloaded / downloadLength * 100f;
+        float percent = (float)downloaded / downloadLength * 100f;
 
-        LogUtil.D("===>>>  Downloading progress: " + bpc.ToString("F2") + "%");
+        LogUtil.D("===>>>  Downloading progress: " + percent.ToString("F2") + "%");
 
         this.ProgressBarController.MaxValue = 100f;
-        this.ProgressBarController.UpdateValue(bpc);
+        this.ProgressBarController.UpdateValue(percent);
     }
 
     private void OnSlotErrorDownload(ErrorData errorData)

@@ -83,8 +83,8 @@ public class SlotLoaderChecker : BaseController
 
 			if (session.Bundle != null || openingSlot == defaultSlot)
 			{
-				var async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(openingSlot, UnityEngine.SceneManagement.LoadSceneMode.Additive );
-				if (async != null)
+				var loadOperation = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(openingSlot, UnityEngine.SceneManagement.LoadSceneMode.Additive );
+				if (loadOperation != null)
 				{
 					session.ClearTempBalance();
 					// Each step adds 0.01 to the bar, every 0.035 s while loading and every frame
@@ -92,7 +92,7 @@ public class SlotLoaderChecker : BaseController
 					// reaches 0.99.
 					while (true)
 					{
-						if (async.isDone && (progressBar == null || progressBar.SceneLoadProgress >= 0.99f))
+						if (loadOperation.isDone && (progressBar == null || progressBar.SceneLoadProgress >= 0.99f))
 						{
 							if (progressBar != null)
 							{
@@ -116,7 +116,7 @@ public class SlotLoaderChecker : BaseController
 							progressBar.SceneLoadProgress += 0.01f;
 						}
 
-						yield return new WaitForSeconds(async.isDone ? 0f : 0.035f);
+						yield return new WaitForSeconds(loadOperation.isDone ? 0f : 0.035f);
 					}
 				}
 			}

@@ -123,11 +123,11 @@ namespace Analytics
             // or more sends only the generic Deposit event.
             if (countDeposit < 2)
             {
-                string dEventName = string.Format("Deposit_{0}", countDeposit == 0 ? "first" : "second");
+                string eventName = string.Format("Deposit_{0}", countDeposit == 0 ? "first" : "second");
                 LogUtil.D("--------- LogDeposit first or second deposit start ---------");
-                LogUtil.D(dEventName);
+                LogUtil.D(eventName);
                 LogUtil.D("--------- LogDeposit first or second deposit end ---------");
-                AppsFlyer.trackEvent(dEventName, "true");
+                AppsFlyer.trackEvent(eventName, "true");
             }
         }
 

@@ -99,10 +99,10 @@ namespace UI.Cashbox {
 			// is 540 wide and 77 high at x = 270. Height also derives from width.
 			float width = Screen.width / 2;
 			float height = Screen.width / 14;
-			Rect toastLocation = new Rect((Screen.width - width) / 2, height, width, height);
+			Rect pickerLocation = new Rect((Screen.width - width) / 2, height, width, height);
 			
 			// A negative selection falls back to the first item.
-			NativePicker.Instance.ShowSimplePicker( toastLocation,
+			NativePicker.Instance.ShowSimplePicker( pickerLocation,
 			                                       items,
 			                                       selectedItem > -1 ? selectedItem : 0,
 			                                       Constants.DialogTitleLbl,
@@ -116,9 +116,9 @@ namespace UI.Cashbox {
 		protected void ShowPicker(string[] items, int selectedItem, string title, string addButton) {
 			float width = Screen.width / 2;
 			float height = Screen.width / 14;
-			Rect toastLocation = new Rect((Screen.width - width) / 2, height, width, height);
+			Rect pickerLocation = new Rect((Screen.width - width) / 2, height, width, height);
 
-			NativePicker.Instance.ShowSimplePicker( toastLocation,
+			NativePicker.Instance.ShowSimplePicker( pickerLocation,
 			                                       items,
 			                                       selectedItem > -1 ? selectedItem : 0,
 			                                       title,
@@ -135,13 +135,13 @@ namespace UI.Cashbox {
 		protected void ShowNumberPicker(string[] items, int selectedItem, string title, string addButton) {
 			float width = Screen.width / 2;
 			float height = Screen.width / 14;
-			Rect toastLocation = new Rect((Screen.width - width) / 2, height, width, height);
+			Rect pickerLocation = new Rect((Screen.width - width) / 2, height, width, height);
 			
 			for (int i = 0; i < items.Length; i++) {
 				items[i] = StringUtil.FormatMobile(items[i]);
 			}
 			
-			NativePicker.Instance.ShowSimplePicker( toastLocation,
+			NativePicker.Instance.ShowSimplePicker( pickerLocation,
 			                                       items,
 			                                       selectedItem > -1 ? selectedItem : 0,
 			                                       title,

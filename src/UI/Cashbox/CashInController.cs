@@ -254,10 +254,10 @@ namespace UI.Cashbox
             else
             {
                 // Each validation message gets its own dialog.
-                foreach (var error1 in error.ValidationErrDesc.Values)
+                foreach (var validationError in error.ValidationErrDesc.Values)
                 {
-                    LogUtil.W(this, string.Format("[{0}] Error message: [{1}]", requestType, error1.Message));
-                    NativeDialogs.Instance.ShowMessageBox(Constants.TitleError, error1.Message,
+                    LogUtil.W(this, string.Format("[{0}] Error message: [{1}]", requestType, validationError.Message));
+                    NativeDialogs.Instance.ShowMessageBox(Constants.TitleError, validationError.Message,
                         new[] { Constants.DialogOkayButton },
                         false, button => { });
                 }
@@ -340,8 +340,8 @@ namespace UI.Cashbox
             }
             
             // Keeps the tab toggles in step when the type is changed from code.
-            var toggle1 = PaymentTypeToggles[(int) paymentType];
-            toggle1.value = true;
+            var typeToggle = PaymentTypeToggles[(int) paymentType];
+            typeToggle.value = true;
         }
 
         private void ToggleSum(int index)
