@@ -2,7 +2,7 @@ using UnityEngine;
 
 /**
  * Abstract logic for top bars.
- * @see HallTopBar Top bar for real gamehall
+ * @see TopBar Top bar for real gamehall
  **/
 public abstract class AbstractTopBar : MonoBehaviour
 {

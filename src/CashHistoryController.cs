@@ -111,7 +111,7 @@ public class CashHistoryController : MonoBehaviour {
 				}
 			}
 
-			UnitedHistoryItem hitem = new UnitedHistoryItem {
+			UnitedHistoryItem historyItem = new UnitedHistoryItem {
 				Id = item.Id,
 				SysName = item.SysName,
 				Name = name,
@@ -124,7 +124,7 @@ public class CashHistoryController : MonoBehaviour {
 				Requisites = requisites
 			};
 
-			allHistoryList.Add(hitem);
+			allHistoryList.Add(historyItem);
 		}
 
 		// Newest date first, with ties broken by descending Id, compared as a number.

@@ -1021,9 +1021,9 @@ public class SessionData
         return string.Format("slotState-{0}", id);
     }
 
-    public void SetSlotState(string id, SlotStateInfo si)
+    public void SetSlotState(string id, SlotStateInfo slotState)
     {
-        GamePrefs.Add(getSlotStateKey(id), si);
+        GamePrefs.Add(getSlotStateKey(id), slotState);
     }
 
     public SlotStateInfo GetSlotState(string id)

@@ -456,19 +456,19 @@ namespace UI.Cashbox
             if (IsCreditCard())
             {
                 // This adds the new-card entry to the session's own list, once.
-                var toItems = session.RebillCards;
-                if (!toItems.Contains(Constants.CashboxNewCard))
+                var cards = session.RebillCards;
+                if (!cards.Contains(Constants.CashboxNewCard))
                 {
-                    toItems.Add(Constants.CashboxNewCard);
+                    cards.Add(Constants.CashboxNewCard);
                 }
                 
-                items = toItems.ToArray();
+                items = cards.ToArray();
             }
             else
             {
                 // A copy, so the session's mobiles are not changed here.
-                var toItems = new List<string>(session.Mobiles);
-                items = toItems.ToArray();
+                var mobiles = new List<string>(session.Mobiles);
+                items = mobiles.ToArray();
             }
             
             return items;
