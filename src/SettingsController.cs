@@ -968,15 +968,15 @@ public class SettingsController : BaseController
     /// </summary>
     private void SetFielfValid(GameObject control, string value)
     {
-        GetAdditionalControls(control, out UIInput handInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
+        GetAdditionalControls(control, out UIInput parentInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
         warningIco.enabled = false;
         background.spriteName = "textfields_anketa_normal";
-        handInput.value = value;
+        parentInput.value = value;
     }
 
     private void SetFieldInvald(GameObject control, string errorText)
     {
-        GetAdditionalControls(control, out UIInput handInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
+        GetAdditionalControls(control, out UIInput parentInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
         warningIco.enabled = true;
         warningIco.spriteName = "edit_check_1";
         background.spriteName = "textfields_anketa_bad";
@@ -985,7 +985,7 @@ public class SettingsController : BaseController
 
     private void SetFieldNormal(GameObject control)
     {
-        GetAdditionalControls(control, out UIInput handInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
+        GetAdditionalControls(control, out UIInput parentInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
         warningIco.enabled = false;
         background.spriteName = "textfields_anketa_good";
     }
