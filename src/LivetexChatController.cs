@@ -114,7 +114,7 @@ public class LivetexChatController : MonoBehaviour
                 });
             }
 
-            yield return new WaitForSeconds(10);
+            yield return new WaitForSeconds(Constants.SettingsLivetexWaitTime);
         }
     }
 
@@ -128,7 +128,7 @@ public class LivetexChatController : MonoBehaviour
         switch (type)
         {
             case "message":
-                if (direction == 1)
+                if (direction == Constants.SettingsLivetexOperatorDirection)
                 {
                     prefab = operatorMsgPrefab;
                 }
@@ -157,7 +157,7 @@ public class LivetexChatController : MonoBehaviour
             if (SetStatus())
             {
                 // добавляем
-                var responseMessage = SetLivetexMessage(clientMsgPrefab, "message", clientMessage.value, DateUtil.GetCurrentTime(), "Sending", 2, 0);
+                var responseMessage = SetLivetexMessage(clientMsgPrefab, "message", clientMessage.value, DateUtil.GetCurrentTime(), "Sending", Constants.SettingsLivetexClientDirection, 0);
                 // The bubble is added in the "Sending" state with id 0 before the request goes
                 // out. Id 0 always passes the duplicate check.
                 string clientMessageValue = clientMessage.value;
@@ -268,10 +268,7 @@ public class LivetexChatController : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         if (session.LivetexMessageInfoList != null && session.LivetexMessageInfoList.Count > 0)
         {
-            Dictionary<long, LivetexMessageInfo> sortedDictionary = new Dictionary<long, LivetexMessageInfo>();
-            sortedDictionary = session.LivetexMessageInfoList;
-
-            foreach (var item in sortedDictionary.OrderBy(i => i.Key))
+            foreach (var item in session.LivetexMessageInfoList.OrderBy(i => i.Key))
             {
                 GameObject prefab = GetPrefabByType(item.Value.MessageType, item.Value.Direction);
 
@@ -347,11 +344,11 @@ public class LivetexChatController : MonoBehaviour
         SetAllChildColliderState(subPanel.gameObject, fullHeight > subPanel.finalClipRegion.w);
     }
 
-    private void SetAllChildColliderState(GameObject obj, bool state)
+    private void SetAllChildColliderState(GameObject parent, bool state)
     {
-        if (obj == null) return;
+        if (parent == null) return;
 
-        foreach (Transform child in obj.transform)
+        foreach (Transform child in parent.transform)
         {
             if(child == null) continue;
 

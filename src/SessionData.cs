@@ -558,9 +558,7 @@ public class SessionData
             {
                 // The offline balance lives only in prefs and starts at 1000 when nothing was
                 // saved.
-                double balance = GamePrefs.GetDouble("OfflineBalance", 1000);
-
-                return balance;
+                return GamePrefs.GetDouble("OfflineBalance", 1000);
             }
 
             if (UserData == null || UserData.Account == null)
@@ -1023,9 +1021,9 @@ public class SessionData
         return string.Format("slotState-{0}", id);
     }
 
-    public void SetSlotState(string id, SlotStateInfo si)
+    public void SetSlotState(string id, SlotStateInfo slotState)
     {
-        GamePrefs.Add(getSlotStateKey(id), si);
+        GamePrefs.Add(getSlotStateKey(id), slotState);
     }
 
     public SlotStateInfo GetSlotState(string id)

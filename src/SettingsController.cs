@@ -507,12 +507,12 @@ public class SettingsController : BaseController
     /// <summary>
     /// Hides both steps before showing the target, so exactly one step is ever visible.
     /// </summary>
-    private void GoToStep(GameObject _toFormStep)
+    private void GoToStep(GameObject formStep)
     {
         FormStep1.SetActive(false);
         FormStep2.SetActive(false);
 
-        _toFormStep.SetActive(true);
+        formStep.SetActive(true);
     }
 
     /// <summary>
@@ -534,11 +534,11 @@ public class SettingsController : BaseController
     /// </summary>
     private Rect toScreenRect(Rect rect)
     {
-        Vector2 vector = new Vector2(rect.x, rect.y);
-        Vector2 a = vector + new Vector2(rect.width, rect.height);
-        vector = GUIUtility.GUIToScreenPoint(vector);
-        a = GUIUtility.GUIToScreenPoint(a);
-        return new Rect(vector.x, vector.y, a.x - vector.x, a.y - vector.y);
+        Vector2 topLeft = new Vector2(rect.x, rect.y);
+        Vector2 bottomRight = topLeft + new Vector2(rect.width, rect.height);
+        topLeft = GUIUtility.GUIToScreenPoint(topLeft);
+        bottomRight = GUIUtility.GUIToScreenPoint(bottomRight);
+        return new Rect(topLeft.x, topLeft.y, bottomRight.x - topLeft.x, bottomRight.y - topLeft.y);
     }
 
     public void OnClosePopup()
@@ -555,7 +555,7 @@ public class SettingsController : BaseController
         float width = Screen.width / 2;
         float height = Screen.width / 14;
 
-        Rect rect = new Rect(((float)Screen.width - width) / 2, (float)height, width, (float)height);
+        Rect rect = new Rect((Screen.width - width) / 2, height, width, height);
         // A country missing from the sorted list gives -1, so the picker starts at the first
         // entry.
         int selectedIndex = Array.IndexOf(session.GetSortedCountryList(), CountryPopup.value);
@@ -631,7 +631,7 @@ public class SettingsController : BaseController
         // at y = 260 with height 260, and is converted from GUI to screen coordinates before it is
         // passed to the picker.
         float height = Screen.width / 3;
-        Rect rect = new Rect(((float)Screen.width - width) / 2, height - 100f, width, height - 100f);
+        Rect rect = new Rect((Screen.width - width) / 2, height - 100f, width, height - 100f);
 
         NativePicker.Instance.ShowDatePicker(toScreenRect(rect),
                                              value,
@@ -934,8 +934,8 @@ public class SettingsController : BaseController
             {
                 // Same whole-value rule as for names, but letters, whitespace, hyphens and digits
                 // are allowed, so "Saint-Louis 2" passes.
-                Match match2 = Regex.Match(value, "^([а-яёa-z\\s\\-0-9]{1,})", RegexOptions.IgnoreCase);
-                if (!match2.Value.Equals(value))
+                Match cityMatch = Regex.Match(value, "^([а-яёa-z\\s\\-0-9]{1,})", RegexOptions.IgnoreCase);
+                if (!cityMatch.Value.Equals(value))
                 {
                     SetFieldInvald(activeControl, Constants.FieldFillError);
                     return;
@@ -968,15 +968,15 @@ public class SettingsController : BaseController
     /// </summary>
     private void SetFielfValid(GameObject control, string value)
     {
-        GetAdditionalControls(control, out UIInput handInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
+        GetAdditionalControls(control, out UIInput parentInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
         warningIco.enabled = false;
         background.spriteName = "textfields_anketa_normal";
-        handInput.value = value;
+        parentInput.value = value;
     }
 
     private void SetFieldInvald(GameObject control, string errorText)
     {
-        GetAdditionalControls(control, out UIInput handInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
+        GetAdditionalControls(control, out UIInput parentInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
         warningIco.enabled = true;
         warningIco.spriteName = "edit_check_1";
         background.spriteName = "textfields_anketa_bad";
@@ -985,7 +985,7 @@ public class SettingsController : BaseController
 
     private void SetFieldNormal(GameObject control)
     {
-        GetAdditionalControls(control, out UIInput handInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
+        GetAdditionalControls(control, out UIInput parentInput, out UISprite warningIco, out UISprite background, out string fieldLabel);
         warningIco.enabled = false;
         background.spriteName = "textfields_anketa_good";
     }

@@ -254,10 +254,10 @@ namespace UI.Cashbox
             else
             {
                 // Each validation message gets its own dialog.
-                foreach (var error1 in error.ValidationErrDesc.Values)
+                foreach (var validationError in error.ValidationErrDesc.Values)
                 {
-                    LogUtil.W(this, string.Format("[{0}] Error message: [{1}]", requestType, error1.Message));
-                    NativeDialogs.Instance.ShowMessageBox(Constants.TitleError, error1.Message,
+                    LogUtil.W(this, string.Format("[{0}] Error message: [{1}]", requestType, validationError.Message));
+                    NativeDialogs.Instance.ShowMessageBox(Constants.TitleError, validationError.Message,
                         new[] { Constants.DialogOkayButton },
                         false, button => { });
                 }
@@ -340,8 +340,8 @@ namespace UI.Cashbox
             }
             
             // Keeps the tab toggles in step when the type is changed from code.
-            var toggle1 = PaymentTypeToggles[(int) paymentType];
-            toggle1.value = true;
+            var typeToggle = PaymentTypeToggles[(int) paymentType];
+            typeToggle.value = true;
         }
 
         private void ToggleSum(int index)
@@ -456,19 +456,19 @@ namespace UI.Cashbox
             if (IsCreditCard())
             {
                 // This adds the new-card entry to the session's own list, once.
-                var toItems = session.RebillCards;
-                if (!toItems.Contains(Constants.CashboxNewCard))
+                var cards = session.RebillCards;
+                if (!cards.Contains(Constants.CashboxNewCard))
                 {
-                    toItems.Add(Constants.CashboxNewCard);
+                    cards.Add(Constants.CashboxNewCard);
                 }
                 
-                items = toItems.ToArray();
+                items = cards.ToArray();
             }
             else
             {
                 // A copy, so the session's mobiles are not changed here.
-                var toItems = new List<string>(session.Mobiles);
-                items = toItems.ToArray();
+                var mobiles = new List<string>(session.Mobiles);
+                items = mobiles.ToArray();
             }
             
             return items;
@@ -479,7 +479,7 @@ namespace UI.Cashbox
             var type = (int)currentPaymentType;
             numbers[type] = value;
 
-            numberInput.text = (int)currentPaymentType == (int)PaymentType.CreditCard ? value : StringUtil.FormatMobile(value);
+            numberInput.text = currentPaymentType == PaymentType.CreditCard ? value : StringUtil.FormatMobile(value);
         }
 
         public override void OnAddMobileAction(string value, string button)
@@ -690,8 +690,7 @@ namespace UI.Cashbox
         public int FindSumIndex(int sum)
         {
             int index = -1;
-            int[] defaultSums = new int[5];
-            defaultSums = GetDefaultSums();
+            int[] defaultSums = GetDefaultSums();
             for (int i = 0; i < defaultSums.Length; i++)
             {
                 if (defaultSums[i] == sum)
