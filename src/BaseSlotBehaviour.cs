@@ -28,33 +28,33 @@ public abstract class BaseSlotBehaviour : BaseController
 	/// </summary>
 	public void ActivateListener()
 	{
-		EventMessenger.AddListener<int>(EventMessenger.EVENT_7, BetMessage);
-		EventMessenger.AddListener<int>(EventMessenger.EVENT_8, LinesMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_9, MaxBetMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_10, SpinMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_11, ForceStopMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_12, DoubleMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_13, ShowInfoMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_14, AutoplayMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_15, DisableAutoplayMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_16, RestoreSlotState);
-		EventMessenger.AddListener(EventMessenger.EVENT_17, BonusMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_18, BonusSpinMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_19, SpinCompleteMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_20, DoubleNextStepMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_21, SpinStartMessage);
-		EventMessenger.AddListener<WMWinInfo>(EventMessenger.EVENT_22, WinMessage);
-		EventMessenger.AddListener<List<WMWinInfo>>(EventMessenger.EVENT_23, WinSymbolsMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_24, ReturnFreeSpinValueBeforeDisconnect);
-		EventMessenger.AddListener(EventMessenger.EVENT_25, CloseFreeSpinMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_26, PlayWinAnimationMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_27, DoubleWinMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_28, DoubleLoseMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_29, ShowWinLinesCompletedMessage);
-		EventMessenger.AddListener(EventMessenger.EVENT_30, NextInfoMessage);
-		EventMessenger.AddListener<int>(EventMessenger.EVENT_31, SetIconMessage);
-		EventMessenger.AddListener<bool>(EventMessenger.EVENT_32, SetForceStopButton);
-		EventMessenger.AddListener<int>(EventMessenger.EVENT_33, StopReelMessage);
+		EventMessenger.AddListener<int>(EventMessenger.EVENT_SELECTION_CHANGED, BetMessage);
+		EventMessenger.AddListener<int>(EventMessenger.EVENT_LINES_CHANGED, LinesMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_MAX_BET, MaxBetMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_SPIN, SpinMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_FORCE_STOP, ForceStopMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_DOUBLE, DoubleMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_SHOW_INFO, ShowInfoMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_AUTOPLAY, AutoplayMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_DISABLE_AUTOPLAY, DisableAutoplayMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_RESTORE_SLOT_STATE, RestoreSlotState);
+		EventMessenger.AddListener(EventMessenger.EVENT_BONUS, BonusMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_BONUS_SPIN, BonusSpinMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_SPIN_COMPLETE, SpinCompleteMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_DOUBLE_NEXT_STEP, DoubleNextStepMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_SPIN_START, SpinStartMessage);
+		EventMessenger.AddListener<WMWinInfo>(EventMessenger.EVENT_WIN, WinMessage);
+		EventMessenger.AddListener<List<WMWinInfo>>(EventMessenger.EVENT_WIN_SYMBOLS, WinSymbolsMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_RETURN_FREE_SPIN, ReturnFreeSpinValueBeforeDisconnect);
+		EventMessenger.AddListener(EventMessenger.EVENT_CLOSE_FREE_SPIN, CloseFreeSpinMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_PLAY_WIN_ANIMATION, PlayWinAnimationMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_DOUBLE_WIN, DoubleWinMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_DOUBLE_LOSE, DoubleLoseMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_SHOW_WIN_LINES_COMPLETED, ShowWinLinesCompletedMessage);
+		EventMessenger.AddListener(EventMessenger.EVENT_NEXT_INFO, NextInfoMessage);
+		EventMessenger.AddListener<int>(EventMessenger.EVENT_SET_ICON, SetIconMessage);
+		EventMessenger.AddListener<bool>(EventMessenger.EVENT_SET_FORCE_STOP_BUTTON, SetForceStopButton);
+		EventMessenger.AddListener<int>(EventMessenger.EVENT_STOP_REEL, StopReelMessage);
 	}
 
 	/// <summary>
@@ -63,33 +63,33 @@ public abstract class BaseSlotBehaviour : BaseController
 	/// </summary>
 	public void DeactivateListener()
 	{
-		EventMessenger.RemoveListener<int>(EventMessenger.EVENT_7, BetMessage);
-		EventMessenger.RemoveListener<int>(EventMessenger.EVENT_8, LinesMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_9, MaxBetMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_10, SpinMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_11, ForceStopMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_12, DoubleMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_13, ShowInfoMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_14, AutoplayMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_15, DisableAutoplayMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_16, RestoreSlotState);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_17, BonusMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_18, BonusSpinMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_19, SpinCompleteMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_20, DoubleNextStepMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_21, SpinStartMessage);
-		EventMessenger.RemoveListener<WMWinInfo>(EventMessenger.EVENT_22, WinMessage);
-		EventMessenger.RemoveListener<List<WMWinInfo>>(EventMessenger.EVENT_23, WinSymbolsMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_24, ReturnFreeSpinValueBeforeDisconnect);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_25, CloseFreeSpinMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_26, PlayWinAnimationMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_27, DoubleWinMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_28, DoubleLoseMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_29, ShowWinLinesCompletedMessage);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_30, NextInfoMessage);
-		EventMessenger.RemoveListener<int>(EventMessenger.EVENT_31, SetIconMessage);
-		EventMessenger.RemoveListener<bool>(EventMessenger.EVENT_32, SetForceStopButton);
-		EventMessenger.RemoveListener<int>(EventMessenger.EVENT_33, StopReelMessage);
+		EventMessenger.RemoveListener<int>(EventMessenger.EVENT_SELECTION_CHANGED, BetMessage);
+		EventMessenger.RemoveListener<int>(EventMessenger.EVENT_LINES_CHANGED, LinesMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_MAX_BET, MaxBetMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_SPIN, SpinMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_FORCE_STOP, ForceStopMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_DOUBLE, DoubleMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_SHOW_INFO, ShowInfoMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_AUTOPLAY, AutoplayMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_DISABLE_AUTOPLAY, DisableAutoplayMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_RESTORE_SLOT_STATE, RestoreSlotState);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_BONUS, BonusMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_BONUS_SPIN, BonusSpinMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_SPIN_COMPLETE, SpinCompleteMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_DOUBLE_NEXT_STEP, DoubleNextStepMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_SPIN_START, SpinStartMessage);
+		EventMessenger.RemoveListener<WMWinInfo>(EventMessenger.EVENT_WIN, WinMessage);
+		EventMessenger.RemoveListener<List<WMWinInfo>>(EventMessenger.EVENT_WIN_SYMBOLS, WinSymbolsMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_RETURN_FREE_SPIN, ReturnFreeSpinValueBeforeDisconnect);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_CLOSE_FREE_SPIN, CloseFreeSpinMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_PLAY_WIN_ANIMATION, PlayWinAnimationMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_DOUBLE_WIN, DoubleWinMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_DOUBLE_LOSE, DoubleLoseMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_SHOW_WIN_LINES_COMPLETED, ShowWinLinesCompletedMessage);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_NEXT_INFO, NextInfoMessage);
+		EventMessenger.RemoveListener<int>(EventMessenger.EVENT_SET_ICON, SetIconMessage);
+		EventMessenger.RemoveListener<bool>(EventMessenger.EVENT_SET_FORCE_STOP_BUTTON, SetForceStopButton);
+		EventMessenger.RemoveListener<int>(EventMessenger.EVENT_STOP_REEL, StopReelMessage);
 	}
 
 	/// <summary>

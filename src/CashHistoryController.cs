@@ -24,10 +24,11 @@ public class CashHistoryController : MonoBehaviour {
 	private SessionData session = SessionData.Instance;
 	
 	void Start() {
-		// EVENT_1 rebuilds the grid from session data. EVENT_2, which a row sends after a cancel,
-		// reloads balance and the current page. Both are removed in OnDestroy.
-		EventMessenger.AddListener(EventMessenger.EVENT_1, ParseCashierHistory);
-		EventMessenger.AddListener(EventMessenger.EVENT_2, ReloadCashierAllHistory);
+		// EVENT_CASHIER_HISTORY_LOADED rebuilds the grid from session data. EVENT_CASHOUT_CANCELED,
+		// which a row sends after a cancel, reloads balance and the current page. Both are removed
+		// in OnDestroy.
+		EventMessenger.AddListener(EventMessenger.EVENT_CASHIER_HISTORY_LOADED, ParseCashierHistory);
+		EventMessenger.AddListener(EventMessenger.EVENT_CASHOUT_CANCELED, ReloadCashierAllHistory);
 
 		navigation.SetActive(false);
 		currentPageLbl = navigation.transform.Find("CurrentPage").GetComponent<UILabel>();
@@ -43,8 +44,8 @@ public class CashHistoryController : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		EventMessenger.RemoveListener(EventMessenger.EVENT_2, ReloadCashierAllHistory);
-		EventMessenger.RemoveListener(EventMessenger.EVENT_1, ParseCashierHistory);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_CASHOUT_CANCELED, ReloadCashierAllHistory);
+		EventMessenger.RemoveListener(EventMessenger.EVENT_CASHIER_HISTORY_LOADED, ParseCashierHistory);
 	}
 
 	/// <summary>

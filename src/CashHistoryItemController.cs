@@ -192,11 +192,11 @@ public class CashHistoryItemController : MonoBehaviour {
 	/// Raises the delete item event.
 	/// </summary>
 	public void OnDeleteItem() {
-		// Runs only after the server confirms. The row is marked canceled locally, and EVENT_2
-		// makes the history reload balance and the current page.
+		// Runs only after the server confirms. The row is marked canceled locally, and
+		// EVENT_CASHOUT_CANCELED makes the history reload balance and the current page.
 		ServerHelper.DeleteOutCashier(itemId, delegate() {
 			historyItem.Status = "canceled";
-			EventMessenger.Broadcast(EventMessenger.EVENT_2);
+			EventMessenger.Broadcast(EventMessenger.EVENT_CASHOUT_CANCELED);
 
 			SetItemCancelled();
 		});

@@ -87,12 +87,12 @@ public class DemoCashierItemController : BaseController
     
     void Start()
     {
-        EventMessenger.AddListener(EventMessenger.EVENT_7, DeselectItem);
+        EventMessenger.AddListener(EventMessenger.EVENT_SELECTION_CHANGED, DeselectItem);
     }
     
     void OnDestroy()
     {
-        EventMessenger.RemoveListener(EventMessenger.EVENT_7, DeselectItem);
+        EventMessenger.RemoveListener(EventMessenger.EVENT_SELECTION_CHANGED, DeselectItem);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class DemoCashierItemController : BaseController
     {
         // The broadcast runs first so every item, this one included, deselects before this one is
         // marked; reversing the order would leave nothing selected.
-        EventMessenger.Broadcast(EventMessenger.EVENT_7);
+        EventMessenger.Broadcast(EventMessenger.EVENT_SELECTION_CHANGED);
         
         Background.SetActive(true);
         SelectedCheckbox.SetActive(true);

@@ -6,6 +6,6 @@ public class OnSlotmenuLoaded : BaseSlotBehaviour
 	void Start () {
         // The listener is activated before the event is broadcast.
         ActivateListener();
-        EventMessenger.Broadcast(EventMessenger.EVENT_16);
+        EventMessenger.Broadcast(EventMessenger.EVENT_RESTORE_SLOT_STATE);
 	}
 }

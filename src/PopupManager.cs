@@ -284,7 +284,7 @@ public class PopupManager : MonoBehaviour
         if (session.IsSlotMenuScene)
         {
             // Broadcast only in the slot menu scene.
-            EventMessenger.Broadcast(EventMessenger.EVENT_15);
+            EventMessenger.Broadcast(EventMessenger.EVENT_DISABLE_AUTOPLAY);
         }
     }
 }

@@ -339,10 +339,10 @@ public class RealBonusLocalizedPopupController : BaseController {
 	/// Gets the bonus.
 	/// </summary>
 	public void GetBonus() {
-		// Game hall bonuses only broadcast EVENT_35 and close. They neither change the payment
-		// type nor send EVENT_5.
+		// Game hall bonuses only broadcast EVENT_HALL_BONUS_POPUP_CLOSED and close. They neither
+		// change the payment type nor send EVENT_BONUS_TAKEN.
 		if (bonusItemInfo.IsGameHall()) {
-			EventMessenger.Broadcast(EventMessenger.EVENT_35);
+			EventMessenger.Broadcast(EventMessenger.EVENT_HALL_BONUS_POPUP_CLOSED);
 			PopupManager.Close("BonusLocalizedPopupTemplate");
 			return;
 		}
@@ -371,9 +371,9 @@ public class RealBonusLocalizedPopupController : BaseController {
 			}
 		}
 		
-		// Sent after the payment type is set, so listeners of EVENT_5 see the chosen type along
-		// with the sum.
-		EventMessenger.Broadcast<int>(EventMessenger.EVENT_5, sum);
+		// Sent after the payment type is set, so listeners of EVENT_BONUS_TAKEN see the chosen type
+		// along with the sum.
+		EventMessenger.Broadcast<int>(EventMessenger.EVENT_BONUS_TAKEN, sum);
 		PopupManager.Close("BonusLocalizedPopupTemplate");
 	}
 
@@ -382,7 +382,7 @@ public class RealBonusLocalizedPopupController : BaseController {
 	/// </summary>
 	public void ClosePopup() {
 		if (bonusItemInfo.IsGameHall()) {
-			EventMessenger.Broadcast(EventMessenger.EVENT_35);
+			EventMessenger.Broadcast(EventMessenger.EVENT_HALL_BONUS_POPUP_CLOSED);
 		}
 
 		PopupManager.Close("BonusLocalizedPopupTemplate");

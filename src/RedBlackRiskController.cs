@@ -179,7 +179,7 @@ public abstract class RiskController : BaseSlotBehaviour
 			slotController.RiskStep = 1;
 			if (stepController != null)
 				stepController.step = slotController.RiskStep;
-			EventMessenger.Broadcast(EventMessenger.EVENT_20);
+			EventMessenger.Broadcast(EventMessenger.EVENT_DOUBLE_NEXT_STEP);
 		}
 	}
 
@@ -207,11 +207,11 @@ public abstract class RiskController : BaseSlotBehaviour
 			yield return new WaitForSeconds(.15f);
 			this.ResetState();
 			this.PrepareNextStep();
-			// stepController is given the new step before EVENT_20 is broadcast.
+			// stepController is given the new step before EVENT_DOUBLE_NEXT_STEP is broadcast.
 			slotController.RiskStep++;
 			if (stepController != null)
 				stepController.step = slotController.RiskStep;
-			EventMessenger.Broadcast(EventMessenger.EVENT_20);
+			EventMessenger.Broadcast(EventMessenger.EVENT_DOUBLE_NEXT_STEP);
 
 			yield return new WaitForSeconds(.5f);
 			// This releases the RiskWait(true) set in the response handler, bracketing the whole
@@ -240,11 +240,11 @@ public abstract class RiskController : BaseSlotBehaviour
 			}
 			if (GameState.CurrentGame.IsDoubleWin)
 			{
-				EventMessenger.Broadcast(EventMessenger.EVENT_27);
+				EventMessenger.Broadcast(EventMessenger.EVENT_DOUBLE_WIN);
 			}
 			else
 			{
-				EventMessenger.Broadcast(EventMessenger.EVENT_28);
+				EventMessenger.Broadcast(EventMessenger.EVENT_DOUBLE_LOSE);
 			}
 			UpdateInfoBar();
 			slotController.RiskWait(true);

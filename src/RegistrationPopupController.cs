@@ -5,7 +5,8 @@ using Server.Response;
 /// <summary>
 /// The registration popup (Constants.RegistrationPopup) that settings, the support form and the
 /// cashier open for an account without an e-mail. The e-mail that the player gives becomes the
-/// account's; EVENT_3 then tells it to the screen that opened the popup, and the popup closes.
+/// account's; EVENT_EMAIL_REGISTERED then tells it to the screen that opened the popup, and the
+/// popup closes.
 /// </summary>
 public class RegistrationPopupController : MonoBehaviour
 {
@@ -31,7 +32,7 @@ public class RegistrationPopupController : MonoBehaviour
         // ChangeEmail reloads the profile before it answers, so the caller finds the e-mail there.
         ServerHelper.ChangeEmail(email, delegate()
         {
-            EventMessenger.Broadcast(EventMessenger.EVENT_3, email);
+            EventMessenger.Broadcast(EventMessenger.EVENT_EMAIL_REGISTERED, email);
             PopupManager.Close(Constants.RegistrationPopup);
         }, (ErrorData error) =>
         {

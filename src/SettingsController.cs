@@ -151,7 +151,7 @@ public class SettingsController : BaseController
         SetActiveTab(GetTabByIndex(lastActiveTabIndex));
         FillCountryList();
 
-        EventMessenger.AddListener<DateTime>(EventMessenger.EVENT_4, OnUserBirthdateRefresh);
+        EventMessenger.AddListener<DateTime>(EventMessenger.EVENT_BIRTHDATE_CHANGED, OnUserBirthdateRefresh);
 
         NameInput.value = session.FirstName;
         SurnameInput.value = session.LastName;
@@ -223,9 +223,9 @@ public class SettingsController : BaseController
         EmailLabel.text = maxReached;
         EmailLabel.maxLineCount = 1;
 
-        // CutEmail is subscribed to EVENT_3 in ShowEmailPopup and unsubscribes itself, so it runs
-        // once per subscription.
-        EventMessenger.RemoveListener<string>(EventMessenger.EVENT_3, CutEmail);
+        // CutEmail is subscribed to EVENT_EMAIL_REGISTERED in ShowEmailPopup and unsubscribes
+        // itself, so it runs once per subscription.
+        EventMessenger.RemoveListener<string>(EventMessenger.EVENT_EMAIL_REGISTERED, CutEmail);
     }
 
     private void FillLanguage()
@@ -291,7 +291,7 @@ public class SettingsController : BaseController
     private void OnDisable()
     {
         GamePrefs.Add("SettingsActiveTab", lastActiveTabIndex);
-        EventMessenger.RemoveListener<DateTime>(EventMessenger.EVENT_4, OnUserBirthdateRefresh);
+        EventMessenger.RemoveListener<DateTime>(EventMessenger.EVENT_BIRTHDATE_CHANGED, OnUserBirthdateRefresh);
     }
 
     private void FillCountryList()
@@ -401,11 +401,11 @@ public class SettingsController : BaseController
         // Set before CheckAcceptAgreement so it takes the accepted branch and disables the button.
         session.IsAcceptAgreement = true;
         CheckAcceptAgreement();
-        // The window closes only when something listens to EVENT_6. Otherwise it stays open after
-        // accepting.
-        if (EventMessenger.IsEventExist(EventMessenger.EVENT_6))
+        // The window closes only when something listens to EVENT_SETTINGS_CLOSED. Otherwise it
+        // stays open after accepting.
+        if (EventMessenger.IsEventExist(EventMessenger.EVENT_SETTINGS_CLOSED))
         {
-            EventMessenger.Broadcast(EventMessenger.EVENT_6);
+            EventMessenger.Broadcast(EventMessenger.EVENT_SETTINGS_CLOSED);
             PopupManager.Close("Setting");
         }
     }
@@ -497,9 +497,9 @@ public class SettingsController : BaseController
     private void OnSavedSuccessEnd(string value)
     {
         PopupManager.CloseSystemPopup();
-        if (EventMessenger.IsEventExist(EventMessenger.EVENT_6))
+        if (EventMessenger.IsEventExist(EventMessenger.EVENT_SETTINGS_CLOSED))
         {
-            EventMessenger.Broadcast(EventMessenger.EVENT_6);
+            EventMessenger.Broadcast(EventMessenger.EVENT_SETTINGS_CLOSED);
             PopupManager.Close("Setting");
         }
     }
@@ -543,8 +543,9 @@ public class SettingsController : BaseController
 
     public void OnClosePopup()
     {
-        // Unlike AcceptAgreement, this broadcasts EVENT_6 without checking for listeners.
-        EventMessenger.Broadcast(EventMessenger.EVENT_6);
+        // Unlike AcceptAgreement, this broadcasts EVENT_SETTINGS_CLOSED without checking for
+        // listeners.
+        EventMessenger.Broadcast(EventMessenger.EVENT_SETTINGS_CLOSED);
         PopupManager.Close("Setting");
     }
 
@@ -744,11 +745,11 @@ public class SettingsController : BaseController
 
     public void ShowEmailPopup()
     {
-        // Registration is offered only when no email is shown yet. EVENT_3 later fills the label
-        // through CutEmail.
+        // Registration is offered only when no email is shown yet. EVENT_EMAIL_REGISTERED later
+        // fills the label through CutEmail.
         if(string.IsNullOrEmpty(EmailLabel.text.Trim()))
         {
-            EventMessenger.AddListener<string>(EventMessenger.EVENT_3, CutEmail);
+            EventMessenger.AddListener<string>(EventMessenger.EVENT_EMAIL_REGISTERED, CutEmail);
             session.RegistrationPopupType = RegistrationType.Settings;
             PopupManager.Open("RegistrationPopup");
         }

@@ -12,13 +12,14 @@ using UnityEngine;
 /// the round, and the next spin, free spin or autoplay step waits until the round is done
 /// (CurrentGame.IsDone). Free games won by a spin are played next, one free spin after another;
 /// a round's win goes into the balance when the round, free games included, is over, or after the
-/// slot's double game (EVENT_12) when the player doubles it.
+/// slot's double game (EVENT_DOUBLE) when the player doubles it.
 ///
-/// Events, in a round's order: EVENT_10 (spin), EVENT_21 (spin start, free spins too), the reels'
-/// EVENT_31/EVENT_33, EVENT_19 (reels stopped), EVENT_23 and EVENT_22 (the wins), EVENT_29 (wins
-/// shown). A failed spin raises EVENT_24 (its free spin is given back); the end of a free game
-/// raises EVENT_25. Changing the bet raises EVENT_7 (the bet per line), the lines EVENT_8 (the
-/// change), the maximum bet EVENT_9, autoplay EVENT_14; EVENT_15 stops autoplay.
+/// Events, in a round's order: EVENT_SPIN, EVENT_SPIN_START (free spins too), the reels'
+/// EVENT_SET_ICON/EVENT_STOP_REEL, EVENT_SPIN_COMPLETE, EVENT_WIN_SYMBOLS and EVENT_WIN,
+/// EVENT_SHOW_WIN_LINES_COMPLETED. A failed spin raises EVENT_RETURN_FREE_SPIN (its free spin is
+/// given back); the end of a free game raises EVENT_CLOSE_FREE_SPIN. Changing the bet raises
+/// EVENT_SELECTION_CHANGED (the bet per line), the lines EVENT_LINES_CHANGED (the change), the
+/// maximum bet EVENT_MAX_BET, autoplay EVENT_AUTOPLAY; EVENT_DISABLE_AUTOPLAY stops autoplay.
 /// </summary>
 public class SlotController : MonoBehaviour
 {
@@ -89,12 +90,12 @@ public class SlotController : MonoBehaviour
 
     private void Awake()
     {
-        EventMessenger.AddListener(EventMessenger.EVENT_15, StopAutoplay);
+        EventMessenger.AddListener(EventMessenger.EVENT_DISABLE_AUTOPLAY, StopAutoplay);
     }
 
     private void OnDestroy()
     {
-        EventMessenger.RemoveListener(EventMessenger.EVENT_15, StopAutoplay);
+        EventMessenger.RemoveListener(EventMessenger.EVENT_DISABLE_AUTOPLAY, StopAutoplay);
     }
 
     /// <summary>
@@ -148,7 +149,7 @@ public class SlotController : MonoBehaviour
             return;
         }
         SetBet((betIndex + 1) % session.Bets.Count);
-        EventMessenger.Broadcast<int>(EventMessenger.EVENT_7, (int)GameState.CurrentGame.Bet);
+        EventMessenger.Broadcast<int>(EventMessenger.EVENT_SELECTION_CHANGED, (int)GameState.CurrentGame.Bet);
     }
 
     /// <summary>
@@ -163,7 +164,7 @@ public class SlotController : MonoBehaviour
         int before = GameState.CurrentGame.Lines;
         GameState.CurrentGame.Lines = before % MaxLines + 1;
         SetBet(betIndex);
-        EventMessenger.Broadcast<int>(EventMessenger.EVENT_8, GameState.CurrentGame.Lines - before);
+        EventMessenger.Broadcast<int>(EventMessenger.EVENT_LINES_CHANGED, GameState.CurrentGame.Lines - before);
     }
 
     /// <summary>
@@ -187,7 +188,7 @@ public class SlotController : MonoBehaviour
         }
         GameState.CurrentGame.Lines = MaxLines;
         SetBet(highest);
-        EventMessenger.Broadcast(EventMessenger.EVENT_9);
+        EventMessenger.Broadcast(EventMessenger.EVENT_MAX_BET);
         SpinTouch();
     }
 
@@ -199,11 +200,11 @@ public class SlotController : MonoBehaviour
     {
         if (autoplay)
         {
-            EventMessenger.Broadcast(EventMessenger.EVENT_15);
+            EventMessenger.Broadcast(EventMessenger.EVENT_DISABLE_AUTOPLAY);
             return;
         }
         autoplay = true;
-        EventMessenger.Broadcast(EventMessenger.EVENT_14);
+        EventMessenger.Broadcast(EventMessenger.EVENT_AUTOPLAY);
         SpinTouch();
     }
 
@@ -314,8 +315,8 @@ public class SlotController : MonoBehaviour
         {
             game.Clear();
         }
-        EventMessenger.Broadcast(EventMessenger.EVENT_10);
-        EventMessenger.Broadcast(EventMessenger.EVENT_21);
+        EventMessenger.Broadcast(EventMessenger.EVENT_SPIN);
+        EventMessenger.Broadcast(EventMessenger.EVENT_SPIN_START);
         SlotReelsManager.StartSpin();
 
         bool answered = false;
@@ -357,13 +358,13 @@ public class SlotController : MonoBehaviour
         {
             yield return null;
         }
-        EventMessenger.Broadcast(EventMessenger.EVENT_19);
+        EventMessenger.Broadcast(EventMessenger.EVENT_SPIN_COMPLETE);
         SlotLinesManager.ShowWins(SlotReelsManager.GetSlotInfo(), SlotReelsManager.GetReelsSize());
         while (SlotLinesManager.IsPresenting)
         {
             yield return null;
         }
-        EventMessenger.Broadcast(EventMessenger.EVENT_29);
+        EventMessenger.Broadcast(EventMessenger.EVENT_SHOW_WIN_LINES_COMPLETED);
         if (session.ReceivedBonus != null)
         {
             PopupManager.Open(Constants.GetBonusPopup);
@@ -406,7 +407,7 @@ public class SlotController : MonoBehaviour
         if (inFreeGame)
         {
             inFreeGame = false;
-            EventMessenger.Broadcast(EventMessenger.EVENT_25);
+            EventMessenger.Broadcast(EventMessenger.EVENT_CLOSE_FREE_SPIN);
         }
         if (autoplay)
         {
@@ -422,7 +423,7 @@ public class SlotController : MonoBehaviour
     }
 
     /// <summary>
-    /// Doubles the win on offer: the slot's double game takes the reels' place (EVENT_12) and
+    /// Doubles the win on offer: the slot's double game takes the reels' place (EVENT_DOUBLE) and
     /// starts.
     /// </summary>
     public void DoubleTouch()
@@ -435,7 +436,7 @@ public class SlotController : MonoBehaviour
 
     private IEnumerator EnterRisk()
     {
-        EventMessenger.Broadcast(EventMessenger.EVENT_12);
+        EventMessenger.Broadcast(EventMessenger.EVENT_DOUBLE);
         if (risk.mainGameContainer != null)
         {
             risk.mainGameContainer.SetActive(false);
@@ -505,14 +506,14 @@ public class SlotController : MonoBehaviour
     }
 
     /// <summary>
-    /// A spin brought a super game (CurrentGame.CurrentSuperGames): EVENT_17, then the slot's bonus
-    /// games are shown and play it; the round waits for BonusGameEnded.
+    /// A spin brought a super game (CurrentGame.CurrentSuperGames): EVENT_BONUS, then the slot's
+    /// bonus games are shown and play it; the round waits for BonusGameEnded.
     /// </summary>
     private void EnterBonusGame()
     {
         busy = true;
         inBonusGame = true;
-        EventMessenger.Broadcast(EventMessenger.EVENT_17);
+        EventMessenger.Broadcast(EventMessenger.EVENT_BONUS);
         BonusGameContainer.SetActive(true);
     }
 
@@ -558,7 +559,7 @@ public class SlotController : MonoBehaviour
             freeSpinsLeft++;
             freeSpinHeld = true;
         }
-        EventMessenger.Broadcast(EventMessenger.EVENT_24);
+        EventMessenger.Broadcast(EventMessenger.EVENT_RETURN_FREE_SPIN);
         StopAutoplay();
         PhoneUtils.ShowToast(Constants.ServerError, true);
         busy = false;

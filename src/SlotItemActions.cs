@@ -102,7 +102,7 @@ public class SlotItemActions : BaseController
         SlotItemCenterOnClick centerOnClick = centeredObject.GetComponent<SlotItemCenterOnClick>();
         if (centerOnClick != null)
         {
-            EventMessenger.Broadcast(EventMessenger.EVENT_34, centerOnClick.ItemIndex);
+            EventMessenger.Broadcast(EventMessenger.EVENT_SLOT_CENTERED, centerOnClick.ItemIndex);
         }
     }
 

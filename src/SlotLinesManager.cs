@@ -8,7 +8,7 @@ using UnityEngine;
 /// of CurrentGame.WinLines, with its score from LinesScore, its length from WinLinesLength and its
 /// cells from the slot's line mask (ordered along the line, reversed for a win counted from the
 /// right), and one for the scatter win (line 0) when there is one. The whole list goes out first
-/// (EVENT_23), then each win (EVENT_22), one line delay apart. A decor pauses it while an
+/// (EVENT_WIN_SYMBOLS), then each win (EVENT_WIN), one line delay apart. A decor pauses it while an
 /// animation of its own plays before the wins.
 /// </summary>
 public class SlotLinesManager : MonoBehaviour
@@ -54,14 +54,14 @@ public class SlotLinesManager : MonoBehaviour
             yield return null;
         }
         List<WMWinInfo> wins = BuildWins(slotInfo, reelsSize);
-        EventMessenger.Broadcast<List<WMWinInfo>>(EventMessenger.EVENT_23, wins);
+        EventMessenger.Broadcast<List<WMWinInfo>>(EventMessenger.EVENT_WIN_SYMBOLS, wins);
         foreach (WMWinInfo win in wins)
         {
             while (paused)
             {
                 yield return null;
             }
-            EventMessenger.Broadcast<WMWinInfo>(EventMessenger.EVENT_22, win);
+            EventMessenger.Broadcast<WMWinInfo>(EventMessenger.EVENT_WIN, win);
             yield return new WaitForSeconds(slotInfo.lineDelay);
         }
         presenting = null;

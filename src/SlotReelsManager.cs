@@ -8,7 +8,7 @@ using UnityEngine;
 /// cells shows its middle three. Cell numbers run reel * 3 + row, as in CurrentGame.ReelSymbols,
 /// and a cell shows icons[symbol - 1] of the current icon set (the slot's, until FillIcons).
 /// Spinning scrolls random icons down; landing stops the reels left to right on the spin's
-/// symbols, telling each cell (EVENT_31) and then the reel (EVENT_33) as it stops.
+/// symbols, telling each cell (EVENT_SET_ICON) and then the reel (EVENT_STOP_REEL) as it stops.
 /// </summary>
 public class SlotReelsManager : MonoBehaviour
 {
@@ -184,9 +184,9 @@ public class SlotReelsManager : MonoBehaviour
         {
             int cell = index * Rows + row;
             DrawCell(reel.slot[row], symbols[cell]);
-            EventMessenger.Broadcast<int>(EventMessenger.EVENT_31, cell);
+            EventMessenger.Broadcast<int>(EventMessenger.EVENT_SET_ICON, cell);
         }
-        EventMessenger.Broadcast<int>(EventMessenger.EVENT_33, index);
+        EventMessenger.Broadcast<int>(EventMessenger.EVENT_STOP_REEL, index);
     }
 
     private void ResetPosition(ReelInfo reel)

@@ -76,12 +76,12 @@ public class SlotsList : MonoBehaviour
         }
 
         // Removed in OnDestroy.
-        EventMessenger.AddListener<int>(EventMessenger.EVENT_34, CenteredSlot);
+        EventMessenger.AddListener<int>(EventMessenger.EVENT_SLOT_CENTERED, CenteredSlot);
     }
 
     void OnDestroy()
     {
-        EventMessenger.RemoveListener<int>(EventMessenger.EVENT_34, CenteredSlot);
+        EventMessenger.RemoveListener<int>(EventMessenger.EVENT_SLOT_CENTERED, CenteredSlot);
     }
 
     IEnumerator FillSlotsGrid(List<SlotInfo> slots)

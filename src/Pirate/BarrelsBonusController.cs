@@ -92,7 +92,7 @@ namespace Pirate
         private void StartScoreAnimation()
         {
             winScoreAnimationPlaying = true;
-            EventMessenger.Broadcast(EventMessenger.EVENT_26);
+            EventMessenger.Broadcast(EventMessenger.EVENT_PLAY_WIN_ANIMATION);
         }
 
         /// <summary>

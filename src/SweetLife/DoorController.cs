@@ -170,7 +170,7 @@ namespace SweetLife
 
         private void PlayScoreAnimaiton()
         {
-            EventMessenger.Broadcast(EventMessenger.EVENT_26);
+            EventMessenger.Broadcast(EventMessenger.EVENT_PLAY_WIN_ANIMATION);
         }
 
         private void Lose()

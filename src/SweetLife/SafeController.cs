@@ -206,7 +206,7 @@ namespace SweetLife
 
         private void StartScoreAnimation()
         {
-            EventMessenger.Broadcast(EventMessenger.EVENT_26);
+            EventMessenger.Broadcast(EventMessenger.EVENT_PLAY_WIN_ANIMATION);
         }
 
         private void PlayHitSound()

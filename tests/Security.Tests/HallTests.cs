@@ -152,7 +152,7 @@ namespace Security.Tests
                 HallScene.Slot("moneygame");
                 bool restored = false;
                 System.Action restore = () => restored = true;
-                EventMessenger.AddListener(EventMessenger.EVENT_16, restore);
+                EventMessenger.AddListener(EventMessenger.EVENT_RESTORE_SLOT_STATE, restore);
                 try
                 {
                     items[1].PlayReal();
@@ -160,7 +160,7 @@ namespace Security.Tests
                 }
                 finally
                 {
-                    EventMessenger.RemoveListener(EventMessenger.EVENT_16, restore);
+                    EventMessenger.RemoveListener(EventMessenger.EVENT_RESTORE_SLOT_STATE, restore);
                 }
 
                 GameServer.ServerUser user = server.Users[0];

@@ -356,10 +356,10 @@ namespace Security.Tests
             var spins = 0;
             double won = 0;
             bool? doubled = null;
-            EventMessenger.AddListener(EventMessenger.EVENT_10, () => spins++);
-            EventMessenger.AddListener<WMWinInfo>(EventMessenger.EVENT_22, win => won += win.amount);
-            EventMessenger.AddListener(EventMessenger.EVENT_27, () => doubled = true);
-            EventMessenger.AddListener(EventMessenger.EVENT_28, () => doubled = false);
+            EventMessenger.AddListener(EventMessenger.EVENT_SPIN, () => spins++);
+            EventMessenger.AddListener<WMWinInfo>(EventMessenger.EVENT_WIN, win => won += win.amount);
+            EventMessenger.AddListener(EventMessenger.EVENT_DOUBLE_WIN, () => doubled = true);
+            EventMessenger.AddListener(EventMessenger.EVENT_DOUBLE_LOSE, () => doubled = false);
 
             // Autoplay until a spin file's win (line 1, 5 bets of 1), then the double of it.
             controller.AutoplayTouch();

@@ -378,7 +378,7 @@ namespace Security.Tests
                 Assert.True(EngineHost.RunUntil(() => intro.activeSelf));
                 Action restore = DropSessions(server);
                 bool givenBack = false;
-                EventMessenger.AddListener(EventMessenger.EVENT_24, () => givenBack = true);
+                EventMessenger.AddListener(EventMessenger.EVENT_RETURN_FREE_SPIN, () => givenBack = true);
                 using (var log = new GameLog())
                 {
                     Assert.True(EngineHost.RunUntil(() => givenBack));
@@ -403,8 +403,8 @@ namespace Security.Tests
             SlotController controller = SlotScene.OpenOffline("fruit", SlotScene.Masks(GameServer.StandInServer.StandardLines), root => parts = Decor("fruit", root));
             var spins = 0;
             double won = 0;
-            EventMessenger.AddListener(EventMessenger.EVENT_10, () => spins++);
-            EventMessenger.AddListener<WMWinInfo>(EventMessenger.EVENT_22, win => won += win.amount);
+            EventMessenger.AddListener(EventMessenger.EVENT_SPIN, () => spins++);
+            EventMessenger.AddListener<WMWinInfo>(EventMessenger.EVENT_WIN, win => won += win.amount);
 
             // Bet 2 a line on ten lines; autoplay runs until a spin file's win (line 1, 5 bets) comes.
             controller.BetTouch();
@@ -442,7 +442,7 @@ namespace Security.Tests
                 Splash();
                 SlotController controller = SlotScene.OpenOffline("fruit", SlotScene.Masks(GameServer.StandInServer.StandardLines), root => Decor("fruit", root));
                 var started = 0;
-                EventMessenger.AddListener(EventMessenger.EVENT_10, () => started++);
+                EventMessenger.AddListener(EventMessenger.EVENT_SPIN, () => started++);
 
                 // A spin that picked the empty last line would stop the autoplay for good.
                 controller.AutoplayTouch();

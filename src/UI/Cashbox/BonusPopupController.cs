@@ -7,8 +7,8 @@ namespace UI.Cashbox
     /// The cashier's bonus offer, on the cashier's root object. Init runs once the cashier has
     /// loaded its data: it closes the cashier's preloader and offers, in the bonus popup, the
     /// player's available bonus of highest priority that is taken through the cashier and whose
-    /// popup is known. Taking it there (EVENT_5 with the bonus sum) is passed on to the deposit tab
-    /// as EVENT_CLOSE_BONUS_POPUP, which selects that sum.
+    /// popup is known. Taking it there (EVENT_BONUS_TAKEN with the bonus sum) is passed on to the
+    /// deposit tab as EVENT_CLOSE_BONUS_POPUP, which selects that sum.
     /// </summary>
     public class BonusPopupController : MonoBehaviour
     {
@@ -28,7 +28,7 @@ namespace UI.Cashbox
 
             if (!isListening)
             {
-                EventMessenger.AddListener<int>(EventMessenger.EVENT_5, OnBonusTaken);
+                EventMessenger.AddListener<int>(EventMessenger.EVENT_BONUS_TAKEN, OnBonusTaken);
                 isListening = true;
             }
 
@@ -67,7 +67,7 @@ namespace UI.Cashbox
         {
             if (isListening)
             {
-                EventMessenger.RemoveListener<int>(EventMessenger.EVENT_5, OnBonusTaken);
+                EventMessenger.RemoveListener<int>(EventMessenger.EVENT_BONUS_TAKEN, OnBonusTaken);
             }
         }
     }

@@ -91,7 +91,7 @@ namespace UI.Cashbox
             applyButton.isEnabled = false;
 
             // Paired with RemoveListener in OnDestroy.
-            EventMessenger.AddListener(EventMessenger.EVENT_6, OnSettingsPopupClosed);
+            EventMessenger.AddListener(EventMessenger.EVENT_SETTINGS_CLOSED, OnSettingsPopupClosed);
         }
 		
 		/// <summary>
@@ -139,7 +139,7 @@ namespace UI.Cashbox
 		
 		void OnDestroy()
 		{
-			EventMessenger.RemoveListener(EventMessenger.EVENT_6, OnSettingsPopupClosed);
+			EventMessenger.RemoveListener(EventMessenger.EVENT_SETTINGS_CLOSED, OnSettingsPopupClosed);
 			
 			// Remembered so the next Start reopens the same payment type through SetActiveToggle.
 			sessionData.CashOutSelectedItem = (int)currentPaymentType;
