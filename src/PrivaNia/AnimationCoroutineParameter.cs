@@ -50,8 +50,8 @@ namespace PrivaNia
 		/// <returns>String representation string.</returns>
 		public override string ToString()
 		{
-			// gameObject must be non-null. time is formatted with the current culture, and step defaults
-			// to 1.
+			// gameObject must be non-null. time is formatted with the current culture, and step
+			// defaults to 1.
 			return string.Format("[Object = {0}, Current Frame =  {1}, Current Time = {2}, Loop = {3}, Step = {4}]",
 				gameObject.name,
 				frame,
