@@ -21,9 +21,9 @@ public class InfoBoxRisk : BaseSlotBehaviour
 	/// </summary>
 	public override void DoubleNextStepMessage()
 	{
-		string strMonay = StringUtil.FormatMoney(win, false);
-		current1.text = strMonay;
-		current2.text = string.Format(Localization.Get("slotmenu_info_box_reward"), strMonay);
+		string winText = StringUtil.FormatMoney(win, false);
+		current1.text = winText;
+		current2.text = string.Format(Localization.Get("slotmenu_info_box_reward"), winText);
 		next.text = StringUtil.FormatMoney(win * 2, false);
 	}
 }

@@ -155,9 +155,9 @@ public abstract class RiskController : BaseSlotBehaviour
 		{
 			if (_sc == null)
 			{
-				GameObject sb = GameObject.FindGameObjectWithTag("SlotMenuGameContainer");
-				if (sb != null)
-					_sc = sb.GetComponent<SlotController>();
+				GameObject container = GameObject.FindGameObjectWithTag("SlotMenuGameContainer");
+				if (container != null)
+					_sc = container.GetComponent<SlotController>();
 			}
 			return _sc;
 		}
