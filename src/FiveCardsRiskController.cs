@@ -91,8 +91,7 @@ public class FiveCardsRiskController : RiskController {
                     cardsString,
                     where,
                     SessionData.Instance.DeviceIdentifier);
-            var exception = new NullReferenceException(message);
-            throw exception;
+            throw new NullReferenceException(message);
         }
     }
 
@@ -146,8 +145,7 @@ public class FiveCardsRiskController : RiskController {
         }
         // Cleared before sending so repeated taps cannot send a second request.
         canOpenCard = false;
-        RequestDelegate rd = callback => ServerHelper.DoubleFiveCardsGameRequest(cardnum, callback);
-        SendRequest(rd);
+        SendRequest(callback => ServerHelper.DoubleFiveCardsGameRequest(cardnum, callback));
     }
 
     public void FirstCardTapped()

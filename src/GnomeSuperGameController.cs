@@ -116,7 +116,7 @@ public class GnomeSuperGameController : MonoBehaviour {
         var coef = DalveRa.GameState.BonusGame.Coef;
         // Spreads the count over about prizeTime. For example, prizeTime 2 and Coef 4 give 0.5
         // seconds per step. With Coef 0 the loop never runs, so this value goes unused.
-        var time = 1f * prizeTime / coef;
+        var time = prizeTime / coef;
         while (coef > 0) {
             --coef;
             yield return new WaitForSeconds(time);
