@@ -14,7 +14,7 @@ public class CustomAngelAnimation : CustomSlotAnimation
     [SerializeField] GameObject angelWithHeart;
     [SerializeField] WinningIcon[] winningIcons;
 
-    Vector3[] icons;
+    Vector3[] iconPositions;
 
     [SerializeField] Transform respawn;
     [SerializeField] Transform exit;
@@ -24,10 +24,10 @@ public class CustomAngelAnimation : CustomSlotAnimation
     void Start()
     {
         // Icon positions are read once here, so moving the winning icons later is not reflected.
-        icons = new Vector3[winningIcons.Length];
+        iconPositions = new Vector3[winningIcons.Length];
         for (int i = 0; i < winningIcons.Length; i++)
         {
-            icons[i] = winningIcons[i].transform.position;
+            iconPositions[i] = winningIcons[i].transform.position;
         }
     }
 
@@ -42,8 +42,8 @@ public class CustomAngelAnimation : CustomSlotAnimation
                 angelParent.position = respawn.position;
                 angelWithHeart.SetActive(true);
 
-                // Wild positions are 1-based: position 1 uses icons[0] and ReelSymbols[0].
-                Vector3 iconPosition = icons[wildPos - 1];
+                // Wild positions are 1-based: position 1 uses iconPositions[0] and ReelSymbols[0].
+                Vector3 iconPosition = iconPositions[wildPos - 1];
                 Vector3 targetPosition = iconPosition;
                 targetPosition.y = respawn.position.y;
 

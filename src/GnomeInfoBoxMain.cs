@@ -51,35 +51,35 @@ public class GnomeInfoBoxMain : BaseSlotBehaviour {
     public override void WinMessage(WMWinInfo info) {
         ResetState();
 
-        List<int> reelPoss = new List<int>();
+        List<int> lineCells = new List<int>();
         // Line numbers are 1-based. linesIndex holds a bitmask of the cells on each line, and set
         // bit i adds cell index i in ascending order. For example, mask 0b101 gives cells 0 and 2.
         // A scatter win (line 0) has no line, so no cells and no icons.
         int lineMask = info.line > 0 ? _slotInfo.linesIndex[info.line - 1] : 0;
         for (int i = 0; i < reelsNum * rowsNum; i++) {
             if (((1 << i) & lineMask) != 0) {
-                reelPoss.Add(i);
+                lineCells.Add(i);
             }
         }
 
         // A line win's line is in WinLines (a scatter win's is not). Its index selects the win
         // length, and it also tells whether this is the last line.
-        var lineNum = GameState.CurrentGame.WinLines.ToList().IndexOf(info.line);
-        int winLen = lineNum >= 0 ? GameState.CurrentGame.WinLinesLength[lineNum] : 0;
+        var winIndex = GameState.CurrentGame.WinLines.ToList().IndexOf(info.line);
+        int winLen = winIndex >= 0 ? GameState.CurrentGame.WinLinesLength[winIndex] : 0;
 
         // A negative length means the win counts from the other end, so the cell order is
         // reversed.
         if (winLen < 0) {
-            reelPoss.Reverse();
+            lineCells.Reverse();
         }
 
         for (int i = 0; i < icons.Length; i++) {
             
-            // When winLen is not positive, icons fill from the last slot backward. reelPoss needs
+            // When winLen is not positive, icons fill from the last slot backward. lineCells needs
             // at least icons.Length entries.
             UI2DSprite icon = icons[winLen > 0 ? i : icons.Length - 1 - i];
             // Symbol ids are 1-based, so 1 is subtracted to index the icon list.
-            icon.sprite2D = i < reelPoss.Count ? _slotInfo.icons[GameState.CurrentGame.ReelSymbols[reelPoss[i]] - 1] : null;
+            icon.sprite2D = i < lineCells.Count ? _slotInfo.icons[GameState.CurrentGame.ReelSymbols[lineCells[i]] - 1] : null;
             // Only the first |winLen| icons are shown. For example, -3 shows three icons.
             if (i < Mathf.Abs(winLen)) {
                 icon.gameObject.SetActive(true);
@@ -94,7 +94,7 @@ public class GnomeInfoBoxMain : BaseSlotBehaviour {
         lineScoreLabel.text = StringUtil.FormatMoney(info.amount, false);
         winLineTable.Reposition();
         // After the last win line has shown for 2 seconds, the bar switches to take-or-risk.
-        StartCoroutine(ShowWinLinesInfo(info, lineNum == GameState.CurrentGame.WinLines.Count - 1));
+        StartCoroutine(ShowWinLinesInfo(info, winIndex == GameState.CurrentGame.WinLines.Count - 1));
     }
 
     IEnumerator ShowWinLinesInfo(WMWinInfo info, bool last) {
