@@ -24,15 +24,15 @@ public static class OfflineDouble
     public static int dealerCardValue; //current selected double card
 
     // Значения карт на сервере
-    private static int jCard = 54;
+    private static int jokerCard = 54;
     /// <summary>
     /// Card ids are value + 13 × suit index (0..3), so values 2..14 map to 2..53 without overlap,
-    /// and jCard 54 lies outside that range.
+    /// and jokerCard 54 lies outside that range.
     /// </summary>
-    private static int aCard = 14;
+    private static int aceCard = 14;
 
     // Двойка без масти, 1 - 2...
-    private static int tCard = 2;
+    private static int twoCard = 2;
 
     /// <summary>
     /// dealerCardValue must already hold 2..14 from NewDealerCard, because a lower value makes
@@ -79,7 +79,7 @@ public static class OfflineDouble
         var otherCards = new int[5];
 
         //Сгенерированная карта живет "одним щелчком выше логически", это гарантировать карту выигрышную для игрока, при необходимости проигрыша, генерируется карта ниже её и т.д.
-        int aboveDealer = dealerValue != aCard ? dealerValue + 1 : dealerValue;
+        int aboveDealer = dealerValue != aceCard ? dealerValue + 1 : dealerValue;
 
         // otherCards gets three cards, which fill positions 1..4 together with the player's card.
         // On a win they are one from 2..dealerValue, one above it (ace stays 14) and one of any
@@ -109,7 +109,7 @@ public static class OfflineDouble
                 otherCards[0] = OtherCard(otherCards, playerCard, 2, dealerValue - 1);
                 otherCards[1] = OtherCard(otherCards, playerCard, 2, dealerValue);
                 // No value ranks above an ace, so the joker id fills this slot.
-                otherCards[2] = dealerValue == aCard ? jCard : OtherCard(otherCards, playerCard, aboveDealer);
+                otherCards[2] = dealerValue == aceCard ? jokerCard : OtherCard(otherCards, playerCard, aboveDealer);
             }
         }
 
@@ -146,8 +146,8 @@ public static class OfflineDouble
     /// <returns></returns>
     public static int WithRandomSuit(int value, bool notDealerCard = false)
     {
-        // jCard has no suit and is returned unchanged.
-        if (value != jCard) //From 2 to A hearts, clubs, diamonds, spades
+        // jokerCard has no suit and is returned unchanged.
+        if (value != jokerCard) //From 2 to A hearts, clubs, diamonds, spades
         {
             int suit = rnd.Next(0, 4);
             int card = 0;
@@ -170,7 +170,7 @@ public static class OfflineDouble
             return card;
         }
 
-        return jCard;
+        return jokerCard;
     }
 
 
@@ -195,7 +195,7 @@ public static class OfflineDouble
         }
         else
         {
-            dealerCardValue = rnd.Next(9, aCard + 1);
+            dealerCardValue = rnd.Next(9, aceCard + 1);
         }
 
         dealerCard = WithRandomSuit(dealerCardValue);
@@ -219,7 +219,7 @@ public static class OfflineDouble
         if (roll <= losePercent)
         {
             //Проигрыш, условно пройденный случай
-            if (dealerValue == tCard)
+            if (dealerValue == twoCard)
             {
                 //если выбрана двойка, то все ок, игрок выиграет
                 return dealerValue;
@@ -233,14 +233,14 @@ public static class OfflineDouble
         else if (roll > losePercent && roll <= losePercent + winPercent)
         {
             //Выигрыш, если выбран туз, то пик внутри выбранного, если нет - то текущий выбранный уже туза будет, достаем гарантированно значение пика
-            if (dealerValue == aCard)
+            if (dealerValue == aceCard)
             {
-                return jCard;
+                return jokerCard;
             }
             else
             {
                 //Генерируем число внутри выгишного значения
-                return rnd.Next(dealerValue + 1, aCard + 1);
+                return rnd.Next(dealerValue + 1, aceCard + 1);
             }
         }
         else
