@@ -17,7 +17,7 @@ public class CleopatraRedBlackHistory : RedBlackHistoryBase
 	{
 		if (current.sprite != defaultBack && history.Count > 0)
 		{
-			Shift();
+			Redraw();
 		}
 	}
 
@@ -41,13 +41,13 @@ public class CleopatraRedBlackHistory : RedBlackHistoryBase
 		history.Add(sprite);
 		history.RemoveAt(0);
 
-		Shift();
+		Redraw();
 	}
 
 	/// <summary>
 	/// Reads history[0..4], so the list must hold at least height entries.
 	/// </summary>
-	private void Shift()
+	private void Redraw()
 	{
 		for (var i = 0; i < height; i++)
 		{
