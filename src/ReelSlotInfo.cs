@@ -24,13 +24,13 @@ class ReelSlotInfo
 	SpriteRenderer spriteRenderer;
 	SlotAnimationPlayer animationPlayer;
 
-	public ReelSlotInfo(GameObject gameObject, SpriteRenderer sr, SlotAnimationPlayer ap)
+	public ReelSlotInfo(GameObject gameObject, SpriteRenderer renderer, SlotAnimationPlayer player)
 	{
 		GameObject = gameObject;
 		Transform = gameObject.transform;
 
-		spriteRenderer = sr;
-		animationPlayer = ap;
+		spriteRenderer = renderer;
+		animationPlayer = player;
 	}
 
 
