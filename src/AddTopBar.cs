@@ -10,13 +10,13 @@ public class AddTopBar : MonoBehaviour
         LogUtil.D(this, "Get top container...");
         // Offline mode uses the demo bar even when IsRealMode is set.
         var isDemoMode = !SessionData.Instance.IsRealMode || SessionData.Instance.IsOfflineMode;
-        var topContainerObj = isDemoMode ? Resources.Load("Prefabs/Common/TopContainerDemo") as GameObject : Resources.Load("Prefabs/Common/TopContainer") as GameObject;
+        var topContainerPrefab = isDemoMode ? Resources.Load("Prefabs/Common/TopContainerDemo") as GameObject : Resources.Load("Prefabs/Common/TopContainer") as GameObject;
 
         LogUtil.D(this, "Get top container...ok");
 
         var barHeight = (isDemoMode) ? demoTopBarHeight : realTopBarHeight;
 
-        var topContainerGameObject = NGUITools.AddChild(gameObject, topContainerObj);
+        var topContainerGameObject = NGUITools.AddChild(gameObject, topContainerPrefab);
         
         var widget = topContainerGameObject.GetComponent<UIWidget>();
         widget.SetAnchor(gameObject);

@@ -10,11 +10,11 @@ public static class CommonHelper
     {
         get
         {
-            var sc = GameObject.FindGameObjectWithTag("SlotMenuGameContainer");
+            var gameContainer = GameObject.FindGameObjectWithTag("SlotMenuGameContainer");
 
-            if (sc != null)
+            if (gameContainer != null)
             {
-                return sc.GetComponent<SlotController>();
+                return gameContainer.GetComponent<SlotController>();
             }
 
             return null;
@@ -24,11 +24,11 @@ public static class CommonHelper
     {
         get
         {
-            var sc = GameObject.FindGameObjectWithTag("InfoBarSlotMenu");
+            var infoBar = GameObject.FindGameObjectWithTag("InfoBarSlotMenu");
 
-            if (sc != null)
+            if (infoBar != null)
             {
-                return sc.GetComponent<SlotMenuInfoBar>();
+                return infoBar.GetComponent<SlotMenuInfoBar>();
             }
 
             return null;

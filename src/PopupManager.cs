@@ -198,11 +198,11 @@ public class PopupManager : MonoBehaviour
         }
     }
     
-    private void SetDepth(UIWidget popupObject, int multiplier)
+    private void SetDepth(UIWidget widget, int multiplier)
     {
-        int startDepth = GetStartDepth(popupObject.depth);
+        int startDepth = GetStartDepth(widget.depth);
         int currentDepth = GetFinishDepth(startDepth, multiplier);
-        popupObject.depth = currentDepth;
+        widget.depth = currentDepth;
     }
     
     private int GetStartDepth(int startDepth)
