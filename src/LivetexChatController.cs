@@ -157,7 +157,7 @@ public class LivetexChatController : MonoBehaviour
             if (SetStatus())
             {
                 // добавляем
-                var responseMessage = SetLivetexMessage(clientMsgPrefab, "message", clientMessage.value, DateUtil.GetCurrentTime(), "Sending", Constants.SettingsLivetexClientDirection, 0);
+                var sentMessage = SetLivetexMessage(clientMsgPrefab, "message", clientMessage.value, DateUtil.GetCurrentTime(), "Sending", Constants.SettingsLivetexClientDirection, 0);
                 // The bubble is added in the "Sending" state with id 0 before the request goes
                 // out. Id 0 always passes the duplicate check.
                 string clientMessageValue = clientMessage.value;
@@ -167,16 +167,16 @@ public class LivetexChatController : MonoBehaviour
                 {
                     // The id is recorded so the next poll does not add the server's copy of this
                     // message a second time.
-                    responseMessage.SetTime(response.Timestamp);
-                    responseMessage.SetState("Delivered");
-                    responseMessage.SetID(response.ID);
-                    responseMessage.SaveMessage();
+                    sentMessage.SetTime(response.Timestamp);
+                    sentMessage.SetState("Delivered");
+                    sentMessage.SetID(response.ID);
+                    sentMessage.SaveMessage();
                     session.LivetexLocalMessagesId.Add(response.ID);
                     SetOnlineChatState("message");
                 }, delegate()
                 {
                     // The bubble stays on screen, and the Error state shows its resend button.
-                    responseMessage.SetState("Error");
+                    sentMessage.SetState("Error");
                 });
             }
             else
@@ -383,7 +383,7 @@ public class LivetexChatController : MonoBehaviour
         float scale = 1;
         if (Screen.height > MAX_HEIGHT)
         {
-            scale = 600f / Screen.height;
+            scale = (float)MAX_HEIGHT / Screen.height;
         }
 
         return scale;
