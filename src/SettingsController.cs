@@ -218,9 +218,9 @@ public class SettingsController : BaseController
         // wrapped.
         EmailLabel.overflowEllipsis = true;
         EmailLabel.maxLineCount = 0;
-        string maxReached;
-        NGUIText.WrapText(email, out maxReached, false, false, true);
-        EmailLabel.text = maxReached;
+        string fittedEmail;
+        NGUIText.WrapText(email, out fittedEmail, false, false, true);
+        EmailLabel.text = fittedEmail;
         EmailLabel.maxLineCount = 1;
 
         // CutEmail is subscribed to EVENT_EMAIL_REGISTERED in ShowEmailPopup and unsubscribes

@@ -51,8 +51,8 @@ public class SettingsFieldsChecker : MonoBehaviour
 			var background = input.Find("Background").gameObject.GetComponent<UISprite>();
 			// Each checked input needs WarningIcon, Background and HiddenInputLabel children,
 			// because Find returns null for a missing child.
-			var hiddenInputLabel = input.Find("HiddenInputLabel").gameObject.GetComponent<UILocalize>().key;
-			var hiddenInputLabelTranslated = Localization.Get(hiddenInputLabel, true);
+			var fieldLabelKey = input.Find("HiddenInputLabel").gameObject.GetComponent<UILocalize>().key;
+			var fieldLabel = Localization.Get(fieldLabelKey, true);
 
 			UILabel label = input.GetComponent<UILabel>();
             // Whitespace-only text counts as empty. Each empty field appends one error, so the
@@ -62,7 +62,7 @@ public class SettingsFieldsChecker : MonoBehaviour
 				icon.enabled = true;
 				icon.spriteName = "edit_check_1";
 				background.spriteName = "textfields_anketa_bad";
-                stringBuilder.Append(string.Format(Constants.FieldError, hiddenInputLabelTranslated));
+                stringBuilder.Append(string.Format(Constants.FieldError, fieldLabel));
                 result = false;
             }
             else
