@@ -493,7 +493,7 @@ public class PrepareApplication : BaseController
         if ((!session.IsOfflineMode || session.IsRealMode))
         {
             var cacheFile = string.Format("cache/slots-size-{0}", session.Platform);
-            var sizeJson = JsonUtil.DeserializeFromFile<SlotItemsList>(cacheFile);
+            var slotSizes = JsonUtil.DeserializeFromFile<SlotItemsList>(cacheFile);
             var oldList = session.SlotList;
             foreach (var item in session.SlotVariables.Slots)
             {
@@ -520,7 +520,7 @@ public class PrepareApplication : BaseController
 
                 // The size cache must deserialize. Sizes come from the entry whose SlotId matches,
                 // and the last match wins.
-                foreach (var sizeItem in sizeJson.Slots)
+                foreach (var sizeItem in slotSizes.Slots)
                 {
                     if (item.Id.Equals(sizeItem.SlotId))
                     {

@@ -246,7 +246,6 @@ public class SlotsList : MonoBehaviour
     {
         // (currentPosition + 1) / 3 is integer division, so the result is already floored.
         // Positions 0 and 1 map to 0, 2 to 4 map to 1, and 5 to 7 map to 2.
-        int selectorIndex = (int)Mathf.Ceil((currentPosition + 1) / 3);
-        return selectorIndex;
+        return (int)Mathf.Ceil((currentPosition + 1) / 3);
     }
 }

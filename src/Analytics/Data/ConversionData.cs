@@ -41,7 +41,7 @@ namespace Analytics.Data
         {
             // Logs both the encoded and the decoded referrer.
             return string.Format("ConversionData => Click time {0}, encoded referrer: {1}, decoded referrer: {2}, click id: {3}, install time: {4}",
-                (ClickTime), (Referrer), (GetReferrer), GetClickId, InstallTime);
+                ClickTime, Referrer, GetReferrer, GetClickId, InstallTime);
         }
     }
 }
