@@ -399,7 +399,7 @@ public static class ServerHelper
 		LogUtil.D (string.Format ("[ServerHelper] download file by url [{0}]", url));
 		var request = new DownloadFileRequest (url);
 		SlotsServerClient.Instance.DownloadFile (request,
-			(response, u) => {
+			(response, finalUrl) => {
 				var responseBinary = response.GetBodyAsBinary ();
 				if (responseBinary != null) {
 					LogUtil.D (string.Format ("[ServerHelper] successful download file by url [{0}]", url));
@@ -407,7 +407,7 @@ public static class ServerHelper
 						success (responseBinary);
 					}
 				} else {
-					LogUtil.D (string.Format ("Error load image by url [{0}]", u));
+					LogUtil.D (string.Format ("Error load image by url [{0}]", finalUrl));
 				}
 			},
 			(error) => {
@@ -425,14 +425,14 @@ public static class ServerHelper
 		LogUtil.D (string.Format ("[ServerHelper] download file by url [{0}]", url));
 		var request = new DownloadFileRequest (url);
 		SlotsServerClient.Instance.DownloadFile (request,
-			(response, u) => {
+			(response, finalUrl) => {
 				var responseBinary = response.GetBodyAsBinary ();
 				if (responseBinary != null) {
 					LogUtil.D (string.Format ("[ServerHelper] successful download file by url [{0}]", url));
 					// The file name is everything after the last '/', e.g. ".../img/a.png" gives
 					// "a.png"; with no '/' the whole string is used.
-					var fileNameStart = u.LastIndexOf ("/") + 1;
-					var fileName = u.Substring (fileNameStart, u.Length - fileNameStart);
+					var fileNameStart = finalUrl.LastIndexOf ("/") + 1;
+					var fileName = finalUrl.Substring (fileNameStart, finalUrl.Length - fileNameStart);
 					var filePath = Application.temporaryCachePath + "/" + fileName;
 					// File.Create truncates, so a file of the same name in the temporary cache is
 					// overwritten.
@@ -440,7 +440,7 @@ public static class ServerHelper
 						fileStream.Write (responseBinary, 0, responseBinary.Length);
 					}
 				} else {
-					LogUtil.D (string.Format ("Error load image by url [{0}]", u));
+					LogUtil.D (string.Format ("Error load image by url [{0}]", finalUrl));
 				}
 			},
 			(error) => {
