@@ -514,9 +514,9 @@ public class SessionData
         // 65.
         set
         {
-			int currentLevel = GamePrefs.GetInt("CurrentLevel", 0);
+			int currentScore = GamePrefs.GetInt("CurrentLevel", 0);
 
-            GamePrefs.Add("CurrentLevel", currentLevel + value);
+            GamePrefs.Add("CurrentLevel", currentScore + value);
         }
     }
 
@@ -803,17 +803,17 @@ public class SessionData
     // Получаем код страны из двух букв и узнаем телефонный код этой страны
     public string GetCountryPhoneCode(string countryName)
     {
-        string countryCode = string.Empty;
+        string phoneCode = string.Empty;
 
         // Resolves the two-letter code first, so an unknown country gives an empty string.
         foreach (
             var item in
                 from entry in Constants.PhoneCodeByCountryCode where entry.Key == this.GetCountryCode(countryName) select entry.Value)
         {
-            countryCode = item;
+            phoneCode = item;
         }
 
-        return countryCode;
+        return phoneCode;
     }
 
     public string GetDefaultCountry()
@@ -855,12 +855,12 @@ public class SessionData
         SetSlotInfoState(SlotInfo.Id, true, false);
 
         ServerHelper.Download(SlotInfo.URL.AbsoluteUri,
-            (r, u) =>
+            (response, url) =>
             {
                 SetSlotInfoState(SlotInfo.Id, true, true);
 
                 if (onFinishListener != null)
-                    onFinishListener(r, u);
+                    onFinishListener(response, url);
             },
             (e) =>
             {
