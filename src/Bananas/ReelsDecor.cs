@@ -311,8 +311,7 @@ namespace Bananas
         {
             if (first && !last)
             {
-                Coroutine firstFreeSpinAnimation = StartCoroutine(FirstFreeSpinAnimation());
-                yield return firstFreeSpinAnimation;
+                yield return StartCoroutine(FirstFreeSpinAnimation());
             }
             else
             {
@@ -326,8 +325,7 @@ namespace Bananas
 
                 if (currentLast)
                 {
-                    Coroutine animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-                    yield return animateEndFreeGame;
+                    yield return StartCoroutine(AnimateEndFreeGame());
                 }
             }
 
@@ -434,8 +432,7 @@ namespace Bananas
                 winLinesInfo.Clear();
                 CommonHelper.SlotController.SlotLinesManager.ResetState();
                 StartCoroutine(OverrideInfoBar());
-                Coroutine spin = StartCoroutine(FreeSpin());
-                yield return spin;
+                yield return StartCoroutine(FreeSpin());
             }
             else
             {

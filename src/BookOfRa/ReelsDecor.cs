@@ -339,8 +339,7 @@ namespace BookOfRa
             yield return new WaitForSeconds (2.5f);
             OpenBook();
             yield return new WaitForSeconds (0.8f);
-            var bookAnimate = StartCoroutine (BookAnimate ());
-            yield return bookAnimate;
+            yield return StartCoroutine (BookAnimate ());
             yield return new WaitForSeconds (0.7f);
             UpBook();
             yield return new WaitForSeconds (2.0f);
@@ -564,15 +563,12 @@ namespace BookOfRa
                     last = false;
                 }
                 yield return new WaitForSeconds(0.5f);
-                var animateWildReels = StartCoroutine(AnimateWildReels(sym));
-                yield return animateWildReels;
+                yield return StartCoroutine(AnimateWildReels(sym));
 
-                var animateFreeLines = StartCoroutine(AnimateFreeLines(sym, freelines, fgscores));
-                yield return animateFreeLines;
+                yield return StartCoroutine(AnimateFreeLines(sym, freelines, fgscores));
 
                 if (currentLast) {
-                    var animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-                    yield return animateEndFreeGame;
+                    yield return StartCoroutine(AnimateEndFreeGame());
                 }
             }
             yield return new WaitForSeconds(1f);
@@ -666,8 +662,7 @@ namespace BookOfRa
                 winLinesInfo.Clear();
                 CommonHelper.SlotController.SlotLinesManager.ResetState();
                 StartCoroutine(OverrideInfoBar());
-                var spin = StartCoroutine(FreeSpin());
-                yield return spin;
+                yield return StartCoroutine(FreeSpin());
             }
             else
             {

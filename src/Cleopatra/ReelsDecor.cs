@@ -277,8 +277,7 @@ namespace Cleopatra
                 StartCoroutine(OverrideInfoBar(GameState.CurrentGame.TotalWinScore));
                 
                 // Waited on so IsDone is not set until the intro or end sequence completes.
-                Coroutine spin = StartCoroutine(FreeSpin());
-                yield return spin;
+                yield return StartCoroutine(FreeSpin());
             }
             else
             {         
@@ -653,8 +652,7 @@ namespace Cleopatra
             SoundManager.Instance.Stop("book:select:icon");
             SoundManager.Instance.Stop("book:select:page");  
             SoundManager.Instance.Stop("bonus:background");          
-            Coroutine mainForegroundAnim = StartCoroutine(SetMainForegroundState(true));
-            yield return mainForegroundAnim;            
+            yield return StartCoroutine(SetMainForegroundState(true));
             SetFreeGameLogoContainer(false);
             SetBonusLabel(false, string.Empty);             
             freespinFullCount = 0;
@@ -823,8 +821,7 @@ namespace Cleopatra
                 animationStep = 0;
                 ScatterAnimate();
                 yield return new WaitForSeconds(2.5f);
-                Coroutine mainForegroundAnim = StartCoroutine(SetMainForegroundState(false));
-                yield return mainForegroundAnim;
+                yield return StartCoroutine(SetMainForegroundState(false));
                 ScatterActivateButton(true);
                 yield return new WaitForSeconds(1.2f);
                 SoundManager.Instance.Play("book:select:icon");
@@ -840,8 +837,7 @@ namespace Cleopatra
                 // Cleared first, so the end sequence runs only once.
                 last = false;
                 
-                Coroutine animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-                yield return animateEndFreeGame;
+                yield return StartCoroutine(AnimateEndFreeGame());
             }          
         }      
     }

@@ -340,8 +340,7 @@ namespace OliversBar
         {
             if (first && !last)
             {
-                Coroutine firstFreeSpinAnimation = StartCoroutine(FirstFreeSpinAnimation());
-                yield return firstFreeSpinAnimation;
+                yield return StartCoroutine(FirstFreeSpinAnimation());
             }
             else
             {
@@ -353,8 +352,7 @@ namespace OliversBar
                 }
                 if (currentLast)
                 {
-                    var animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-                    yield return animateEndFreeGame;
+                    yield return StartCoroutine(AnimateEndFreeGame());
                 }
             }
             yield return new WaitForSeconds(1);
@@ -448,8 +446,7 @@ namespace OliversBar
                 winLinesInfo.Clear();
                 SlotController.SlotLinesManager.ResetState();
                 StartCoroutine(OverrideInfoBar());
-                Coroutine spin = StartCoroutine(FreeSpin());
-                yield return spin;
+                yield return StartCoroutine(FreeSpin());
             }
             else
             {

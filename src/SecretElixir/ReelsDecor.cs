@@ -273,9 +273,8 @@ namespace SecretElixir {
 		{
 			SoundManager.Instance.Play("freegame:start");
 			SetWildIcon();
-			var spec = StartCoroutine(lastReel.Special());
 			// Free-game music starts only after the bottle animation finishes.
-			yield return spec;
+			yield return StartCoroutine(lastReel.Special());
 			SoundManager.Instance.Play("freegame:music");
 
 		}
@@ -312,15 +311,13 @@ namespace SecretElixir {
 		{
 			if (first && !last)
 			{
-				var firstFreeSpinAnimation = StartCoroutine(FirstFreeSpinAnimation());
-				yield return firstFreeSpinAnimation;
+				yield return StartCoroutine(FirstFreeSpinAnimation());
 			}
 			else if (last)
 			{
 				// Cleared before the end animation so the next PostSpin takes the normal path.
 				last = false;
-				var animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-				yield return animateEndFreeGame;
+				yield return StartCoroutine(AnimateEndFreeGame());
 			}
             yield return new WaitForEndOfFrame();
         }
@@ -411,8 +408,7 @@ namespace SecretElixir {
 				winLinesInfo.Clear();
 				CommonHelper.SlotController.SlotLinesManager.ResetState();
 				StartCoroutine(OverrideInfoBar());
-				var spin = StartCoroutine(FreeSpin());
-				yield return spin;
+				yield return StartCoroutine(FreeSpin());
 			}
 			else
 			{

@@ -353,22 +353,14 @@ namespace Sharky
 						yield return new WaitForSeconds(1f);
 						winningOverlay[boat].HideChestScore();
 					}
-					Coroutine coroutine = StartCoroutine(SwimTo(boat, -1, -1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, -1, 0));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, -1, 1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 0, -1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 0, 1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 1, -1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 1, 0));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 1, 1));
-					yield return coroutine;
+					yield return StartCoroutine(SwimTo(boat, -1, -1));
+					yield return StartCoroutine(SwimTo(boat, -1, 0));
+					yield return StartCoroutine(SwimTo(boat, -1, 1));
+					yield return StartCoroutine(SwimTo(boat, 0, -1));
+					yield return StartCoroutine(SwimTo(boat, 0, 1));
+					yield return StartCoroutine(SwimTo(boat, 1, -1));
+					yield return StartCoroutine(SwimTo(boat, 1, 0));
+					yield return StartCoroutine(SwimTo(boat, 1, 1));
 				}
 			}
 		}
@@ -466,18 +458,13 @@ namespace Sharky
 
 			if (freespinIsActive)
 			{
-				Coroutine newBoat = StartCoroutine(CheckNewBoat());
-				yield return newBoat;
-				Coroutine lostBoat = StartCoroutine(CheckLoseBoat());
-				yield return lostBoat;
-				Coroutine swim = StartCoroutine(SwimToChest());
-				yield return swim;
+				yield return StartCoroutine(CheckNewBoat());
+				yield return StartCoroutine(CheckLoseBoat());
+				yield return StartCoroutine(SwimToChest());
 			}
 
-			Coroutine lines = StartCoroutine(PlayLines());
-			yield return lines;
-			Coroutine compass = StartCoroutine(PlayCompas());
-			yield return compass;
+			yield return StartCoroutine(PlayLines());
+			yield return StartCoroutine(PlayCompas());
 
 			if (totalScore > 0)
 			{
@@ -491,8 +478,7 @@ namespace Sharky
 				// was still 0. So the first ship is placed here, alongside the intro animation and
 				// not awaited.
 				StartCoroutine(CheckNewBoat());
-				Coroutine firstFreeSpinAnimation = StartCoroutine(FirstFreeSpinAnimation());
-				yield return firstFreeSpinAnimation;
+				yield return StartCoroutine(FirstFreeSpinAnimation());
 			}
 			else
 			{
@@ -506,8 +492,7 @@ namespace Sharky
 
 				if (currentLast)
 				{
-					Coroutine animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-					yield return animateEndFreeGame;
+					yield return StartCoroutine(AnimateEndFreeGame());
 				}
 			}
 
