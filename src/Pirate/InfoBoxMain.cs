@@ -79,11 +79,11 @@ namespace Pirate
             // info.line is 1-based. Each mask marks cells of the 15-cell grid, so a mask of 0b101
             // gives cells 0 and 2.
             // A scatter win (line 0) has no line, so no cells and no icons.
-            var positionsIndex = info.line > 0 ? slotInfo.linesIndex[info.line - 1] : 0;
+            var lineMask = info.line > 0 ? slotInfo.linesIndex[info.line - 1] : 0;
 
             for (int i = 0; i < reelsNum * rowsNum; i++)
             {
-                if ((1 << i & positionsIndex) != 0)
+                if ((1 << i & lineMask) != 0)
                 {
                     positions.Add(i);
                 }

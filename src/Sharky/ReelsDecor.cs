@@ -283,15 +283,15 @@ namespace Sharky
 				double winValue = GameState.CurrentGame.LinesScore[lineNumber];
 
 				var reelsManager = CommonHelper.SlotController.SlotReelsManager;
-				var slotManager = reelsManager.GetSlotInfo();
+				var currentSlotInfo = reelsManager.GetSlotInfo();
 				var reelsSize = reelsManager.GetReelsSize();
 				var winningIcons = new List<int>();
-				int lineIndex = slotManager.linesIndex[lineNumber - 1];
+				int lineMask = currentSlotInfo.linesIndex[lineNumber - 1];
 				// linesIndex holds one bit per cell. The cells whose bits are set form this line's
 				// positions, from the first reel to the last.
 				for (int pos = 0; pos < reelsSize.x * reelsSize.y; pos++)
 				{
-					if ((lineIndex & 1 << pos) != 0)
+					if ((lineMask & 1 << pos) != 0)
 					{
 						winningIcons.Add(pos);
 					}
