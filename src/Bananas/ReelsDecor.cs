@@ -242,8 +242,8 @@ namespace Bananas
         /// </summary>
         private void Update()
         {
-            int amount = winLinesInfo.Count;
-            if (amount > 0)
+            int count = winLinesInfo.Count;
+            if (count > 0)
             {
                 time += Time.deltaTime;
 
@@ -251,7 +251,7 @@ namespace Bananas
                 {
                     time = 0;
                     currentInfoIndex++;
-                    currentInfoIndex = currentInfoIndex % amount;
+                    currentInfoIndex = currentInfoIndex % count;
                     ApplyWinInfo(winLinesInfo[currentInfoIndex]);
                 }
             }
@@ -265,10 +265,10 @@ namespace Bananas
         private void CalcFreeSpinCount()
         {
             var scatterCount = reelSymbols.Count(x => x == 13);
-            int count = scatterCount >= 3 ? 45 : 0;
-            first = freespin == 0 && count > 0;
-            freespin += count;
-            freespinFullCount += count;
+            int awardedSpins = scatterCount >= 3 ? 45 : 0;
+            first = freespin == 0 && awardedSpins > 0;
+            freespin += awardedSpins;
+            freespinFullCount += awardedSpins;
             if (last && first)
             {
                 last = first = false;

@@ -120,10 +120,10 @@ namespace BookOfRa
             CommonHelper.SlotController.SlotReelsManager.FillIcons (slotInfo.icons);
             // Swaps in the snapshot taken by WinSymbolsMessage just long enough to redraw it, then
             // puts the game's own list back.
-            List<int> tmp = DalveRa.GameState.CurrentGame.ReelSymbols;
+            List<int> gameSymbols = DalveRa.GameState.CurrentGame.ReelSymbols;
             DalveRa.GameState.CurrentGame.ReelSymbols = symbols;
             CommonHelper.SlotController.SlotReelsManager.RedrawReels ();
-            DalveRa.GameState.CurrentGame.ReelSymbols = tmp;
+            DalveRa.GameState.CurrentGame.ReelSymbols = gameSymbols;
             wildSymbol = -1;
             book.Play ("Empty");
             book.gameObject.SetActive (false);
@@ -453,10 +453,10 @@ namespace BookOfRa
         }
 
         /// <summary>
-        /// freelines holds 1-based line numbers. fgscores is split evenly across them, so 90 over 3
+        /// freelines holds 1-based line numbers. fgScore is split evenly across them, so 90 over 3
         /// lines shows 30 each.
         /// </summary>
-        private IEnumerator AnimateFreeLines (List<int> sym, List<int> freelines, double fgscores) {
+        private IEnumerator AnimateFreeLines (List<int> sym, List<int> freelines, double fgScore) {
             foreach (int freeLine in freelines)
             {
                 HideAllFrames(false);
@@ -478,7 +478,7 @@ namespace BookOfRa
 
                 bool firstWinSym = true;
 
-                var score = fgscores / freelines.Count;
+                var score = fgScore / freelines.Count;
                 totalScore += score;
                 infobox.text = string.Format(Localization.Get(creditsWonText), StringUtil.FormatMoney(totalScore));
                 CommonHelper.SlotMenuInfoBar.Win = totalScore;
@@ -552,9 +552,9 @@ namespace BookOfRa
                 {
                     freelines.AddRange(DalveRa.GameState.FreeGame.FreeLines);
                 }
-                double fgscores = 0;
+                double fgScore = 0;
                 if (DalveRa.GameState.FreeGame.FgScores != null) {
-                    fgscores = DalveRa.GameState.FreeGame.FgScores.FirstOrDefault();
+                    fgScore = DalveRa.GameState.FreeGame.FgScores.FirstOrDefault();
                 }
                 // last is cleared before the waits, and the local copy keeps the ending for this
                 // call.
@@ -565,7 +565,7 @@ namespace BookOfRa
                 yield return new WaitForSeconds(0.5f);
                 yield return StartCoroutine(AnimateWildReels(sym));
 
-                yield return StartCoroutine(AnimateFreeLines(sym, freelines, fgscores));
+                yield return StartCoroutine(AnimateFreeLines(sym, freelines, fgScore));
 
                 if (currentLast) {
                     yield return StartCoroutine(AnimateEndFreeGame());

@@ -108,10 +108,10 @@ namespace Cleopatra
             CommonHelper.SlotController.SlotReelsManager.FillIcons(slotInfo.icons);
             // ReelSymbols is swapped to the copy saved in WinSymbolsMessage only for the redraw,
             // then put back, so the game's own list is left as it was.
-            List<int> temp = GameState.CurrentGame.ReelSymbols;
+            List<int> gameSymbols = GameState.CurrentGame.ReelSymbols;
             GameState.CurrentGame.ReelSymbols = symbols;
             CommonHelper.SlotController.SlotReelsManager.RedrawReels();
-            GameState.CurrentGame.ReelSymbols = temp;
+            GameState.CurrentGame.ReelSymbols = gameSymbols;
             wildSymbol = -1;
             SetBonusLabel(false, string.Empty);
             freespinFullCount = 0;
@@ -131,8 +131,8 @@ namespace Cleopatra
 
         private void Start()
         {
-            GameObject go = GameObject.FindGameObjectWithTag("SlotContainer");
-            slotInfo = go.GetComponent<CurrentSlotInfo>();
+            GameObject slotContainer = GameObject.FindGameObjectWithTag("SlotContainer");
+            slotInfo = slotContainer.GetComponent<CurrentSlotInfo>();
             HideAllFrames(true);
             bigWinTextGameObject.SetActive(false);
             HideAllLinesShining();

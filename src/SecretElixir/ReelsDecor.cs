@@ -254,12 +254,12 @@ namespace SecretElixir {
 
 		private void CalcFreeSpinCount()
 		{
-            int count = GameState.CurrentGame.ReelSymbols.Count(i => i == SCATTER);
+            int scatterCount = GameState.CurrentGame.ReelSymbols.Count(i => i == SCATTER);
 			// Three or more scatters add 12 spins.
-			int current = count >= 3 ? 12 : 0;
-			first = freespin == 0 && current > 0;
-			freespin += current;
-			freespinFullCount += current;
+			int awardedSpins = scatterCount >= 3 ? 12 : 0;
+			first = freespin == 0 && awardedSpins > 0;
+			freespin += awardedSpins;
+			freespinFullCount += awardedSpins;
 			// A retrigger on the final spin continues the series, so neither the start nor the end
 			// animation plays.
 			if (last && first)
