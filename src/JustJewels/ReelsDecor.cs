@@ -195,17 +195,17 @@ namespace JustJewels
             transparentBack.SetActive( true );
 
             var count = Mathf.Abs(info.winLinesCount);
-            var txInfo = count.ToString();
+            var soundKey = count.ToString();
             // The sound key is "win:N", with N never below 3. For a scatter win of three or more,
             // N is the number of scatters on screen.
             if (count < 3) {
-                txInfo = "3";
+                soundKey = "3";
             }
             else if (info.line == 0 && symbols.Any()) {
-                txInfo = symbols.Count(x => x == Scatter).ToString();
+                soundKey = symbols.Count(x => x == Scatter).ToString();
             }
-            txInfo = "win:" + txInfo;
-            DalveRa.SoundManager.Instance.Play(txInfo);
+            soundKey = "win:" + soundKey;
+            DalveRa.SoundManager.Instance.Play(soundKey);
         }
 
         public override void SpinMessage()
