@@ -40,13 +40,13 @@ namespace DalveRa
             requestFunc(() => { OnResponse(GameState.BonusGame); }, () => { OnErrorResponse(); }, action);
         }
 
-        protected void SetEnableColliders(bool flag)
+        protected void SetEnableColliders(bool enable)
         {
             for (int i = 0; i < colliders.Length; i++)
             {
                 // Null entries are skipped, so colliders may contain empty slots.
                 if (colliders[i] != null)
-                    colliders[i].enabled = flag;
+                    colliders[i].enabled = enable;
             }
         }
 

@@ -50,9 +50,9 @@ namespace DalveRa
             timer = Time.time;
         }
 
-        private void Show(bool flag)
+        private void Show(bool enableFirst)
         {
-            nowEnableFlag = flag;
+            nowEnableFlag = enableFirst;
             if(blinkShow != null)
                 blinkShow.SetActive(nowEnableFlag);
 

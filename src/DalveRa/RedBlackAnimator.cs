@@ -30,8 +30,8 @@ namespace DalveRa
 		{
 			RiskResult riskResult;
 			// The integer Range excludes its upper bound. An empty result array throws here.
-			int randomResult = Random.Range(0, possibleResults.Length);
-			riskResult = possibleResults[randomResult];
+			int resultIndex = Random.Range(0, possibleResults.Length);
+			riskResult = possibleResults[resultIndex];
 
 			if (playAnimation)
 			{
