@@ -143,8 +143,8 @@ namespace Sharky
 
 		private void Start()
 		{
-			var slotcontainer = GameObject.FindGameObjectWithTag("SlotContainer");
-			slotInfo = slotcontainer.GetComponent<CurrentSlotInfo>();
+			var slotContainer = GameObject.FindGameObjectWithTag("SlotContainer");
+			slotInfo = slotContainer.GetComponent<CurrentSlotInfo>();
 			freespinCenterInfoBack.SetActive(false);
 			HideAllFrames(true);
 			freespinCenterStartInfo.SetActive(false);
