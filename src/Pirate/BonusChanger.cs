@@ -27,11 +27,11 @@ namespace Pirate
                 return;
             }
 
-            var bonus = DalveRa.GameState.CurrentGame.CurrentSuperGames[0].Keyword;
+            var keyword = DalveRa.GameState.CurrentGame.CurrentSuperGames[0].Keyword;
 
             foreach (BonusRoot root in bonuses)
             {
-                if (root.bonusName == bonus)
+                if (root.bonusName == keyword)
                 {
                     root.bonusRoot.SetActive(true);
                 }
