@@ -242,8 +242,8 @@ namespace Bananas
         /// </summary>
         private void Update()
         {
-            int amount = winLinesInfo.Count;
-            if (amount > 0)
+            int count = winLinesInfo.Count;
+            if (count > 0)
             {
                 time += Time.deltaTime;
 
@@ -251,7 +251,7 @@ namespace Bananas
                 {
                     time = 0;
                     currentInfoIndex++;
-                    currentInfoIndex = currentInfoIndex % amount;
+                    currentInfoIndex = currentInfoIndex % count;
                     ApplyWinInfo(winLinesInfo[currentInfoIndex]);
                 }
             }
@@ -265,10 +265,10 @@ namespace Bananas
         private void CalcFreeSpinCount()
         {
             var scatterCount = reelSymbols.Count(x => x == 13);
-            int count = scatterCount >= 3 ? 45 : 0;
-            first = freespin == 0 && count > 0;
-            freespin += count;
-            freespinFullCount += count;
+            int awardedSpins = scatterCount >= 3 ? 45 : 0;
+            first = freespin == 0 && awardedSpins > 0;
+            freespin += awardedSpins;
+            freespinFullCount += awardedSpins;
             if (last && first)
             {
                 last = first = false;
@@ -311,8 +311,7 @@ namespace Bananas
         {
             if (first && !last)
             {
-                Coroutine firstFreeSpinAnimation = StartCoroutine(FirstFreeSpinAnimation());
-                yield return firstFreeSpinAnimation;
+                yield return StartCoroutine(FirstFreeSpinAnimation());
             }
             else
             {
@@ -326,8 +325,7 @@ namespace Bananas
 
                 if (currentLast)
                 {
-                    Coroutine animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-                    yield return animateEndFreeGame;
+                    yield return StartCoroutine(AnimateEndFreeGame());
                 }
             }
 
@@ -434,8 +432,7 @@ namespace Bananas
                 winLinesInfo.Clear();
                 CommonHelper.SlotController.SlotLinesManager.ResetState();
                 StartCoroutine(OverrideInfoBar());
-                Coroutine spin = StartCoroutine(FreeSpin());
-                yield return spin;
+                yield return StartCoroutine(FreeSpin());
             }
             else
             {

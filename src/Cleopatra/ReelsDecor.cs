@@ -108,10 +108,10 @@ namespace Cleopatra
             CommonHelper.SlotController.SlotReelsManager.FillIcons(slotInfo.icons);
             // ReelSymbols is swapped to the copy saved in WinSymbolsMessage only for the redraw,
             // then put back, so the game's own list is left as it was.
-            List<int> temp = GameState.CurrentGame.ReelSymbols;
+            List<int> gameSymbols = GameState.CurrentGame.ReelSymbols;
             GameState.CurrentGame.ReelSymbols = symbols;
             CommonHelper.SlotController.SlotReelsManager.RedrawReels();
-            GameState.CurrentGame.ReelSymbols = temp;
+            GameState.CurrentGame.ReelSymbols = gameSymbols;
             wildSymbol = -1;
             SetBonusLabel(false, string.Empty);
             freespinFullCount = 0;
@@ -131,8 +131,8 @@ namespace Cleopatra
 
         private void Start()
         {
-            GameObject go = GameObject.FindGameObjectWithTag("SlotContainer");
-            slotInfo = go.GetComponent<CurrentSlotInfo>();
+            GameObject slotContainer = GameObject.FindGameObjectWithTag("SlotContainer");
+            slotInfo = slotContainer.GetComponent<CurrentSlotInfo>();
             HideAllFrames(true);
             bigWinTextGameObject.SetActive(false);
             HideAllLinesShining();
@@ -277,8 +277,7 @@ namespace Cleopatra
                 StartCoroutine(OverrideInfoBar(GameState.CurrentGame.TotalWinScore));
                 
                 // Waited on so IsDone is not set until the intro or end sequence completes.
-                Coroutine spin = StartCoroutine(FreeSpin());
-                yield return spin;
+                yield return StartCoroutine(FreeSpin());
             }
             else
             {         
@@ -653,8 +652,7 @@ namespace Cleopatra
             SoundManager.Instance.Stop("book:select:icon");
             SoundManager.Instance.Stop("book:select:page");  
             SoundManager.Instance.Stop("bonus:background");          
-            Coroutine mainForegroundAnim = StartCoroutine(SetMainForegroundState(true));
-            yield return mainForegroundAnim;            
+            yield return StartCoroutine(SetMainForegroundState(true));
             SetFreeGameLogoContainer(false);
             SetBonusLabel(false, string.Empty);             
             freespinFullCount = 0;
@@ -823,8 +821,7 @@ namespace Cleopatra
                 animationStep = 0;
                 ScatterAnimate();
                 yield return new WaitForSeconds(2.5f);
-                Coroutine mainForegroundAnim = StartCoroutine(SetMainForegroundState(false));
-                yield return mainForegroundAnim;
+                yield return StartCoroutine(SetMainForegroundState(false));
                 ScatterActivateButton(true);
                 yield return new WaitForSeconds(1.2f);
                 SoundManager.Instance.Play("book:select:icon");
@@ -840,8 +837,7 @@ namespace Cleopatra
                 // Cleared first, so the end sequence runs only once.
                 last = false;
                 
-                Coroutine animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-                yield return animateEndFreeGame;
+                yield return StartCoroutine(AnimateEndFreeGame());
             }          
         }      
     }

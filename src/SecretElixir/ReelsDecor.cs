@@ -254,12 +254,12 @@ namespace SecretElixir {
 
 		private void CalcFreeSpinCount()
 		{
-            int count = GameState.CurrentGame.ReelSymbols.Count(i => i == SCATTER);
+            int scatterCount = GameState.CurrentGame.ReelSymbols.Count(i => i == SCATTER);
 			// Three or more scatters add 12 spins.
-			int current = count >= 3 ? 12 : 0;
-			first = freespin == 0 && current > 0;
-			freespin += current;
-			freespinFullCount += current;
+			int awardedSpins = scatterCount >= 3 ? 12 : 0;
+			first = freespin == 0 && awardedSpins > 0;
+			freespin += awardedSpins;
+			freespinFullCount += awardedSpins;
 			// A retrigger on the final spin continues the series, so neither the start nor the end
 			// animation plays.
 			if (last && first)
@@ -273,9 +273,8 @@ namespace SecretElixir {
 		{
 			SoundManager.Instance.Play("freegame:start");
 			SetWildIcon();
-			var spec = StartCoroutine(lastReel.Special());
 			// Free-game music starts only after the bottle animation finishes.
-			yield return spec;
+			yield return StartCoroutine(lastReel.Special());
 			SoundManager.Instance.Play("freegame:music");
 
 		}
@@ -312,15 +311,13 @@ namespace SecretElixir {
 		{
 			if (first && !last)
 			{
-				var firstFreeSpinAnimation = StartCoroutine(FirstFreeSpinAnimation());
-				yield return firstFreeSpinAnimation;
+				yield return StartCoroutine(FirstFreeSpinAnimation());
 			}
 			else if (last)
 			{
 				// Cleared before the end animation so the next PostSpin takes the normal path.
 				last = false;
-				var animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-				yield return animateEndFreeGame;
+				yield return StartCoroutine(AnimateEndFreeGame());
 			}
             yield return new WaitForEndOfFrame();
         }
@@ -411,8 +408,7 @@ namespace SecretElixir {
 				winLinesInfo.Clear();
 				CommonHelper.SlotController.SlotLinesManager.ResetState();
 				StartCoroutine(OverrideInfoBar());
-				var spin = StartCoroutine(FreeSpin());
-				yield return spin;
+				yield return StartCoroutine(FreeSpin());
 			}
 			else
 			{

@@ -143,8 +143,8 @@ namespace Sharky
 
 		private void Start()
 		{
-			var slotcontainer = GameObject.FindGameObjectWithTag("SlotContainer");
-			slotInfo = slotcontainer.GetComponent<CurrentSlotInfo>();
+			var slotContainer = GameObject.FindGameObjectWithTag("SlotContainer");
+			slotInfo = slotContainer.GetComponent<CurrentSlotInfo>();
 			freespinCenterInfoBack.SetActive(false);
 			HideAllFrames(true);
 			freespinCenterStartInfo.SetActive(false);
@@ -283,15 +283,15 @@ namespace Sharky
 				double winValue = GameState.CurrentGame.LinesScore[lineNumber];
 
 				var reelsManager = CommonHelper.SlotController.SlotReelsManager;
-				var slotManager = reelsManager.GetSlotInfo();
+				var currentSlotInfo = reelsManager.GetSlotInfo();
 				var reelsSize = reelsManager.GetReelsSize();
 				var winningIcons = new List<int>();
-				int lineIndex = slotManager.linesIndex[lineNumber - 1];
+				int lineMask = currentSlotInfo.linesIndex[lineNumber - 1];
 				// linesIndex holds one bit per cell. The cells whose bits are set form this line's
 				// positions, from the first reel to the last.
 				for (int pos = 0; pos < reelsSize.x * reelsSize.y; pos++)
 				{
-					if ((lineIndex & 1 << pos) != 0)
+					if ((lineMask & 1 << pos) != 0)
 					{
 						winningIcons.Add(pos);
 					}
@@ -353,22 +353,14 @@ namespace Sharky
 						yield return new WaitForSeconds(1f);
 						winningOverlay[boat].HideChestScore();
 					}
-					Coroutine coroutine = StartCoroutine(SwimTo(boat, -1, -1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, -1, 0));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, -1, 1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 0, -1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 0, 1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 1, -1));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 1, 0));
-					yield return coroutine;
-					coroutine = StartCoroutine(SwimTo(boat, 1, 1));
-					yield return coroutine;
+					yield return StartCoroutine(SwimTo(boat, -1, -1));
+					yield return StartCoroutine(SwimTo(boat, -1, 0));
+					yield return StartCoroutine(SwimTo(boat, -1, 1));
+					yield return StartCoroutine(SwimTo(boat, 0, -1));
+					yield return StartCoroutine(SwimTo(boat, 0, 1));
+					yield return StartCoroutine(SwimTo(boat, 1, -1));
+					yield return StartCoroutine(SwimTo(boat, 1, 0));
+					yield return StartCoroutine(SwimTo(boat, 1, 1));
 				}
 			}
 		}
@@ -466,18 +458,13 @@ namespace Sharky
 
 			if (freespinIsActive)
 			{
-				Coroutine newBoat = StartCoroutine(CheckNewBoat());
-				yield return newBoat;
-				Coroutine lostBoat = StartCoroutine(CheckLoseBoat());
-				yield return lostBoat;
-				Coroutine swim = StartCoroutine(SwimToChest());
-				yield return swim;
+				yield return StartCoroutine(CheckNewBoat());
+				yield return StartCoroutine(CheckLoseBoat());
+				yield return StartCoroutine(SwimToChest());
 			}
 
-			Coroutine lines = StartCoroutine(PlayLines());
-			yield return lines;
-			Coroutine compass = StartCoroutine(PlayCompas());
-			yield return compass;
+			yield return StartCoroutine(PlayLines());
+			yield return StartCoroutine(PlayCompas());
 
 			if (totalScore > 0)
 			{
@@ -491,8 +478,7 @@ namespace Sharky
 				// was still 0. So the first ship is placed here, alongside the intro animation and
 				// not awaited.
 				StartCoroutine(CheckNewBoat());
-				Coroutine firstFreeSpinAnimation = StartCoroutine(FirstFreeSpinAnimation());
-				yield return firstFreeSpinAnimation;
+				yield return StartCoroutine(FirstFreeSpinAnimation());
 			}
 			else
 			{
@@ -506,8 +492,7 @@ namespace Sharky
 
 				if (currentLast)
 				{
-					Coroutine animateEndFreeGame = StartCoroutine(AnimateEndFreeGame());
-					yield return animateEndFreeGame;
+					yield return StartCoroutine(AnimateEndFreeGame());
 				}
 			}
 
